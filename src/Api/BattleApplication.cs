@@ -1,0 +1,19 @@
+using Api;
+using EnvironmentSetting;
+using Extention;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+using static Api.BattleApplication;
+
+namespace Api
+{
+    public class BattleApplication
+    {
+        public BattleApplication()
+        {
+            // 遷移
+            SceneManager.NextSceneRedirect("04_Battle");
+        }
+    }
+}

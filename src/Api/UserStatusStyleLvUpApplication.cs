@@ -1,0 +1,67 @@
+using UnityEngine;
+using System.Collections.Generic;
+using EvraLiaUtility.Bind;
+
+namespace Api
+{
+public class UserStatusStyleLvUpApplication  {
+
+    /*************************************************************
+		 * private
+		 ************************************************************/
+    private ApiSendValue _apiProperty;
+    private string _userId;
+
+    public static bool _success = false; //この変数バグ回避用、関数の実装がいまいち		
+
+    // Constructor.
+    public UserStatusStyleLvUpApplication()
+    {
+        _success = false; //この変数バグ回避用、関数の実装がいまいち
+
+        _userId = LoadingManager._userId;
+        if (LoadingManager._userId == string.Empty)
+        {
+            string encryptString = Extention.CommonPlayerPrefs.CommonGetString("531vvvf8z2d1dfd67d4ddg92470eg27d");
+            if (encryptString != string.Empty)
+            {
+                _userId = ((new AES256Cipher()).AES_decrypt(encryptString, ""));
+            }
+            if (_userId == string.Empty)
+            {
+                Debug.LogError("「user_id」が存在しない場合、処理がおかしいのでエラーパネル表示, 処理もストップ");
+                return;
+            }
+        }
+        StyleLvUpRequest();
+    }
+
+    public static bool isHttpFin() { return _success; }
+
+    private void StyleLvUpRequest()
+    {
+        _apiProperty = new ApiSendValue();
+        Dictionary<string, string> _postParam = new Dictionary<string, string>();
+        string styleId = Extention.CommonPlayerPrefs.CommonGetString("mainCharacterStyle");
+        _postParam.Add("user_id", _userId);
+        _postParam.Add("style_type_id", styleId);
+
+        var dataSourceProxyRequest = new Helper.DataSourceProxyRequest<UserStatusEntity.UserStatus>(
+            "API_DATA_REQUEST_URI",
+            _apiProperty.ApiPostSendValue(_postParam, "user_style_lv"),
+            onResponseRequest: StyleLvUpCallBack,
+            onErrorResponseRequest: null
+            );
+        dataSourceProxyRequest.DoRequest();
+    }
+
+    void StyleLvUpCallBack(UserStatusEntity.UserStatus res)
+    {
+        _success = (res != null) ? true : false;
+        if (_success == true)
+        {
+            ViewLogic.UserStatusViewManager.UserStatusLocalData = res;
+        }
+    }
+}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+//コマンドかステータスか切り替えるボタン
+public class BattleChangeCommandOrStatus : MonoBehaviour {
+
+	public void OnClick() {
+	}
+}

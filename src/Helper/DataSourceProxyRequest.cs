@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using Api.ApiErrorEntity;
+
+namespace Helper
+{
+	public class DataSourceProxyRequest<T> 
+	{
+		static public bool isErrorHandler = false;
+		Action<T> entityHandler;
+		Action<ApiError> errorHandler;
+		string url;
+		object requestObj;
+
+		public DataSourceProxyRequest(string api, object requestObj, Action<T> handler, Action<ApiError> eHandler = null)
+		{
+			url = ApiData.GetDataURL(api);
+			 
+			UnityEngine.Debug.Log("["+api+"]=> [" + url + "]");
+			this.requestObj = requestObj;
+            entityHandler = handler;
+            errorHandler = eHandler;
+		}
+
+		public bool DoRequest()
+		{
+			if (string.IsNullOrEmpty(url))
+			{
+                UnityEngine.Debug.Log(url + " << URL called url null");
+				return false;
+			}
+
+			return DataSourceProxy.Instance.Request(url, requestObj, DataSourceProxyResponseHandler, errorHandler);
+		}
+
+		public void DataSourceProxyResponseHandler(string s)
+		{
+            var j = MiniJSON.Json.Deserialize(s) as Dictionary<string, object>;
+            if (j.ContainsKey("errorMsg") && errorHandler != null)
+            {
+                ApiError errorhandler = DataSourceProxy.Instance.TextToObject<ApiError>(s);
+                errorHandler(errorhandler);
+            }
+            else
+            {
+                T entity = DataSourceProxy.Instance.TextToObject<T>(s);
+                entityHandler(entity);
+            }
+		}
+
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using DataController;
+using Api.UserConfigEntity;
+using ConstantsClass;
+using Api.InAppPurchaseEntity;
+
+namespace ViewLogic {
+/// <summary>
+/// ロード画面の管理。
+/// </summary>
+public class LoadingViewManager : SingletonMonoBehaviourFast<LoadingViewManager> {
+	// Use this for initialization
+	IEnumerator Start() {
+		SingletonMonoBehaviourFast<LoadingLabelManager>.Instance.Init();
+		// The coroutine only starts the label manager once, when the object starts.
+		yield break;
+	}
+}
+}
