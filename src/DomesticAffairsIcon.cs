@@ -121,22 +121,22 @@ public class DomesticAffairsIcon : MonoBehaviour
 		this._showLabel.gameObject.SetActive (true);
 		switch(sortState)
 		{
-		case (int)DomesticAffairsViewManager.SortStateEnum.LEVEL_ASC:
+		case (int)ParameterUnitSortType.Level:
 			this._showLabel.GetComponent<UILabel>().text = uList.unit_lv;
 			break;
-		case (int)DomesticAffairsViewManager.SortStateEnum.ATTACK_ASC:
+		case (int)ParameterUnitSortType.ATK:
 			this._showLabel.GetComponent<UILabel>().text = uList.unit_atk;
 			break; 
-		case (int)DomesticAffairsViewManager.SortStateEnum.AGILITY_ASC:
+		case (int)ParameterUnitSortType.Speed:
 			this._showLabel.GetComponent<UILabel>().text = uList.unit_agi;
 			break; 
-		case (int)DomesticAffairsViewManager.SortStateEnum.SKILL_ASC:
+		case (int)ParameterUnitSortType.SP:
 			this._showLabel.GetComponent<UILabel>().text = uList.unit_sp;
 			break; 
-		case (int)DomesticAffairsViewManager.SortStateEnum.HP_ASC:
+		case (int)ParameterUnitSortType.HP:
 			this._showLabel.GetComponent<UILabel>().text = uList.unit_hp;
 			break;
-		case (int)DomesticAffairsViewManager.SortStateEnum.DEFENCE_ASC:
+		case (int)ParameterUnitSortType.DEF:
 			this._showLabel.GetComponent<UILabel>().text = uList.unit_def;
 			break;
 		default:

@@ -1,14 +1,9 @@
 using System;
 using Api;
 using ButtonManager;
-using Extension;
-using Metronome;
 using UnityEngine;
 using Object = System.Object;
-using M4u;
 using Helper;
-using Supercharge;
-using RSG;
 using ViewLogic;
 
 
@@ -58,7 +53,7 @@ public class DomesticAffairsSortView :  SingletonMonoBehaviourFast<DomesticAffai
 		{
 			var filterValue = DomesticAffairsDissExpeditionView._iconFilter;
 			//fire
-			if((filterValue & (uint)ParameterUnitSortFilter.Fire) > 0)
+			if((filterValue & (uint)FilterButton.FILTER_BIT.FIRE) > 0)
 			{
 				// FindChild returns null when a child name is missing, and the chained call then
 				// throws NullReferenceException. The names must match the hierarchy exactly.
@@ -70,7 +65,7 @@ public class DomesticAffairsSortView :  SingletonMonoBehaviourFast<DomesticAffai
 			}
 
 			//water
-			if((filterValue & (uint)ParameterUnitSortFilter.Water) > 0)
+			if((filterValue & (uint)FilterButton.FILTER_BIT.WATER) > 0)
 			{
 				_filterButtons.FindChild("Water").FindChild("Off").gameObject.SetActive(false);
 				_filterButtons.FindChild("Water").FindChild("On").gameObject.SetActive(true);
@@ -80,7 +75,7 @@ public class DomesticAffairsSortView :  SingletonMonoBehaviourFast<DomesticAffai
 			}
 
 			//wind
-			if((filterValue & (uint)ParameterUnitSortFilter.Wind) > 0)
+			if((filterValue & (uint)FilterButton.FILTER_BIT.WIND) > 0)
 			{
 				_filterButtons.FindChild("Wind").FindChild("Off").gameObject.SetActive(false);
 				_filterButtons.FindChild("Wind").FindChild("On").gameObject.SetActive(true);
@@ -90,7 +85,7 @@ public class DomesticAffairsSortView :  SingletonMonoBehaviourFast<DomesticAffai
 			}
 
 			//fighter
-			if((filterValue & (uint)ParameterUnitSortFilter.Fighter) > 0)
+			if((filterValue & (uint)FilterButton.FILTER_BIT.FIGHTER) > 0)
 			{
 				_filterButtons.FindChild("Fighter").FindChild("Off").gameObject.SetActive(false);
 				_filterButtons.FindChild("Fighter").FindChild("On").gameObject.SetActive(true);
@@ -100,7 +95,7 @@ public class DomesticAffairsSortView :  SingletonMonoBehaviourFast<DomesticAffai
 			}
 
 			//archer
-			if((filterValue & (uint)ParameterUnitSortFilter.Archer) > 0)
+			if((filterValue & (uint)FilterButton.FILTER_BIT.ARCHER) > 0)
 			{
 				_filterButtons.FindChild("Archer").FindChild("Off").gameObject.SetActive(false);
 				_filterButtons.FindChild("Archer").FindChild("On").gameObject.SetActive(true);
@@ -110,7 +105,7 @@ public class DomesticAffairsSortView :  SingletonMonoBehaviourFast<DomesticAffai
 			}
 
 			//magician
-			if((filterValue & (uint)ParameterUnitSortFilter.Magician) > 0)
+			if((filterValue & (uint)FilterButton.FILTER_BIT.MAGICIAN) > 0)
 			{
 				_filterButtons.FindChild("Magician").FindChild("Off").gameObject.SetActive(false);
 				_filterButtons.FindChild("Magician").FindChild("On").gameObject.SetActive(true);

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Api.DomesticAffairsEntity;
+using static Api.DomesticAffairsEntity;
 
 /// <summary>
 /// 家政婦はオーブ使って完成ウインドウ制御するクラス
@@ -32,7 +32,8 @@ public class DomesticAffairsUseOrbView : SingletonMonoBehaviourFast<DomesticAffa
 
 	/// <summary>
 	/// growID is written to the static field of both send buttons in every branch, so whichever
-	/// button is active sends the same id.
+	/// button is active sends the same id; outside a quest the intelligence book send button gets it too.
+	/// DomesticAffairsQuickCompleteShowButton calls this on each tap.
 	/// </summary>
 	public void Init(string needOrb, string growID, bool ForQuestFlag = false)
 	{
@@ -90,6 +91,7 @@ public class DomesticAffairsUseOrbView : SingletonMonoBehaviourFast<DomesticAffa
 			{
 				_completeButton.SetActive(true);
 				ButtonManager.DomesticAffairsQuickCompleteSendAPIButton._growID = growID;
+				ButtonManager.DomesticAffairsQuickIntelligenceBookCompleteSendAPIButton._growID = growID;
 			}
 		}
 	}

@@ -38,6 +38,7 @@ namespace ButtonManager
 			// Orb counts are kept as strings. An empty count on either side means no popup is
 			// shown, although the sound still plays.
 			CriSoundManager.sePlayCue (9105);
+			DomesticAffairsButtonManager.Instance.UseOrbPopUp().GetComponent<DomesticAffairsUseOrbView>().Init(_needOrb, _growID, _ForQuestFlag);
 
 			//持ってるオーブの数
 			string NowOrb = DomesticAffairsViewManager.DomesticAffairsLocalData.user_info [0].orb;

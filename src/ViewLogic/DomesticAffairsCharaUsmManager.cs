@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Api.DomesticAffairsEntity;
+using static Api.DomesticAffairsEntity;
 
   public class DomesticAffairsCharaUsmManager : SingletonMonoBehaviourFast<DomesticAffairsCharaUsmManager> {
 
@@ -31,7 +31,7 @@ using Api.DomesticAffairsEntity;
   }
 
   public void Init(){
-    
+    if (_animationShow) CreateRunCharaSprite ();
   }
 
   /// <summary>
@@ -39,7 +39,7 @@ using Api.DomesticAffairsEntity;
   /// </summary>
   public void ClearRunCharaSprite(){
     for (int i = 0; i < _charaList.Count; i++) {
-      _charaList [i].GetComponent<CriManaPlayManager> ().SetDestroyGameObject (_charaList [i]);
+      _charaList [i].GetComponentInChildren<CriManaPlayManager> ().SetDestroyGameObject (_charaList [i]);
       GameObject.Destroy(_charaListAnimation[i]);
       _charaListAnimation[i] = null;
       _charaList [i] = null;

@@ -1,13 +1,14 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Api;
-using Api.DomesticAffairsEntity;
+using static Api.DomesticAffairsEntity;
 using Helper;
+using Core.Enum.DomesticArfairs;
 
 namespace ViewLogic
 {
 	/// <summary>
-	/// Mascot upgrade list window; builds or reuses one panel per upgrade in the patricareTown
+	/// Mascot upgrade list window; builds or reuses one panel per upgrade in the DISS_MASCOT
 	/// group.
 	/// </summary>
 	public class DomesticAffairsDissMascotView : SingletonMonoBehaviourFast<DomesticAffairsDissMascotView>
@@ -40,7 +41,7 @@ namespace ViewLogic
 			foreach( var GroupList in DomesticAffairsViewManager.DomesticAffairsLocalData.grow_group_list )
 			{
 				
-				if( GroupList.grow_group_id != ((int)(DomesticAffairsPieceGroup.patricareTown)).ToString() )
+				if( GroupList.grow_group_id != ((int)(DomesticAffairsGrowGroupList.DISS_MASCOT)).ToString() )
 				{
 					continue;
 				}

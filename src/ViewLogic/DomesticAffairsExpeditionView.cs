@@ -1,8 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Api;
-using Api.DomesticAffairsEntity;
+using static Api.DomesticAffairsEntity;
 using Helper;
+using Core.Enum.DomesticArfairs;
 
 namespace ViewLogic
 {
@@ -37,7 +38,7 @@ namespace ViewLogic
 					_titleLabel.text = GroupList.grow_group_name;
 				}
 				
-				if( GroupList.grow_group_id != ((int)(DomesticAffairsPieceGroup.expedition)).ToString() )
+				if( GroupList.grow_group_id != ((int)(DomesticAffairsGrowGroupList.INTELIGENCE_HOUSE)).ToString() )
 				{
 					Debug.Log(GroupList.grow_group_name + " コンティニューリスト ");
 					continue;

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Api;
+using Core.Enum.DomesticArfairs;
 
 namespace ViewLogic
 {
@@ -130,10 +131,10 @@ namespace ViewLogic
 			}
 
 			// Each group id is parsed with int.Parse, so an id that is not numeric throws and
-			// stops the rest of the refresh. Ids that match no ButtonTypeEnum value are skipped.
+			// stops the rest of the refresh. Ids that match no DomesticAffairsGrowGroupList value are skipped.
 			foreach(Api.DomesticAffairsEntity.GrowGroupList growGroupList in DomesticAffairsViewManager.DomesticAffairsLocalData.grow_group_list)
 			{
-				if(int.Parse(growGroupList.grow_group_id) == (int)DomesticAffairsViewManager.ButtonTypeEnum.PIGGYBANK)
+				if(int.Parse(growGroupList.grow_group_id) == (int)DomesticAffairsGrowGroupList.PIGGY_BANK)
 				{
 					// When building is complete, the "ato" label is hidden, the completion text is
 					// shown and the icon jumps. Otherwise the icon stops jumping and stays hidden
@@ -159,7 +160,7 @@ namespace ViewLogic
 						}
 					}
 				}
-				if(int.Parse(growGroupList.grow_group_id) == (int)DomesticAffairsViewManager.ButtonTypeEnum.LIMITUPBOOK)
+				if(int.Parse(growGroupList.grow_group_id) == (int)DomesticAffairsGrowGroupList.INTELLIGENCE_BOOK)
 				{
 					if(growGroupList.build_complete_flag == "1"){
 						_limitUpBookMessageIcon.SetActive(true);
@@ -179,7 +180,7 @@ namespace ViewLogic
 						}
 					}
 				}
-				if(int.Parse(growGroupList.grow_group_id) == (int)DomesticAffairsViewManager.ButtonTypeEnum.JEWELRYBOX)
+				if(int.Parse(growGroupList.grow_group_id) == (int)DomesticAffairsGrowGroupList.JEWELRY_BOX)
 				{
 					if(growGroupList.build_complete_flag == "1"){
 						_jewelryBoxMessageIcon.SetActive(true);
@@ -199,7 +200,7 @@ namespace ViewLogic
 						}
 					}
 				}
-				if(int.Parse(growGroupList.grow_group_id) == (int)DomesticAffairsViewManager.ButtonTypeEnum.STYLEDOLL)
+				if(int.Parse(growGroupList.grow_group_id) == (int)DomesticAffairsGrowGroupList.STYLE_STRENGTH)
 				{
 					if(growGroupList.build_complete_flag == "1"){
 						_styleDollMessageIcon.SetActive(true);
@@ -219,7 +220,7 @@ namespace ViewLogic
 						}
 					}
 				}
-				if(int.Parse(growGroupList.grow_group_id) == (int)DomesticAffairsViewManager.ButtonTypeEnum.DISSDOLL)
+				if(int.Parse(growGroupList.grow_group_id) == (int)DomesticAffairsGrowGroupList.DISS_MASCOT)
 				{
 					if(growGroupList.build_complete_flag == "1"){
 						_dissDollMessageIcon.SetActive(true);
@@ -239,7 +240,7 @@ namespace ViewLogic
 						}
 					}
 				}
-				if(int.Parse(growGroupList.grow_group_id) == (int)DomesticAffairsViewManager.ButtonTypeEnum.HOUSE)
+				if(int.Parse(growGroupList.grow_group_id) == (int)DomesticAffairsGrowGroupList.INTELIGENCE_HOUSE)
 				{
 					if(growGroupList.build_complete_flag == "1"){
 						_houseIconMessageIcon.SetActive(true);
