@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using FingerGestures;
+using static FingerGestures;
 using Helper;
 using UnityEngine;
 using Api;
