@@ -11,7 +11,7 @@ using System.Reflection;
 using StandIn;
 using UnityEngine;
 
-public enum GestureRecognitionState { Ready, Started, InProgress, Failed, Ended }
+public enum GestureRecognitionState { Started, InProgress, Ended }
 
 public class Gesture
 {
@@ -38,7 +38,7 @@ public class FingerGestures : MonoBehaviour
 	public enum SwipeDirection { Right, Left, Up, Down }
 
 	/// <summary>How long the host's finger stays down for each gesture, in seconds.</summary>
-	public const float TapTime = 0.1f, LongPressTime = 1f, SwipeTime = 0.2f;
+	public const float TapTime = 0.15f, LongPressTime = 1f, SwipeTime = 0.2f;
 
 	/// <summary>Host: a short tap on target.</summary>
 	public static bool Tap(GameObject target) { return Deliver(new TapGesture { ElapsedTime = TapTime }, target); }

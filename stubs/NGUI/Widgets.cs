@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { Center, Right }
 
 	public Color color = Color.white;
 	public int width = 100;
@@ -22,7 +22,7 @@ public class UIWidget : MonoBehaviour
 
 public class UIBasicSprite : UIWidget
 {
-	public enum Flip { Nothing, Horizontally, Vertically, Both }
+	public enum Flip { Nothing, Horizontally, Both }
 
 	public Flip flip = Flip.Nothing;
 }
