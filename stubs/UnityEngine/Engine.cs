@@ -20,6 +20,8 @@ namespace StandIn
 		public const int PlaceholderArrayLength = 8;
 		/// <summary>How deep placeholders fill the fields of placeholders' components.</summary>
 		public const int PlaceholderMaxDepth = 4;
+		/// <summary>Components of one type that a placeholder answers GetComponents with.</summary>
+		public const int PlaceholderComponentCount = 2;
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Behaviour> behaviours = new List<Behaviour>();
@@ -623,7 +625,7 @@ namespace StandIn
 			foreach (Component c in src.components)
 			{
 				if (c is Transform || c.destroyed) continue;
-				Component copy = (Component)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, null);
+				Component copy = CopyComponent(c);
 				copy.Reinit(go);
 				go.components.Add(copy);
 				if (copy is Behaviour) behaviours.Add((Behaviour)copy);
@@ -639,41 +641,88 @@ namespace StandIn
 			return go;
 		}
 
+		static IEnumerable<FieldInfo> Fields(Type type, Type stop)
+		{
+			for (Type t = type; t != null && t != stop; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					yield return f;
+		}
+
+		static bool Serialized(FieldInfo f) { return !f.IsInitOnly && ((f.IsPublic && !f.IsNotSerialized) || f.GetCustomAttribute<SerializeField>() != null); }
+
+		/// <summary>A copy as Unity's Instantiate makes it: the game's components are new objects that get the
+		/// serialized fields; the stand-ins' own components keep all their values. Lists and arrays are copied.</summary>
+		static Component CopyComponent(Component c)
+		{
+			Type type = c.GetType();
+			if (type.Assembly == typeof(Object).Assembly)
+			{
+				Component copy = (Component)MemberwiseCopy(c);
+				foreach (FieldInfo f in Fields(type, typeof(Component))) f.SetValue(copy, CopyValue(f.GetValue(c), 1));
+				return copy;
+			}
+			Component made = (Component)Activator.CreateInstance(type, true);
+			foreach (FieldInfo f in Fields(type, typeof(MonoBehaviour)))
+				if (Serialized(f)) f.SetValue(made, CopyValue(f.GetValue(c), 1));
+			return made;
+		}
+
+		static object MemberwiseCopy(object o) { return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null); }
+
+		/// <summary>Lists and arrays become new ones; plain serializable objects in them are copied too.</summary>
+		static object CopyValue(object v, int depth)
+		{
+			if (v == null || v is Object || v is string || v.GetType().IsValueType || v is Delegate) return v;
+			if (v is Array)
+			{
+				Array a = (Array)((Array)v).Clone();
+				for (int i = 0; i < a.Length; i++) a.SetValue(CopyValue(a.GetValue(i), depth + 1), i);
+				return a;
+			}
+			if (v is IList && v.GetType().IsGenericType)
+			{
+				IList l = (IList)Activator.CreateInstance(v.GetType());
+				foreach (object e in (IList)v) l.Add(CopyValue(e, depth + 1));
+				return l;
+			}
+			if (depth < 4 && (v.GetType().IsSerializable || v.GetType().Assembly == typeof(Object).Assembly) && !(v is IDictionary))
+			{
+				object copy = MemberwiseCopy(v);
+				foreach (FieldInfo f in Fields(v.GetType(), null)) f.SetValue(copy, CopyValue(f.GetValue(v), depth + 1));
+				return copy;
+			}
+			return v;
+		}
+
+		/// <summary>Points references into the copied hierarchy at their copies, in the component and in the
+		/// lists, arrays and plain objects it holds.</summary>
 		static void Remap(Component c, Dictionary<Object, Object> map)
 		{
-			for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+			foreach (FieldInfo f in Fields(c.GetType(), typeof(Component)))
 			{
-				if (t.Assembly == typeof(Object).Assembly && t.Namespace == "UnityEngine") continue;
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					object v = f.GetValue(c);
-					if (v is Object)
-					{
-						Object m;
-						if (map.TryGetValue((Object)v, out m)) f.SetValue(c, m);
-					}
-					else if (v is Array && typeof(Object).IsAssignableFrom(v.GetType().GetElementType()))
-					{
-						Array a = (Array)((Array)v).Clone();
-						for (int i = 0; i < a.Length; i++)
-						{
-							Object m, e = (Object)a.GetValue(i);
-							if (e != null && map.TryGetValue(e, out m)) a.SetValue(m, i);
-						}
-						f.SetValue(c, a);
-					}
-					else if (v is IList && v.GetType().IsGenericType && typeof(Object).IsAssignableFrom(v.GetType().GetGenericArguments()[0]))
-					{
-						IList l = (IList)Activator.CreateInstance(v.GetType());
-						foreach (object e in (IList)v)
-						{
-							Object m;
-							l.Add(e is Object && map.TryGetValue((Object)e, out m) ? m : e);
-						}
-						f.SetValue(c, l);
-					}
-				}
+				if (f.DeclaringType.Assembly == typeof(Object).Assembly && f.DeclaringType.Namespace == "UnityEngine") continue;
+				f.SetValue(c, RemapValue(f.GetValue(c), map, 0));
 			}
+		}
+
+		static object RemapValue(object v, Dictionary<Object, Object> map, int depth)
+		{
+			Object m;
+			if (v is Object) return map.TryGetValue((Object)v, out m) ? m : v;
+			if (v == null || v is string || v.GetType().IsValueType || depth > 4 || v is Delegate || v is IDictionary) return v;
+			if (v is Array)
+			{
+				Array a = (Array)v;
+				for (int i = 0; i < a.Length; i++) a.SetValue(RemapValue(a.GetValue(i), map, depth + 1), i);
+			}
+			else if (v is IList)
+			{
+				IList l = (IList)v;
+				for (int i = 0; i < l.Count; i++) l[i] = RemapValue(l[i], map, depth + 1);
+			}
+			else if (v.GetType().IsSerializable || v.GetType().Assembly == typeof(Object).Assembly)
+				foreach (FieldInfo f in Fields(v.GetType(), null)) f.SetValue(v, RemapValue(f.GetValue(v), map, depth + 1));
+			return v;
 		}
 	}
 }

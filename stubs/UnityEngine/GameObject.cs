@@ -86,6 +86,8 @@ namespace UnityEngine
 		{
 			List<T> list = new List<T>();
 			foreach (Component c in components) if (c is T) list.Add((T)(object)c);
+			if (isPlaceholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract && !typeof(T).IsInterface)
+				while (list.Count < Engine.PlaceholderComponentCount) list.Add((T)(object)AddComponent(typeof(T)));
 			return list.ToArray();
 		}
 		public Component[] GetComponents(Type type)

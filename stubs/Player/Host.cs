@@ -1,0 +1,242 @@
+// The player: it does the host's part that Unity and the phone would do, and no more. It starts the game
+// server's stand-in on a free loopback port and points the game's settings at it, builds each scene from the
+// scene table (scenes.txt: the objects and components a scene starts with), runs frames, and carries out the
+// typed commands (frames, scene, tap, call, input, screen, quit). Tests drive the same commands.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using StandIn;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Player
+{
+	public class Host : IDisposable
+	{
+		public const string FirstScene = "99_Loading";
+		readonly Dictionary<string, List<string>> scenes = new Dictionary<string, List<string>>();
+		readonly List<Assembly> assemblies = new List<Assembly>();
+		public readonly List<string> Reports = new List<string>();
+		public Action<string> OnReport = s => { };
+		public GameServer.Server Server { get; private set; }
+
+		/// <summary>Starts a run: the data folder holds the device's files (empty for a new install).</summary>
+		public Host(string dataFolder, TextWriter log = null)
+		{
+			Engine.Reset();
+			Engine.DataFolder = Path.GetFullPath(dataFolder);
+			Directory.CreateDirectory(Engine.DataFolder);
+			Engine.Log = log ?? TextWriter.Null;
+			Engine.Report = s => { Reports.Add(s); OnReport(s); };
+			assemblies.Add(typeof(LoadingManager).Assembly);
+			assemblies.Add(typeof(GameObject).Assembly);
+			ReadSceneTable(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "scenes.txt"));
+			Server = new GameServer.Server(0);
+			Server.Start();
+			PointSettingsAtServer();
+			Engine.SceneBuilder = BuildScene;
+			Engine.LoadScene(FirstScene);
+			Engine.Step();
+		}
+
+		void PointSettingsAtServer()
+		{
+			string folder = Path.Combine(Engine.DataFolder, "HostResources");
+			Directory.CreateDirectory(folder);
+			Settings.Write(folder, "http://127.0.0.1:" + Server.Port);
+			Engine.ResourceFolders.Clear();
+			Engine.ResourceFolders.Add(folder);
+		}
+
+		// ---- the scene table ----
+		void ReadSceneTable(string file)
+		{
+			List<string> current = null;
+			foreach (string raw in File.ReadAllLines(file))
+			{
+				string line = raw.Trim();
+				if (line.Length == 0 || line.StartsWith("//")) continue;
+				if (line.StartsWith("[") && line.EndsWith("]")) { scenes[line.Substring(1, line.Length - 2)] = current = new List<string>(); continue; }
+				if (current != null) current.Add(line);
+			}
+		}
+
+		public Type FindType(string name)
+		{
+			foreach (Assembly a in assemblies)
+			{
+				Type t = a.GetType(name);
+				if (t != null) return t;
+			}
+			foreach (Assembly a in assemblies)
+				foreach (Type t in a.GetTypes())
+					if (t.Name == name && !t.IsNested) return t;
+			return null;
+		}
+
+		/// <summary>Builds a scene: each line "Path/To/Object [#Tag] = Type, Type ..." makes the object and adds
+		/// its components; their serialized fields get placeholders.</summary>
+		void BuildScene(string name)
+		{
+			List<string> lines;
+			if (!scenes.TryGetValue(name, out lines)) { Engine.Report("scene " + name + " is not in the scene table"); return; }
+			foreach (string line in lines)
+			{
+				string[] parts = line.Split(new[] { '=' }, 2);
+				string left = parts[0].Trim(), tag = null;
+				int hash = left.IndexOf('#');
+				if (hash >= 0) { tag = left.Substring(hash + 1).Trim(); left = left.Substring(0, hash).Trim(); }
+				GameObject go = MakePath(left);
+				if (tag != null) go.tag = tag;
+				if (parts.Length < 2) continue;
+				foreach (string typeName in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
+				{
+					Type t = FindType(typeName);
+					if (t == null) { Engine.Report("scene table: no type " + typeName); continue; }
+					Component c = go.GetComponent(t) ?? go.AddComponent(t);
+					Engine.FillFields(c, 0);
+				}
+			}
+		}
+
+		static GameObject MakePath(string path)
+		{
+			Transform parent = null;
+			foreach (string part in path.Split('/'))
+			{
+				Transform found = null;
+				if (parent == null) { GameObject root = Engine.AllObjects().FirstOrDefault(o => o.transform.parent == null && o.name == part && o.activeInHierarchy); found = root == null ? null : root.transform; }
+				else foreach (Transform c in parent) if (c.name == part) { found = c; break; }
+				if (found == null) { found = new GameObject(part).transform; if (parent != null) found.SetParent(parent, false); }
+				parent = found;
+			}
+			return parent.gameObject;
+		}
+
+		// ---- commands ----
+		/// <summary>Carries out one typed command and returns what it prints.</summary>
+		public string Execute(string line)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) return "";
+			string arg = words.Length > 1 ? line.Trim().Substring(line.Trim().IndexOf(' ') + 1).Trim() : "";
+			switch (words[0])
+			{
+				case "frames": Frames(words.Length > 1 ? int.Parse(words[1]) : 1); return "";
+				case "scene": return Engine.LoadedScene;
+				case "tap": return Tap(arg);
+				case "call": return Call(arg);
+				case "input": return InputText(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
+				case "screen": return Screen();
+				case "quit": Engine.QuitRequested = true; return "";
+				default: return "unknown command " + words[0] + " (frames N, scene, tap NAME, call Class.Method [arg], input NAME TEXT, screen, quit)";
+			}
+		}
+
+		public void Frames(int n)
+		{
+			for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.Step();
+		}
+
+		static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+
+		/// <summary>The active object with that name or path; when several, the newest.</summary>
+		public GameObject Find(string name)
+		{
+			GameObject best = null;
+			foreach (GameObject go in Engine.ActiveObjects())
+			{
+				string path = PathOf(go.transform);
+				if (go.name == name || path == name || path.EndsWith("/" + name))
+					if (best == null || go.GetInstanceID() > best.GetInstanceID()) best = go;
+			}
+			return best;
+		}
+
+		string Tap(string name)
+		{
+			GameObject go = Find(name);
+			if (go == null) return "no active object named " + name;
+			Input.Tap(go);
+			Delivery.Tap(go);
+			return "tapped " + PathOf(go.transform);
+		}
+
+		string Call(string arg)
+		{
+			string[] parts = arg.Split(new[] { ' ' }, 2);
+			int dot = parts[0].LastIndexOf('.');
+			if (dot < 0) return "call Class.Method [arg]";
+			string typeName = parts[0].Substring(0, dot), method = parts[0].Substring(dot + 1);
+			Type t = FindType(typeName);
+			if (t == null) return "no type " + typeName;
+			Component c = Object.FindObjectOfType(t) as Component;
+			if (c == null) return "no live " + typeName;
+			MethodInfo m = Engine.FindMethod(t, method, parts.Length > 1 ? 1 : 0);
+			if (m == null) return "no method " + method;
+			object[] args = parts.Length > 1 ? new[] { ConvertArg(parts[1], m.GetParameters()[0].ParameterType) } : null;
+			try
+			{
+				object r = m.Invoke(m.IsStatic ? null : c, args);
+				if (r is IEnumerator && c is MonoBehaviour) ((MonoBehaviour)c).StartCoroutine((IEnumerator)r);
+			}
+			catch (Exception e) { Engine.Exception(typeName + "." + method, e); }
+			return "called " + typeName + "." + method;
+		}
+
+		static object ConvertArg(string s, Type t)
+		{
+			if (t.IsEnum) return Enum.Parse(t, s);
+			if (t == typeof(GameObject)) return GameObject.Find(s);
+			return Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		string InputText(string name, string text)
+		{
+			GameObject go = Find(name);
+			if (go == null) return "no active object named " + name;
+			UIInput input = go.GetComponent<UIInput>();
+			if (input == null) return name + " has no UIInput";
+			Delivery.Type(input, text);
+			return "input " + PathOf(go.transform) + " = " + text;
+		}
+
+		/// <summary>The scene's name and every active label's text, sprite and texture, and the objects a tap reaches.</summary>
+		public string Screen()
+		{
+			StringBuilder b = new StringBuilder("scene " + Engine.LoadedScene + "\n");
+			foreach (GameObject go in Engine.ActiveObjects())
+			{
+				string path = null;
+				foreach (Component c in go.GetComponents<Component>())
+				{
+					Behaviour be = c as Behaviour;
+					if (be != null && !be.enabled) continue;
+					string line = Describe(c);
+					if (line == null) continue;
+					path = path ?? PathOf(go.transform);
+					b.Append(line).Append("  ").Append(path).Append('\n');
+				}
+			}
+			return b.ToString().TrimEnd('\n');
+		}
+
+		static string Describe(Component c)
+		{
+			if (c is UILabel) return string.IsNullOrEmpty(((UILabel)c).text) ? null : "label   \"" + ((UILabel)c).text.Replace("\n", "\\n") + "\"";
+			if (c is UISprite) return string.IsNullOrEmpty(((UISprite)c).spriteName) ? null : "sprite  " + ((UISprite)c).spriteName;
+			if (c is UITexture) return ((UITexture)c).mainTexture == null ? null : "texture " + ((UITexture)c).mainTexture.name;
+			return null;
+		}
+
+		public void Dispose()
+		{
+			if (Server != null) Server.Stop();
+			Server = null;
+		}
+	}
+}
