@@ -27,6 +27,15 @@ public class CriSoundEffectManager : MonoBehaviour
     public List<int> CueControlForVoiceListCueID = new List<int>();
     public int nowPlayVoiceIndex = -1;
 
+    /// <summary>
+    /// ユニットボイスのキューID (バトルの覚醒・勝利ボイス14, 紹介ボイス16)
+    /// </summary>
+    public static class UnitVoiceType
+    {
+        public const int CALL_LVUP_00 = 14;
+        public const int CALL_LVUP_01 = 16;
+    }
+
 
 
     void Start()
@@ -135,16 +144,16 @@ public class CriSoundEffectManager : MonoBehaviour
     /// ボイスを再生する ここで再生するのは、ドロップ,ボス登場 showWord :ショーワード
     /// top,com,com2,com3 :ハロゲナイター
     /// </summary>
-    /// <param name="unitId"></param>
-    /// <param name="cueId"></param>
-    public static CriSoundEffectManager unitVoicePlayCueReturn(string unitId, int cueId)
+    /// <param name="id"></param>
+    /// <param name="type"></param>
+    public static CriSoundEffectManager unitVoicePlayCueReturn(string id, int type)
     {
-        string sheetName = "CueSheetUnitVoice_" + unitId;
+        string sheetName = "CueSheetUnitVoice_" + id;
         if (SoundEffectManager != null)
         {
             SoundEffectManager.atomSourceUnitVoice.cueSheet = sheetName;
-            SoundEffectManager.atomSourceUnitVoice.Play(cueId);
-            SoundEffectManager.atomSourceUnitVoice.cueName = cueId.ToString();
+            SoundEffectManager.atomSourceUnitVoice.Play(type);
+            SoundEffectManager.atomSourceUnitVoice.cueName = type.ToString();
         }
         return SoundEffectManager;
     }

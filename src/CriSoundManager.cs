@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using System.IO;
 
@@ -34,6 +33,30 @@ public class CriSoundManager : MonoBehaviour
     private static float maxVolume = 1.2f;
 
     public static List<CriAtomAcfInfo.AcbInfo> criwareAcbList = new List<CriAtomAcfInfo.AcbInfo>();
+
+    /// <summary>CueSheetSoundEffectのキューID: 9101 確定, 9104 閉じる, 9105 決定, 9106 キャンセル, 9107 ページ送り</summary>
+    public const int DEFINE_SE_DECIDE = 9105;
+    public const int DEFINE_SE_CANCEL = 9106;
+    public const int DEFINE_SE_CONFIRM = 9101;
+    public const int DEFINE_SE_UPDATE = 9105;
+
+    public enum SE
+    {
+        SE9104 = 9104,
+        SE9105 = 9105,
+        SE9106 = 9106,
+        SE9107 = 9107,
+    }
+
+    public static class SE_AIS
+    {
+        public const int SE_SYS_SCROLL = 9107;
+    }
+
+    public static class CueSheet
+    {
+        public const int SE_9105 = 9105;
+    }
 
     /// <summary>Start</summary>
     void Start()

@@ -134,3 +134,6 @@ public struct UniWebViewMessage {
     /// <value>The arguments.</value>
     public Dictionary<string, string> args { get; private set; }
 }
+
+/// <summary>The webview component; its stand-in is UniWebViewBase (stubs/UniWebView).</summary>
+public class UniWebView : UniWebViewBase<UniWebView, UniWebViewMessage> { }

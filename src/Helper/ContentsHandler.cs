@@ -18,7 +18,7 @@ namespace Helper
         /// <returns>ファイルCriLocalFilePath</returns>
         /// <param name="usmId">Usm identifier.</param>
         /// <param name="type">Type.</param>
-        public static string CriLocalFilePath(string usmId, string type, List<ContentsEntity.Contents> contentsList, string motionType)
+        public static string CriLocalFilePath(string usmId, string type, List<ContentsEntity.Contents> contentsList, string motionType = "")
 		{
 			string path = string.Empty;
             ContentsEntity.Contents contents = GetContentsList(usmId, type, contentsList, motionType);

@@ -3,8 +3,7 @@ using UnityEngine;
 using UniRx;
 using UniRx.Triggers;
 using CriMana;
-using CriWare;
-using Api.DomesticAffairsEntity;
+using static Api.DomesticAffairsEntity;
 using ViewLogic;
 using Api;
 

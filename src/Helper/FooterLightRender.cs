@@ -2,7 +2,6 @@ using UnityEngine;
 using UniRx;
 using UniRx.Triggers;
 using CriMana;
-using CriWare;
 using Api;
 
 namespace Helper

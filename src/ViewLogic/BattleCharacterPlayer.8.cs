@@ -1,6 +1,5 @@
 using Api;
 using ApplicationModel;
-using CriWare;
 using UnityEngine;
 
 namespace ViewLogic

@@ -723,9 +723,9 @@ namespace ViewLogic
                                                                                                 string.Empty);
                 // The unit's voice cue sheet is registered here. Close removes it by _unitId, so
                 // the same id must be used in both places.
-                CriSoundEffectManager.addUnitCueSheet(targetList : _contentsList,
-                                                      targetUnitId : unitParamEntity.unitId,
-                                                      voiceSe : true);
+                CriSoundEffectManager.addUnitCueSheet(contents_list : _contentsList,
+                                                      unitId : unitParamEntity.unitId,
+                                                      isSkillEntry : true);
                 // The background movie is chosen by attribute. For example, attributeId "2" looks
                 // for a contents entry whose org_name is exactly CharacterDetailBg_2.usm. If no
                 // entry matches, the previous _backUsmFilePath is kept, and that is empty after
