@@ -88,6 +88,7 @@ namespace StandIn
 			c.Attach(go);
 			go.components.Add(c);
 			if (c is Behaviour) behaviours.Add((Behaviour)c);
+			InitSerialized(c);
 			if (go.isPlaceholder) FillFields(c, go.placeholderDepth + 1);
 			if (go.activeInHierarchy) Wake(c);
 			return c;
@@ -464,6 +465,22 @@ namespace StandIn
 			return go.transform;
 		}
 
+		/// <summary>As Unity's serializer does for a new component: null serialized strings, lists, arrays and
+		/// plain serializable objects of the game's fields become empty ones.</summary>
+		static void InitSerialized(Component c)
+		{
+			foreach (FieldInfo f in Fields(c.GetType(), typeof(MonoBehaviour)))
+			{
+				if (f.DeclaringType.Assembly == typeof(Object).Assembly || !Serialized(f) || f.GetValue(c) != null) continue;
+				Type t = f.FieldType;
+				if (t == typeof(string)) f.SetValue(c, "");
+				else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+				else if (t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom(t))
+					f.SetValue(c, Activator.CreateInstance(t));
+			}
+		}
+
 		/// <summary>Gives each null serialized field of an engine-object type a placeholder named after it.</summary>
 		public static void FillFields(Component c, int depth)
 		{
@@ -474,7 +491,8 @@ namespace StandIn
 				{
 					if (f.IsInitOnly || f.IsLiteral) continue;
 					if (!(f.IsPublic && !f.IsNotSerialized) && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (f.GetValue(c) != null && !(f.GetValue(c) is Array && ((Array)f.GetValue(c)).Length == 0)) continue;
+					object now = f.GetValue(c);
+					if (now != null && !(now is ICollection && ((ICollection)now).Count == 0)) continue;
 					object v = PlaceholderFor(f.FieldType, f.Name, c.transform, depth);
 					if (v != null) f.SetValue(c, v);
 				}
