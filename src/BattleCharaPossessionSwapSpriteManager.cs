@@ -1,4 +1,3 @@
-using Constant;
 using Api;
 using ViewLogic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ButtonManager;
 using ViewLogic;
-using TableClasses;
 
 public class BattleGuardOKButton : MonoBehaviour {
 	

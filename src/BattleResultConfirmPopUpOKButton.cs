@@ -1,7 +1,6 @@
 using UnityEngine;
 using ViewLogic;
 using System.Collections;
-using Api.Entity;
 
 /// <summary>
 /// Sends the aura equip request and handles its result.

@@ -3,7 +3,7 @@ using System.Collections;
 using System;
 using ViewLogic;
 using System.Collections.Generic;
-using Api.QuestDungeonEntity;
+using static Api.QuestDungeonEntity;
 using Helper;
 using Extention;
 using System.IO;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Supporter.Utils.ResourceUtils;
-using Model;
 using ViewLogic;
 
 /// <summary>

@@ -1,14 +1,9 @@
 using System;
 using Api;
 using ButtonManager;
-using Extension;
-using Metronome;
 using UnityEngine;
 using Object = System.Object;
-using M4u;
 using Helper;
-using Supercharge;
-using RSG;
 using ViewLogic;
 
 

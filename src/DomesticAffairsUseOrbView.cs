@@ -1,5 +1,5 @@
 using UnityEngine;
-using Api.DomesticAffairsEntity;
+using static Api.DomesticAffairsEntity;
 
 /// <summary>
 /// 家政婦はオーブ使って完成ウインドウ制御するクラス

@@ -3,8 +3,8 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using ViewLogic;
-using Api.ContentsEntity;
-using Api.RecomendInfoEntity;
+using static Api.ContentsEntity;
+using static Api.RecomendInfoEntity;
 using Helper;
 using Extention;
 

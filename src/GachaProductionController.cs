@@ -6,11 +6,9 @@ using System.Linq;
 using System.IO;
 using CriMana;
 using Api;
-using Api.ContentsEntity;
+using static Api.ContentsEntity;
 using Extention;
 using Helper;
-using Stage.UI;
-using Command;
 using ViewLogic;
 
 public class GachaProductionController : SingletonMonoBehaviourFast<GachaProductionController>

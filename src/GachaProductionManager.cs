@@ -7,11 +7,10 @@ using System.Collections.Generic;
 using System.Threading;
 using UnityEngine;
 using Helper;
-using GameSetting;
 using ViewLogic;
 using Extention;
-using Api.ContentsEntity;
-using Api.GachaPullEntity;
+using static Api.ContentsEntity;
+using static Api.GachaPullEntity;
 using Debug = UnityEngine.Debug;
 
 public class GachaProductionManager : SingletonMonoBehaviourFast<GachaProductionManager>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Api.GachaEntity;
-using Api.GachaPullEntity;
+using static Api.GachaEntity;
+using static Api.GachaPullEntity;
 
 
 /// <summary>

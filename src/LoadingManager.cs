@@ -8,7 +8,6 @@ using Api;
 using UnityEngine;
 using Helper;
 using ViewLogic;
-using SimpleJSON;
 
 public class LoadingManager : SingletonMonoBehaviourFast<LoadingManager>
 {

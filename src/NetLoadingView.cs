@@ -1,5 +1,3 @@
-using Common.Enum;
-using Network;
 using UnityEngine;
 using ViewLogic;
 

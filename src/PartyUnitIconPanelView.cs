@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Api.ContentsEntity;
-using Api.UnitInfoEntity;
+using static Api.ContentsEntity;
+using static Api.UnitInfoEntity;
 using ButtonManager;
 using Helper;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using ViewLogic;
 using Extention;
 using Api;
-using Cloud;
 
 /// <summary>
 /// A promo banner. _bannerTypeId picks its target: type 2 opens an event quest, and the other

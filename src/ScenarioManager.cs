@@ -4,11 +4,11 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Api.StoryBoardEntity;
+using static Api.StoryBoardEntity;
 using Helper;
 using Extention;
 using ViewLogic;
-using Api.ContentsEntity;
+using static Api.ContentsEntity;
 
 public class ScenarioManager : SingletonMonoBehaviourFast<ScenarioManager>
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Api.TutorialEntity;
+using static Api.TutorialEntity;
 using Extention;
 
 /// <summary>

@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Api.UnitInfoEntity;
-using Api.ContentsEntity;
-using Api.AuraEntity;
+using static Api.UnitInfoEntity;
+using static Api.ContentsEntity;
+using static Api.AuraEntity;
 using Helper;
 using ViewLogic;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Api;
-using Model;
 using Constants;
 using Helper;
 

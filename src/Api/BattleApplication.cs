@@ -2,8 +2,6 @@ using Api;
 using EnvironmentSetting;
 using Extention;
 using UnityEngine;
-using UnityEngine.Networking;
-using UnityEngine.UI;
 using static Api.BattleApplication;
 
 namespace Api

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Api;
 using UnityEngine;
 using Extention;
-using UnityEngine.UI;
 using ViewLogic;
 
 namespace Api

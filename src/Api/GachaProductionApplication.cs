@@ -1,7 +1,7 @@
 using Api;
 using UnityEngine;
 using Extention;
-using static ViewLogic.GachaProductionController;
+using static GachaProductionController;
 using static Api.GachaPullEntity;
 using ViewLogic;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using Api;
 using UnityEngine;
 using Extention;
-using UnityEngine.UI;
 using System.Collections.Generic;
 
 namespace Api

@@ -5,7 +5,6 @@ using Extention;
 using ViewLogic;
 using Api;
 
-using Live2DModelViewer;
 
 namespace Api
 {

@@ -4,7 +4,6 @@ using Helper;
 using Extention;
 using ViewLogic;
 
-using Live2DModelViewer;
 
 namespace Api
 {

@@ -4,8 +4,6 @@ using Helper;
 using Extention;
 using ViewLogic;
 
-using Live2DModelViewer;
-using Entity;
 
 namespace Api
 {

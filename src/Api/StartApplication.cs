@@ -1,14 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Security.Cryptography;
-using Background;
 using Extention;
 using Helper;
-using UserDeviceEntity;
+using static Api.UserDeviceEntity;
 using Api;
 using TORVATRA;
-using ApiErrorEntity;
-using InAppPurchaseEntity;
+using static Api.ApiErrorEntity;
+using static Api.InAppPurchaseEntity;
 
 
 namespace Api

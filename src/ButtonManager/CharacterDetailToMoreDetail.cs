@@ -1,6 +1,5 @@
 using UnityEngine;
 using ViewLogic;
-using SortAndFilter;
 
 namespace ButtonManager
 {

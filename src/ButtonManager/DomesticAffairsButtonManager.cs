@@ -1,13 +1,7 @@
 using Api;
 using ButtonManager;
-using Core.Enum;
-using Core.Enum.DomesticArfairs;
-using GameStates;
 using Helper;
-using Partial.Layers;
-using SDataManager;
 using UnityEngine;
-using UsmLib;
 using ViewLogic;
 
 

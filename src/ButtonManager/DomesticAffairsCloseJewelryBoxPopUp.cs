@@ -1,4 +1,3 @@
-using Core.Enum;
 using UnityEngine;
 using ViewLogic;
 

@@ -1,4 +1,3 @@
-using Core.Enum;
 using Helper;
 using UnityEngine;
 using ViewLogic;

@@ -5,7 +5,7 @@ namespace ButtonManager
 	using ViewLogic;
 	using Extention;
 	using System.Collections.Generic;
-	using Api.ContentsEntity;
+	using static Api.ContentsEntity;
 
 	/// <summary>
 	/// Fills one friend or follower row: level, name, last login, follow arrows, follow button

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Api;
-using GameDatas;
 using ViewLogic;
 using Extention;
 

@@ -4,7 +4,6 @@ using System.Collections;
 using UnityEngine;
 using Api;
 
-using GameDatas;
 using ViewLogic;
 using Helper;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Client;
-using Constant;
 using ViewLogic;
 
 namespace ButtonManager

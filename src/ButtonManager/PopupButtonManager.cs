@@ -1,7 +1,6 @@
 using UnityEngine;
 using ViewLogic;
 using Extention;
-using xxHashLib;
 
 namespace ButtonManager
 {

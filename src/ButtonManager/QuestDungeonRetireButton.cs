@@ -2,7 +2,6 @@ using UnityEngine;
 using Helper;
 using ViewLogic;
 using Extention;
-using ConstValue;
 
 namespace ButtonManager {
 	public class QuestDungeonRetireButton : MonoBehaviour {

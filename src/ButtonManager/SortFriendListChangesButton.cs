@@ -1,5 +1,4 @@
 using UnityEngine;
-using OSNet;
 using Api;
 using MiniJSON;
 using ViewLogic;

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using Helper;
-using GameDatas;
 using Api;
 using ViewLogic;
 using Extention;

@@ -1,4 +1,4 @@
-using Api.UnitInfoEntity;
+using static Api.UnitInfoEntity;
 using UnityEngine;
 using ViewLogic;
 

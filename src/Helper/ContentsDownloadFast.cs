@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Threading;
-using Api.ContentsEntity;
+using static Api.ContentsEntity;
 using Extention;
 
 

@@ -4,7 +4,7 @@ using UniRx;
 using UniRx.Triggers;
 using CriMana;
 using CriWare;
-using Api.DomesticAffairsEntity;
+using static Api.DomesticAffairsEntity;
 using ViewLogic;
 using Api;
 

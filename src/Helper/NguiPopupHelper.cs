@@ -5,7 +5,6 @@ namespace Helper
 {
     using UnityEngine;
     using Object = UnityEngine.Object;
-    using Productions;
 
     /// <summary>
     /// Finds or creates the one shared popup tagged NGUI_COMMON_POPUP, then activates and fills in

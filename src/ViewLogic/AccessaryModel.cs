@@ -1,10 +1,9 @@
 namespace ViewLogic
 {
-    using Api.UserStatusEntity;
+    using static Api.UserStatusEntity;
     using Helper;
     using System.Collections.Generic;
     using UnityEngine;
-    using UnityEngine.SocialPlatforms;
 
     public class AccessaryModel : SingletonMonoBehaviourFast<AccessaryModel>
     {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ViewLogic.Extention;
+using Extention;
 using Api;
 
 namespace ViewLogic

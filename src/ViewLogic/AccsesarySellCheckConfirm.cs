@@ -1,7 +1,6 @@
 namespace ViewLogic
 {
     using UnityEngine;
-    using SysPlayerPrefs = global::Constants.PlayerPrefsUtility;
 
     /// <summary>
     /// Confirmation dialog for one accessory: picture, name, sale price, two add-effect lines and

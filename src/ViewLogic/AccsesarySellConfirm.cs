@@ -1,7 +1,6 @@
 namespace ViewLogic
 {
     using UnityEngine;
-    using SysPlayerPrefs = global::Constants.PlayerPrefsUtility;
     using System.Collections.Generic;
 
     /// <summary>

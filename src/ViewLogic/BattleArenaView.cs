@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Api.ContentsEntity;
-using Api.BattleArenaEntity;
-using Api.DeckEntity;
+using static Api.ContentsEntity;
+using static Api.BattleArenaEntity;
+using static Api.DeckEntity;
 using Helper;
 
 namespace ViewLogic

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Extention;
-using Api.BattleArenaEntity;
+using static Api.BattleArenaEntity;
 
 namespace ViewLogic
 {

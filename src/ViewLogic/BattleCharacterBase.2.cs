@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Stores;
-using DeckModel;
-using Multiplayer;
 
 namespace ViewLogic
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Effect;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace ViewLogic
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Api;
-using Api.QuestDungeonEntity;
+using static Api.QuestDungeonEntity;
 using Helper;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DataContext;
 using Api;
 
 namespace ViewLogic

@@ -1,12 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using ViewLogic;
-using Stores;
-using EventLogic;
-using UI;
-using Master;
 using Api;
-using Define;
 
 namespace ViewLogic
 {

@@ -2,9 +2,7 @@ using System.Xml.Serialization;
 using System.Security.Cryptography;
 using BattleDefine;
 using ButtonManager;
-using UI.Lib;
 using UnityEngine;
-using UnityEngine.UI;
 namespace ViewLogic
 {
 	public partial class BattleCharacterEnemy : BattleCharacterBase { 

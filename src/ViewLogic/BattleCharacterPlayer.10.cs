@@ -1,7 +1,4 @@
 using UnityEngine;
-using Utility;
-using ViewLogic.WorldMap;
-using ViewLogic.TileEditor;
 
 namespace ViewLogic
 {

@@ -1,11 +1,8 @@
 namespace ViewLogic
 {
 	using System.Collections.Generic;
-	using BattleState;
-	using BattleState.View;
 	using ButtonManager;
 	using UnityEngine;
-	using XMLManager;
 
 	public partial class BattleCharacterPlayer : BattleCharacterBase
 	{

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Helper;
-using GameParameter;
 
 namespace ViewLogic
 {

@@ -1,5 +1,4 @@
 using Api;
-using ApplicationModel;
 using CriWare;
 using UnityEngine;
 

@@ -1,9 +1,4 @@
 using UnityEngine;
-using Common.Enum;
-using Common.Log;
-using Raltero;
-using ObjectExtensions;
-using Stubb.Character;
 using Helper;
 
 namespace ViewLogic

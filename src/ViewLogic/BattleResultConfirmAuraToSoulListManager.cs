@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Api;
 using Helper;
-using Constant;
 
 namespace ViewLogic
 {

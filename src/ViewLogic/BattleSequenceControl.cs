@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Helper;
 using ButtonManager;
 using Api;
-using Message;
 
 namespace ViewLogic
 {

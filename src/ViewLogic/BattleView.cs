@@ -2,11 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ButtonManager;
-using Library;
 using System;
 using Api;
 using Extention;
-using CommonPrefab;
 
 namespace ViewLogic
 {

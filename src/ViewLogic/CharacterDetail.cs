@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Api.AuraEntity;
-using Api.ContentsEntity;
-using Api.DeckEntity;
-using Api.QuestInfoEntity;
-using Api.UnitInfoEntity;
-using Api.UserFriendEntity;
+using static Api.AuraEntity;
+using static Api.ContentsEntity;
+using static Api.DeckEntity;
+using static Api.QuestInfoEntity;
+using static Api.UnitInfoEntity;
+using static Api.UserFriendEntity;
 using CriMana;
 using UnityEngine;
 

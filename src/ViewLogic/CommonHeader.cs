@@ -1,6 +1,5 @@
 using Api;
 using Helper;
-using Network;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using Api;
 using Extention;
 using UnityEngine;
-using Web;
 using ButtonManager;
 using Helper;
 

@@ -1,6 +1,6 @@
 namespace ViewLogic{
 using UnityEngine;
-using Api.DomesticAffairsEntity;
+using static Api.DomesticAffairsEntity;
 using System;
 
 /// <summary>

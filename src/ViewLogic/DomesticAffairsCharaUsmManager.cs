@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Api.DomesticAffairsEntity;
+using static Api.DomesticAffairsEntity;
 
   public class DomesticAffairsCharaUsmManager : SingletonMonoBehaviourFast<DomesticAffairsCharaUsmManager> {
 

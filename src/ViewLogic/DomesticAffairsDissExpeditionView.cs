@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using ButtonManager;
 using System;
 using System.Linq;
-using Api.UnitInfoEntity;
+using static Api.UnitInfoEntity;
 using Api;
 using Constants;
 using ViewLogic;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Api;
 using ButtonManager;
-using Api.DomesticAffairsEntity;
+using static Api.DomesticAffairsEntity;
 
 namespace ViewLogic
 {

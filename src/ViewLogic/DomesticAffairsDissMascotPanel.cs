@@ -1,6 +1,6 @@
 using UnityEngine;
 using Api;
-using Api.DomesticAffairsEntity;
+using static Api.DomesticAffairsEntity;
 using ButtonManager;
 
 namespace ViewLogic

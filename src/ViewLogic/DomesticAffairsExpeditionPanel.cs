@@ -1,7 +1,7 @@
 using UnityEngine;
 using Api;
 using ButtonManager;
-using Api.DomesticAffairsEntity;
+using static Api.DomesticAffairsEntity;
 
 namespace ViewLogic
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Api;
-using Api.DomesticAffairsEntity;
+using static Api.DomesticAffairsEntity;
 using Helper;
 
 namespace ViewLogic

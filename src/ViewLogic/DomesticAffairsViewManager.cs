@@ -3,7 +3,7 @@ namespace ViewLogic {
 	using UnityEngine;
 	using System.Collections;
 	using System.Collections.Generic;
-	using Api.DomesticAffairsEntity;
+	using static Api.DomesticAffairsEntity;
 
 	/// <summary>
 	/// 家政婦は見たホームのメインシーンマネージャー

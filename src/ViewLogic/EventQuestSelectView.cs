@@ -1,5 +1,4 @@
 using Api;
-using DG.Tweening;
 using Helper;
 using UnityEngine;
 namespace ViewLogic

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Text;
 
-using ModelColumn;
 using Api;
 
 namespace ViewLogic

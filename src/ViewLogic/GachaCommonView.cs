@@ -1,7 +1,6 @@
 using UnityEngine;
 using Api;
-using Api.GachaEntity;
-using Api.BannerEntity;
+using static Api.GachaEntity;
 using Helper;
 using ButtonManager;
 

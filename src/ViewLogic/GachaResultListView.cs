@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Api;
-using Api.GachaPullEntity;
+using static Api.GachaPullEntity;
 using Helper;
 
 namespace ViewLogic{

@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Helper;
-using Api.GachaEntity;
-using Api.ContentsEntity;
-using Api.InAppPurchaseEntity;
+using static Api.GachaEntity;
+using static Api.ContentsEntity;
+using static Api.InAppPurchaseEntity;
 
 /// <summary>
 /// ガチャショップのアイテムの表示処理をします。

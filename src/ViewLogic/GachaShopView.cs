@@ -1,6 +1,6 @@
 using UnityEngine;
-using Api.GachaEntity;
-using Api.InAppPurchaseEntity;
+using static Api.GachaEntity;
+using static Api.InAppPurchaseEntity;
 
 /// <summary>
 /// ガチャショップ画面の表示処理を担当します。

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DataController;
-using Api.UserConfigEntity;
-using ConstantsClass;
-using Api.InAppPurchaseEntity;
+using static Api.InAppPurchaseEntity;
 
 namespace ViewLogic {
 /// <summary>

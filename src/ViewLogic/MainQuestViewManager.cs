@@ -4,7 +4,6 @@ using ButtonManager;
 using Api;
 using Extention;
 using Helper;
-using Cloud;
 
 
 namespace ViewLogic

@@ -1,8 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Api.ContentsEntity;
-using Api.QuestDungeonEntity;
+using static Api.ContentsEntity;
+using static Api.QuestDungeonEntity;
 using Extention;
 using UnityEngine;
 

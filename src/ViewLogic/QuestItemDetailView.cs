@@ -1,10 +1,6 @@
 using UnityEngine;
-using Api.Status;
-using Controller;
 using Helper;
-using AppMobile.Loader;
-using Api.ItemInfoEntity;
-using Transaction;
+using static Api.ItemInfoEntity;
 
 namespace ViewLogic
 {

@@ -1,10 +1,6 @@
 using UnityEngine;
-using Api.Status;
-using Controller;
 using Helper;
-using AppMobile.Loader;
-using Api.QuestInfoEntity;
-using Transaction;
+using static Api.QuestInfoEntity;
 
 namespace ViewLogic
 {

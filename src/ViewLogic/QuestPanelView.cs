@@ -1,5 +1,4 @@
 using Api;
-using Garmelin.MasterEntity;
 using UnityEngine;
 
 namespace ViewLogic

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Api.QuestInfoEntity;
+using static Api.QuestInfoEntity;
 
 
 namespace ViewLogic

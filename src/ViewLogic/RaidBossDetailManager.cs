@@ -1,7 +1,4 @@
-using Api.FriendsEntity;
-using Api.RaidBossBattleEntity;
-using Api.RaidBossDeckEntity;
-using Api.RankingEntity;
+using static Api.RaidBossBattleEntity;
 using Helper;
 using UnityEngine;
 

@@ -1,8 +1,6 @@
-using Api.MaterialListEntity;
-using Api.RaidBossBattleEntity;
+using static Api.MaterialListEntity;
+using static Api.RaidBossBattleEntity;
 using Helper;
-using Master;
-using DrasaTia;
 using UnityEngine;
 
 

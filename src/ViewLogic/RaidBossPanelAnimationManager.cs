@@ -1,7 +1,5 @@
-using DrasaTia;
 using UnityEngine;
 using Helper;
-using Api.UserEntity;
 using ViewLogic;
 using Api;
 

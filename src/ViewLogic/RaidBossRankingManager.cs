@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Api.ContentsEntity;
+using static Api.ContentsEntity;
 using Helper;
-using Master;
-using DrasaTia;
 using UnityEngine;
 
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Api.RaidBossBattleEntity;
+using static Api.RaidBossBattleEntity;
 using Extention;
 using Helper;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using Api;
-using DrasaTia;
 using UnityEngine;
-using Api.RaidBossBattleEntity;
+using static Api.RaidBossBattleEntity;
 
 namespace ViewLogic
 {

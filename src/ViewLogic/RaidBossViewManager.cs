@@ -1,9 +1,6 @@
 using Api;
-using Core.ResourceData;
-using EventLogic;
 using Extention;
 using Helper;
-using MasterData;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

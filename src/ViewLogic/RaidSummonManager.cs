@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Api;
-using Api.ContentsEntity;
+using static Api.ContentsEntity;
 
 namespace ViewLogic
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Api.ScratchBoardEntity;
-using Api.ContentsEntity;
+using static Api.ScratchBoardEntity;
+using static Api.ContentsEntity;
 
 namespace ViewLogic
 {

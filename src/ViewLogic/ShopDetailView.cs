@@ -1,7 +1,7 @@
 using UnityEngine;
-using Api.ItemInfoEntity;
-using Api.ShopEntity;
-using Api.UserInfoEntity;
+using static Api.ItemInfoEntity;
+using static Api.ShopEntity;
+using static Api.UserInfoEntity;
 using Helper;
 
 namespace ViewLogic

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Helper;
-using Api.ShopEntity;
+using static Api.ShopEntity;
 
 namespace ViewLogic
 {

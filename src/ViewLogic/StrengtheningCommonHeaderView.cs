@@ -1,5 +1,5 @@
 using UnityEngine;
-using Api.StrengtheningEntity;
+using static Api.StrengtheningEntity;
 
 namespace ViewLogic {
     public class StrengtheningCommonHeaderView : SingletonMonoBehaviourFast<StrengtheningCommonHeaderView> {

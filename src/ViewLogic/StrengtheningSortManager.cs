@@ -1,6 +1,4 @@
 using UnityEngine;
-using Cute;
-using MasterData;
 
 namespace ViewLogic
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FingerGestures;
 using Helper;
 using UnityEngine;
 using Api;

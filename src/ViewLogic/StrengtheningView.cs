@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Api.UnitInfoEntity;
-using Api.ContentsEntity;
-using Api.WeaponInfoEntity;
+using static Api.UnitInfoEntity;
+using static Api.ContentsEntity;
+using static Api.WeaponInfoEntity;
 
 namespace ViewLogic
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using Api.UnitInfoEntity;
-using Api.StrengtheningEntity;
+using static Api.UnitInfoEntity;
+using static Api.StrengtheningEntity;
 
 namespace ViewLogic
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
-using Api.StrengtheningEntity;
-using Api.ContentsEntity;
+using static Api.StrengtheningEntity;
+using static Api.ContentsEntity;
 
 namespace ViewLogic
 {

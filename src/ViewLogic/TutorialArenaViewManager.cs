@@ -1,8 +1,8 @@
 using UnityEngine;
 using Helper;
 using Extention;
-using Api.ContentsEntity;
-using Api.TutorialEntity;
+using static Api.ContentsEntity;
+using static Api.TutorialEntity;
 
 namespace ViewLogic
 {

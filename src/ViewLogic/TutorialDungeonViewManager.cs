@@ -1,9 +1,7 @@
 namespace ViewLogic
 {
-	using SingletonMonoBehaviourFast;
 	using Extention;
 	using UnityEngine;
-	using mcrs;
 	using AnimationOrTween;
 
 	/// <summary>

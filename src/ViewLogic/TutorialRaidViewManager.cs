@@ -3,8 +3,8 @@ namespace ViewLogic
 	using UnityEngine;
 	using System;
 	using Extention;
-	using Api.ContentsEntity;
-	using Api.TutorialEntity;
+	using static Api.ContentsEntity;
+	using static Api.TutorialEntity;
 
 	/// <summary>
 	/// Shows the "abyss" intro images in intro_id order, one per NextStep, then saves the flag and

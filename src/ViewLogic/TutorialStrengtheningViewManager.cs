@@ -3,8 +3,8 @@ namespace ViewLogic
 	using UnityEngine;
 	using System;
 	using Extention;
-	using Api.ContentsEntity;
-	using Api.TutorialEntity;
+	using static Api.ContentsEntity;
+	using static Api.TutorialEntity;
 
 	/// <summary>
 	/// Same flow as the raid tutorial, but for the "soul" intro pages from the strengthening

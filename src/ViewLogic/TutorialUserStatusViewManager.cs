@@ -3,8 +3,8 @@ namespace ViewLogic
 	using UnityEngine;
 	using System;
 	using Extention;
-	using Api.ContentsEntity;
-	using Api.TutorialEntity;
+	using static Api.ContentsEntity;
+	using static Api.TutorialEntity;
 
 	/// <summary>
 	/// Shared by several status screens: the saved flag key and the intro_key come from the caller,

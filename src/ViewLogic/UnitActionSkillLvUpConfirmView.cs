@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using CommonHelper;
-using GameEvent;
-using Models;
 using System.Linq;
-using Facade;
 
 using Helper;
 using Api;
-using Extensions;
 
 namespace ViewLogic
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
-using Api.UnitInfoEntity;
+using static Api.UnitInfoEntity;
 using System.Collections.Generic;
-using ModelView;
 
 namespace ViewLogic
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Api.UserStatusEntity;
+using static Api.UserStatusEntity;
 
 namespace ViewLogic
 {

@@ -1,11 +1,9 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using Extention;
-using Apiaccesser;
-using Api.UserStatusEntity;
-using Api.ContentsEntity;
+using static Api.UserStatusEntity;
+using static Api.ContentsEntity;
 
 namespace ViewLogic
 {

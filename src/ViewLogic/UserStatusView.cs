@@ -1,7 +1,6 @@
 using UnityEngine;
 using ViewLogic;
 using UniRx;
-using Helper.NguiHelper;
 
 namespace ViewLogic
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ViewLogic;
-using Helper.EnumUtil;
 
 namespace ViewLogic
 {

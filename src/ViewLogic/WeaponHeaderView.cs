@@ -1,5 +1,5 @@
 using Api;
-using Api.StrengtheningEntity;
+using static Api.StrengtheningEntity;
 using System.Collections.Generic;
 using UnityEngine;
 

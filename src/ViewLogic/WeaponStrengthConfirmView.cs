@@ -1,10 +1,10 @@
 using UnityEngine;
-using Api.MaterialListEntity;
+using static Api.MaterialListEntity;
 using System.Collections.Generic;
-using Api.UserInfoEntity;
-using Api.ContentsEntity;
-using Api.WeaponInfoEntity;
-using Api.StrengtheningEntity;
+using static Api.UserInfoEntity;
+using static Api.ContentsEntity;
+using static Api.WeaponInfoEntity;
+using static Api.StrengtheningEntity;
 
 namespace ViewLogic
 {
