@@ -1,5 +1,4 @@
 using Api;
-using ApplicationModel;
 using UnityEngine;
 
 namespace ViewLogic

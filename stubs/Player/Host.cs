@@ -78,12 +78,14 @@ namespace Player
 			return null;
 		}
 
-		/// <summary>Builds a scene: each line "Path/To/Object [#Tag] = Type, Type ..." makes the object and adds
-		/// its components; their serialized fields get placeholders.</summary>
+		/// <summary>Builds a scene: each line "Path/To/Object [#Tag] = Type, Type ..." of the scene's section (after
+		/// those of the [*] section, which every scene has) makes the object and adds its components; their
+		/// serialized fields get placeholders.</summary>
 		void BuildScene(string name)
 		{
-			List<string> lines;
+			List<string> lines, common;
 			if (!scenes.TryGetValue(name, out lines)) { Engine.Report("scene " + name + " is not in the scene table"); return; }
+			if (scenes.TryGetValue("*", out common)) lines = common.Concat(lines).ToList();
 			foreach (string line in lines)
 			{
 				string[] parts = line.Split(new[] { '=' }, 2);
@@ -131,9 +133,12 @@ namespace Player
 				case "tap": return Tap(arg);
 				case "call": return Call(arg);
 				case "input": return InputText(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
+				case "longpress": return Gesture(arg, go => FingerGestures.LongPress(go));
+				case "swipe": return Swipe(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
+				case "drag": return Drag(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
 				case "screen": return Screen();
 				case "quit": Engine.QuitRequested = true; return "";
-				default: return "unknown command " + words[0] + " (frames N, scene, tap NAME, call Class.Method [arg], input NAME TEXT, screen, quit)";
+				default: return "unknown command " + words[0] + " (frames N, scene, tap NAME, longpress NAME, swipe NAME Left|Right|Up|Down, drag NAME DX,DY, call Class.Method [arg], input NAME TEXT, screen, quit)";
 			}
 		}
 
@@ -157,13 +162,42 @@ namespace Player
 			return best;
 		}
 
+		/// <summary>A touch on the object: NGUI's press and click (which land after UICamera.TapTime, so the
+		/// frames until then run), FingerGestures' tap, and the press that Input and raycasts see.</summary>
 		string Tap(string name)
 		{
 			GameObject go = Find(name);
 			if (go == null) return "no active object named " + name;
+			string path = PathOf(go.transform);
 			Input.Tap(go);
-			Delivery.Tap(go);
-			return "tapped " + PathOf(go.transform);
+			FingerGestures.Tap(go);
+			UICamera.Tap(go);
+			Frames((int)Math.Ceiling(UICamera.TapTime / Engine.FrameTime) + 1);
+			return "tapped " + path;
+		}
+
+		string Gesture(string name, Func<GameObject, bool> deliver)
+		{
+			GameObject go = Find(name);
+			if (go == null) return "no active object named " + name;
+			deliver(go);
+			Frames(1);
+			return "done on " + PathOf(go.transform);
+		}
+
+		string Swipe(string name, string direction)
+		{
+			FingerGestures.SwipeDirection d;
+			if (!Enum.TryParse(direction, true, out d)) return "swipe NAME Left|Right|Up|Down";
+			return Gesture(name, go => FingerGestures.Swipe(go, d));
+		}
+
+		string Drag(string name, string move)
+		{
+			string[] xy = move.Split(',');
+			if (xy.Length != 2) return "drag NAME DX,DY";
+			Vector2 v = new Vector2(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture));
+			return Gesture(name, go => FingerGestures.Drag(go, v));
 		}
 
 		string Call(string arg)
@@ -199,9 +233,8 @@ namespace Player
 		{
 			GameObject go = Find(name);
 			if (go == null) return "no active object named " + name;
-			UIInput input = go.GetComponent<UIInput>();
-			if (input == null) return name + " has no UIInput";
-			Delivery.Type(input, text);
+			if (!UIInput.TypeAndSubmit(go, text)) return name + " has no UIInput";
+			Frames(1);
 			return "input " + PathOf(go.transform) + " = " + text;
 		}
 
