@@ -20,5 +20,16 @@ namespace Api
 			public string file_size;
 			public string file_hash;
 		}
+
+		/// <summary>
+		/// file_type_id の値（ContentsHandler の種別番号と同じ）
+		/// </summary>
+		public enum FILE_TYPE_ID
+		{
+			SOUND_MOVIE = 321,
+			BATTLE_BG = 322,
+			ShopIcon = 363,
+			MAIN_CHARACTOR = 373,
+		}
 	}	
 }

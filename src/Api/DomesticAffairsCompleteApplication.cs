@@ -23,7 +23,7 @@ namespace Api
 				string _eCode = Extention.CommonPlayerPrefs.CommonGetString("531vvvf8z2d1dfd67d4ddg92470eg27d");
 	    		if(_eCode != string.Empty)
 	    		{
-					this._userId = new Api.AES256Cipher().AES_decrypt(_eCode, "");
+					this._userId = new AES256Cipher().AES_decrypt(_eCode, "");
 	    		}
 				if(_userId == string.Empty)
 				{

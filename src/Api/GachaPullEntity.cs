@@ -74,6 +74,8 @@ namespace Api
 			public string file_name;
 			public string cue_id;
 			public string voice_id;
+			public string scene_a;
+			public string scene_b;
 		}
 
 		/// <summary>

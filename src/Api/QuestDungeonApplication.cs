@@ -53,11 +53,11 @@ namespace Api
 				(
 					"API_DATA_REQUEST_URI",
 				_apiProperty.ApiPostSendValue(_dataToSend,"user_quest_start"),
-					success: (res) =>
+					onResponseRequest: (res) =>
 					{
 						this.QuestDungeonReqestCallBack(res);
 					},
-					error: (errorRes) =>
+					onErrorResponseRequest: (errorRes) =>
 					{
 						this.OnApiError(errorRes);
 					}

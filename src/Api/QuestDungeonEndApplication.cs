@@ -53,11 +53,11 @@ namespace Api
 			var request = new	DataSourceProxyRequest <QuestDungeonEndEntity.QuestDungeonEnd>(
 				"API_DATA_REQUEST_URI",
 				_apiProperty.ApiPostSendValue(_dataToSend,"user_quest_end"),
-				success: (res) =>
+				onResponseRequest: (res) =>
 				{
 					this.QuestDungeonEndReqestCallBack(res);
 				},
-				error: (errorRes) =>
+				onErrorResponseRequest: (errorRes) =>
 				{
 					this.OnApiError(errorRes);
 				});

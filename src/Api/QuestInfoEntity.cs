@@ -254,5 +254,34 @@ namespace Api {
 		public class UnitNgInfo {
 			public string		unit_id;
 		}
+
+		/// <summary>
+		/// reward_type_id の値（ログインボーナス・プレゼントと同じ番号）
+		/// </summary>
+		public enum REWARD_TYPE {
+			STAMINA_POINT	= 1,	//流星石
+			ALGIN_POINT		= 2,	//種石
+			UNIT_STAMP		= 3,	//聖晶片
+			UNIT			= 4,
+			ITEM			= 5,
+			SKILL_ITEM		= 6,	//カード
+			ORB				= 7,
+			COIN			= 8,
+		}
+
+		/// <summary>
+		/// mode_id の値
+		/// </summary>
+		public enum QUEST_GROUP {
+			MAIN_QUEST		= 1,
+		}
+
+		/// <summary>
+		/// active_sub_skill_open_flag の値
+		/// </summary>
+		public enum SUB_SKILL_OPEN_FLAG {
+			NO				= 0,
+			YES				= 1,
+		}
 	}
 }

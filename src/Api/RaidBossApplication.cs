@@ -52,7 +52,7 @@ namespace Api
 				(
 					"API_DATA_REQUEST_URI",
                     _apiProperty.ApiPostSendValue(_dataToSend, "user_raid"),
-					success: (res) =>
+					onResponseRequest: (res) =>
 					{
 						this.RaidBossRequestCallBack(res);
 					});

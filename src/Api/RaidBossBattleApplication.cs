@@ -53,7 +53,7 @@ namespace Api
 				(
 					"API_DATA_REQUEST_URI",
                     _apiProperty.ApiPostSendValue(_dataToSend, "user_raid_boss_battle"),
-					success: (res) =>
+					onResponseRequest: (res) =>
 					{
 						this.RaidBossBattleRequestCallBack(res);
 					});

@@ -56,7 +56,7 @@ namespace Api
 				(
 					"API_DATA_REQUEST_URI",
                     _apiProperty.ApiPostSendValue(_dataToSend, "user_raid_diss"),
-					success: (res) =>
+					onResponseRequest: (res) =>
 					{
 						this.RaidBossDissRequestCallBack(res);
 					});

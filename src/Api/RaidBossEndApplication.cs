@@ -63,11 +63,11 @@ namespace Api
                 (
                     "API_DATA_REQUEST_URI",
                     _apiProperty.ApiPostSendValue(_dataToSend, "user_raid_end"),
-                    success: (res) =>
+                    onResponseRequest: (res) =>
 					{
 						this.RaidBossEndRequestCallBack(res);
 					},
-					error: (errorRes) =>
+					onErrorResponseRequest: (errorRes) =>
 					{
 						this.OnApiError(errorRes);
 					});

@@ -54,7 +54,7 @@ namespace Api
 				(
 					"API_DATA_REQUEST_URI",
                     _apiProperty.ApiPostSendValue(_dataToSend, "user_raid_ranking"),
-					success: (res) =>
+					onResponseRequest: (res) =>
 					{
 						this.RaidBossRankingRequestCallBack(res);
 					});

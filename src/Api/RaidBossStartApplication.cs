@@ -63,11 +63,11 @@ namespace Api
 				(
 					"API_DATA_REQUEST_URI",
                     _apiProperty.ApiPostSendValue(_dataToSend, "user_raid_start"),
-					success: (res) =>
+					onResponseRequest: (res) =>
 					{
 						this.RaidBossStartRequestCallBack(res);
 					},
-					error: (errorRes) =>
+					onErrorResponseRequest: (errorRes) =>
 					{
 						this.OnApiError(errorRes);
 					});

@@ -34,7 +34,7 @@ namespace Api
 			var request = new  DataSourceProxyRequest <ScratchBoardEntity.UserBoardInfo>(
 				"API_DATA_REQUEST_URI",
                 _apiProperty.ApiPostSendValue(_dataToSend, "user_board"),
-				success: (res) =>
+				onResponseRequest: (res) =>
 				{
 					this.RequestCallBack(res);
 				});

@@ -36,11 +36,11 @@ namespace Api
 			var request = new  DataSourceProxyRequest <ScratchBoardEntity.UserBoardInfo>(
 				"API_DATA_REQUEST_URI",
                 _apiProperty.ApiPostSendValue(_dataToSend, "user_board_exec"),
-				success: (res) =>
+				onResponseRequest: (res) =>
 				{
 					this.RequestCallBack(res);
 				},
-				error: (errorRes) =>
+				onErrorResponseRequest: (errorRes) =>
 				{
 					this.OnApiError(errorRes);
 				});

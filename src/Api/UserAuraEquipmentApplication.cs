@@ -53,11 +53,11 @@ namespace Api
 			var request = new	DataSourceProxyRequest <AuraEquipmentEntity.AuraEquipment>(
 				"API_DATA_REQUEST_URI",
 				_apiProperty.ApiPostSendValue(_dataToSend,"user_aura_equipment"),
-				success: (res) =>
+				onResponseRequest: (res) =>
 				{
 					this.UserAuraEquipmentReqestCallBack(res);
 				},
-				error: (errorRes) =>
+				onErrorResponseRequest: (errorRes) =>
 				{
 					this.OnApiError(errorRes);
 				});

@@ -12,14 +12,14 @@ namespace Helper
 		string url;
 		object requestObj;
 
-		public DataSourceProxyRequest(string api, object requestObj, Action<T> handler, Action<ApiError> eHandler = null)
+		public DataSourceProxyRequest(string api, object requestObj, Action<T> onResponseRequest, Action<ApiError> onErrorResponseRequest = null)
 		{
 			url = ApiData.GetDataURL(api);
 			 
 			UnityEngine.Debug.Log("["+api+"]=> [" + url + "]");
 			this.requestObj = requestObj;
-            entityHandler = handler;
-            errorHandler = eHandler;
+            entityHandler = onResponseRequest;
+            errorHandler = onErrorResponseRequest;
 		}
 
 		public bool DoRequest()

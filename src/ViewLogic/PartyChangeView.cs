@@ -8,6 +8,10 @@ using Api.UserStatusEntity;
 using Extention;
 using Helper;
 using ButtonManager;
+using static Api.DeckEntity;
+using UnitList = Api.UnitInfoEntity.UnitInfo;
+using UnitInfo = Api.UnitInfoEntity.DeckUnitInfo;
+using WeaponInfo = Api.WeaponInfoEntity.WeaponInfo;
 
 namespace ViewLogic
 {
@@ -63,7 +67,7 @@ namespace ViewLogic
         private int _maxPageNum = 10;
         private int tElement = 0;
         private int _chacheOutAlreadyDeckDetailId = 0;
-        private UserStatusEntity.DeckDetail _chachDeckDetail;
+        private DeckDetail _chachDeckDetail;
 
         // *** メソッド ***
         #region Update()
@@ -1408,7 +1412,7 @@ namespace ViewLogic
         /// </summary>
         /// <returns>The deck detail by unit identifier.</returns>
         /// <param name="unitId">Unit identifier.</param>
-        private UserStatusEntity.DeckDetail GetDeckDetailByUnitId(string unitId)
+        private DeckDetail GetDeckDetailByUnitId(string unitId)
         {
             List<UnitList> unitList = UserStatusViewManager.UserStatusLocalData.unit_list;
             // u_List starts as a new UnitList, so the null check below always passes. For an

@@ -6,6 +6,7 @@ using Extention;
 using Apiaccesser;
 using Api.UserStatusEntity;
 using Api.ContentsEntity;
+using static Api.WeaponInfoEntity;
 
 namespace ViewLogic
 {
@@ -755,7 +756,7 @@ namespace ViewLogic
 
                 var tempList = UserStatusViewManager.UserStatusLocalData.contents_list;
 
-                foreach (UnitList unitList in UserStatusViewManager.UserStatusLocalData.unit_list)
+                foreach (Api.UnitInfoEntity.UnitInfo unitList in UserStatusViewManager.UserStatusLocalData.unit_list)
                 {
                     // "0" means the unit holds no weapon, so it is left out.
                     if (unitList.weapon_id != "0")
