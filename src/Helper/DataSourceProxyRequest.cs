@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Api.ApiErrorEntity;
+using static Api.ApiErrorEntity;
 
 namespace Helper
 {
