@@ -4,11 +4,11 @@ using System.Security.Cryptography;
 using Background;
 using Extention;
 using Helper;
-using UserDeviceEntity;
+using static Api.UserDeviceEntity;
 using Api;
 using TORVATRA;
-using ApiErrorEntity;
-using InAppPurchaseEntity;
+using static Api.ApiErrorEntity;
+using static Api.InAppPurchaseEntity;
 
 
 namespace Api
