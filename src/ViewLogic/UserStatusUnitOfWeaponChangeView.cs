@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Extention;
 using static Api.UserStatusEntity;
 using static Api.ContentsEntity;
+using static Api.WeaponInfoEntity;
 
 namespace ViewLogic
 {
@@ -753,7 +754,7 @@ namespace ViewLogic
 
                 var tempList = UserStatusViewManager.UserStatusLocalData.contents_list;
 
-                foreach (UnitList unitList in UserStatusViewManager.UserStatusLocalData.unit_list)
+                foreach (Api.UnitInfoEntity.UnitInfo unitList in UserStatusViewManager.UserStatusLocalData.unit_list)
                 {
                     // "0" means the unit holds no weapon, so it is left out.
                     if (unitList.weapon_id != "0")

@@ -1,5 +1,5 @@
 // Stand-in for MiniJSON: Json.Deserialize reads JSON text into Dictionary<string, object>, List<object>, string,
-// long, double, bool and null. The reading is handed on to LitJson.
+// long, double, bool and null (null for text that is not JSON). The reading is handed on to LitJson.
 using System.Collections.Generic;
 using LitJson;
 
@@ -9,7 +9,9 @@ namespace MiniJSON
 	{
 		public static object Deserialize(string json)
 		{
-			return json == null ? null : Value(JsonMapper.ToObject(json));
+			if (json == null) return null;
+			try { return Value(JsonMapper.ToObject(json)); }
+			catch (JsonException) { return null; }
 		}
 
 		static object Value(JsonData data)
