@@ -5,7 +5,7 @@ using Api;
 
 namespace ViewLogic
 {
-	public class BattleCharacterEnemy : BattleCharacterBase
+	public partial class BattleCharacterEnemy : BattleCharacterBase
 	{
 		public override float CalculateDamage(int index , GameObject targetChara,string auraAttribute="")
 		{

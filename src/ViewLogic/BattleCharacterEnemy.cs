@@ -5,7 +5,7 @@ namespace ViewLogic
 	/// <summary>
 	/// バトルキャラクター(Enemy用)
 	/// </summary>
-	public class BattleCharacterEnemy : BattleCharacterBase 
+	public partial class BattleCharacterEnemy : BattleCharacterBase 
 	{
 		/// <summary>
 		/// Initializes a new instance of the <see cref="ViewLogic.BattleCharacterEnemy"/> class.

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace ViewLogic
 {
-     public class BattleCharacterPlayer : BattleCharacterBase
+     public partial class BattleCharacterPlayer : BattleCharacterBase
      {
 		/// <summary>
 		/// Damage from this player unit to a target. A target with monster info takes the monster

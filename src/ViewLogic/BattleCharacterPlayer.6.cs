@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 namespace ViewLogic {
-    public class BattleCharacterPlayer : BattleCharacterBase {
+    public partial class BattleCharacterPlayer : BattleCharacterBase {
 		
 		/// <summary>
 		/// 味方キャラごとのアクション

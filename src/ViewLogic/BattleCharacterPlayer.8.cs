@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace ViewLogic
 {
-	public class BattleCharacterPlayer : BattleCharacterBase
+	public partial class BattleCharacterPlayer : BattleCharacterBase
 	{
 		/// <summary>
 		/// Resolves one hit of this player character's skill or sub-skill on one target. Returns
