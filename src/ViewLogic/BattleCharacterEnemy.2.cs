@@ -550,7 +550,7 @@ namespace ViewLogic
 
 					// The first player's targeting routine is reused to resolve each effect's
 					// range. That is why its target lists were copied before this loop.
-					SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0].ThinkSkillTargetCases(Api.QuestDungeonApplication._localData.app_effect_list[j].range_type_id , Api.QuestDungeonApplication._localData.app_effect_list[j].target_range_id , Api.QuestDungeonApplication._localData.app_effect_list[j].target_type_id , Api.QuestDungeonApplication._localData.app_effect_list[j].target_org_id);
+					SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0].ThinkSkillTargetCases(Api.QuestDungeonApplication._localData.app_effect_list[j].range_type_id , Api.QuestDungeonApplication._localData.app_effect_list[j].target_range_id , Api.QuestDungeonApplication._localData.app_effect_list[j].target_type_id , Api.QuestDungeonApplication._localData.app_effect_list[j].target_org_id , "");
 					
 					_targetIndexes = SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._targetIndexes;
 					

@@ -391,7 +391,7 @@ namespace ViewLogic
 				loadMoviePlayManagerSkill.GetComponent<CriManaPlayManager>().Init();
 				loadMoviePlayManagerSkill.GetComponent<MeshRenderer>().enabled = false;
 				loadMoviePlayManagerSkill.GetComponent<CriManaPlayManager>().SetAdditiveMode(true);
-				loadMoviePlayManagerSkill.GetComponent<CriManaPlayManager>().SetFileModeNew ( Helper.ContentsHandler.CriLocalFilePath( _monsterInfo.active_skill_effect_id, 323.ToString(), QuestDungeonViewManager.QuestDungeonLocalData.contents_list ) );
+				loadMoviePlayManagerSkill.GetComponent<CriManaPlayManager>().SetFileModeNew ( Helper.ContentsHandler.CriLocalFilePath( _monsterInfo.active_skill_effect_id, 323.ToString(), QuestDungeonViewManager.QuestDungeonLocalData.contents_list, string.Empty ) );
 				loadMoviePlayManagerSkill.GetComponent<CriManaPlayManager>().Stop();
 				loadMoviePlayManagerSkill.GetComponent<CriManaPlayManager>().Prepare();
 				loadMoviePlayManagerSkill.GetComponent<BoxCollider>().enabled = false;//updateのなかで有効になるので機能している時だけColliderがON
@@ -676,7 +676,7 @@ namespace ViewLogic
 				loadMoviePlayManagerSkillB.GetComponent<CriManaPlayManager>().Init();
 				loadMoviePlayManagerSkillB.GetComponent<MeshRenderer>().enabled = false;
 				loadMoviePlayManagerSkillB.GetComponent<CriManaPlayManager>().SetAdditiveMode(true);
-				loadMoviePlayManagerSkillB.GetComponent<CriManaPlayManager>().SetFileModeNew ( Helper.ContentsHandler.CriLocalFilePath( _monsterInfo.active_sub_skill_effect_id, 323.ToString(), QuestDungeonViewManager.QuestDungeonLocalData.contents_list ) );
+				loadMoviePlayManagerSkillB.GetComponent<CriManaPlayManager>().SetFileModeNew ( Helper.ContentsHandler.CriLocalFilePath( _monsterInfo.active_sub_skill_effect_id, 323.ToString(), QuestDungeonViewManager.QuestDungeonLocalData.contents_list, string.Empty ) );
 				loadMoviePlayManagerSkillB.GetComponent<CriManaPlayManager>().Stop();
 				loadMoviePlayManagerSkillB.GetComponent<CriManaPlayManager>().Prepare();
 				loadMoviePlayManagerSkillB.GetComponent<BoxCollider>().enabled = false;//updateのなかで有効になるので機能している時だけColliderがON

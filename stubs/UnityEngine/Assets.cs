@@ -150,6 +150,7 @@ namespace UnityEngine
 		public Material[] materials { get { return _materials; } set { _materials = value; } }
 		public Material[] sharedMaterials { get { return _materials; } set { _materials = value; } }
 		public int sortingOrder { get; set; }
+		public int sortingLayerID { get; set; }
 		public string sortingLayerName { get; set; }
 		public Bounds bounds { get; set; }
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
