@@ -29,7 +29,7 @@ public partial class BattleCharacterEnemy : BattleCharacterBase
 			// once, so the sequence does not wait for this character.
 			if (!BattleView._fromRaid)
 			{
-				ChangeState((int)BattleMotionManager._eBattleState.MOTION_STATE_MOVE);
+				ChangeState((int)ENUM_COMMAND_STATE.Action);
 			}
 			else
 			{			
@@ -82,15 +82,15 @@ public partial class BattleCharacterEnemy : BattleCharacterBase
 
 				if (int.Parse(_monsterInfo.attribute_id) == BattleTypeConstFloats.ATTRIBUTE_FIRE)
 				{
-					NewPrefab.GetComponent<CriManaPlayManager>().SetFileModeNew(BattleView._manaPlayerFilePath[(int)BattleView.DICTIONARY_MOVIE.FIRE_ATTACK]);
+					NewPrefab.GetComponent<CriManaPlayManager>().SetFileModeNew(BattleView._manaPlayerFilePath[(int)BattleView.BATTLE_MANAPLAYER_ID.HIT_RED_BIG]);
 				}
 				if (int.Parse(_monsterInfo.attribute_id) == BattleTypeConstFloats.ATTRIBUTE_WIND)
 				{
-					NewPrefab.GetComponent<CriManaPlayManager>().SetFileModeNew(BattleView._manaPlayerFilePath[(int)BattleView.DICTIONARY_MOVIE.WIND_ATTACK]);
+					NewPrefab.GetComponent<CriManaPlayManager>().SetFileModeNew(BattleView._manaPlayerFilePath[(int)BattleView.BATTLE_MANAPLAYER_ID.HIT_GREEN_BIG]);
 				}
 				if (int.Parse(_monsterInfo.attribute_id) == BattleTypeConstFloats.ATTRIBUTE_WATER)
 				{
-					NewPrefab.GetComponent<CriManaPlayManager>().SetFileModeNew(BattleView._manaPlayerFilePath[(int)BattleView.DICTIONARY_MOVIE.WATER_ATTACK]); 
+					NewPrefab.GetComponent<CriManaPlayManager>().SetFileModeNew(BattleView._manaPlayerFilePath[(int)BattleView.BATTLE_MANAPLAYER_ID.HIT_BLUE_BIG]); 
 				}
 
 			
@@ -498,7 +498,7 @@ public partial class BattleCharacterEnemy : BattleCharacterBase
                     _attackCharaList.Add(_targetIndexes[i].GetComponent<BattleCharacterBase>());
                     _targetIndexes[i].GetComponent<BattleCharacterBase>().ChangeHp((int)-damageValue, false);
                     _targetIndexes[i].GetComponent<BattleCharacterBase>()._isActionNow = true;
-                    _targetIndexes[i].GetComponent<BattleCharacterBase>().ChangeState((int)BattleMotionManager._eBattleState.MOTION_STATE_DAMAGE);
+                    _targetIndexes[i].GetComponent<BattleCharacterBase>().ChangeState((int)ENUM_COMMAND_STATE.Damage);
 
                     List<int> auraDamageList = new List<int>();
 
@@ -687,7 +687,7 @@ public partial class BattleCharacterEnemy : BattleCharacterBase
     /// downs. Each group is skipped entirely when its icon list is empty. A null icon slot leaves
     /// that status's turn count untouched.
     /// </summary>
-    public override void StatusChangeNotAnd(uint changevalue, bool toHero)
+    public override void StatusChangeNotAnd(uint changevalue, bool toHero = false)
     {
         _battleParameter._statusBit &= ~changevalue;
 

@@ -28,7 +28,7 @@ namespace ViewLogic
 							poison = 1;
 						}
 						ChangeHp(-poison);
-						ChangeState(BattleDefine.BattlePlayerState.PLAYER_STATE_DAMAGE);
+						ChangeState((int)ENUM_COMMAND_STATE.Damage);
 						
 						//レイドバトルのみ毒ダメージのダメージパラメータを送る
 						if (BattleView._fromRaid) {
@@ -45,7 +45,7 @@ namespace ViewLogic
 							// The raid monster id is passed as both the source and the target id.
 							// The tick is sent as a POISON_DAMAGE parameter, and the raid boss
 							// gauge is then reduced by the same amount.
-							SetBattleStateParameter(friend_user_id , ((int)ADD_PARAMETER_NAMES.POISON_DAMAGE).ToString() , Api.RaidBossStartApplication._localData.raid_info.monster_id , Api.RaidBossStartApplication._localData.raid_info.monster_id , poison , 0 );
+							SetBattleStateParameter(friend_user_id , ((int)Api.RaidBattleStateEntity.ACTION_TYPE_ID.POISON).ToString() , Api.RaidBossStartApplication._localData.raid_info.monster_id , Api.RaidBossStartApplication._localData.raid_info.monster_id , poison , 0 );
 							SingletonMonoBehaviourFast<BattleRaidBossInfoManager>.Instance.ChangeParameter(poison , true);
 							Debug.Log ("毒ダメージうけた　" + poison.ToString());
 						}
@@ -137,7 +137,7 @@ namespace ViewLogic
 					if(_battleParameter._statusTurnCount.ContainsKey("POISON")){
 						_battleParameter._statusTurnCount["POISON"] -= 1;
 						if(_battleParameter._statusTurnCount["POISON"] <= 0){
-							StatusChangeNotAnd((uint)STATUS_FLAG.POISON);
+							StatusChangeNotAnd((uint)BATTLE_STATUS_BIT.STATUS_POISON);
 						}
 					}
 				}
@@ -153,7 +153,7 @@ namespace ViewLogic
 							burn = 1;
 						}
 						ChangeHp(-burn);
-						ChangeState(BattleDefine.BattlePlayerState.PLAYER_STATE_DAMAGE);
+						ChangeState((int)ENUM_COMMAND_STATE.Damage);
 						
 						if (BattleView._fromRaid) {
 							
@@ -166,7 +166,7 @@ namespace ViewLogic
 							
 							// The tick is reported to the raid as BURN_DAMAGE with the same id
 							// rules as poison.
-							SetBattleStateParameter(friend_user_id , ((int)ADD_PARAMETER_NAMES.BURN_DAMAGE).ToString() , Api.RaidBossStartApplication._localData.raid_info.monster_id , Api.RaidBossStartApplication._localData.raid_info.monster_id , burn , 0 );
+							SetBattleStateParameter(friend_user_id , ((int)Api.RaidBattleStateEntity.ACTION_TYPE_ID.BURN).ToString() , Api.RaidBossStartApplication._localData.raid_info.monster_id , Api.RaidBossStartApplication._localData.raid_info.monster_id , burn , 0 );
 							SingletonMonoBehaviourFast<BattleRaidBossInfoManager>.Instance.ChangeParameter(burn , true);
 						}
 						
@@ -236,7 +236,7 @@ namespace ViewLogic
 					if(_battleParameter._statusTurnCount.ContainsKey("BURN")){
 						_battleParameter._statusTurnCount["BURN"] -= 1;
 						if(_battleParameter._statusTurnCount["BURN"] <= 0){
-							StatusChangeNotAnd((uint)STATUS_FLAG.BURN);
+							StatusChangeNotAnd((uint)BATTLE_STATUS_BIT.STATUS_BURN);
 						}
 					}
 				}
@@ -250,7 +250,7 @@ namespace ViewLogic
 							freeze = 1;
 						}
 						ChangeHp(-freeze);
-						ChangeState(BattleDefine.BattlePlayerState.PLAYER_STATE_DAMAGE);
+						ChangeState((int)ENUM_COMMAND_STATE.Damage);
 						
 						if (BattleView._fromRaid) {
 							
@@ -262,7 +262,7 @@ namespace ViewLogic
 							}
 							
 							// The tick is reported to the raid as FREEZE_DAMAGE.
-							SetBattleStateParameter(friend_user_id , ((int)ADD_PARAMETER_NAMES.FREEZE_DAMAGE).ToString() , Api.RaidBossStartApplication._localData.raid_info.monster_id , Api.RaidBossStartApplication._localData.raid_info.monster_id , freeze , 0 );
+							SetBattleStateParameter(friend_user_id , ((int)Api.RaidBattleStateEntity.ACTION_TYPE_ID.FROST_BITE).ToString() , Api.RaidBossStartApplication._localData.raid_info.monster_id , Api.RaidBossStartApplication._localData.raid_info.monster_id , freeze , 0 );
 							SingletonMonoBehaviourFast<BattleRaidBossInfoManager>.Instance.ChangeParameter(freeze , true);
 						}
 						
@@ -330,7 +330,7 @@ namespace ViewLogic
 					if(_battleParameter._statusTurnCount.ContainsKey("FREEZE")){
 						_battleParameter._statusTurnCount["FREEZE"] -= 1;
 						if(_battleParameter._statusTurnCount["FREEZE"] <= 0){
-							StatusChangeNotAnd((uint)STATUS_FLAG.FREEZE);
+							StatusChangeNotAnd((uint)BATTLE_STATUS_BIT.STATUS_FREEZE);
 						}
 					}
 				}
@@ -343,7 +343,7 @@ namespace ViewLogic
 							electricshock = 1;
 						}
 						ChangeHp(-electricshock);
-						ChangeState(BattleDefine.BattlePlayerState.PLAYER_STATE_DAMAGE);
+						ChangeState((int)ENUM_COMMAND_STATE.Damage);
 						
 						if (BattleView._fromRaid) {
 							
@@ -356,7 +356,7 @@ namespace ViewLogic
 							
 							// The tick is reported to the raid as SHOCK_DAMAGE, not under the
 							// ELECTRIC name.
-							SetBattleStateParameter(friend_user_id , ((int)ADD_PARAMETER_NAMES.SHOCK_DAMAGE).ToString() , Api.RaidBossStartApplication._localData.raid_info.monster_id , Api.RaidBossStartApplication._localData.raid_info.monster_id , electricshock , 0 );
+							SetBattleStateParameter(friend_user_id , ((int)Api.RaidBattleStateEntity.ACTION_TYPE_ID.ELECTRIC_SHOCK).ToString() , Api.RaidBossStartApplication._localData.raid_info.monster_id , Api.RaidBossStartApplication._localData.raid_info.monster_id , electricshock , 0 );
 							SingletonMonoBehaviourFast<BattleRaidBossInfoManager>.Instance.ChangeParameter(electricshock , true);
 						}
 						
@@ -424,7 +424,7 @@ namespace ViewLogic
 					if(_battleParameter._statusTurnCount.ContainsKey("ELECTRIC_SHOCK")){
 						_battleParameter._statusTurnCount["ELECTRIC_SHOCK"] -= 1;
 						if(_battleParameter._statusTurnCount["ELECTRIC_SHOCK"] <= 0){
-							StatusChangeNotAnd((uint)STATUS_FLAG.ELECTRIC_SHOCK);
+							StatusChangeNotAnd((uint)BATTLE_STATUS_BIT.STATUS_ELECTRIC_SHOCK);
 						}
 					}
 				}
@@ -433,13 +433,13 @@ namespace ViewLogic
 				if(_battleParameter._statusTurnCount.ContainsKey("SWOON")){
 					_battleParameter._statusTurnCount["SWOON"] -= 1;
 					if(_battleParameter._statusTurnCount["SWOON"] <= 0){
-						StatusChangeNotAnd((uint)STATUS_FLAG.SWOON);
+						StatusChangeNotAnd((uint)BATTLE_STATUS_BIT.STATUS_SWOON);
 					}
 				}
 				if(_battleParameter._statusTurnCount.ContainsKey("PARALYZE")){
 					_battleParameter._statusTurnCount["PARALYZE"] -= 1;
 					if(_battleParameter._statusTurnCount["PARALYZE"] <= 0){
-						StatusChangeNotAnd((uint)STATUS_FLAG.PARALYZE);
+						StatusChangeNotAnd((uint)BATTLE_STATUS_BIT.STATUS_PARALYZE);
 					}
 				}
 				// Each buff and debuff counts down independently. Its flag is cleared when its own
@@ -447,49 +447,49 @@ namespace ViewLogic
 				if(_battleParameter._statusTurnCount.ContainsKey("ATTACK_UP")){
 					_battleParameter._statusTurnCount["ATTACK_UP"] -= 1;
 					if(_battleParameter._statusTurnCount["ATTACK_UP"] <= 0){
-						StatusChangeNotAnd((uint)STATUS_FLAG.ATTACK_UP);
+						StatusChangeNotAnd((uint)BATTLE_STATUS_BIT.STATUS_ATTACK_UP);
 					}
 				}
 				if(_battleParameter._statusTurnCount.ContainsKey("DEFENCE_UP")){
 					_battleParameter._statusTurnCount["DEFENCE_UP"] -= 1;
 					if(_battleParameter._statusTurnCount["DEFENCE_UP"] <= 0){
-						StatusChangeNotAnd((uint)STATUS_FLAG.DEFENCE_UP);
+						StatusChangeNotAnd((uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_UP);
 					}
 				}
 				if(_battleParameter._statusTurnCount.ContainsKey("AGILITY_UP")){
 					_battleParameter._statusTurnCount["AGILITY_UP"] -= 1;
 					if(_battleParameter._statusTurnCount["AGILITY_UP"] <= 0){
-						StatusChangeNotAnd((uint)STATUS_FLAG.AGILITY_UP);
+						StatusChangeNotAnd((uint)BATTLE_STATUS_BIT.STATUS_AGILITY_UP);
 					}
 				}
 				if(_battleParameter._statusTurnCount.ContainsKey("MAGIC_UP")){
 					_battleParameter._statusTurnCount["MAGIC_UP"] -= 1;
 					if(_battleParameter._statusTurnCount["MAGIC_UP"] <= 0){
-						StatusChangeNotAnd((uint)STATUS_FLAG.MAGIC_UP);
+						StatusChangeNotAnd((uint)BATTLE_STATUS_BIT.STATUS_MAGIC_UP);
 					}
 				}
 				if(_battleParameter._statusTurnCount.ContainsKey("ATTACK_DOWN")){
 					_battleParameter._statusTurnCount["ATTACK_DOWN"] -= 1;
 					if(_battleParameter._statusTurnCount["ATTACK_DOWN"] <= 0){
-						StatusChangeNotAnd((uint)STATUS_FLAG.ATTACK_DOWN);
+						StatusChangeNotAnd((uint)BATTLE_STATUS_BIT.STATUS_ATTACK_DOWN);
 					}
 				}
 				if(_battleParameter._statusTurnCount.ContainsKey("DEFENCE_DOWN")){
 					_battleParameter._statusTurnCount["DEFENCE_DOWN"] -= 1;
 					if(_battleParameter._statusTurnCount["DEFENCE_DOWN"] <= 0){
-						StatusChangeNotAnd((uint)STATUS_FLAG.DEFENCE_DOWN);
+						StatusChangeNotAnd((uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_DOWN);
 					}
 				}
 				if(_battleParameter._statusTurnCount.ContainsKey("AGILITY_DOWN")){
 					_battleParameter._statusTurnCount["AGILITY_DOWN"] -= 1;
 					if(_battleParameter._statusTurnCount["AGILITY_DOWN"] <= 0){
-						StatusChangeNotAnd((uint)STATUS_FLAG.AGILITY_DOWN);
+						StatusChangeNotAnd((uint)BATTLE_STATUS_BIT.STATUS_AGILITY_DOWN);
 					}
 				}
 				if(_battleParameter._statusTurnCount.ContainsKey("MAGIC_DOWN")){
 					_battleParameter._statusTurnCount["MAGIC_DOWN"] -= 1;
 					if(_battleParameter._statusTurnCount["MAGIC_DOWN"] <= 0){
-						StatusChangeNotAnd((uint)STATUS_FLAG.MAGIC_DOWN);
+						StatusChangeNotAnd((uint)BATTLE_STATUS_BIT.STATUS_MAGIC_DOWN);
 					}
 				}
 			}

@@ -40,7 +40,7 @@ namespace ViewLogic
 				// is back in BATTLE.
 				if(_attackCharaList.Count != 0)
 				{			
-					if(_attackCharaList[0]._state == (int)BattleCharacterBase._SYSTEM_STATE.BATTLE)
+					if(_attackCharaList[0]._state == (int)BattleCharacterBase.ENUM_COMMAND_STATE.Standby)
 					{
 						for(int i = 0; i < _attackCharaList.Count; i++)
 						{
@@ -74,11 +74,11 @@ namespace ViewLogic
 							Debug.Log(damageValue.ToString());
 							// int.Parse throws if the effect type id is not numeric. The sixth
 							// Init argument is true only for REVERSAL_HP skills.
-							if(_settedCommand == BATTLE_SET_COMMAND.SKILL && int.Parse(_monsterInfo.active_skill_effect_type_id) == (int)EffectTypeId.REVERSAL_HP)
+							if(_settedCommand == BATTLE_SET_COMMAND.SKILL && int.Parse(_monsterInfo.active_skill_effect_type_id) == (int)BATTLE_EFFECT_TYPE.HEALING)
 							{
 								damageTextObj.GetComponent<BattleDamageTextAnimation>().Init(_attackValueList[i].ToString(),15,true,this,_attackCharaList[i],true,-1);
 							}
-							else if(_settedCommand == BATTLE_SET_COMMAND.SUB_SKILL && int.Parse(_monsterInfo.active_sub_skill_effect_type_id) == (int)EffectTypeId.REVERSAL_HP)
+							else if(_settedCommand == BATTLE_SET_COMMAND.SUB_SKILL && int.Parse(_monsterInfo.active_sub_skill_effect_type_id) == (int)BATTLE_EFFECT_TYPE.HEALING)
 							{
 								damageTextObj.GetComponent<BattleDamageTextAnimation>().Init(_attackValueList[i].ToString(),15,true,this,_attackCharaList[i],true,-1);
 							}
@@ -111,7 +111,7 @@ namespace ViewLogic
 			if(BattleView._fromRaid)
 			{
 				// レイド専用演出
-				if((_battleParameter._hp <= 0) && (_state == (int)BattleCharacterBase._SYSTEM_STATE.BATTLE))
+				if((_battleParameter._hp <= 0) && (_state == (int)BattleCharacterBase.ENUM_COMMAND_STATE.Standby))
 				{
 					// エフェクトが起動していないとき
 					if(_raidBossDeathUsm == null)
@@ -176,7 +176,7 @@ namespace ViewLogic
 			}
 			// 死んでたらストップ
 			// ここから
-			else if(_battleParameter._hp <= 0 && _state == (int)BattleCharacterBase._SYSTEM_STATE.BATTLE)
+			else if(_battleParameter._hp <= 0 && _state == (int)BattleCharacterBase.ENUM_COMMAND_STATE.Standby)
 			{
 				///////////////////////////////////////////////////////////////////////////
                 //死亡時にHPゲージが残ってる可能性がある
@@ -223,11 +223,11 @@ namespace ViewLogic
 			// モデルの表示時間がある分前にダメージを与える
 			//（0.4は数値が感覚で決められてて変えるとダメージ数の表示が変になる）
 			/////////////////////////////////////////////////////////////////////////	
-			if ((_criManaMovieMaterialCharaStateList[(int)_SYSTEM_STATE.ATTACK] != null) &&
-				((float)(_criManaMovieMaterialCharaStateList[(int)_SYSTEM_STATE.ATTACK].GetTime() * 0.000001f) > 0.4f)) 
+			if ((_criManaMovieMaterialCharaStateList[(int)ENUM_COMMAND_STATE.Action] != null) &&
+				((float)(_criManaMovieMaterialCharaStateList[(int)ENUM_COMMAND_STATE.Action].GetTime() * 0.000001f) > 0.4f)) 
 			{
 				//攻撃中
-				if( _state == (int)BattleCharacterBase._SYSTEM_STATE.ATTACK) 
+				if( _state == (int)BattleCharacterBase.ENUM_COMMAND_STATE.Action) 
 				{
 					// Hit movies start only while this enemy is still in its ATTACK state.
 					for (int i = 0; i <_hitEffectManaPlayerList.Count ; i++) 
@@ -413,12 +413,12 @@ namespace ViewLogic
 			// 待機モーションに行く
 			//
 			/////////////////////////////////////////////////////////////////////////
-			if((_damageMotionPlayEnd == true) && (_state == (int)_SYSTEM_STATE.DAMAGE))
+			if((_damageMotionPlayEnd == true) && (_state == (int)ENUM_COMMAND_STATE.Damage))
 			{
 				// The end flag is cleared before the state change so the same end is not handled
 				// twice.
 				_damageMotionPlayEnd = false;
-				ChangeState((int)_SYSTEM_STATE.BATTLE);
+				ChangeState((int)ENUM_COMMAND_STATE.Standby);
 				_isActionNow = false;
 				//回復リストがあれば
 				if(_healCharaList.Count > 0)
@@ -434,7 +434,7 @@ namespace ViewLogic
 					&& (_criManaMovieMaterialCharaStateList[_state].StatusEqual(CriManaPlayManager.Status.PlayEnd)))
 				{
 					_damageMotionPlayEnd = false;
-					ChangeState((int)_SYSTEM_STATE.BATTLE);
+					ChangeState((int)ENUM_COMMAND_STATE.Standby);
 					_isActionNow = false;
 					//回復リストがあれば
 					if(_healCharaList.Count > 0)

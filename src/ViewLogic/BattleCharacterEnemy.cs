@@ -220,7 +220,7 @@ namespace ViewLogic
 
 			// ParameterInit runs after the state reset, and before the position is backed up, so
 			// the backup includes the type "2" and raid position shifts.
-			_state = ENUM_STATE.INVALID;
+			_state = (int)ENUM_COMMAND_STATE.Standby;
 			_settedCommand = BattleCharacterBase.BATTLE_SET_COMMAND.NONE;
 			_isActionNow = false;
 			ParameterInit();
@@ -412,7 +412,7 @@ namespace ViewLogic
 				// Any damage clears swoon unless SwoonHeal is false.
 				if (SwoonHeal)
 				{
-					StatusChangeNotAnd((uint)SkillEffectMonitoring.StatusBitCode.StatusID.SWOON, false);
+					StatusChangeNotAnd((uint)BATTLE_STATUS_BIT.STATUS_SWOON, false);
 				}
 			}
 

@@ -183,12 +183,12 @@ namespace ViewLogic{
 					_heroParameter._statusBit = 0;
 					_heroParameter._actionDisable = false;
 					_heroParameter._statusTurnCount.Clear ();
-					StatusChangeNotAnd ((int)STATUS_BIT.WEAK,true);
-					StatusChangeNotAnd ((int)STATUS_BIT.POISON,true);
-					StatusChangeNotAnd ((int)STATUS_BIT.INJURY,true);
-					StatusChangeNotAnd ((int)STATUS_BIT.DARKSTAN,true);
-					StatusChangeNotAnd ((int)STATUS_BIT.STOP,true);
-					StatusChangeNotAnd ((int)STATUS_BIT.BURN,true);
+					StatusChangeNotAnd ((int)BATTLE_STATUS_BIT.STATUS_FREEZE,true);
+					StatusChangeNotAnd ((int)BATTLE_STATUS_BIT.STATUS_POISON,true);
+					StatusChangeNotAnd ((int)BATTLE_STATUS_BIT.STATUS_ELECTRIC_SHOCK,true);
+					StatusChangeNotAnd ((int)BATTLE_STATUS_BIT.STATUS_PARALYZE,true);
+					StatusChangeNotAnd ((int)BATTLE_STATUS_BIT.STATUS_SWOON,true);
+					StatusChangeNotAnd ((int)BATTLE_STATUS_BIT.STATUS_BURN,true);
 				}else{
 
 					// Guarding against damage adds one charge point per hit; LimitBreakCheck fires
@@ -215,7 +215,7 @@ namespace ViewLogic{
 					if(hpValue < 0){
 						//気絶から復帰
 						if(SwoonHeal) {
-							StatusChangeNotAnd( (int)STATUS_BIT.STOP, true);
+							StatusChangeNotAnd( (int)BATTLE_STATUS_BIT.STATUS_SWOON, true);
 						}
 					}
 
@@ -270,7 +270,7 @@ namespace ViewLogic{
 					_DeathMovie.GetComponent<CriManaPlayManager> ().SetAdditiveMode (true);
 					_DeathMovie.GetComponent<CriManaPlayManager> ().SetLoop (true);
 					_DeathMovie.GetComponent<CriManaPlayManager> ().SetSpeed (2.0f);
-					_DeathMovie.GetComponent<CriManaPlayManager> ().SetFileModeNew (BattleView._manaPlayerFilePath [(int)BATTLE_STATE_MOTION_ASSETBUNDLE_PASS.MOVIE_DEATH].ToString ());
+					_DeathMovie.GetComponent<CriManaPlayManager> ().SetFileModeNew (BattleView._manaPlayerFilePath [(int)BattleView.BATTLE_MANAPLAYER_ID.CHARA_DEATH].ToString ());
 					_DeathMovie.GetComponent<CriManaPlayManager> ().Prepare ();
 					// The renderer starts hidden. The movie is only prepared here, and the mesh is
 					// shown once some other step enables it.
@@ -279,12 +279,12 @@ namespace ViewLogic{
 					_battleParameter._statusBit = 0;
 					_battleParameter._actionDisable = false;
 					_battleParameter._statusTurnCount.Clear ();
-					StatusChangeNotAnd ((int)STATUS_BIT.WEAK,false);
-					StatusChangeNotAnd ((int)STATUS_BIT.POISON,false);
-					StatusChangeNotAnd ((int)STATUS_BIT.INJURY,false);
-					StatusChangeNotAnd ((int)STATUS_BIT.DARKSTAN,false);
-					StatusChangeNotAnd ((int)STATUS_BIT.STOP,false);
-					StatusChangeNotAnd ((int)STATUS_BIT.BURN,false);
+					StatusChangeNotAnd ((int)BATTLE_STATUS_BIT.STATUS_FREEZE,false);
+					StatusChangeNotAnd ((int)BATTLE_STATUS_BIT.STATUS_POISON,false);
+					StatusChangeNotAnd ((int)BATTLE_STATUS_BIT.STATUS_ELECTRIC_SHOCK,false);
+					StatusChangeNotAnd ((int)BATTLE_STATUS_BIT.STATUS_PARALYZE,false);
+					StatusChangeNotAnd ((int)BATTLE_STATUS_BIT.STATUS_SWOON,false);
+					StatusChangeNotAnd ((int)BATTLE_STATUS_BIT.STATUS_BURN,false);
 
 					// In auto battle the dead unit is taken out of the action list and its wait
 					// time reset. Otherwise it is only frozen in place.
@@ -319,7 +319,7 @@ namespace ViewLogic{
 					if(hpValue < 0){
 						//気絶から復帰
 						if(SwoonHeal) {
-							StatusChangeNotAnd( (int)STATUS_BIT.STOP, false);
+							StatusChangeNotAnd( (int)BATTLE_STATUS_BIT.STATUS_SWOON, false);
 						}
 					}
 
@@ -369,14 +369,14 @@ namespace ViewLogic{
 			}
 			// The damage state plays no movie; it saves the normal pose's position so
 			// ChangeStateDelayUpdateCheck can shake around that point and then restore it.
-			if (state == (int)CHARACTER_MOTION_KIND.DAMAGE) {
+			if (state == (int)ENUM_COMMAND_STATE.Damage) {
 				//ダメージモーション遅延の際に、位置を算出するために基本位置を保存しておく
 				_nowDamageMotionTime = 0;
 				_state = state;
 				if (_isHero && _heroParameter._hp > 0) {
-					_damageMotionBasePosition = _HeroStateMotionList [(int)CHARACTER_MOTION_KIND.NOMAL].transform.localPosition;
+					_damageMotionBasePosition = _HeroStateMotionList [(int)ENUM_COMMAND_STATE.Standby].transform.localPosition;
 				} else {
-					_damageMotionBasePosition = _characterStateMotionList [(int)CHARACTER_MOTION_KIND.NOMAL].transform.localPosition;
+					_damageMotionBasePosition = _characterStateMotionList [(int)ENUM_COMMAND_STATE.Standby].transform.localPosition;
 				}
 			} else {
 				if (_isHero && _heroParameter._hp > 0) {
@@ -425,16 +425,16 @@ namespace ViewLogic{
 		//ステートの変更を遅延実行を必要とするときのアップデート　※ダメージモーション以外遅延する必要ないです
 		public override void ChangeStateDelayUpdateCheck () {
 			if (_isHero && _heroParameter._hp > 0) {
-				if(_state == (int)CHARACTER_MOTION_KIND.DAMAGE) {	//ダメージ	#2
+				if(_state == (int)ENUM_COMMAND_STATE.Damage) {	//ダメージ	#2
 					_nowDamageMotionTime += Time.deltaTime;
 					// After 0.5 s the shake ends and the pose snaps back to the saved base
 					// position. Until then it jitters by up to ±0.01 on x and y each frame.
 					if(_nowDamageMotionTime >= 0.5f){
 						_nowDamageMotionTime = 0;
 						_damageMotionPlayEnd = true;
-						_HeroStateMotionList [(int)CHARACTER_MOTION_KIND.NOMAL].transform.localPosition = _damageMotionBasePosition;
+						_HeroStateMotionList [(int)ENUM_COMMAND_STATE.Standby].transform.localPosition = _damageMotionBasePosition;
 					}else{
-						_HeroStateMotionList [(int)CHARACTER_MOTION_KIND.NOMAL].transform.localPosition = _damageMotionBasePosition + new Vector3(UnityEngine.Random.Range(-0.01f,0.01f),UnityEngine.Random.Range(-0.01f,0.01f),0);
+						_HeroStateMotionList [(int)ENUM_COMMAND_STATE.Standby].transform.localPosition = _damageMotionBasePosition + new Vector3(UnityEngine.Random.Range(-0.01f,0.01f),UnityEngine.Random.Range(-0.01f,0.01f),0);
 					}
 				}else{
 					for (int i = 0; i < _criManaMovieMaterialHeroStateList.Count; i++) {
@@ -512,14 +512,14 @@ namespace ViewLogic{
 
 			} else {
 				// Non-hero path: same logic as above, using the character movie and model lists.
-				if(_state == (int)CHARACTER_MOTION_KIND.DAMAGE) {	//ダメージ	#2
+				if(_state == (int)ENUM_COMMAND_STATE.Damage) {	//ダメージ	#2
 					_nowDamageMotionTime += Time.deltaTime;
 					if(_nowDamageMotionTime >= 0.5f){
 						_nowDamageMotionTime = 0;
 						_damageMotionPlayEnd = true;
-						_characterStateMotionList [(int)CHARACTER_MOTION_KIND.NOMAL].transform.localPosition = _damageMotionBasePosition;
+						_characterStateMotionList [(int)ENUM_COMMAND_STATE.Standby].transform.localPosition = _damageMotionBasePosition;
 					}else{
-						_characterStateMotionList [(int)CHARACTER_MOTION_KIND.NOMAL].transform.localPosition = _damageMotionBasePosition + new Vector3(UnityEngine.Random.Range(-0.01f,0.01f),UnityEngine.Random.Range(-0.01f,0.01f),0);
+						_characterStateMotionList [(int)ENUM_COMMAND_STATE.Standby].transform.localPosition = _damageMotionBasePosition + new Vector3(UnityEngine.Random.Range(-0.01f,0.01f),UnityEngine.Random.Range(-0.01f,0.01f),0);
 					}
 				}else{
 					for (int i = 0; i < _criManaMovieMaterialCharaStateList.Count; i++) {

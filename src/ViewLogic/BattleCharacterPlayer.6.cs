@@ -34,7 +34,7 @@ namespace ViewLogic {
 						userId = Api.RaidBossStartApplication._localData.friend_info[0].user_id;
 					}
 					// A guard reports zero damage to the raid monster.
-					SetBattleStateParameter(userId, ((int)BattleTypeConst.battle_div_id.GUARD).ToString(), _unitInfo.unit_id, Api.RaidBossStartApplication._localData.raid_info.monster_id, 0, 0);
+					SetBattleStateParameter(userId, ((int)Api.RaidBattleStateEntity.ACTION_TYPE_ID.GUARD).ToString(), _unitInfo.unit_id, Api.RaidBossStartApplication._localData.raid_info.monster_id, 0, 0);
 				} else if (BattleView.Instance._fromAutoBattle) {
 
 					// 自動おまかせの場合のAPI送信(攻撃時用とスキル用ではAPIが異なる)
@@ -42,7 +42,7 @@ namespace ViewLogic {
 					userId = QuestDungeonViewManager.QuestDungeonLocalData.user_id;
 					// Outside raids a guard is only reported in auto battle, with "0" as the
 					// monster id.
-					SetBattleStateParameter(userId, ((int)BattleTypeConst.battle_div_id.GUARD).ToString(), _unitInfo.unit_id, "0", 0, 0);
+					SetBattleStateParameter(userId, ((int)Api.RaidBattleStateEntity.ACTION_TYPE_ID.GUARD).ToString(), _unitInfo.unit_id, "0", 0, 0);
 				}
 				// Guard ends here, so the attack and skill code below never runs for it and the
 				// critical list is already cleared.
@@ -97,21 +97,21 @@ namespace ViewLogic {
 				
 				// Style type must parse as an integer; styles not listed play no swing sound.
 				switch(int.Parse(_unitInfo.style_type_id)) {
-				case (int)BattleTypeConstFloats.STYLE_TYPE.BUSTER:
+				case (int)BATTLE_STYLE_ID.BATTLE_STYLE_FIGHTER:
 					if(_isCritical) {
 						CriSoundEffectManager.sePlayCue((int)(BattleTypeConstFloats.CueSheet_GAME_SE.BuStrBtlAtk3));
 					} else {
 						CriSoundEffectManager.sePlayCue((int)(BattleTypeConstFloats.CueSheet_GAME_SE.BuStrBtlAtk));	
 					}
 					break;
-				case (int)BattleTypeConstFloats.STYLE_TYPE.PIERCE:
+				case (int)BATTLE_STYLE_ID.BATTLE_STYLE_ARCHER:
 					if(_isCritical) {
 						CriSoundEffectManager.sePlayCue((int)(BattleTypeConstFloats.CueSheet_GAME_SE.PiStrBtlAtk3));
 					} else {
 						CriSoundEffectManager.sePlayCue((int)(BattleTypeConstFloats.CueSheet_GAME_SE.PiStrBtlAtk));	
 					}
 					break;
-				case (int)BattleTypeConstFloats.STYLE_TYPE.SASHING:
+				case (int)BATTLE_STYLE_ID.BATTLE_STYLE_MAGICIAN:
 					if(_isCritical) {
 						CriSoundEffectManager.sePlayCue((int)(BattleTypeConstFloats.CueSheet_GAME_SE.SaStrBtlAtk3));
 					} else {
@@ -121,7 +121,7 @@ namespace ViewLogic {
 				}
 				
 				// アクション進行
-				ChangeState((int)BattleTypeConstInts.ACTION_STATE.ACTION);
+				ChangeState((int)ENUM_COMMAND_STATE.Action);
 			}
 			
 			// スキルの場合
@@ -154,13 +154,13 @@ namespace ViewLogic {
 					// キャラの属性にあったhitエフェクト
 					manaPlayer.GetComponent<MeshRenderer>().enabled = false;
 					if(int.Parse(_unitInfo.attribute_id) == BattleTypeConstFloats.ATTRIBUTE_FIRE) {
-						manaPlayer.GetComponent<CriManaPlayManager>().SetFileModeNew(BattleView._manaPlayerFilePath[(int)BattleTypeConst.skill_effect_path.ATTACK_FIRE]);
+						manaPlayer.GetComponent<CriManaPlayManager>().SetFileModeNew(BattleView._manaPlayerFilePath[(int)BattleView.BATTLE_MANAPLAYER_ID.HIT_RED_BIG]);
 					}
 					if(int.Parse(_unitInfo.attribute_id) == BattleTypeConstFloats.ATTRIBUTE_WIND) {
-						manaPlayer.GetComponent<CriManaPlayManager>().SetFileModeNew(BattleView._manaPlayerFilePath[(int)BattleTypeConst.skill_effect_path.ATTACK_WIND]);
+						manaPlayer.GetComponent<CriManaPlayManager>().SetFileModeNew(BattleView._manaPlayerFilePath[(int)BattleView.BATTLE_MANAPLAYER_ID.HIT_GREEN_BIG]);
 					}
 					if(int.Parse(_unitInfo.attribute_id) == BattleTypeConstFloats.ATTRIBUTE_WATER) {
-						manaPlayer.GetComponent<CriManaPlayManager>().SetFileModeNew(BattleView._manaPlayerFilePath[(int)BattleTypeConst.skill_effect_path.ATTACK_WATER]);
+						manaPlayer.GetComponent<CriManaPlayManager>().SetFileModeNew(BattleView._manaPlayerFilePath[(int)BattleView.BATTLE_MANAPLAYER_ID.HIT_BLUE_BIG]);
 					}
 
 					// Prepare
@@ -281,7 +281,7 @@ namespace ViewLogic {
 									
 									// スキルの場合(効果の場合)
 									switch(int.Parse(Api.QuestDungeonApplication._localData.app_effect_list[j].effect_type_id)) {
-									case (int)BattleTypeConst.effect_type_id.NORMAL_ATTACK_DAMAGE_UP: // 加算(%加算のケースと、数値加算のケースはどちらもあるので、ifで分けて計算)
+									case (int)BATTLE_EFFECT_TYPE.DAMAGE_UP: // 加算(%加算のケースと、数値加算のケースはどちらもあるので、ifで分けて計算)
 										if(Api.QuestDungeonApplication._localData.app_effect_list[j].param_cl_id == ((int)BattleTypeConstStrings.EFFECT_PARAMETER_INCLEMENT_TYPE.ADD).ToString()) {
 											damage += int.Parse(Api.QuestDungeonApplication._localData.app_effect_list[j].effect_param);
 										} 
@@ -289,7 +289,7 @@ namespace ViewLogic {
 											damage += tmpTmpDamage * ((float.Parse(Api.QuestDungeonApplication._localData.app_effect_list[j].effect_param))  * 0.01f);
 										}
 										break;
-									case (int)BattleTypeConst.effect_type_id.NORMAL_ATTACK_CRITICAL_DAMAGE_UP: // クリティカル時のダメージ加算
+									case (int)BATTLE_EFFECT_TYPE.CRITICAL_DAMAGE_UP: // クリティカル時のダメージ加算
 										
 										// クリティカルかどうかの処理
 										if(_criticalFlagList.Count > 1) {
@@ -335,7 +335,7 @@ namespace ViewLogic {
 									
 									// スキルの場合(効果の場合)
 									switch(int.Parse(Api.QuestDungeonApplication._localData.app_effect_list[j].effect_type_id)) {
-									case (int)BattleTypeConst.effect_type_id.NORMAL_ATTACK_DAMAGE_UP: // 加算(%加算のケースと、数値加算のケースはどちらもあるので、ifで分けて計算)
+									case (int)BATTLE_EFFECT_TYPE.DAMAGE_UP: // 加算(%加算のケースと、数値加算のケースはどちらもあるので、ifで分けて計算)
 										if(Api.QuestDungeonApplication._localData.app_effect_list[j].param_cl_id == ((int)BattleTypeConstStrings.EFFECT_PARAMETER_INCLEMENT_TYPE.ADD).ToString()) {
 											damage += int.Parse(Api.QuestDungeonApplication._localData.app_effect_list[j].effect_param);
 										} 
@@ -343,7 +343,7 @@ namespace ViewLogic {
 											damage += tmpTmpDamage * ((float.Parse(Api.QuestDungeonApplication._localData.app_effect_list[j].effect_param))  * 0.01f);
 										}
 										break;
-									case (int)BattleTypeConst.effect_type_id.NORMAL_ATTACK_CRITICAL_DAMAGE_UP: // クリティカル時のダメージ加算
+									case (int)BATTLE_EFFECT_TYPE.CRITICAL_DAMAGE_UP: // クリティカル時のダメージ加算
 										
 										// クリティカルかどうかの処理
 										if(_criticalFlagList.Count > 1) {
@@ -455,7 +455,7 @@ namespace ViewLogic {
 						// NOTE: API(パラメーター)送信
 						SetBattleStateParameter(
 							userId,
-							((int)BattleTypeConst.battle_div_id.NORML_ATTACK).ToString(),
+							((int)Api.RaidBattleStateEntity.ACTION_TYPE_ID.ATTACK).ToString(),
 							_unitInfo.unit_id,
 							Api.RaidBossStartApplication._localData.raid_info.monster_id,
 							(int)raidPower,
@@ -471,7 +471,7 @@ namespace ViewLogic {
 							for(int j = 0; j < auraDamageList.Count; j++) {
 								SetBattleStateParameter(
 								userId,
-								((int)BattleTypeConst.battle_div_id.NORML_ATTACK).ToString(),
+								((int)Api.RaidBattleStateEntity.ACTION_TYPE_ID.ATTACK).ToString(),
 								_unitInfo.unit_id,
 								Api.RaidBossStartApplication._localData.raid_info.monster_id,
 								auraDamageList[j],
@@ -496,7 +496,7 @@ namespace ViewLogic {
 						if(BattleView.Instance._fromAutoBattle) {
 							SetBattleStateParameter(
 								userId,
-								((int)BattleTypeConst.battle_div_id.NORML_ATTACK).ToString(),
+								((int)Api.RaidBattleStateEntity.ACTION_TYPE_ID.ATTACK).ToString(),
 								_unitInfo.unit_id,
 								_targetIndexes[i].GetComponent<BattleCharacterBase>()._monsterInfo.monster_id,
 								(int)damage,

@@ -158,15 +158,15 @@ namespace ViewLogic
 
                     // From here on, a living target is guaranteed.
                     _isActionNow = true;
-                    ChangeState((int)BattleCharacterState.STATE.ATTACK);
+                    ChangeState((int)ENUM_COMMAND_STATE.Action);
                     SingletonMonoBehaviourFast<BattleStateWindowView>.Instance.GetStateLabel().text = "COUNTER";
         
                     // The target only plays its damage motion if it is idle and its wait motion is
                     // visible. Otherwise its current animation is left alone.
-                    if(_CounterAttackChara._state == (int)BattleCharacterBase.BATTLE_STATE.WAIT && _CounterAttackChara.GetComponent<BattleCharacterBase>()._characterStateMotionList[(int)BattleCharacterBase.BATTLE_STATE.WAIT].GetComponent<MeshRenderer>().enabled == true)
+                    if(_CounterAttackChara._state == (int)BattleCharacterBase.ENUM_COMMAND_STATE.Standby && _CounterAttackChara.GetComponent<BattleCharacterBase>()._characterStateMotionList[(int)BattleCharacterBase.ENUM_COMMAND_STATE.Standby].GetComponent<MeshRenderer>().enabled == true)
                     {
                         _CounterAttackChara._isActionNow = true;
-                        _CounterAttackChara.ChangeState((int)BattleCharacterState.STATE.DAMAGE);
+                        _CounterAttackChara.ChangeState((int)ENUM_COMMAND_STATE.Damage);
                     }
 
                     // CalculateDamage reads _settedCommand, so it is switched to ATTACK just for
@@ -580,16 +580,16 @@ namespace ViewLogic
             //足を曲げる演出
             if(_isHero == true && _heroParameter._hp > 0)
             {
-                Vector3 tmp = _HeroStateMotionList[(int)BATTLE_STATE.WAIT].gameObject.transform.localPosition;
+                Vector3 tmp = _HeroStateMotionList[(int)ENUM_COMMAND_STATE.Standby].gameObject.transform.localPosition;
                 tmp.x -=  BattleTypeConstFloats.COUNTER_BACK_POSX;
-                _HeroStateMotionList[(int)BATTLE_STATE.WAIT].gameObject.transform.localPosition = tmp;
+                _HeroStateMotionList[(int)ENUM_COMMAND_STATE.Standby].gameObject.transform.localPosition = tmp;
 
             }
             else
             {
-                Vector3 tmp = _characterStateMotionList[(int)BATTLE_STATE.WAIT].gameObject.transform.localPosition;
+                Vector3 tmp = _characterStateMotionList[(int)ENUM_COMMAND_STATE.Standby].gameObject.transform.localPosition;
                 tmp.x -=  BattleTypeConstFloats.COUNTER_BACK_POSX;
-                _characterStateMotionList[(int)BATTLE_STATE.WAIT].gameObject.transform.localPosition = tmp;
+                _characterStateMotionList[(int)ENUM_COMMAND_STATE.Standby].gameObject.transform.localPosition = tmp;
 
 
             }
@@ -610,15 +610,15 @@ namespace ViewLogic
                     //足を曲げる演出
                     if(_isHero == true && _heroParameter._hp > 0)
                     {
-                        Vector3 tmp = _HeroStateMotionList[(int)BATTLE_STATE.WAIT].gameObject.transform.localPosition;
+                        Vector3 tmp = _HeroStateMotionList[(int)ENUM_COMMAND_STATE.Standby].gameObject.transform.localPosition;
                         tmp.x -=  BattleTypeConstFloats.COUNTER_BACK_POSX;
-                        _HeroStateMotionList[(int)BATTLE_STATE.WAIT].gameObject.transform.localPosition = tmp;
+                        _HeroStateMotionList[(int)ENUM_COMMAND_STATE.Standby].gameObject.transform.localPosition = tmp;
                     }
                     else
                     {
-                        Vector3 tmp = _characterStateMotionList[(int)BATTLE_STATE.WAIT].gameObject.transform.localPosition;
+                        Vector3 tmp = _characterStateMotionList[(int)ENUM_COMMAND_STATE.Standby].gameObject.transform.localPosition;
                         tmp.x -=  BattleTypeConstFloats.COUNTER_BACK_POSX;
-                        _characterStateMotionList[(int)BATTLE_STATE.WAIT].gameObject.transform.localPosition = tmp;
+                        _characterStateMotionList[(int)ENUM_COMMAND_STATE.Standby].gameObject.transform.localPosition = tmp;
                     }
 
                     
@@ -661,7 +661,7 @@ namespace ViewLogic
               if(_heroParameter._StatusShowDamageIconList.Count > 0)
               {
 
-              if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.POISON) == 0)
+              if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_POISON) == 0)
               {
                   if(_heroParameter._StatusShowDamageIconList[(int)0] != null)
                 {
@@ -670,7 +670,7 @@ namespace ViewLogic
                 }
               }
 
-              if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.BURN) == 0)
+              if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_BURN) == 0)
               {
                 if(_heroParameter._StatusShowDamageIconList[(int)1] != null)
                 {
@@ -679,7 +679,7 @@ namespace ViewLogic
                 }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.PARYSIS) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_FREEZE) == 0)
                 {
                   if(_heroParameter._StatusShowDamageIconList[(int)2] != null)
                   {
@@ -688,7 +688,7 @@ namespace ViewLogic
                   }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.ELECTROCUTE) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ELECTRIC_SHOCK) == 0)
                 {
                   if(_heroParameter._StatusShowDamageIconList[(int)3] != null)
                   {
@@ -702,7 +702,7 @@ namespace ViewLogic
             {
 
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.SWOON) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_SWOON) == 0)
                 {    
                     if(_heroParameter._StatusShowActionDisableIconList[(int)0] != null)
                     {
@@ -711,7 +711,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.STAN) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_PARALYZE) == 0)
                 {    
                     // The paralyze icon is only hidden here while slot 0 of the action-disable
                     // list is null.
@@ -724,8 +724,8 @@ namespace ViewLogic
 
                 // Actions are re-enabled only when both swoon and stun are cleared. If either one
                 // remains, the unit stays disabled.
-                if( (_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.STAN ) == 0 &&
-                (  _heroParameter._statusBit & (uint)BATTLE_STATUS_ON.SWOON ) == 0)
+                if( (_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_PARALYZE ) == 0 &&
+                (  _heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_SWOON ) == 0)
                 {
                     _heroParameter._actionDisable = false;
                 }
@@ -734,7 +734,7 @@ namespace ViewLogic
             if(_heroParameter._StatusShowUpIconList.Count > 0)
             {
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.ATTACKUP) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ATTACK_UP) == 0)
                 {    
                     if(_heroParameter._StatusShowUpIconList[(int)0] != null)
                     {
@@ -743,7 +743,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.DEFENDUP) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_UP) == 0)
                 {    
                     if(_heroParameter._StatusShowUpIconList[(int)1] != null)
                     {
@@ -752,7 +752,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.SPEEDUP) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_AGILITY_UP) == 0)
                 {    
                     if(_heroParameter._StatusShowUpIconList[(int)2] != null)
                     {
@@ -761,7 +761,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.MAGICUP) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_MAGIC_UP) == 0)
                 {    
                     if(_heroParameter._StatusShowUpIconList[(int)3] != null)
                     {
@@ -774,7 +774,7 @@ namespace ViewLogic
             if(_heroParameter._StatusShowDownIconList.Count > 0)
             {
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.ATTACKDOWN) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ATTACK_DOWN) == 0)
                 {    
                     if(_heroParameter._StatusShowDownIconList[(int)0] != null)
                     {
@@ -783,7 +783,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.DEFENDDOWN) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_DOWN) == 0)
                 {    
                     if(_heroParameter._StatusShowDownIconList[(int)1] != null)
                     {
@@ -792,7 +792,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.SPEEDDOWN) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_AGILITY_DOWN) == 0)
                 {    
                     if(_heroParameter._StatusShowDownIconList[(int)2] != null)
                     {
@@ -801,7 +801,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.MAGICDOWN) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_MAGIC_DOWN) == 0)
                 {    
                     if(_heroParameter._StatusShowDownIconList[(int)3] != null)
                     {
@@ -819,7 +819,7 @@ namespace ViewLogic
 
             if(_battleParameter._StatusShowDamageIconList.Count > 0)
             {
-            if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.POISON) == 0)
+            if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_POISON) == 0)
             {
                 if(_battleParameter._StatusShowDamageIconList[(int)0] != null)
                 {
@@ -828,7 +828,7 @@ namespace ViewLogic
                 }
             }
 
-            if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.BURN) == 0)
+            if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_BURN) == 0)
             {
                 if(_battleParameter._StatusShowDamageIconList[(int)1] != null)
                 {
@@ -837,7 +837,7 @@ namespace ViewLogic
                 }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.PARYSIS) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_FREEZE) == 0)
                 {
                   if(_battleParameter._StatusShowDamageIconList[(int)2] != null)
                   {
@@ -846,7 +846,7 @@ namespace ViewLogic
                   }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.ELECTROCUTE) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ELECTRIC_SHOCK) == 0)
                 {
                   if(_battleParameter._StatusShowDamageIconList[(int)3] != null)
                   {
@@ -860,7 +860,7 @@ namespace ViewLogic
             {
 
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.SWOON) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_SWOON) == 0)
                 {    
                     if(_battleParameter._StatusShowActionDisableIconList[(int)0] != null)
                     {
@@ -870,7 +870,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.STAN) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_PARALYZE) == 0)
                 {    
                     if(_battleParameter._StatusShowActionDisableIconList[(int)1] != null)
                     {
@@ -880,8 +880,8 @@ namespace ViewLogic
                 }
 
                 // Actions are re-enabled only when both swoon and stun are cleared.
-                if( (_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.STAN ) == 0 &&
-                (  _battleParameter._statusBit & (uint)BATTLE_STATUS_ON.SWOON ) == 0)
+                if( (_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_PARALYZE ) == 0 &&
+                (  _battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_SWOON ) == 0)
                 {
                     _battleParameter._actionDisable = false;
                 }
@@ -890,7 +890,7 @@ namespace ViewLogic
             if(_battleParameter._StatusShowUpIconList.Count > 0)
             {
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.ATTACKUP) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ATTACK_UP) == 0)
                 {    
                     if(_battleParameter._StatusShowUpIconList[(int)0] != null)
                     {
@@ -899,7 +899,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.DEFENDUP) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_UP) == 0)
                 {    
                     if(_battleParameter._StatusShowUpIconList[(int)1] != null)
                     {
@@ -908,7 +908,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.SPEEDUP) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_AGILITY_UP) == 0)
                 {    
                     if(_battleParameter._StatusShowUpIconList[(int)2] != null)
                     {
@@ -917,7 +917,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.MAGICUP) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_MAGIC_UP) == 0)
                 {    
                     if(_battleParameter._StatusShowUpIconList[(int)3] != null)
                     {
@@ -930,7 +930,7 @@ namespace ViewLogic
             if(_battleParameter._StatusShowDownIconList.Count > 0)
             {
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.ATTACKDOWN) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ATTACK_DOWN) == 0)
                 {    
                     if(_battleParameter._StatusShowDownIconList[(int)0] != null)
                     {
@@ -939,7 +939,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.DEFENDDOWN) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_DOWN) == 0)
                 {    
                     if(_battleParameter._StatusShowDownIconList[(int)1] != null)
                     {
@@ -948,7 +948,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.SPEEDDOWN) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_AGILITY_DOWN) == 0)
                 {    
                     if(_battleParameter._StatusShowDownIconList[(int)2] != null)
                     {
@@ -957,7 +957,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.MAGICDOWN) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_MAGIC_DOWN) == 0)
                 {    
                     if(_battleParameter._StatusShowDownIconList[(int)3] != null)
                     {

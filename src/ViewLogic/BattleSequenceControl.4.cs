@@ -204,7 +204,7 @@ namespace ViewLogic
                                         alivecharalist.Add(SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i]._unitInfo.unit_id);
                                         // Every surviving player unit is put into the DEAD action
                                         // state once the limit is hit.
-                                        SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i].ChangeState((int)BattleCharacterBase.ACTION_TYPE.DEAD);
+                                        SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i].ChangeState((int)BattleCharacterBase.ENUM_COMMAND_STATE.Action);
                                     }
                                         
                                 }
@@ -522,7 +522,7 @@ namespace ViewLogic
                 if (SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i]._battleParameter._hp > 0)
                 {
                     alivecharalist.Add(SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i]._unitInfo.unit_id);
-                    SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i].ChangeState((int)BattleCharacterBase.ACTION_TYPE.DEAD);
+                    SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i].ChangeState((int)BattleCharacterBase.ENUM_COMMAND_STATE.Action);
                 }
 
             }
@@ -545,7 +545,7 @@ namespace ViewLogic
             _BattleFinishMovie.transform.localScale = new Vector3(1.17f, 2.08f, 1.0f);
             _BattleFinishMovie.GetComponent<CriManaPlayManager>().SetAdditiveMode(false);
             // The file path comes from the BATTLE_FINISH entry of the shared movie path table.
-            _BattleFinishMovie.GetComponent<CriManaPlayManager>().SetFileModeNew(BattleView._manaPlayerFilePath[(int)BattleView.MANA_PLAYER_TYPE.BATTLE_FINISH].ToString());
+            _BattleFinishMovie.GetComponent<CriManaPlayManager>().SetFileModeNew(BattleView._manaPlayerFilePath[(int)BattleView.BATTLE_MANAPLAYER_ID.FINISH].ToString());
             _BattleFinishMovie.GetComponent<CriManaPlayManager>().Stop();
             _BattleFinishMovie.GetComponent<CriManaPlayManager>().Prepare();
             // The movie stays invisible until the win sequence turns its renderer on.

@@ -673,7 +673,7 @@ namespace ViewLogic
 					SingletonMonoBehaviourFast<BattleResultAllView>.Instance._friendChara.GetComponent<BattleCharacterBase>()._characterStateMotionList[1].transform.localPosition = new Vector3(0f,50f,0f);
 					
 					SingletonMonoBehaviourFast<BattleCharacterManager>.Instance.GetCamera().depth = 2;
-					SingletonMonoBehaviourFast<BattleResultAllView>.Instance._friendChara.GetComponent<BattleCharacterBase>().ChangeState((int)UnitMotionType.Run);
+					SingletonMonoBehaviourFast<BattleResultAllView>.Instance._friendChara.GetComponent<BattleCharacterBase>().ChangeState((int)BattleCharacterBase.ENUM_COMMAND_STATE.Standby);
 					characterObject._battleParameter._hp = 1;
 					characterObject._CharaAlpha = 1;
 					
