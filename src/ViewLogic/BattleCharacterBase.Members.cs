@@ -941,15 +941,51 @@ namespace ViewLogic
 		}
 
 		//------------------------------------------------------------------
-		// オートバトル（BattleCharacterAgentPlayer / Enemy が上書き）
+		// オートバトル（BattleCharacterAgentPlayer / BattleCharacterAgentEnemy で使う）
 		//------------------------------------------------------------------
 
-		public virtual void TimeCountForAutoBattle()
+		/// <summary>
+		/// 行動ゲージがたまるまでの値（素早さ x 秒）
+		/// </summary>
+		private const float AUTO_BATTLE_ACTION_TIME = 100f;
+
+		/// <summary>
+		/// 素早さに応じて行動ゲージをためる。たまったら行動待ちリストに入る
+		/// </summary>
+		public void TimeCountForAutoBattle()
 		{
+			if (_battleParameter._hp <= 0)
+			{
+				return;
+			}
+			_nowActionWaitTime += int.Parse(_unitInfo != null ? _unitInfo.unit_agi : _monsterInfo.agi) * Time.fixedDeltaTime;
+			if (_nowActionWaitTime >= AUTO_BATTLE_ACTION_TIME)
+			{
+				_nowActionWaitTime = 0f;
+				SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._nowAutoBattleActionCharaList.Add(this);
+			}
 		}
 
-		public virtual void ThinkAction()
+		/// <summary>
+		/// 行動を決めて実行させる（生きている最初の相手に通常攻撃）
+		/// </summary>
+		public void ThinkAction()
 		{
+			BattleCharacterManager manager = SingletonMonoBehaviourFast<BattleCharacterManager>.Instance;
+			_targetIndexes.Clear();
+			foreach (BattleCharacterBase opponent in (_unitInfo != null) ? manager._enemyObjectList : manager._playerObjectList)
+			{
+				if (opponent._battleParameter._hp > 0)
+				{
+					_targetIndexes.Add(opponent.gameObject);
+					break;
+				}
+			}
+			_settedCommand = BATTLE_SET_COMMAND.ATTACK;
+			manager._ActionPriorityList.Clear();
+			manager._ActionPriorityList.Add(this);
+			SingletonMonoBehaviourFast<BattleSequenceControl>.Instance._NowBattleTurnCharacter = 0;
+			SingletonMonoBehaviourFast<BattleSequenceControl>.Instance._state = BattleSequenceControl.BATTLE_SEQUENCE_STATE.BATTLE_PREPARE_OBJECT;
 		}
 	}
 }
