@@ -62,7 +62,7 @@ public class BattleResultConfirmPopUpOKButton : SingletonMonoBehaviourFast<Battl
 			Helper.NguiPopupHelper helper = new Helper.NguiPopupHelper();
 			helper.CommonPopUpHelper("オーラ", Api.UserAuraEquipmentApplication._errorData.errorMsg, 
 			                         this.gameObject, this.gameObject, 
-			                         "HttpErrorRetryOk", string.Empty, 
+			                         "HttpErrorRetry", string.Empty, 
 			                         "1_PopUp1Choice", 
 			                         "O K", "キャンセル", 
 			                         Helper.NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);

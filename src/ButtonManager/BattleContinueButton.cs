@@ -58,11 +58,11 @@ namespace ButtonManager {
 				// Set last, so the sequence resumes only after healing and sprite prep.
 				SingletonMonoBehaviourFast<ViewLogic.BattleSequenceControl>.Instance._state = BattleSequenceControl.BATTLE_SEQUENCE_STATE.BATTLE_CONTINUE_POSE;
 			}else{
-				// On failure the popup shows that orbs are missing.
+				// On failure the popup shows that orbs are missing; OK retires the battle.
 				Helper.NguiPopupHelper helper = new Helper.NguiPopupHelper();
 				helper.CommonPopUpHelper(string.Empty, "必要なオーブがありません",
-				                         this.gameObject, this.gameObject,
-				                         "RetireDeside", "RetireCancel",
+				                         SingletonMonoBehaviourFast<BattleSequenceControl>.Instance.gameObject, SingletonMonoBehaviourFast<BattleSequenceControl>.Instance.gameObject,
+				                         "HttpErrorOkRetireButton", string.Empty,
 				                         "1_PopUp1Choice", 
 				                         "O K", "キャンセル",
 				                         Helper.NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);

@@ -570,15 +570,9 @@ namespace ViewLogic
 
 			Material heroMaterial = Instantiate(Resources.Load("Material/BattleCharaManaPlayerMaterial")) as Material;
 			string[] motionNames = { UnitMotionType.Wait.ToString(), UnitMotionType.Attack.ToString() };
-			for (int i = 0; i < 3; i++)
+			// 待機と攻撃だけ（ダメージは動画なしで揺れで表現）
+			for (int i = 0; i < motionNames.Length; i++)
 			{
-				// ダメージは動画なし（揺れで表現）
-				if (i == (int)ENUM_COMMAND_STATE.Damage)
-				{
-					_HeroStateMotionList.Add(null);
-					_criManaMovieMaterialHeroStateList.Add(null);
-					continue;
-				}
 				GameObject motion = Instantiate(Resources.Load("Prefab/Movie/04_Battle/CriManaControlPrefab")) as GameObject;
 				motion.GetComponent<MeshRenderer>().material = heroMaterial;
 				motion.GetComponent<MeshRenderer>().enabled = false;

@@ -320,12 +320,12 @@ namespace ViewLogic
                 
                 // エラーが起きたので仕切り直しのポップアップを表示する
                 NguiPopupHelper popupHelper = new NguiPopupHelper();
-                // Pressing OK on the error popup sends "HttpErrorRetryOk" to this object.
+                // Pressing OK on the error popup sends "HttpErrorRetry" to this object.
                 popupHelper.CommonPopUpHelper("オーラ",
                                               UserAuraEquipmentApplication._errorData.errorMsg,
                                               this.gameObject,
                                               this.gameObject,
-                                              "HttpErrorRetryOk",
+                                              "HttpErrorRetry",
                                               string.Empty,
                                               "1_PopUp1Choice",
                                               "O K",

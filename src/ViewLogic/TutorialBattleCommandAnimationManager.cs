@@ -183,7 +183,7 @@ namespace ViewLogic
 				case (int)ANIMATION_STATE.ATTACK_DESCRIPTION_START:
 					// The demo attack only repeats while both fighters are idle, so a new swing
 					// never interrupts the previous one.
-					if(this._playerCharaMovie._state == (int)BattleCharacterEnemy.STATE.STAY && this._enemyCharaMovie._state == (int)BattleCharacterEnemy.STATE.STAY){
+					if(this._playerCharaMovie._state == (int)BattleCharacterEnemy.ENUM_COMMAND_STATE.Standby && this._enemyCharaMovie._state == (int)BattleCharacterEnemy.ENUM_COMMAND_STATE.Standby){
 						
 						if( this._actionWaitTime > 0 )
 						{
@@ -207,8 +207,8 @@ namespace ViewLogic
 							CriSoundEffectManager.unitVoicePlayCue(PlayerVoice,(int)CriDefine.UNIT_2D_VOICE_LIST.ATTACK_01);	
 							// Hero and enemy are switched together so the hit reaction plays
 							// alongside the attack.
-							this._playerCharaMovie.ChangeState( (int)BattleCharacterEnemy.STATE.PLAYER_NORMAL  );
-							this._enemyCharaMovie.ChangeState( (int)BattleCharacterEnemy.STATE.DAMAGE );
+							this._playerCharaMovie.ChangeState( (int)BattleCharacterEnemy.ENUM_COMMAND_STATE.Action  );
+							this._enemyCharaMovie.ChangeState( (int)BattleCharacterEnemy.ENUM_COMMAND_STATE.Damage );
 						}
 					}
 					if( Input.GetMouseButtonDown(0) )
@@ -222,7 +222,7 @@ namespace ViewLogic
 				break;
 					
 				case (int)ANIMATION_STATE.SKILL_DESCRIPTION:		
-					if(this._playerCharaMovie._state == (int)BattleCharacterEnemy.STATE.STAY && this._enemyCharaMovie._state == (int)BattleCharacterEnemy.STATE.STAY){
+					if(this._playerCharaMovie._state == (int)BattleCharacterEnemy.ENUM_COMMAND_STATE.Standby && this._enemyCharaMovie._state == (int)BattleCharacterEnemy.ENUM_COMMAND_STATE.Standby){
 						// The wait timer pauses while a skill movie is still queued, so the next
 						// skill fires 3 seconds after the movie list empties.
 						if( this._actionWaitTime > 0 )
@@ -278,9 +278,9 @@ namespace ViewLogic
 								//スキル音再生///
 								CriSoundEffectManager.seSkillPlayCue( int.Parse(this._playerCharaMovie._unitInfo.active_skill_sound_id) );
 							}
-							this._playerCharaMovie.ChangeState( (int)BattleCharacterEnemy.STATE.PLAYER_NORMAL );
+							this._playerCharaMovie.ChangeState( (int)BattleCharacterEnemy.ENUM_COMMAND_STATE.Action );
 							this._playerCharaMovie._playManaPlayerList[0].Play();
-							this._enemyCharaMovie.ChangeState( (int)BattleCharacterEnemy.STATE.DAMAGE );
+							this._enemyCharaMovie.ChangeState( (int)BattleCharacterEnemy.ENUM_COMMAND_STATE.Damage );
 						}
 		
 						// The movie quad is created hidden and shown only once playback starts, so
@@ -335,11 +335,11 @@ namespace ViewLogic
 						this._actionWaitTime = 3.0f;
 						// On the guard page the roles are reversed: the enemy attacks and the hero
 						// takes damage.
-						if(this._attackCharaIndex == 0 && this._enemyCharaMovie._state == (int)BattleCharacterEnemy.STATE.STAY )
+						if(this._attackCharaIndex == 0 && this._enemyCharaMovie._state == (int)BattleCharacterEnemy.ENUM_COMMAND_STATE.Standby )
 						{	
-							this._enemyCharaMovie.ChangeState( (int)BattleCharacterEnemy.STATE.PLAYER_NORMAL );
+							this._enemyCharaMovie.ChangeState( (int)BattleCharacterEnemy.ENUM_COMMAND_STATE.Action );
 					
-							if(this._playerCharaMovie._state == (int)BattleCharacterEnemy.STATE.STAY)
+							if(this._playerCharaMovie._state == (int)BattleCharacterEnemy.ENUM_COMMAND_STATE.Standby)
 							{	
 								string PlayerVoice = string.Empty;
 								if(QuestDungeonViewManager.QuestDungeonLocalData.chara_info[0].chara_id == 1.ToString())
@@ -382,7 +382,7 @@ namespace ViewLogic
 								// The hit effect goes into the enemy's list even though it is
 								// parented to the hero, so the enemy side tracks it.
 								this._enemyCharaMovie._hitEffectManaPlayerList.Add( effectobj.GetComponent<CriManaPlayManager>() );	
-								this._playerCharaMovie.ChangeState( (int)BattleCharacterEnemy.STATE.DAMAGE );
+								this._playerCharaMovie.ChangeState( (int)BattleCharacterEnemy.ENUM_COMMAND_STATE.Damage );
 							}
 						}
 					}
@@ -477,9 +477,9 @@ namespace ViewLogic
 						
 						this._actionWaitTime = 2.0f;
 						//プレイヤー攻撃//
-						if(this._attackCharaIndex == 0 && this._playerCharaMovie != null && this._playerCharaMovie._state == (int)BattleCharacterEnemy.STATE.STAY )
+						if(this._attackCharaIndex == 0 && this._playerCharaMovie != null && this._playerCharaMovie._state == (int)BattleCharacterEnemy.ENUM_COMMAND_STATE.Standby )
 						{
-							this._playerCharaMovie.ChangeState( (int)BattleCharacterEnemy.STATE.PLAYER_NORMAL );
+							this._playerCharaMovie.ChangeState( (int)BattleCharacterEnemy.ENUM_COMMAND_STATE.Action );
 							
 							string PlayerVoice = string.Empty;
 							if(QuestDungeonViewManager.QuestDungeonLocalData.chara_info[0].chara_id == 1.ToString())
@@ -496,9 +496,9 @@ namespace ViewLogic
 							CriSoundEffectManager.unitVoicePlayCue(PlayerVoice,(int)CriDefine.UNIT_2D_VOICE_LIST.ATTACK_02);
 							
 						
-							if( this._enemyCharaMovie._state == (int)BattleCharacterEnemy.STATE.STAY )
+							if( this._enemyCharaMovie._state == (int)BattleCharacterEnemy.ENUM_COMMAND_STATE.Standby )
 							{
-								this._enemyCharaMovie.ChangeState( (int)BattleCharacterEnemy.STATE.DAMAGE );
+								this._enemyCharaMovie.ChangeState( (int)BattleCharacterEnemy.ENUM_COMMAND_STATE.Damage );
 							}
 						}
 					}
