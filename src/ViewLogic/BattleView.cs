@@ -5,6 +5,7 @@ using ButtonManager;
 using Library;
 using System;
 using Api;
+using static Api.ContentsEntity;
 using Extention;
 using CommonPrefab;
 
