@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using System.Security.Cryptography;
-using BattleDefine;
 using ButtonManager;
 using UI.Lib;
 using UnityEngine;

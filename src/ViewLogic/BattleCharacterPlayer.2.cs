@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using ButtonManager;
-using Constants;
 namespace ViewLogic{
 	public partial class BattleCharacterPlayer : BattleCharacterBase {
 
