@@ -12,6 +12,14 @@ namespace Helper
 {
 	public class ContentsHandler : SingletonMonoBehaviourFast<ContentsHandler>
 	{
+		/// <summary>
+		/// コンテンツのファイルタイプID（GetContentsList の種別番号）
+		/// </summary>
+		public enum CONTENTS_TYPE
+		{
+			MATERIAL_IMAGE_FILENAME = 351,	// 素材画像（ITEM）
+		}
+
         /// <summary>
         /// USM（cri素材）ローカル用ファイルパスの取得
         /// </summary>
