@@ -157,15 +157,15 @@ namespace ViewLogic
 
                     // From here on, a living target is guaranteed.
                     _isActionNow = true;
-                    ChangeState((int)BattleCharacterState.STATE.ATTACK);
+                    ChangeState((int)ENUM_COMMAND_STATE.Action);
                     SingletonMonoBehaviourFast<BattleStateWindowView>.Instance.GetStateLabel().text = "COUNTER";
         
                     // The target only plays its damage motion if it is idle and its wait motion is
                     // visible. Otherwise its current animation is left alone.
-                    if(_CounterAttackChara._state == (int)BattleCharacterBase.BATTLE_STATE.WAIT && _CounterAttackChara.GetComponent<BattleCharacterBase>()._characterStateMotionList[(int)BattleCharacterBase.BATTLE_STATE.WAIT].GetComponent<MeshRenderer>().enabled == true)
+                    if(_CounterAttackChara._state == (int)BattleCharacterBase.ENUM_COMMAND_STATE.Standby && _CounterAttackChara.GetComponent<BattleCharacterBase>()._characterStateMotionList[(int)BattleCharacterBase.ENUM_COMMAND_STATE.Standby].GetComponent<MeshRenderer>().enabled == true)
                     {
                         _CounterAttackChara._isActionNow = true;
-                        _CounterAttackChara.ChangeState((int)BattleCharacterState.STATE.DAMAGE);
+                        _CounterAttackChara.ChangeState((int)ENUM_COMMAND_STATE.Damage);
                     }
 
                     // CalculateDamage reads _settedCommand, so it is switched to ATTACK just for
@@ -579,16 +579,16 @@ namespace ViewLogic
             //足を曲げる演出
             if(_isHero == true && _heroParameter._hp > 0)
             {
-                Vector3 tmp = _HeroStateMotionList[(int)BATTLE_STATE.WAIT].gameObject.transform.localPosition;
+                Vector3 tmp = _HeroStateMotionList[(int)ENUM_COMMAND_STATE.Standby].gameObject.transform.localPosition;
                 tmp.x -=  BattleTypeConstFloats.COUNTER_BACK_POSX;
-                _HeroStateMotionList[(int)BATTLE_STATE.WAIT].gameObject.transform.localPosition = tmp;
+                _HeroStateMotionList[(int)ENUM_COMMAND_STATE.Standby].gameObject.transform.localPosition = tmp;
 
             }
             else
             {
-                Vector3 tmp = _characterStateMotionList[(int)BATTLE_STATE.WAIT].gameObject.transform.localPosition;
+                Vector3 tmp = _characterStateMotionList[(int)ENUM_COMMAND_STATE.Standby].gameObject.transform.localPosition;
                 tmp.x -=  BattleTypeConstFloats.COUNTER_BACK_POSX;
-                _characterStateMotionList[(int)BATTLE_STATE.WAIT].gameObject.transform.localPosition = tmp;
+                _characterStateMotionList[(int)ENUM_COMMAND_STATE.Standby].gameObject.transform.localPosition = tmp;
 
 
             }
@@ -609,15 +609,15 @@ namespace ViewLogic
                     //足を曲げる演出
                     if(_isHero == true && _heroParameter._hp > 0)
                     {
-                        Vector3 tmp = _HeroStateMotionList[(int)BATTLE_STATE.WAIT].gameObject.transform.localPosition;
+                        Vector3 tmp = _HeroStateMotionList[(int)ENUM_COMMAND_STATE.Standby].gameObject.transform.localPosition;
                         tmp.x -=  BattleTypeConstFloats.COUNTER_BACK_POSX;
-                        _HeroStateMotionList[(int)BATTLE_STATE.WAIT].gameObject.transform.localPosition = tmp;
+                        _HeroStateMotionList[(int)ENUM_COMMAND_STATE.Standby].gameObject.transform.localPosition = tmp;
                     }
                     else
                     {
-                        Vector3 tmp = _characterStateMotionList[(int)BATTLE_STATE.WAIT].gameObject.transform.localPosition;
+                        Vector3 tmp = _characterStateMotionList[(int)ENUM_COMMAND_STATE.Standby].gameObject.transform.localPosition;
                         tmp.x -=  BattleTypeConstFloats.COUNTER_BACK_POSX;
-                        _characterStateMotionList[(int)BATTLE_STATE.WAIT].gameObject.transform.localPosition = tmp;
+                        _characterStateMotionList[(int)ENUM_COMMAND_STATE.Standby].gameObject.transform.localPosition = tmp;
                     }
 
                     
@@ -660,7 +660,7 @@ namespace ViewLogic
               if(_heroParameter._StatusShowDamageIconList.Count > 0)
               {
 
-              if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.POISON) == 0)
+              if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_POISON) == 0)
               {
                   if(_heroParameter._StatusShowDamageIconList[(int)0] != null)
                 {
@@ -669,7 +669,7 @@ namespace ViewLogic
                 }
               }
 
-              if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.BURN) == 0)
+              if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_BURN) == 0)
               {
                 if(_heroParameter._StatusShowDamageIconList[(int)1] != null)
                 {
@@ -678,7 +678,7 @@ namespace ViewLogic
                 }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.PARYSIS) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_FREEZE) == 0)
                 {
                   if(_heroParameter._StatusShowDamageIconList[(int)2] != null)
                   {
@@ -687,7 +687,7 @@ namespace ViewLogic
                   }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.ELECTROCUTE) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ELECTRIC_SHOCK) == 0)
                 {
                   if(_heroParameter._StatusShowDamageIconList[(int)3] != null)
                   {
@@ -701,7 +701,7 @@ namespace ViewLogic
             {
 
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.SWOON) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_SWOON) == 0)
                 {    
                     if(_heroParameter._StatusShowActionDisableIconList[(int)0] != null)
                     {
@@ -710,7 +710,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.STAN) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_PARALYZE) == 0)
                 {    
                     // The paralyze icon is only hidden here while slot 0 of the action-disable
                     // list is null.
@@ -723,8 +723,8 @@ namespace ViewLogic
 
                 // Actions are re-enabled only when both swoon and stun are cleared. If either one
                 // remains, the unit stays disabled.
-                if( (_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.STAN ) == 0 &&
-                (  _heroParameter._statusBit & (uint)BATTLE_STATUS_ON.SWOON ) == 0)
+                if( (_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_PARALYZE ) == 0 &&
+                (  _heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_SWOON ) == 0)
                 {
                     _heroParameter._actionDisable = false;
                 }
@@ -733,7 +733,7 @@ namespace ViewLogic
             if(_heroParameter._StatusShowUpIconList.Count > 0)
             {
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.ATTACKUP) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ATTACK_UP) == 0)
                 {    
                     if(_heroParameter._StatusShowUpIconList[(int)0] != null)
                     {
@@ -742,7 +742,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.DEFENDUP) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_UP) == 0)
                 {    
                     if(_heroParameter._StatusShowUpIconList[(int)1] != null)
                     {
@@ -751,7 +751,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.SPEEDUP) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_AGILITY_UP) == 0)
                 {    
                     if(_heroParameter._StatusShowUpIconList[(int)2] != null)
                     {
@@ -760,7 +760,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.MAGICUP) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_MAGIC_UP) == 0)
                 {    
                     if(_heroParameter._StatusShowUpIconList[(int)3] != null)
                     {
@@ -773,7 +773,7 @@ namespace ViewLogic
             if(_heroParameter._StatusShowDownIconList.Count > 0)
             {
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.ATTACKDOWN) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ATTACK_DOWN) == 0)
                 {    
                     if(_heroParameter._StatusShowDownIconList[(int)0] != null)
                     {
@@ -782,7 +782,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.DEFENDDOWN) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_DOWN) == 0)
                 {    
                     if(_heroParameter._StatusShowDownIconList[(int)1] != null)
                     {
@@ -791,7 +791,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.SPEEDDOWN) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_AGILITY_DOWN) == 0)
                 {    
                     if(_heroParameter._StatusShowDownIconList[(int)2] != null)
                     {
@@ -800,7 +800,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_ON.MAGICDOWN) == 0)
+                if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_MAGIC_DOWN) == 0)
                 {    
                     if(_heroParameter._StatusShowDownIconList[(int)3] != null)
                     {
@@ -818,7 +818,7 @@ namespace ViewLogic
 
             if(_battleParameter._StatusShowDamageIconList.Count > 0)
             {
-            if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.POISON) == 0)
+            if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_POISON) == 0)
             {
                 if(_battleParameter._StatusShowDamageIconList[(int)0] != null)
                 {
@@ -827,7 +827,7 @@ namespace ViewLogic
                 }
             }
 
-            if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.BURN) == 0)
+            if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_BURN) == 0)
             {
                 if(_battleParameter._StatusShowDamageIconList[(int)1] != null)
                 {
@@ -836,7 +836,7 @@ namespace ViewLogic
                 }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.PARYSIS) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_FREEZE) == 0)
                 {
                   if(_battleParameter._StatusShowDamageIconList[(int)2] != null)
                   {
@@ -845,7 +845,7 @@ namespace ViewLogic
                   }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.ELECTROCUTE) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ELECTRIC_SHOCK) == 0)
                 {
                   if(_battleParameter._StatusShowDamageIconList[(int)3] != null)
                   {
@@ -859,7 +859,7 @@ namespace ViewLogic
             {
 
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.SWOON) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_SWOON) == 0)
                 {    
                     if(_battleParameter._StatusShowActionDisableIconList[(int)0] != null)
                     {
@@ -869,7 +869,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.STAN) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_PARALYZE) == 0)
                 {    
                     if(_battleParameter._StatusShowActionDisableIconList[(int)1] != null)
                     {
@@ -879,8 +879,8 @@ namespace ViewLogic
                 }
 
                 // Actions are re-enabled only when both swoon and stun are cleared.
-                if( (_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.STAN ) == 0 &&
-                (  _battleParameter._statusBit & (uint)BATTLE_STATUS_ON.SWOON ) == 0)
+                if( (_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_PARALYZE ) == 0 &&
+                (  _battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_SWOON ) == 0)
                 {
                     _battleParameter._actionDisable = false;
                 }
@@ -889,7 +889,7 @@ namespace ViewLogic
             if(_battleParameter._StatusShowUpIconList.Count > 0)
             {
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.ATTACKUP) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ATTACK_UP) == 0)
                 {    
                     if(_battleParameter._StatusShowUpIconList[(int)0] != null)
                     {
@@ -898,7 +898,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.DEFENDUP) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_UP) == 0)
                 {    
                     if(_battleParameter._StatusShowUpIconList[(int)1] != null)
                     {
@@ -907,7 +907,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.SPEEDUP) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_AGILITY_UP) == 0)
                 {    
                     if(_battleParameter._StatusShowUpIconList[(int)2] != null)
                     {
@@ -916,7 +916,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.MAGICUP) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_MAGIC_UP) == 0)
                 {    
                     if(_battleParameter._StatusShowUpIconList[(int)3] != null)
                     {
@@ -929,7 +929,7 @@ namespace ViewLogic
             if(_battleParameter._StatusShowDownIconList.Count > 0)
             {
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.ATTACKDOWN) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ATTACK_DOWN) == 0)
                 {    
                     if(_battleParameter._StatusShowDownIconList[(int)0] != null)
                     {
@@ -938,7 +938,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.DEFENDDOWN) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_DOWN) == 0)
                 {    
                     if(_battleParameter._StatusShowDownIconList[(int)1] != null)
                     {
@@ -947,7 +947,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.SPEEDDOWN) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_AGILITY_DOWN) == 0)
                 {    
                     if(_battleParameter._StatusShowDownIconList[(int)2] != null)
                     {
@@ -956,7 +956,7 @@ namespace ViewLogic
                     }
                 }
 
-                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_ON.MAGICDOWN) == 0)
+                if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_MAGIC_DOWN) == 0)
                 {    
                     if(_battleParameter._StatusShowDownIconList[(int)3] != null)
                     {

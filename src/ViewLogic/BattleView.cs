@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using ButtonManager;
 using System;
 using Api;
+using static Api.ContentsEntity;
 using Extention;
 
 namespace ViewLogic
@@ -671,7 +672,7 @@ namespace ViewLogic
 					SingletonMonoBehaviourFast<BattleResultAllView>.Instance._friendChara.GetComponent<BattleCharacterBase>()._characterStateMotionList[1].transform.localPosition = new Vector3(0f,50f,0f);
 					
 					SingletonMonoBehaviourFast<BattleCharacterManager>.Instance.GetCamera().depth = 2;
-					SingletonMonoBehaviourFast<BattleResultAllView>.Instance._friendChara.GetComponent<BattleCharacterBase>().ChangeState((int)UnitMotionType.Run);
+					SingletonMonoBehaviourFast<BattleResultAllView>.Instance._friendChara.GetComponent<BattleCharacterBase>().ChangeState((int)BattleCharacterBase.ENUM_COMMAND_STATE.Standby);
 					characterObject._battleParameter._hp = 1;
 					characterObject._CharaAlpha = 1;
 					
