@@ -1,6 +1,5 @@
 using UnityEngine;
 using Api;
-using Constants;
 using Helper;
 
 

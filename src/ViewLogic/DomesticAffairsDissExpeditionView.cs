@@ -6,7 +6,6 @@ using System;
 using System.Linq;
 using static Api.UnitInfoEntity;
 using Api;
-using Constants;
 using ViewLogic;
 using Helper;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Api;
 using System.Linq;
-using Constants;
 using System.Collections.Generic;
 using Helper;
 using System;
