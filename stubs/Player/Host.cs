@@ -1,5 +1,6 @@
 // The player: it does the host's part that Unity and the phone would do, and no more. It starts the game
-// server's stand-in on a free loopback port and points the game's settings at it, builds each scene from the
+// server's stand-in on a free loopback port and points the game's settings at it (its own copy of
+// EnvironmentSetting.json with the server's address, in a folder that Resources searches first), builds each scene from the
 // scene table (scenes.txt: the objects and components a scene starts with), runs frames, and carries out the
 // typed commands (frames, scene, tap, call, input, screen, quit). Tests drive the same commands.
 using System;
@@ -22,7 +23,7 @@ namespace Player
 		readonly List<Assembly> assemblies = new List<Assembly>();
 		public readonly List<string> Reports = new List<string>();
 		public Action<string> OnReport = s => { };
-		public GameServer.Server Server { get; private set; }
+		public GameServer Server { get; private set; }
 
 		/// <summary>Starts a run: the data folder holds the device's files (empty for a new install).</summary>
 		public Host(string dataFolder, TextWriter log = null)
@@ -35,7 +36,7 @@ namespace Player
 			assemblies.Add(typeof(LoadingManager).Assembly);
 			assemblies.Add(typeof(GameObject).Assembly);
 			ReadSceneTable(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "scenes.txt"));
-			Server = new GameServer.Server(0);
+			Server = new GameServer(0);
 			Server.Start();
 			PointSettingsAtServer();
 			Engine.SceneBuilder = BuildScene;
@@ -47,7 +48,8 @@ namespace Player
 		{
 			string folder = Path.Combine(Engine.DataFolder, "HostResources");
 			Directory.CreateDirectory(folder);
-			Settings.Write(folder, "http://127.0.0.1:" + Server.Port);
+			string shipped = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", "EnvironmentSetting.json"));
+			File.WriteAllText(Path.Combine(folder, "EnvironmentSetting.json"), shipped.Replace("localhost:8080", "127.0.0.1:" + Server.Port));
 			Engine.ResourceFolders.Clear();
 			Engine.ResourceFolders.Add(folder);
 		}
