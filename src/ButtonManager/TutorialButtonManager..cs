@@ -66,8 +66,8 @@ namespace ButtonManager
             // The nested checks do nothing while the screening result is Waiting. The flag is
             // cleared before either branch runs, so a result is handled only once.
             if(ApiData._subPlatformId == 6 && _torvatraUserNameApi)
-                if(Helper.TorvatraApiHelper._apiResult != Helper.TorvatraApiHelper.ApiStatus.Waiting)
-                    if(Helper.TorvatraApiHelper._apiResult == Helper.TorvatraApiHelper.ApiStatus.Ok)
+                if(Helper.TorvatraApiHelper._apiResult != (int)Helper.TorvatraApiHelper.TorvatraHttpState.Wait)
+                    if(Helper.TorvatraApiHelper._apiResult == (int)Helper.TorvatraApiHelper.TorvatraHttpState.Succeed)
                     {
                         _torvatraUserNameApi = false;
                         // The stored name comes from the screening helper, not from the text the
@@ -180,8 +180,8 @@ namespace ButtonManager
                             _torvatraUserNameApi = true;
                             // The result is reset to Waiting before the request is sent. Otherwise
                             // Update could act on a result left over from an earlier request.
-                            TorvatraApiHelper._apiResult = TorvatraApiHelper.ApiStatus.Waiting;
-                            SingletonMonoBehaviourFast<TorvatraApiHelper>.Instance.PostInspectionApi(InputName.text, (int)TorvatraApiHelper.ApiType.UserInspection);
+                            TorvatraApiHelper._apiResult = (int)TorvatraApiHelper.TorvatraHttpState.Wait;
+                            SingletonMonoBehaviourFast<TorvatraApiHelper>.Instance.PostInspectionApi(InputName.text, (int)TorvatraApiHelper.TorvatraHttpType.UserInspection);
                         }
                         else
                             StartCoroutine(tutorialApi());
@@ -244,8 +244,9 @@ namespace ButtonManager
 				string popupType;
 				string massageTitle;
 
-                // Code "9999" gets a two-choice retry/cancel popup. Its handler names are sent to
-                // this object, but those methods are not defined in this class.
+                // Code "9999" gets a two-choice retry/cancel popup. With no target object its
+                // buttons reach the popup's own PopupButtonManager: OK closes it so the name can be
+                // sent again, cancel goes back to the title.
                 if (errorCode == "9999")
                 {
                     // 多重エントリー解除
@@ -256,8 +257,8 @@ namespace ButtonManager
                     popupHelper.CommonPopUpHelper(
                         messageTitle: massageTitle,
                         message: errorMsg,
-                        relatedGameObject: instance,
-                        closeActionTargetObj: instance,
+                        relatedGameObject: null,
+                        closeActionTargetObj: null,
                         closeActionMethodName: "HttpErrorOkButton",
                         cancelActionMethodName: "HttpErrorCancelButton",
                         commonPopUpPrefabName: popupType,

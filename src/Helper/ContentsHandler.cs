@@ -13,11 +13,32 @@ namespace Helper
 	public class ContentsHandler : SingletonMonoBehaviourFast<ContentsHandler>
 	{
 		/// <summary>
+		/// アイコン画像のファイルタイプID（レイド報酬のアイコン）
+		/// </summary>
+		public enum ContentFactoryType
+		{
+			ACCESSORY_IMAGE_SQUARE_SCALE34 = 362,	// アクセサリ画像（正方形）
+			UNIT_IMAGE_S_SCALE20 = 363,		// アイテム・素材アイコン
+		}
+
+		/// <summary>
 		/// コンテンツのファイルタイプID（GetContentsList の種別番号）
 		/// </summary>
 		public enum CONTENTS_TYPE
 		{
 			MATERIAL_IMAGE_FILENAME = 351,	// 素材画像（ITEM）
+		}
+
+		/// <summary>
+		/// 画像のファイルタイプID（プレゼント・フレンドのアイコン）
+		/// </summary>
+		public enum LocalPath
+		{
+			PREZENT_ITEM_ICON_361 = 361,	// アイテム
+			PREZENT_ITEM_ICON_362 = 362,	// スキルアイテム
+			PREZENT_ITEM_ICON_363 = 363,	// スタミナ・スタンプ・オーブ・コイン
+			PREZENT_ITEM_ICON_371 = 371,	// ユニット
+			UNIT_CARACTER_371 = 371,		// ユニットのアイコン
 		}
 
         /// <summary>

@@ -29,17 +29,17 @@ namespace Helper
         /// <summary>
         /// NGUI COMMON POPUP 用.
         /// </summary>
-        /// <param name="title">Title.</param>
-        /// <param name="msg">Message.</param>
-        /// <param name="okObj">OkObj.</param>
-        /// <param name="ngObj">NgObj.</param>
-        /// <param name="okObjMethodName">Ok obj method name.</param>
-        /// <param name="ngObjMethodName">Ng obj method name.</param>
-        /// <param name="targetObjName">Target obj name.</param>
-        /// <param name="okLabel">テキストを変更させたいとき</param>
-        /// <param name="ngLabel">テキストを変更させたいとき</param>
-        /// <param name="popAnimation">Pop animation.</param>
-        public void CommonPopUpHelper(string title, string msg, GameObject okObj, GameObject ngObj, string okObjMethodName = "", string ngObjMethodName = "", string targetObjName = "1_PopUp1Choice", string okLabel = "O K", string ngLabel = "キャンセル", COMMON_POPUP_ANIMATION_ID popAnimation = COMMON_POPUP_ANIMATION_ID.SCALING)
+        /// <param name="messageTitle">Title.</param>
+        /// <param name="message">Message.</param>
+        /// <param name="relatedGameObject">OkObj.</param>
+        /// <param name="closeActionTargetObj">NgObj.</param>
+        /// <param name="closeActionMethodName">Ok obj method name.</param>
+        /// <param name="cancelActionMethodName">Ng obj method name.</param>
+        /// <param name="commonPopUpPrefabName">Target obj name.</param>
+        /// <param name="popupButtonLabel">テキストを変更させたいとき</param>
+        /// <param name="popUpType">テキストを変更させたいとき</param>
+        /// <param name="popupAnimationID">Pop animation.</param>
+        public void CommonPopUpHelper(string messageTitle, string message, GameObject relatedGameObject, GameObject closeActionTargetObj, string closeActionMethodName = "", string cancelActionMethodName = "", string commonPopUpPrefabName = "1_PopUp1Choice", string popupButtonLabel = "O K", string popUpType = "キャンセル", COMMON_POPUP_ANIMATION_ID popupAnimationID = COMMON_POPUP_ANIMATION_ID.SCALING)
         {
             // An existing popup in the scene is reused. The prefab is loaded from Resources only
             // when nothing carries the tag.
@@ -67,16 +67,16 @@ namespace Helper
             {
                 if (n.gameObject.name == "PopUpButtonManager")
                 {
-                    // A null okObj or ngObj falls back to PopUpButtonManager. The buttons are
+                    // A null relatedGameObject or closeActionTargetObj falls back to PopUpButtonManager. The buttons are
                     // wired inside the Camera branch, so the fallback reaches them only if
                     // PopUpButtonManager comes before Camera among the children.
-                    if (okObj == null)
+                    if (relatedGameObject == null)
                     {
-                        okObj = n.gameObject;
+                        relatedGameObject = n.gameObject;
                     }
-                    if (ngObj == null)
+                    if (closeActionTargetObj == null)
                     {
-                        ngObj = n.gameObject;
+                        closeActionTargetObj = n.gameObject;
                     }
                 }
 
@@ -84,11 +84,11 @@ namespace Helper
                 {
                     foreach (Transform a in n)
                     {
-                        if (a.gameObject.name == targetObjName)
+                        if (a.gameObject.name == commonPopUpPrefabName)
                         {
                             a.gameObject.SetActive(true);
-                            int resultPopAnimation = (int)popAnimation;
-                            if (popAnimation == COMMON_POPUP_ANIMATION_ID.RANDOM)
+                            int resultPopAnimation = (int)popupAnimationID;
+                            if (popupAnimationID == COMMON_POPUP_ANIMATION_ID.RANDOM)
                             {
                                 // Random.Range with ints excludes the maximum. With 4 names this
                                 // yields 2 or 3, that is SCALING or ROTATE_IN. A new enum value
@@ -117,39 +117,39 @@ namespace Helper
 
                                     if (titleLabel != null)
                                     {
-                                        titleLabel.GetComponent<UILabel>().text = title;
+                                        titleLabel.GetComponent<UILabel>().text = messageTitle;
                                     }
 
                                     var label = b.gameObject.transform.FindChild("Label");
-                                    label.GetComponent<UILabel>().text = msg;
+                                    label.GetComponent<UILabel>().text = message;
                                 }
 
 
                                 if (b.gameObject.name == "OKButton")
                                 {
-                                    b.gameObject.GetComponent<UIButtonMessage>().target = okObj;
-                                    b.gameObject.GetComponent<UIButtonMessage>().functionName = okObjMethodName;
+                                    b.gameObject.GetComponent<UIButtonMessage>().target = relatedGameObject;
+                                    b.gameObject.GetComponent<UIButtonMessage>().functionName = closeActionMethodName;
 
                                     foreach (Transform okButtonChild in b)
                                     {
                                         if (okButtonChild.gameObject.name == "Label")
                                         {
-                                            okButtonChild.gameObject.GetComponent<UILabel>().text = okLabel;
+                                            okButtonChild.gameObject.GetComponent<UILabel>().text = popupButtonLabel;
                                         }
                                     }
                                 }
                                 if (b.gameObject.name == "NGButton")
                                 {
-                                    b.gameObject.GetComponent<UIButtonMessage>().target = ngObj;
-                                    b.gameObject.GetComponent<UIButtonMessage>().functionName = ngObjMethodName;
+                                    b.gameObject.GetComponent<UIButtonMessage>().target = closeActionTargetObj;
+                                    b.gameObject.GetComponent<UIButtonMessage>().functionName = cancelActionMethodName;
 
                                     // Sets the caption of the NG button's own Label child to
-                                    // ngLabel.
+                                    // popUpType.
                                     foreach (Transform okButtonChild in b)
                                     {
                                         if (okButtonChild.gameObject.name == "Label")
                                         {
-                                            okButtonChild.gameObject.GetComponent<UILabel>().text = ngLabel;
+                                            okButtonChild.gameObject.GetComponent<UILabel>().text = popUpType;
                                         }
                                     }
                                 }

@@ -23,7 +23,7 @@ namespace ViewLogic
         [SerializeField]
         private List<Transform> _transFormCaches;
 
-        void Start()
+        public void Init()
         {
 
 

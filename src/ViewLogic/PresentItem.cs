@@ -131,7 +131,7 @@ namespace ViewLogic{
 				 
 				// The loading overlay is released only on success; on the error paths it is left
 				// in place.
-				loadObj.GetComponent<ViewLogic.ApiLoadingView>().SetSelfDestroyObject();
+				loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
 				
 				GameObject _instance = SingletonMonoBehaviourFast<PresentListView>.Instance.gameObject;
 				

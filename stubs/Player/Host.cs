@@ -40,6 +40,7 @@ namespace Player
 			Server.Start();
 			PointSettingsAtServer();
 			Engine.SceneBuilder = BuildScene;
+			Engine.PrefabBuilder = BuildPrefab;
 			Engine.LoadScene(FirstScene);
 			Engine.Step();
 		}
@@ -80,40 +81,56 @@ namespace Player
 			return null;
 		}
 
-		/// <summary>Builds a scene: each line "Path/To/Object [#Tag] = Type, Type ..." of the scene's section (after
-		/// those of the [*] section, which every scene has) makes the object and adds its components; their
-		/// serialized fields get placeholders.</summary>
+		/// <summary>Builds a scene: each line "Path/To/Object [#Tag] [(inactive)] = Type, Type ..." of the scene's
+		/// section (after those of the [*] section, which every scene has) makes the object and adds its components;
+		/// their serialized fields get placeholders.</summary>
 		void BuildScene(string name)
 		{
 			List<string> lines, common;
 			if (!scenes.TryGetValue(name, out lines)) { Engine.Report("scene " + name + " is not in the scene table"); return; }
 			if (scenes.TryGetValue("*", out common)) lines = common.Concat(lines).ToList();
-			foreach (string line in lines)
+			foreach (string line in lines) BuildLine(line, null);
+		}
+
+		/// <summary>Fills a prefab that Resources loads: a section named by its Resources path, whose paths start
+		/// at the prefab's root (named after the path's last part).</summary>
+		bool BuildPrefab(string path, GameObject root)
+		{
+			List<string> lines;
+			if (!path.Contains("/") || !scenes.TryGetValue(path, out lines)) return false;
+			foreach (string line in lines) BuildLine(line, root);
+			return true;
+		}
+
+		void BuildLine(string line, GameObject prefab)
+		{
+			string[] parts = line.Split(new[] { '=' }, 2);
+			string left = parts[0].Trim(), tag = null;
+			bool inactive = left.Contains("(inactive)");
+			left = left.Replace("(inactive)", "").Trim();
+			int hash = left.IndexOf('#');
+			if (hash >= 0) { tag = left.Substring(hash + 1).Trim(); left = left.Substring(0, hash).Trim(); }
+			GameObject go = MakePath(left, prefab);
+			if (tag != null) go.tag = tag;
+			if (inactive) go.SetActive(false);
+			if (parts.Length < 2) return;
+			foreach (string typeName in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
 			{
-				string[] parts = line.Split(new[] { '=' }, 2);
-				string left = parts[0].Trim(), tag = null;
-				int hash = left.IndexOf('#');
-				if (hash >= 0) { tag = left.Substring(hash + 1).Trim(); left = left.Substring(0, hash).Trim(); }
-				GameObject go = MakePath(left);
-				if (tag != null) go.tag = tag;
-				if (parts.Length < 2) continue;
-				foreach (string typeName in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
-				{
-					Type t = FindType(typeName);
-					if (t == null) { Engine.Report("scene table: no type " + typeName); continue; }
-					Component c = go.GetComponent(t) ?? go.AddComponent(t);
-					Engine.FillFields(c, 0);
-				}
+				Type t = FindType(typeName);
+				if (t == null) { Engine.Report("scene table: no type " + typeName); continue; }
+				Component c = go.GetComponent(t) ?? go.AddComponent(t);
+				Engine.FillFields(c, 0);
 			}
 		}
 
-		static GameObject MakePath(string path)
+		static GameObject MakePath(string path, GameObject prefab)
 		{
 			Transform parent = null;
 			foreach (string part in path.Split('/'))
 			{
 				Transform found = null;
-				if (parent == null) { GameObject root = Engine.AllObjects().FirstOrDefault(o => o.transform.parent == null && o.name == part && o.activeInHierarchy); found = root == null ? null : root.transform; }
+				if (parent == null && prefab != null) found = prefab.transform;
+				else if (parent == null) { GameObject root = Engine.AllObjects().FirstOrDefault(o => o.transform.parent == null && o.name == part && o.activeInHierarchy); found = root == null ? null : root.transform; }
 				else foreach (Transform c in parent) if (c.name == part) { found = c; break; }
 				if (found == null) { found = new GameObject(part).transform; if (parent != null) found.SetParent(parent, false); }
 				parent = found;

@@ -37,6 +37,9 @@ namespace StandIn
 		public static string LoadedScene = "";
 		/// <summary>Builds a scene's objects: the host's scene table.</summary>
 		public static Action<string> SceneBuilder;
+		/// <summary>Fills the prefab a Resources path names (the root given) and answers whether the host's table
+		/// has it; a prefab it does not have is a blank placeholder.</summary>
+		public static Func<string, GameObject, bool> PrefabBuilder;
 		/// <summary>Debug.Log and exceptions go here.</summary>
 		public static TextWriter Log = TextWriter.Null;
 		/// <summary>What stand-ins report (a sound that plays, a page a webview loads): the host shows it.</summary>
@@ -517,13 +520,17 @@ namespace StandIn
 			return null;
 		}
 
+		/// <summary>A field's placeholder is the owner's child of that name: one the scene table made or another
+		/// component's field of the same name already got, else a new one.</summary>
 		static Object Placeholder(Type type, string name, Transform owner, int depth)
 		{
-			if (type == typeof(GameObject) || type == typeof(Object)) return NewPlaceholder(name, owner, depth).gameObject;
-			if (typeof(Transform).IsAssignableFrom(type) && type == typeof(Transform)) return NewPlaceholder(name, owner, depth);
+			Transform child = owner == null ? null : owner.children.FirstOrDefault(c => c.gameObject.name == name);
+			if (type == typeof(GameObject) || type == typeof(Object)) return (child ?? NewPlaceholder(name, owner, depth)).gameObject;
+			if (typeof(Transform).IsAssignableFrom(type) && type == typeof(Transform)) return child ?? NewPlaceholder(name, owner, depth);
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				if (type.IsAbstract || type.IsInterface) return null;
+				if (child != null) return child.gameObject.GetComponent(type) ?? child.gameObject.AddComponent(type);
 				return NewPlaceholder(name, owner, depth).gameObject.AddComponent(type);
 			}
 			return NewAsset(type, name);
@@ -565,7 +572,12 @@ namespace StandIn
 					else if (path.StartsWith("Texture/")) type = typeof(Texture2D);
 					else type = typeof(GameObject);
 				}
-				if (type == typeof(GameObject)) o = new GameObject(leaf, true) { isPlaceholder = true };
+				if (type == typeof(GameObject))
+				{
+					GameObject go = new GameObject(leaf, true);
+					go.isPlaceholder = PrefabBuilder == null || !PrefabBuilder(path, go);
+					o = go;
+				}
 				else if (typeof(Component).IsAssignableFrom(type))
 				{
 					GameObject go = new GameObject(leaf, true) { isPlaceholder = true };

@@ -44,9 +44,9 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (destroyed || isAsset) return false;
+				if (destroyed) return false;
 				for (Transform t = _transform; t != null; t = t.parent)
-					if (!t.gameObject._activeSelf) return false;
+					if (!t.gameObject._activeSelf || t.gameObject.isAsset) return false;
 				return true;
 			}
 		}
