@@ -1,8 +1,9 @@
 // The player: it does the host's part that Unity and the phone would do, and no more. It starts the game
 // server's stand-in on a free loopback port and points the game's settings at it (its own copy of
 // EnvironmentSetting.json with the server's address, in a folder that Resources searches first), builds each scene from the
-// scene table (scenes.txt: the objects and components a scene starts with), runs frames, and carries out the
-// typed commands (frames, scene, tap, call, input, screen, quit). Tests drive the same commands.
+// scene table (scenes.txt: the objects and components a scene starts with, and the prefabs that Resources loads),
+// runs frames, and carries out the typed commands (frames, scene, tap, call, input, screen, quit). Tests drive the
+// same commands.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -81,9 +82,9 @@ namespace Player
 			return null;
 		}
 
-		/// <summary>Builds a scene: each line "Path/To/Object [#Tag] [(inactive)] = Type, Type ..." of the scene's
-		/// section (after those of the [*] section, which every scene has) makes the object and adds its components;
-		/// their serialized fields get placeholders.</summary>
+		/// <summary>Builds a scene: each line "Path/To/Object [#Tag] [(inactive)] = Type, Type[field ...] ..." of the
+		/// scene's section (after those of the [*] section, which every scene has) makes the object and adds its
+		/// components; their serialized fields get placeholders, but those named in brackets, which stay empty.</summary>
 		void BuildScene(string name)
 		{
 			List<string> lines, common;
@@ -114,12 +115,16 @@ namespace Player
 			if (tag != null) go.tag = tag;
 			if (inactive) go.SetActive(false);
 			if (parts.Length < 2) return;
-			foreach (string typeName in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
+			foreach (string entry in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
 			{
+				// "Type[field field]": the scene leaves those fields empty.
+				int open = entry.IndexOf('[');
+				string typeName = open < 0 ? entry : entry.Substring(0, open).Trim();
+				string[] empty = open < 0 ? null : entry.Substring(open + 1).TrimEnd(']').Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 				Type t = FindType(typeName);
 				if (t == null) { Engine.Report("scene table: no type " + typeName); continue; }
 				Component c = go.GetComponent(t) ?? go.AddComponent(t);
-				Engine.FillFields(c, 0);
+				Engine.FillFields(c, 0, empty);
 			}
 		}
 

@@ -56,6 +56,8 @@ namespace StandIn
 		/// <summary>Forgets every object and all state: a new run.</summary>
 		public static void Reset()
 		{
+			// The last run's objects are gone: a reference the game's statics still hold reads as destroyed.
+			foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); assets.Clear();
 			awakeQueue = null; pendingScene = null; Time = 0; FrameCount = 0; LoadedScene = ""; Errors.Clear(); QuitRequested = false;
 			Input.Clear();
@@ -484,8 +486,9 @@ namespace StandIn
 			}
 		}
 
-		/// <summary>Gives each null serialized field of an engine-object type a placeholder named after it.</summary>
-		public static void FillFields(Component c, int depth)
+		/// <summary>Gives each null serialized field of an engine-object type a placeholder named after it, but
+		/// those named in leaveEmpty (fields the scene leaves empty).</summary>
+		public static void FillFields(Component c, int depth, ICollection<string> leaveEmpty = null)
 		{
 			if (depth > PlaceholderMaxDepth) return;
 			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
@@ -494,6 +497,7 @@ namespace StandIn
 				{
 					if (f.IsInitOnly || f.IsLiteral) continue;
 					if (!(f.IsPublic && !f.IsNotSerialized) && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (leaveEmpty != null && leaveEmpty.Contains(f.Name)) continue;
 					object now = f.GetValue(c);
 					if (now != null && !(now is ICollection && ((ICollection)now).Count == 0)) continue;
 					object v = PlaceholderFor(f.FieldType, f.Name, c.transform, depth);
