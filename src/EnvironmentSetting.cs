@@ -23,6 +23,7 @@ namespace EnvironmentSetting
 		public string API_WEBVIEW_EVENT_QUEST_URI;
 		public string API_WEBVIEW_EVENT_PAGE_URI;
 		public string API_WEBVIEW_BATTLE_ARENA_URI;
+		public string API_WEBVIEW_RAID_URI;
 		public string API_TORVATRA_PAYMENT_CALLBACK_URI;
 		public string API_TORVATRA_PAYMENT_FINISH_URI;
 	}

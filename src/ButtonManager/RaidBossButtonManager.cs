@@ -758,7 +758,7 @@ namespace ButtonManager
                 _RewardPopup.SetActive(true);
             }
             // Init is called even when _RewardPopup is null, unlike the SetActive just above.
-            _RewardPopup.GetComponent<ViewLogic.RaidBossRewardPopupManager>().Init((int)ViewLogic.RaidBossRewardPopupManager.CALL_TYPE.SUMMON);
+            _RewardPopup.GetComponent<ViewLogic.RaidBossRewardPopupManager>().Init((int)ViewLogic.RaidBossRewardPopupManager.REWARD_STATE.FROM_SUMMON);
         }
 
         /// <summary>
@@ -777,9 +777,9 @@ namespace ButtonManager
             }
             if(_raidCombatReady.GetComponent<ViewLogic.RaidCombatReadyManager>()._battleFinished)
             {
-                _RewardPopup.GetComponent<ViewLogic.RaidBossRewardPopupManager>().Init((int)ViewLogic.RaidBossRewardPopupManager.CALL_TYPE.BATTLE_FINISHED);
+                _RewardPopup.GetComponent<ViewLogic.RaidBossRewardPopupManager>().Init((int)ViewLogic.RaidBossRewardPopupManager.REWARD_STATE.FROM_BATTLE_FINISH);
             }else{
-                _RewardPopup.GetComponent<ViewLogic.RaidBossRewardPopupManager>().Init((int)ViewLogic.RaidBossRewardPopupManager.CALL_TYPE.BATTLE);
+                _RewardPopup.GetComponent<ViewLogic.RaidBossRewardPopupManager>().Init((int)ViewLogic.RaidBossRewardPopupManager.REWARD_STATE.FROM_BATTLE_READY);
             }
         }
         public void RewardPopupOKButton()
@@ -921,7 +921,7 @@ namespace ButtonManager
             CriSoundManager.sePlayCue(CriSoundManager.DEFINE_SE_DECIDE);
             // Ranking tabs follow the same rule as the list tabs. The selected one is raised 5
             // units, and a button depth of 2 marks the selected one.
-            _raidCombatReady.GetComponent<ViewLogic.RaidCombatReadyManager>()._rankingShowState = ViewLogic.RaidCombatReadyManager.RankingState.RANK_STATE_TOTAL;
+            _raidCombatReady.GetComponent<ViewLogic.RaidCombatReadyManager>()._rankingShowState = (int)ViewLogic.RaidCombatReadyManager.RANKING_SHOW_STATE.TOTAL_RANKING;
             _raidCombatReady.GetComponent<ViewLogic.RaidCombatReadyManager>().CreateRankingPanels();
                 Vector3 posci = new Vector3();
 
@@ -953,7 +953,7 @@ namespace ButtonManager
         public void RankingLevelButton()
         {
             CriSoundManager.sePlayCue(CriSoundManager.DEFINE_SE_DECIDE);
-            _raidCombatReady.GetComponent<ViewLogic.RaidCombatReadyManager>()._rankingShowState = ViewLogic.RaidCombatReadyManager.RankingState.RANK_STATE_LEVEL;
+            _raidCombatReady.GetComponent<ViewLogic.RaidCombatReadyManager>()._rankingShowState = (int)ViewLogic.RaidCombatReadyManager.RANKING_SHOW_STATE.LEVEL_RANKING;
             _raidCombatReady.GetComponent<ViewLogic.RaidCombatReadyManager>().CreateRankingPanels();
                 Vector3 posci = new Vector3();
 
@@ -1007,7 +1007,7 @@ namespace ButtonManager
                 _raidRankingList.GetComponent<ViewLogic.RaidBossRankingManager>().GetLevelRankButton().transform.localPosition = posci;
             }
 
-            _raidRankingList.GetComponent<ViewLogic.RaidBossRankingManager>()._rankingShowState = ViewLogic.RaidBossRankingManager.RankingState.RANK_STATE_TOTAL;
+            _raidRankingList.GetComponent<ViewLogic.RaidBossRankingManager>()._rankingShowState = (int)ViewLogic.RaidBossRankingManager.RANKING_SHOW_STATE.TOTAL_RANKING;
             _raidRankingList.GetComponent<ViewLogic.RaidBossRankingManager>().CreateRankingPanels();
             _raidRankingList.GetComponent<ViewLogic.RaidBossRankingManager>().GetTotalRankButton().GetComponent<UISprite>().depth       = 1;
             _raidRankingList.GetComponent<ViewLogic.RaidBossRankingManager>().GetTotalRankButton().transform.GetChild(0).GetComponent<UISprite>().depth = 2;
@@ -1018,7 +1018,7 @@ namespace ButtonManager
         public void OnDetaillevelRankButton()
         { 
             CriSoundManager.sePlayCue(CriSoundManager.DEFINE_SE_DECIDE);
-            _raidRankingList.GetComponent<ViewLogic.RaidBossRankingManager>()._rankingShowState = ViewLogic.RaidBossRankingManager.RankingState.RANK_STATE_LEVEL;
+            _raidRankingList.GetComponent<ViewLogic.RaidBossRankingManager>()._rankingShowState = (int)ViewLogic.RaidBossRankingManager.RANKING_SHOW_STATE.LEVEL_RANKING;
             _raidRankingList.GetComponent<ViewLogic.RaidBossRankingManager>().CreateRankingPanels();
             Vector3 posci = new Vector3();
 

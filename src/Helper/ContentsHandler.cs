@@ -20,6 +20,15 @@ namespace Helper
 			MATERIAL_IMAGE_FILENAME = 351,	// 素材画像（ITEM）
 		}
 
+		/// <summary>
+		/// アイコン画像のファイルタイプID（レイド報酬のアイコン）
+		/// </summary>
+		public enum ContentFactoryType
+		{
+			ACCESSORY_IMAGE_SQUARE_SCALE34 = 362,	// アクセサリ画像（正方形）
+			UNIT_IMAGE_S_SCALE20 = 363,		// アイテム・素材アイコン
+		}
+
         /// <summary>
         /// USM（cri素材）ローカル用ファイルパスの取得
         /// </summary>

@@ -17,6 +17,23 @@ namespace Helper
 		/// reset it to 0 before each new request.
 		/// </summary>
 		public static int _apiResult = 0;
+		/// <summary>
+		/// _apiResult の値
+		/// </summary>
+		public enum TorvatraHttpState
+		{
+			Wait = 0,
+			Succeed = 1,
+			Failed = 2
+		}
+		/// <summary>
+		/// PostInspectionApi の textTypeId（1,2 はテキストIDを保持する、3 はレイドのコメント）
+		/// </summary>
+		public enum TorvatraHttpType
+		{
+			UserInspection = 1,
+			Raid = 3
+		}
 		public static string _userNameTextId = string.Empty;
 
 		/// <summary>

@@ -315,6 +315,17 @@ namespace ViewLogic
                 _pointTitle.SetActive(false);
             }
         }
+
+        /// <summary>
+        /// バトル開始：ローディング画面がアリーナの開始API（12_ArenaStart）を送ってバトルへ進む
+        /// </summary>
+        public void OnBattleStart()
+        {
+            CriSoundManager.sePlayCue(9105);
+            Extention.CommonPlayerPrefs.CommonSetString("SCENE_BEFORE_QUEUE_SAVE_KEY", Application.loadedLevelName);
+            Extention.CommonPlayerPrefs.CommonSetString("SCENE_AFTER_QUEUE_SAVE_KEY", "12_ArenaStart");
+            SceneManager.NextSceneRedirect("99_Loading");
+        }
         #endregion
     }
 }

@@ -12,6 +12,21 @@ namespace ViewLogic
 			FROM_BATTLE_READY,	//バトル開始時
 			FROM_BATTLE_FINISH	//バトル終了時
 		};
+		/// <summary>
+		/// reward_type_id of the raid rewards (1 to 8, the same numbers Init sorts them by). The
+		/// quest rewards number theirs differently (Api.QuestInfoEntity.REWARD_TYPE).
+		/// </summary>
+		public enum REWARD_TYPE
+		{
+			COIN = 1,	//お金
+			GOLD,		//ゴールド
+			MATERIAL,	//素材
+			UNIT,		//ユニット
+			WEAPON,		//武器
+			ACCESSORY,	//防具
+			ITEM,		//アイテム
+			STYLE		//スタイル
+		};
 		//一列に4つ生成
 		private const int LIST_GROUP_POSX = -90;
 		private const int LIST_GROUP_POSY = 10;

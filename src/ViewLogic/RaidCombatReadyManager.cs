@@ -53,6 +53,14 @@ namespace ViewLogic
             TOTAL_RANKING = 0,
             LEVEL_RANKING
         }
+
+        /// <summary>
+        /// ターゲットパネル画像のファイルタイプID（ほかのレイド画面と同じ373）
+        /// </summary>
+        public enum TargetPanelInfo
+        {
+            RaidTargetPanel = 373
+        }
         #endregion
         public GameObject GetTotalRankingButton()
         {

@@ -238,10 +238,41 @@ namespace UnityEngine
 
 	public struct Matrix4x4
 	{
-		public static Matrix4x4 identity { get { return new Matrix4x4(); } }
-		public Vector3 MultiplyPoint(Vector3 p) { return p; }
-		public Vector3 MultiplyPoint3x4(Vector3 p) { return p; }
-		public Vector3 MultiplyVector(Vector3 v) { return v; }
+		// mRC: row R, column C; a point is a column vector, so the translation is m03, m13, m23.
+		public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
+		public static Matrix4x4 identity { get { return new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 }; } }
+		public void SetTRS(Vector3 t, Quaternion q, Vector3 s)
+		{
+			float x = q.x, y = q.y, z = q.z, w = q.w;
+			m00 = (1 - 2 * (y * y + z * z)) * s.x; m01 = 2 * (x * y - z * w) * s.y; m02 = 2 * (x * z + y * w) * s.z; m03 = t.x;
+			m10 = 2 * (x * y + z * w) * s.x; m11 = (1 - 2 * (x * x + z * z)) * s.y; m12 = 2 * (y * z - x * w) * s.z; m13 = t.y;
+			m20 = 2 * (x * z - y * w) * s.x; m21 = 2 * (y * z + x * w) * s.y; m22 = (1 - 2 * (x * x + y * y)) * s.z; m23 = t.z;
+			m30 = 0; m31 = 0; m32 = 0; m33 = 1;
+		}
+		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
+		{
+			return new Matrix4x4
+			{
+				m00 = a.m00 * b.m00 + a.m01 * b.m10 + a.m02 * b.m20 + a.m03 * b.m30, m01 = a.m00 * b.m01 + a.m01 * b.m11 + a.m02 * b.m21 + a.m03 * b.m31,
+				m02 = a.m00 * b.m02 + a.m01 * b.m12 + a.m02 * b.m22 + a.m03 * b.m32, m03 = a.m00 * b.m03 + a.m01 * b.m13 + a.m02 * b.m23 + a.m03 * b.m33,
+				m10 = a.m10 * b.m00 + a.m11 * b.m10 + a.m12 * b.m20 + a.m13 * b.m30, m11 = a.m10 * b.m01 + a.m11 * b.m11 + a.m12 * b.m21 + a.m13 * b.m31,
+				m12 = a.m10 * b.m02 + a.m11 * b.m12 + a.m12 * b.m22 + a.m13 * b.m32, m13 = a.m10 * b.m03 + a.m11 * b.m13 + a.m12 * b.m23 + a.m13 * b.m33,
+				m20 = a.m20 * b.m00 + a.m21 * b.m10 + a.m22 * b.m20 + a.m23 * b.m30, m21 = a.m20 * b.m01 + a.m21 * b.m11 + a.m22 * b.m21 + a.m23 * b.m31,
+				m22 = a.m20 * b.m02 + a.m21 * b.m12 + a.m22 * b.m22 + a.m23 * b.m32, m23 = a.m20 * b.m03 + a.m21 * b.m13 + a.m22 * b.m23 + a.m23 * b.m33,
+				m30 = a.m30 * b.m00 + a.m31 * b.m10 + a.m32 * b.m20 + a.m33 * b.m30, m31 = a.m30 * b.m01 + a.m31 * b.m11 + a.m32 * b.m21 + a.m33 * b.m31,
+				m32 = a.m30 * b.m02 + a.m31 * b.m12 + a.m32 * b.m22 + a.m33 * b.m32, m33 = a.m30 * b.m03 + a.m31 * b.m13 + a.m32 * b.m23 + a.m33 * b.m33,
+			};
+		}
+		public Vector3 MultiplyPoint(Vector3 p)
+		{
+			float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
+			return MultiplyPoint3x4(p) / (w == 0 ? 1 : w);
+		}
+		public Vector3 MultiplyPoint3x4(Vector3 p) { return MultiplyVector(p) + new Vector3(m03, m13, m23); }
+		public Vector3 MultiplyVector(Vector3 v)
+		{
+			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
+		}
 	}
 
 	public static class Mathf
