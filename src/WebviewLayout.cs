@@ -1,20 +1,21 @@
-using UnityEngine;
-
 /// <summary>
-/// Webviewの余白。画面の高さ・幅に対する割合から、上・左右・下の余白（px）を求める
+/// Webviewの余白。画面の高さ・幅に対する割合をピクセルにする
 /// </summary>
-public class WebviewLayout
+public static class WebviewLayout
 {
-	public float top;
-	public float side;
-	public float bottom;
-
-	public static WebviewLayout GetInsetsWebview(float topRate, float sideRate, float bottomRate)
+	public struct Insets
 	{
-		WebviewLayout insets = new WebviewLayout();
-		insets.top = Screen.height * topRate;
-		insets.side = Screen.width * sideRate;
-		insets.bottom = Screen.height * bottomRate;
+		public float top;
+		public float side;
+		public float bottom;
+	}
+
+	public static Insets GetInsetsWebview(float top, float side, float bottom)
+	{
+		Insets insets = new Insets();
+		insets.top = UniWebViewHelper.screenHeight * top;
+		insets.side = UniWebViewHelper.screenWidth * side;
+		insets.bottom = UniWebViewHelper.screenHeight * bottom;
 		return insets;
 	}
 }

@@ -1,18 +1,18 @@
 namespace Api
 {
 	/// <summary>
-	/// フレンドのフォロー状態
+	/// フレンド（フォロー）関係
 	/// </summary>
 	public class FriendsRequestApplication
 	{
 		/// <summary>
-		/// friend_status の値（FollowPanelSelect と同じ：1 フォロー中、2 フォロワー、3 相互フォロー）
+		/// friend_status の値
 		/// </summary>
 		public enum FRIEND_STATUS
 		{
-			FOLLOWER_FOLLOWEE = 1,
-			FOLLOWER = 2,
-			EACH_FOLLOW = 3
+			FOLLOWER = 1,			// フォローしている
+			FOLLOWER_FOLLOWEE = 2,	// フォローされている
+			EACH_FOLLOW = 3,		// 相互フォロー
 		}
 	}
 }

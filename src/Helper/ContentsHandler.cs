@@ -13,20 +13,20 @@ namespace Helper
 	public class ContentsHandler : SingletonMonoBehaviourFast<ContentsHandler>
 	{
 		/// <summary>
-		/// コンテンツのファイルタイプID（GetContentsList の種別番号）
-		/// </summary>
-		public enum CONTENTS_TYPE
-		{
-			MATERIAL_IMAGE_FILENAME = 351,	// 素材画像（ITEM）
-		}
-
-		/// <summary>
 		/// アイコン画像のファイルタイプID（レイド報酬のアイコン）
 		/// </summary>
 		public enum ContentFactoryType
 		{
 			ACCESSORY_IMAGE_SQUARE_SCALE34 = 362,	// アクセサリ画像（正方形）
 			UNIT_IMAGE_S_SCALE20 = 363,		// アイテム・素材アイコン
+		}
+
+		/// <summary>
+		/// コンテンツのファイルタイプID（GetContentsList の種別番号）
+		/// </summary>
+		public enum CONTENTS_TYPE
+		{
+			MATERIAL_IMAGE_FILENAME = 351,	// 素材画像（ITEM）
 		}
 
         /// <summary>
