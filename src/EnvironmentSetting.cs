@@ -20,6 +20,8 @@ namespace EnvironmentSetting
 		public string API_DATA_REQUEST_URI;
 		public string API_CONTENTS_REQUEST_URI;
 		public string API_WEBVIEW_INVITE_URI;
+		public string API_WEBVIEW_NEWS_URI;
+		public string API_WEBVIEW_HELP_URI;
 		public string API_WEBVIEW_EVENT_QUEST_URI;
 		public string API_WEBVIEW_EVENT_PAGE_URI;
 		public string API_WEBVIEW_BATTLE_ARENA_URI;

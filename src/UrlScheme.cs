@@ -13,7 +13,7 @@ public class UrlScheme : MonoBehaviour
         if(message.path == "quest"){
             // A quest link must carry an event_story_id argument.
             string event_id = message.args["event_story_id"];
-            SingletonMonoBehaviourFast<UrlSchemFook>.Instance.EventQuestBannerLocation(event_id);
+            SingletonMonoBehaviourFast<BannerFook>.Instance.EventQuestBannerLocation(event_id);
         }else if(message.path == "gacha"){
             CommonPlayerPrefs.CommonSetString("SCENE_BEFORE_QUEUE_SAVE_KEY", Application.loadedLevelName);
             CommonPlayerPrefs.CommonSetString("SCENE_AFTER_QUEUE_SAVE_KEY", "06_Gacha");

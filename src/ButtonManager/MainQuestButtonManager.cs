@@ -118,10 +118,8 @@ namespace ButtonManager
             GameObject _instance = base.gameObject;
             NguiPopupHelper helper = new NguiPopupHelper();
             helper.CommonPopUpHelper("データ引き継ぎ", "メールアドレスの登録が完了しました", _instance, _instance, "IsQuestTakeOverOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
-            // The flag that gets reset here is DataTakeoverApplication._success. The loop above
-            // waits on DataTranferEntryApplication._success, and this line does not change that
-            // flag.
-            DataTakeoverApplication._success = false;
+            // Clears the flag the loop above waited on, so the next registration waits again.
+            DataTranferEntryApplication._success = false;
             yield break;
         }
 
@@ -312,7 +310,7 @@ namespace ButtonManager
             ShopViewManager.shopList = MainQuestViewManager.UserQuestLocalData.shop_list;
             ShopViewManager.paymentList = MainQuestViewManager.UserQuestLocalData.payment_list;
             ShopViewManager.contentsList = MainQuestViewManager.UserQuestLocalData.contents_list;
-            ShopViewManager._shopSortType = ShopSortType.Item;
+            ShopViewManager._shopSortType = (int)ShopSortType.Item;
             ShopViewManager._sceneBackName = "03_MainQuest";
             SceneManager.NextSceneRedirect("11_Shop");
         }
@@ -328,7 +326,7 @@ namespace ButtonManager
             ShopViewManager.contentsList = MainQuestViewManager.UserQuestLocalData.contents_list;
             // This is the same hand-off as IconShopButton, except the shop opens on the GoodsOther
             // sort.
-            ShopViewManager._shopSortType = ShopSortType.GoodsOther;
+            ShopViewManager._shopSortType = (int)ShopSortType.GoodsOther;
             ShopViewManager._sceneBackName = "03_MainQuest";
             SceneManager.NextSceneRedirect("11_Shop");
         }
@@ -961,7 +959,7 @@ namespace ButtonManager
                 CriSoundManager.sePlayCue(0x2391);
             }
             this._questPanel.SetActive(true);
-            EventQuestCategoryView._selectEventType = EventQuestCategoryType.ALL;
+            EventQuestCategoryView._selectEventType = (int)EventQuestCategoryView.EventType.EVENT_ALL;
             this._questPanel.GetComponent<QuestPanelView>().EventQuestSelectInit();
         }
 

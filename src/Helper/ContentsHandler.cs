@@ -20,6 +20,18 @@ namespace Helper
 			MATERIAL_IMAGE_FILENAME = 351,	// 素材画像（ITEM）
 		}
 
+		/// <summary>
+		/// 画像のファイルタイプID（プレゼント・フレンドのアイコン）
+		/// </summary>
+		public enum LocalPath
+		{
+			PREZENT_ITEM_ICON_361 = 361,	// アイテム
+			PREZENT_ITEM_ICON_362 = 362,	// スキルアイテム
+			PREZENT_ITEM_ICON_363 = 363,	// スタミナ・スタンプ・オーブ・コイン
+			PREZENT_ITEM_ICON_371 = 371,	// ユニット
+			UNIT_CARACTER_371 = 371,		// ユニットのアイコン
+		}
+
         /// <summary>
         /// USM（cri素材）ローカル用ファイルパスの取得
         /// </summary>

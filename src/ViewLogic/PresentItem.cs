@@ -131,7 +131,7 @@ namespace ViewLogic{
 				 
 				// The loading overlay is released only on success; on the error paths it is left
 				// in place.
-				loadObj.GetComponent<ViewLogic.ApiLoadingView>().SetSelfDestroyObject();
+				loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
 				
 				GameObject _instance = SingletonMonoBehaviourFast<PresentListView>.Instance.gameObject;
 				
@@ -151,7 +151,7 @@ namespace ViewLogic{
 				   // The success flag is cleared before the quest menu, common view and present
 				   // list are rebuilt from the local data.
 				   PresentReciveApplication._success = false;
-					ViewLogic.QuestMenuListView quest = new QuestMenuListView();
+					ViewLogic.QuestMenuListView quest = SingletonMonoBehaviourFast<QuestMenuListView>.Instance;
 					quest.Init(MainQuestViewManager.UserQuestLocalData);
                 	SingletonMonoBehaviourFast<QuestCommonView>.Instance.Init(MainQuestViewManager.UserQuestLocalData);
                     

@@ -201,9 +201,7 @@ namespace ViewLogic
                     MainQuestButtonManager.Instance.EventPageCloseButton();
                     if (_eventPageWebview.GetComponent<EventPageWebview>().loadingObj != null)
                     {
-                        // The event page reads loadingObj from the EventQuestWebview component,
-                        // not EventPageWebview.
-                        GameObject.Destroy(_eventPageWebview.GetComponent<EventQuestWebview>().loadingObj);
+                        GameObject.Destroy(_eventPageWebview.GetComponent<EventPageWebview>().loadingObj);
                     }
                     break;
                 default:
@@ -246,9 +244,9 @@ namespace ViewLogic
                     break;
                 case (int)WebviewType.WEBVIEW_EVENT_PAGE:
                     _eventPageWebview.SetActive(false);
-                    if (_eventPageWebview.GetComponent<EventQuestWebview>().loadingObj != null)
+                    if (_eventPageWebview.GetComponent<EventPageWebview>().loadingObj != null)
                     {
-                        GameObject.Destroy(_eventPageWebview.GetComponent<EventQuestWebview>().loadingObj);
+                        GameObject.Destroy(_eventPageWebview.GetComponent<EventPageWebview>().loadingObj);
                     }
                     break;
                 default:

@@ -281,6 +281,7 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public float speed { get; set; } = 1f;
+		public bool applyRootMotion { get; set; }
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public void Play(string stateName) { parameters["@state"] = stateName; }
 		public void Play(string stateName, int layer) { Play(stateName); }
