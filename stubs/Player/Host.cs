@@ -80,22 +80,25 @@ namespace Player
 			return null;
 		}
 
-		/// <summary>Builds a scene: each line "Path/To/Object [#Tag] = Type, Type ..." of the scene's section (after
-		/// those of the [*] section, which every scene has) makes the object and adds its components; their
-		/// serialized fields get placeholders.</summary>
+		/// <summary>Builds a scene: each line "[-]Path/To/Object [#Tag] = Type, Type ..." of the scene's section
+		/// (after those of the [*] section, which every scene has) makes the object (inactive with "-") and adds
+		/// its components, whose serialized fields get placeholders; then the "->" lines link fields.</summary>
 		void BuildScene(string name)
 		{
 			List<string> lines, common;
 			if (!scenes.TryGetValue(name, out lines)) { Engine.Report("scene " + name + " is not in the scene table"); return; }
 			if (scenes.TryGetValue("*", out common)) lines = common.Concat(lines).ToList();
-			foreach (string line in lines)
+			foreach (string line in lines.Where(l => !l.Contains("->")))
 			{
 				string[] parts = line.Split(new[] { '=' }, 2);
 				string left = parts[0].Trim(), tag = null;
+				bool inactive = left.StartsWith("-");
+				if (inactive) left = left.Substring(1).Trim();
 				int hash = left.IndexOf('#');
 				if (hash >= 0) { tag = left.Substring(hash + 1).Trim(); left = left.Substring(0, hash).Trim(); }
 				GameObject go = MakePath(left);
 				if (tag != null) go.tag = tag;
+				if (inactive) go.SetActive(false);
 				if (parts.Length < 2) continue;
 				foreach (string typeName in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
 				{
@@ -105,6 +108,24 @@ namespace Player
 					Engine.FillFields(c, 0);
 				}
 			}
+			foreach (string line in lines.Where(l => l.Contains("->"))) Link(line);
+		}
+
+		/// <summary>"Path:Type.field -> Other/Path": the field holds that object (or its component of the field's
+		/// type), as when two fields of a scene name one object.</summary>
+		void Link(string line)
+		{
+			string[] parts = line.Split(new[] { "->" }, 2, StringSplitOptions.None);
+			string left = parts[0].Trim();
+			int colon = left.LastIndexOf(':'), dot = left.LastIndexOf('.');
+			GameObject owner = MakePath(left.Substring(0, colon)), target = MakePath(parts[1].Trim());
+			Type t = FindType(left.Substring(colon + 1, dot - colon - 1));
+			Component c = t == null ? null : owner.GetComponent(t);
+			FieldInfo f = c == null ? null : c.GetType().GetField(left.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f == null) { Engine.Report("scene table: no field " + left); return; }
+			if (f.FieldType == typeof(GameObject)) f.SetValue(c, target);
+			else if (f.FieldType == typeof(Transform)) f.SetValue(c, target.transform);
+			else f.SetValue(c, target.GetComponent(f.FieldType) ?? target.AddComponent(f.FieldType));
 		}
 
 		static GameObject MakePath(string path)
