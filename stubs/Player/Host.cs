@@ -252,11 +252,18 @@ namespace Player
 			return Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
+		/// <summary>Text typed into a UIInput and submitted; on an object with only a label (the label an input
+		/// writes to), the label takes the text.</summary>
 		string InputText(string name, string text)
 		{
 			GameObject go = Find(name);
 			if (go == null) return "no active object named " + name;
-			if (!UIInput.TypeAndSubmit(go, text)) return name + " has no UIInput";
+			if (!UIInput.TypeAndSubmit(go, text))
+			{
+				UILabel label = go.GetComponent<UILabel>();
+				if (label == null) return name + " has no UIInput or UILabel";
+				label.text = text;
+			}
 			Frames(1);
 			return "input " + PathOf(go.transform) + " = " + text;
 		}
