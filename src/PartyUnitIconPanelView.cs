@@ -133,16 +133,16 @@ public class PartyUnitIconPanelView : MonoBehaviour {
 		// Reads the sort manager singleton, so that manager must exist whenever an icon is
 		// initialised.
 		switch (SingletonMonoBehaviourFast<ViewLogic.UserStatusSortManager>.Instance._unitSortState) {
-		case ParameterUnitSortType.UNIT_LEVEL:
+		case ParameterUnitSortType.LV:
 			_paramLabel.GetComponent<UILabel>().text = unitInfo.unit_lv;			
 			break;
 		case ParameterUnitSortType.ATTACK:
 			_paramLabel.GetComponent<UILabel>().text = unitInfo.unit_atk;			
 			break;
-		case ParameterUnitSortType.PHYSICAL:
+		case ParameterUnitSortType.AGIRITY:
 			_paramLabel.GetComponent<UILabel>().text = unitInfo.unit_agi;			
 			break;
-		case ParameterUnitSortType.MAGIC:
+		case ParameterUnitSortType.SP:
 			_paramLabel.GetComponent<UILabel>().text = unitInfo.unit_sp;			
 			break;
 		case ParameterUnitSortType.HP:

@@ -140,22 +140,22 @@ public class UnitIconPanelView : MonoBehaviour
 		bool rarityFlag = true;
 		switch (SingletonMonoBehaviourFast<StrengtheningSortManager>.Instance._unitSortState)
 		{
-			case sortState.level:
+			case ParameterUnitSortType.LV:
 				_paramLabel.GetComponent<UILabel>().text = unitInfo.unit_lv;
 				break;
-			case sortState.attackPower:
+			case ParameterUnitSortType.ATTACK:
 				_paramLabel.GetComponent<UILabel>().text = unitInfo.unit_atk;
 				break;
-			case sortState.speed:
+			case ParameterUnitSortType.AGIRITY:
 				_paramLabel.GetComponent<UILabel>().text = unitInfo.unit_agi;
 				break;
-			case sortState.stamina:
+			case ParameterUnitSortType.SP:
 				_paramLabel.GetComponent<UILabel>().text = unitInfo.unit_sp;
 				break;
-            case sortState.hp:
+            case ParameterUnitSortType.HP:
                 _paramLabel.GetComponent<UILabel>().text = unitInfo.unit_hp;
                 break;
-			case sortState.defensivePower:
+			case ParameterUnitSortType.DEFENCE:
 				_paramLabel.GetComponent<UILabel>().text = unitInfo.unit_def;
 				break;
 			default:

@@ -128,22 +128,22 @@ public class WeaponIconPanelView : MonoBehaviour {
 	{
 		bool setFlag = true;
 		switch(StrengtheningSortManager.Instance._weaponState){
-			case StrengtheningSortManager.Weapon_Sort_State.WEAPON_LV:
+			case ParameterWeaponSortType.Lv:
 				_paramLabel.GetComponent<UILabel>().text = weaponInfo.weapon_lv;
 				break;
-			case StrengtheningSortManager.Weapon_Sort_State.WEAPON_ATK:
+			case ParameterWeaponSortType.Atk:
 				_paramLabel.GetComponent<UILabel>().text = weaponInfo.weapon_atk;
 				break;
-			case StrengtheningSortManager.Weapon_Sort_State.WEAPON_AGI:
+			case ParameterWeaponSortType.Agi:
 				_paramLabel.GetComponent<UILabel>().text = weaponInfo.weapon_agi;
 				break;
-			case StrengtheningSortManager.Weapon_Sort_State.WEAPON_SP:
+			case ParameterWeaponSortType.Sp:
 				_paramLabel.GetComponent<UILabel>().text = weaponInfo.weapon_sp;
 				break;
-			case StrengtheningSortManager.Weapon_Sort_State.WEAPON_HP:
+			case ParameterWeaponSortType.Hp:
 				_paramLabel.GetComponent<UILabel>().text = weaponInfo.weapon_hp;
 				break;
-			case StrengtheningSortManager.Weapon_Sort_State.WEAPON_DEF:
+			case ParameterWeaponSortType.Def:
 				_paramLabel.GetComponent<UILabel>().text = weaponInfo.weapon_def;
 				break;
 			// With no stat sort active, the rarity stars show in place of a number.

@@ -63,7 +63,7 @@ namespace ButtonManager
                     // refused pick leaves the previous value in place.
                     if (isPush)
                     {
-                        _materialId = tmp;
+                        _materialId = WeaponArousalConfirmView._materialId = tmp;
                         _arousalButton.GetComponent<BoxCollider2D>().enabled = true;
                         _arousalButton.GetComponent<UISprite>().color = Color.white;
                     }
@@ -99,7 +99,7 @@ namespace ButtonManager
                     var isPush = IsArousalOk(_weaponOrUnitId.name, tmp, ArousalType.Unit);
                     if (isPush)
                     {
-                        _materialId = tmp;
+                        _materialId = UnitArousalConfirmView._materialId = tmp;
                         _arousalButton.GetComponent<BoxCollider2D>().enabled = true;
                         _arousalButton.GetComponent<UISprite>().color = Color.white;
                     }

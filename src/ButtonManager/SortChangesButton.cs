@@ -15,10 +15,14 @@ namespace ButtonManager
 		[SerializeField]
 		private Transform _ascDescButton;
 
+		// ソートボタンが一度でも押されたか
+		public static bool _isSortButtonSelected = false;
+
 		private void OnClick () {
 			
 			// サウンド再生 
 			CriSoundManager.sePlayCue (9105);
+			_isSortButtonSelected = true;
 
 			// An asc/desc button returns early and never reaches the sort key part; with this
 			// reference empty, the name must parse as an int.

@@ -93,7 +93,7 @@ namespace ViewLogic
 			void Update()
 			{
 				if (_outBlankAccessorySpriteParent) {
-					_outBlankAccessorySpriteParent.SetAllLayerChange (LayerMask.NameToLayer ("UI"));
+					LayerManager.SetAllLayerChange (_outBlankAccessorySpriteParent, LayerMask.NameToLayer ("UI"));
 				}
 			}
 

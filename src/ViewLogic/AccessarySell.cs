@@ -610,7 +610,7 @@ namespace ViewLogic
 
             // After the sale, the page resets to the first and the list is rebuilt from the cached
             // data. The header is recreated so the gold total updates.
-            Api.AccessoryChangeApplication._success = false;
+            Api.AccessorySellApplication._success = false;
             _nguiBaseUICamera.enabled = true;
             gameObject.GetComponent<ScreenRaycaster>().enabled = true;
             _sellConfirmPanel.SetActive(false);

@@ -203,8 +203,8 @@ namespace ViewLogic
             // back to UI so taps reach the buttons again.
             if (this.gameObject.layer == LayerMask.NameToLayer("Ignore Raycast"))
             {
-                Helper.LayerManager.SetAllLayerChange(baseObj : this.gameObject.transform,
-                                                      layer : LayerMask.NameToLayer("UI"));
+                Helper.LayerManager.SetAllLayerChange(this.gameObject.transform,
+                                                      LayerMask.NameToLayer("UI"));
             }
 
             // Each caller screen is hidden only if it is assigned in this scene. Close reactivates
@@ -303,7 +303,7 @@ namespace ViewLogic
         {
             //  ユーザの情報のコンバート
             bool breakFlag = false;
-            if (ButtonManager.FriendFollowControlButton.WindowState == WindowState.FRIEND_FOLLOW_LIST)
+            if (ButtonManager.FriendFollowControlButton.WindowState == (int)WindowState.Follow)
             {
                 foreach (var user in UserFriendViewManager.UserFriendLocalData.follow_list)
                 {
@@ -343,7 +343,7 @@ namespace ViewLogic
                     }
                 }
             }
-            else if (ButtonManager.FriendFollowControlButton.WindowState == WindowState.FRIEND_FOLLOWER_LIST)
+            else if (ButtonManager.FriendFollowControlButton.WindowState == (int)WindowState.Follower)
             {
                 foreach (var user in UserFriendViewManager.UserFriendLocalData.follower_list)
                 {
@@ -376,7 +376,7 @@ namespace ViewLogic
                     }
                 }
             }
-            else if (ButtonManager.FriendFollowControlButton.WindowState == WindowState.FRIEND_USER_SEARCH)
+            else if (ButtonManager.FriendFollowControlButton.WindowState == (int)WindowState.UserSearch)
             {
                 foreach (var user in ButtonManager.FriendButtonManager.UserSearchLocalData.search_list)
                 {

@@ -111,7 +111,7 @@ namespace ViewLogic
                 switch (UserStatusSortManager.Instance._unitRecommendState)
                 {
                     case ParameterUnitRecommendSortType.ATTACK:
-                        if (UserStatusSortManager.Instance._unitRecommendOrder == ParameterSortOrder.Ascending)
+                        if (UserStatusSortManager.Instance._unitRecommendOrder == ParameterSortOrder.ASCENDING)
                         {
                             // The comparers use int.Parse on string fields, so a non-numeric value
                             // throws here. List.Sort is not stable, so units with equal keys can
@@ -124,7 +124,7 @@ namespace ViewLogic
                         }
                         break;
                     case ParameterUnitRecommendSortType.LV:
-                        if (UserStatusSortManager.Instance._unitRecommendOrder == ParameterSortOrder.Ascending)
+                        if (UserStatusSortManager.Instance._unitRecommendOrder == ParameterSortOrder.ASCENDING)
                         {
                             unitList.Sort((a, b) => int.Parse(a.unit_lv) - int.Parse(b.unit_lv));
                         }
@@ -134,7 +134,7 @@ namespace ViewLogic
                         }
                         break;
                     case ParameterUnitRecommendSortType.RARITY:
-                        if (UserStatusSortManager.Instance._unitRecommendOrder == ParameterSortOrder.Ascending)
+                        if (UserStatusSortManager.Instance._unitRecommendOrder == ParameterSortOrder.ASCENDING)
                         {
                             unitList.Sort((a, b) => int.Parse(a.unit_rarity) - int.Parse(b.unit_rarity));
                         }

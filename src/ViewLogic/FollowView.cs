@@ -202,7 +202,7 @@ namespace ViewLogic
 		public void LeftButton() {
 			// Acts only in the Follow window state. The page is rebuilt from follow_list[0] each
 			// time.
-			if( ButtonManager.FriendFollowControlButton.WindowState == ( int )ViewLogic.LoadingManager.WindowState.Follow ) {
+			if( ButtonManager.FriendFollowControlButton.WindowState == ( int )WindowState.Follow ) {
 				CriSoundManager.sePlayCue( 9107 );
 				_currentPage--;
 				Init( UserFriendViewManager.UserFriendLocalData.follow_list[0], _currentPage );
@@ -210,7 +210,7 @@ namespace ViewLogic
 		}
 		
 		public void RightButton() {
-			if( ButtonManager.FriendFollowControlButton.WindowState == ( int )ViewLogic.LoadingManager.WindowState.Follow ) {
+			if( ButtonManager.FriendFollowControlButton.WindowState == ( int )WindowState.Follow ) {
 				CriSoundManager.sePlayCue( 9107 );
 				_currentPage++;
 				Init( UserFriendViewManager.UserFriendLocalData.follow_list[0], _currentPage );

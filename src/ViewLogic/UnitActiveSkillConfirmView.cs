@@ -243,34 +243,34 @@ namespace ViewLogic
                         if (needMaterialCount == 1) {
                             _awakeMaterialB.SetActive(true);
                             _awakeMaterialB.GetComponent<MaterialPanelView>().Init(material,tempContents,mFlag);
-                            _awakeMaterialB.GetComponent<FocusTarget>().SetUniqueId(material.material_id, GoalPointGuide.Skill);
+                            _awakeMaterialB.GetComponent<FocusTarget>().SetUniqueId(material.material_id, (int)FocusTarget.UseType.SkillLvUp);
                         } else if (needMaterialCount == 2) {
 
                             if (cnt == 1) {
                                 _awakeMaterialA.transform.localPosition = new Vector3 (-25, 45, 0);
                                 _awakeMaterialA.SetActive(true);
                                 _awakeMaterialA.GetComponent<MaterialPanelView>().Init(material,tempContents,mFlag);
-                                _awakeMaterialA.GetComponent<FocusTarget>().SetUniqueId(material.material_id, GoalPointGuide.Skill);
+                                _awakeMaterialA.GetComponent<FocusTarget>().SetUniqueId(material.material_id, (int)FocusTarget.UseType.SkillLvUp);
                             } else if (cnt == 2){
                                 _awakeMaterialB.transform.localPosition = new Vector3 (25, 45, 0);
                                 _awakeMaterialB.SetActive(true);
                                 _awakeMaterialB.GetComponent<MaterialPanelView>().Init(material,tempContents,mFlag);
-                                _awakeMaterialB.GetComponent<FocusTarget>().SetUniqueId(material.material_id, GoalPointGuide.Skill);
+                                _awakeMaterialB.GetComponent<FocusTarget>().SetUniqueId(material.material_id, (int)FocusTarget.UseType.SkillLvUp);
                             }
                         
                         } else if (needMaterialCount == 3) {
                             if (cnt == 1) {
                                 _awakeMaterialA.SetActive(true);
                                 _awakeMaterialA.GetComponent<MaterialPanelView>().Init(material,tempContents,mFlag);
-                                _awakeMaterialA.GetComponent<FocusTarget>().SetUniqueId(material.material_id, GoalPointGuide.Skill);
+                                _awakeMaterialA.GetComponent<FocusTarget>().SetUniqueId(material.material_id, (int)FocusTarget.UseType.SkillLvUp);
                             } else if (cnt == 2) {
                                 _awakeMaterialB.SetActive(true);
                                 _awakeMaterialB.GetComponent<MaterialPanelView>().Init(material,tempContents,mFlag);
-                                _awakeMaterialB.GetComponent<FocusTarget>().SetUniqueId(material.material_id, GoalPointGuide.Skill);
+                                _awakeMaterialB.GetComponent<FocusTarget>().SetUniqueId(material.material_id, (int)FocusTarget.UseType.SkillLvUp);
                             } else if (cnt == 3){
                                 _awakeMaterialC.SetActive(true);
                                 _awakeMaterialC.GetComponent<MaterialPanelView>().Init(material,tempContents,mFlag);
-                                _awakeMaterialC.GetComponent<FocusTarget>().SetUniqueId(material.material_id, GoalPointGuide.Skill);
+                                _awakeMaterialC.GetComponent<FocusTarget>().SetUniqueId(material.material_id, (int)FocusTarget.UseType.SkillLvUp);
                             }
                         }
                         // Lists longer than three materials get no slot for the extra entries, but

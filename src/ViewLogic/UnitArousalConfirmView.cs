@@ -143,7 +143,7 @@ namespace ViewLogic
 
                                 _awakeMaterialB.SetActive(true);
                                 _awakeMaterialB.GetComponent<MaterialPanelView>().Init(material,tempContents,mFlag);
-                                _awakeMaterialB.GetComponent<FocusTarget>().SetUniqueId(material.material_id, GoalPointGuide.Arousal);
+                                _awakeMaterialB.GetComponent<FocusTarget>().SetUniqueId(material.material_id, (int)FocusTarget.UseType.UnitArousal);
                             } else if (needMaterialCount == 2) {
                                 
                                 if (cnt == 1) {
@@ -158,7 +158,7 @@ namespace ViewLogic
                                     _awakeMaterialA.transform.localPosition = new Vector3 (-25, 45, 0);
                                     _awakeMaterialA.SetActive(true);
                                     _awakeMaterialA.GetComponent<MaterialPanelView>().Init(material,tempContents,mFlag);
-                                    _awakeMaterialA.GetComponent<FocusTarget>().SetUniqueId(material.material_id, GoalPointGuide.Arousal);
+                                    _awakeMaterialA.GetComponent<FocusTarget>().SetUniqueId(material.material_id, (int)FocusTarget.UseType.UnitArousal);
                                 } else if (cnt == 2){
 
                                     if (int.Parse(material.material_count) < int.Parse(material.need_count)){
@@ -171,7 +171,7 @@ namespace ViewLogic
                                     _awakeMaterialB.transform.localPosition = new Vector3 (25, 45, 0);
                                     _awakeMaterialB.SetActive(true);
                                     _awakeMaterialB.GetComponent<MaterialPanelView>().Init(material,tempContents,mFlag);
-                                    _awakeMaterialB.GetComponent<FocusTarget>().SetUniqueId(material.material_id, GoalPointGuide.Arousal);
+                                    _awakeMaterialB.GetComponent<FocusTarget>().SetUniqueId(material.material_id, (int)FocusTarget.UseType.UnitArousal);
                                 }
                                 
                             } else if (needMaterialCount == 3) {
@@ -186,7 +186,7 @@ namespace ViewLogic
 
                                     _awakeMaterialA.SetActive(true);
                                     _awakeMaterialA.GetComponent<MaterialPanelView>().Init(material,tempContents,mFlag);
-                                    _awakeMaterialA.GetComponent<FocusTarget>().SetUniqueId(material.material_id, GoalPointGuide.Arousal);
+                                    _awakeMaterialA.GetComponent<FocusTarget>().SetUniqueId(material.material_id, (int)FocusTarget.UseType.UnitArousal);
                                 } else if (cnt == 2) {
 
                                     if (int.Parse(material.material_count) < int.Parse(material.need_count)){
@@ -198,7 +198,7 @@ namespace ViewLogic
 
                                     _awakeMaterialB.SetActive(true);
                                     _awakeMaterialB.GetComponent<MaterialPanelView>().Init(material,tempContents,mFlag);
-                                    _awakeMaterialB.GetComponent<FocusTarget>().SetUniqueId(material.material_id, GoalPointGuide.Arousal);
+                                    _awakeMaterialB.GetComponent<FocusTarget>().SetUniqueId(material.material_id, (int)FocusTarget.UseType.UnitArousal);
                                 } else if (cnt == 3){
 
                                     if (int.Parse(material.material_count) < int.Parse(material.need_count)){
@@ -210,7 +210,7 @@ namespace ViewLogic
 
                                     _awakeMaterialC.SetActive(true);
                                     _awakeMaterialC.GetComponent<MaterialPanelView>().Init(material,tempContents,mFlag);
-                                    _awakeMaterialC.GetComponent<FocusTarget>().SetUniqueId(material.material_id, GoalPointGuide.Arousal);
+                                    _awakeMaterialC.GetComponent<FocusTarget>().SetUniqueId(material.material_id, (int)FocusTarget.UseType.UnitArousal);
                                 }
                             }
                             cnt ++;

@@ -179,7 +179,7 @@ namespace ViewLogic{
 		}
 		
 		public void LeftButton(){
-			if(FriendFollowControlButton.WindowState == FriendFollowControlButton.FriendFollowWindowState.UserSearch){
+			if(FriendFollowControlButton.WindowState == (int)WindowState.UserSearch){
 				CriSoundManager.sePlayCue( 9107 );
 				// Keeping the page in range relies on Init hiding the arrow at each end.
 				_currentPage--;
@@ -188,7 +188,7 @@ namespace ViewLogic{
 		}
 		
 		public void RightButton(){
-			if(FriendFollowControlButton.WindowState == FriendFollowControlButton.FriendFollowWindowState.UserSearch){
+			if(FriendFollowControlButton.WindowState == (int)WindowState.UserSearch){
 				CriSoundManager.sePlayCue( 9107 );
 				_currentPage++;
 				Init(FriendButtonManager.UserSearchLocalData.search_list[0], _currentPage);

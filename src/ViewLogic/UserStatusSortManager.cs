@@ -35,6 +35,17 @@ namespace ViewLogic
         /// キャラごと
         /// </summary>
         Chara = 0,
+        // ソートボタン名の値（0 Lv, 1 レア度, 2 攻撃, 3 入手日, 4 素早さ, 5 防御, 6 SP, 7 HP, 8 属性, 9 タイプ）
+        LV = 0,
+        RARITY = 1,
+        ATTACK = 2,
+        GET_DATE = 3,
+        AGIRITY = 4,
+        DEFENCE = 5,
+        SP = 6,
+        HP = 7,
+        ATTRIBUTE = 8,
+        STYLE = 9,
     }
 
     /// <summary>
@@ -44,6 +55,9 @@ namespace ViewLogic
     {
         Asc = 1,
         Desc = 2,
+        // SortChangesButtonの値（0 昇順, 1 降順）
+        ASCENDING = 0,
+        DESCENDING = 1,
     }
 
     /// <summary>
@@ -83,6 +97,9 @@ namespace ViewLogic
         /// キャラごと
         /// </summary>
         Chara = 0,
+        LV = 0,
+        RARITY = 1,
+        ATTACK = 2,
     }
 
     /// <summary>
@@ -123,6 +140,7 @@ namespace ViewLogic
         /// 防御
         /// </summary>
         Def = 5,
+        RARITY = 1,
     }
 
     /// <summary>
@@ -132,6 +150,26 @@ namespace ViewLogic
     {
         Asc = 1,
         Desc = 2,
+    }
+
+    /// <summary>
+    /// おすすめ編成の絞込みで使うタイプ（unit_style_type_id）
+    /// </summary>
+    public enum ParameterStyleType
+    {
+        KILL = 1,
+        ATTACK = 2,
+        DEF = 3,
+    }
+
+    /// <summary>
+    /// おすすめ編成の絞込みで使う属性（attribute_id）
+    /// </summary>
+    public enum ParameterAttribute
+    {
+        RED = 1,
+        GREEN = 2,
+        YELLOW = 3,
     }
 
     /// <summary>
@@ -160,7 +198,8 @@ namespace ViewLogic
         public static int _unitSortSelected = 1;
         public static int _unitAscDescSelected = 1;
         /// <summary>
-        /// The initial selection of 1 maps to Lv here but to AttachChara in the recommend enum.
+        /// The initial selection of 1 maps to RARITY (and the older Lv) here, and to RARITY and
+        /// AttachChara in the recommend enum.
         /// </summary>
         public ParameterUnitSortType _unitSortState = (ParameterUnitSortType)_unitSortSelected;
         public ParameterSortOrder _unitSortOrder = (ParameterSortOrder)_unitAscDescSelected;
@@ -183,10 +222,77 @@ namespace ViewLogic
         public static int _weaponSortSelected = 1;
         public static int _weaponAscDescSelected = 1;
         /// <summary>
-        /// _weaponSortSelected starts at 1, which matches no ParameterWeaponSortType member, so
-        /// weapon icons show rarity until a sort is chosen.
+        /// _weaponSortSelected starts at 1 (RARITY), so weapon icons show rarity until a sort is
+        /// chosen.
         /// </summary>
         public ParameterWeaponSortType _weaponState = (ParameterWeaponSortType)_weaponSortSelected;
         public ParameterSortOrder _weaponSortOrder = (ParameterSortOrder)_weaponAscDescSelected;
+
+        // ソート方法（ParameterUnitSortTypeと同じ値）
+        public enum Mode
+        {
+            LEVELS = 0,
+            RARITY = 1,
+            ATK = 2,
+            DATE = 3,
+            AGI = 4,
+            DEF = 5,
+            SP = 6,
+            HP = 7,
+            ATTRIBUTE_ID = 8,
+            STYLE = 9,
+        }
+
+        // 並び順（ParameterSortOrderと同じ値）
+        public enum Type
+        {
+            ASC = 0,
+            DESC = 1,
+        }
+
+        // 武器のソート方法（ParameterWeaponSortTypeと同じ値）
+        public enum ParameterState
+        {
+            Level = 0,
+            Rarity = 1,
+            Attack = 2,
+            GetDate = 3,
+        }
+
+        // 武器の並び順（ParameterSortOrderと同じ値）
+        public enum SortOrder
+        {
+            Forward = 0,
+            Backward = 1,
+        }
+
+        // ユニットのソートボタン（_unitSortSelectedの値）
+        public enum UNIT_SORT_TYPE
+        {
+            LV = 0,
+            ATK = 2,
+            AGI = 4,
+            DEF = 5,
+            SP = 6,
+            HP = 7,
+        }
+
+        // 絞込みのビット（FilterButton.FILTER_BITと同じ値）
+        public static class Filter
+        {
+            public enum AttributeFilter
+            {
+                FIRE = 1,
+                WATER = 2,
+                WIND = 4,
+            }
+
+            public enum StyleFilter
+            {
+                SWORD = 8,
+                ARROW = 16,
+                ROD = 32,
+            }
+        }
     }
 }

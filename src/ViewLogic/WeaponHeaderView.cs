@@ -295,9 +295,9 @@ namespace ViewLogic
 		{
 			var targetWepoonLv = new WepontLvList();
 
-			if (StrengtheningViewManager._strengtheningLocalMasterData.mst_weapon_lv != null)
+			if (StrengtheningViewManager._localWeaponLvMasterData != null)
 			{
-				foreach (var weaponData in StrengtheningViewManager._strengtheningLocalMasterData.mst_weapon_lv)
+				foreach (var weaponData in StrengtheningViewManager._localWeaponLvMasterData)
 				{
 					if (weaponData.lv_type_id == lvTypeId && weaponData.lv == targetLv)
 					{
@@ -332,9 +332,9 @@ namespace ViewLogic
 		/// <summary>
 		/// Returns the user's entry for materialId, or a new empty entry when none is found.
 		/// </summary>
-		private WeaponLvUpMaterialList GetUserUseMaterialByKey(string materialId)
+		private MaterialListEntity.MaterialList GetUserUseMaterialByKey(string materialId)
 		{
-			var material = new WeaponLvUpMaterialList();
+			var material = new MaterialListEntity.MaterialList();
 
 			if (StrengtheningViewManager._strengtheningLocalUserData != null)
 			{
