@@ -133,22 +133,22 @@ public class PartyUnitIconPanelView : MonoBehaviour {
 		// Reads the sort manager singleton, so that manager must exist whenever an icon is
 		// initialised.
 		switch (SingletonMonoBehaviourFast<ViewLogic.UserStatusSortManager>.Instance._unitSortState) {
-		case ParameterUnitSortType.LV:
+		case ViewLogic.ParameterUnitSortType.LV:
 			_paramLabel.GetComponent<UILabel>().text = unitInfo.unit_lv;			
 			break;
-		case ParameterUnitSortType.ATTACK:
+		case ViewLogic.ParameterUnitSortType.ATTACK:
 			_paramLabel.GetComponent<UILabel>().text = unitInfo.unit_atk;			
 			break;
-		case ParameterUnitSortType.AGIRITY:
+		case ViewLogic.ParameterUnitSortType.AGIRITY:
 			_paramLabel.GetComponent<UILabel>().text = unitInfo.unit_agi;			
 			break;
-		case ParameterUnitSortType.SP:
+		case ViewLogic.ParameterUnitSortType.SP:
 			_paramLabel.GetComponent<UILabel>().text = unitInfo.unit_sp;			
 			break;
-		case ParameterUnitSortType.HP:
+		case ViewLogic.ParameterUnitSortType.HP:
 			_paramLabel.GetComponent<UILabel>().text = unitInfo.unit_hp;			
 			break;
-		case ParameterUnitSortType.DEFENCE:
+		case ViewLogic.ParameterUnitSortType.DEFENCE:
 			_paramLabel.GetComponent<UILabel>().text = unitInfo.unit_def;			
 			break;
 		default:

@@ -685,8 +685,8 @@ public class UnitInfoView : SingletonMonoBehaviourFast<UnitInfoView>
 	public void UnitSortOrder()
 	{
 		CriSoundManager.sePlayCue(9105);
-		SingletonMonoBehaviourFast<ViewLogic.StrengtheningSortManager>.Instance._unitSortState = (ParameterUnitSortType)ViewLogic.StrengtheningSortManager._unitSortSelected;
-		SingletonMonoBehaviourFast<ViewLogic.StrengtheningSortManager>.Instance._unitSortOrder = (ParameterSortOrder)ViewLogic.StrengtheningSortManager._unitAscDescSelected;
+		SingletonMonoBehaviourFast<ViewLogic.StrengtheningSortManager>.Instance._unitSortState = (ViewLogic.ParameterUnitSortType)ViewLogic.StrengtheningSortManager._unitSortSelected;
+		SingletonMonoBehaviourFast<ViewLogic.StrengtheningSortManager>.Instance._unitSortOrder = (ViewLogic.ParameterSortOrder)ViewLogic.StrengtheningSortManager._unitAscDescSelected;
 		ViewLogic.StrengtheningSortManager._unitIconFilter = ViewLogic.StrengtheningSortManager._unitTmpIconFilter;
 		SingletonMonoBehaviourFast<ViewLogic.StrengtheningView>.Instance.CreateUnitList();
 		SingletonMonoBehaviourFast<ButtonManager.StrengtheningButtonManager>.Instance.UnitSortOrderClose(true);

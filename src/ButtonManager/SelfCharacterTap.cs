@@ -111,7 +111,7 @@ namespace ButtonManager
 
 			//利用しているユニット
 			for (int index = 0; index < ViewLogic.UserStatusViewManager.UserStatusLocalData.unit_list.Count; index++) {
-				Api.UserStatusEntity.UnitList unit_data = ViewLogic.UserStatusViewManager.UserStatusLocalData.unit_list [index];
+				Api.UnitInfoEntity.UnitInfo unit_data = ViewLogic.UserStatusViewManager.UserStatusLocalData.unit_list [index];
 				if (unit_data.unit_id == unitId) {
 					result = true;
 				}

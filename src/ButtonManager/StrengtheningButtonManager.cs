@@ -34,6 +34,9 @@ namespace ButtonManager
         private bool _alreadySetStringtheinigUsm = false;
         [SerializeField] private GameObject _fingerGestureObject;
 
+        /// <summary> 武器一覧の種類（1 強化, 2 覚醒, 4 武器変更） </summary>
+        public static int _weaponViewType;
+
         /// <summary> キャラを選択する </summary>
         public void UnitListButton()
         {
@@ -83,6 +86,14 @@ namespace ButtonManager
             _unitSortOrder.gameObject.SetActive(true);
             _unitSortOrder.GetComponent<ViewLogic.SortOrderView>()
                           .Init(ViewLogic.StrengtheningSortManager.Instance._unitSortState, ViewLogic.StrengtheningSortManager.Instance._unitSortOrder);
+        }
+
+        /// <summary> 武器変更ビューのレイヤー切替（trueでタップを受けない） </summary>
+        public void UnitOfWeaponChangeLayerHandler(bool isIgnore)
+        {
+            var layer = LayerMask.NameToLayer(isIgnore ? "Ignore Raycast" : "UI");
+            LayerManager.SetAllLayerChange(ViewLogic.StrengtheningUnitOfWeaponChangeView.Instance.transform, layer);
+            LayerManager.SetAllLayerChange(_footerCommonMenu.transform, layer);
         }
 
         /// <summary> キャラ並び順非表示処理 </summary>

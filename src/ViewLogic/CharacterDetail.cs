@@ -820,9 +820,9 @@ namespace ViewLogic
                 if (_contentsList != null)
                 {
                     Texture2D texture =
-                            Helper.ContentsHandler.UnitTextueMaterial(contentsInfoId : unitAuraEntity.imageId,
-                                                                      size : 364.ToString(),
-                                                                      contens : _contentsList);
+                            Helper.ContentsHandler.UnitTextueMaterial(unitAuraEntity.imageId,
+                                                                      364.ToString(),
+                                                                      _contentsList);
                     // The aura texture is only assigned when it loads. Otherwise the slot stays
                     // empty instead of keeping the old image.
                     if (texture != null)

@@ -74,5 +74,13 @@ namespace ViewLogic
         public GameObject SoulUnitListView;
         [SerializeField]
         public GameObject SoulWeaponListView;
+
+        /// <summary>
+        /// 武器一覧を選んだソート方法と並び順で並べ替える
+        /// </summary>
+        public void SortWeaponList()
+        {
+            StrengtheningViewManager._strengtheningLocalUserData.weapon_list = UserStatusSortManager.SortWeapons(StrengtheningViewManager._strengtheningLocalUserData.weapon_list, _weaponState, _weaponSortOrder);
+        }
     }
 }

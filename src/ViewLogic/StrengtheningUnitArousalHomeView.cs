@@ -536,7 +536,7 @@ namespace ViewLogic
         /// example, id 12 with rarity 3 gives 36, id 5 with rarity 5 gives 25, so the first of the
         /// two comes first. Both fields must parse as integers.
         /// </summary>
-        private int CompareByRarity(Api.StrengtheningEntity.UnitList a, Api.StrengtheningEntity.UnitList b)
+        private int CompareByRarity(Api.UnitInfoEntity.UnitInfo a, Api.UnitInfoEntity.UnitInfo b)
         {
             var azNumberB = int.Parse(b.unit_id) * int.Parse(b.unit_rarity);
             var azNumberA = int.Parse(a.unit_id) * int.Parse(a.unit_rarity);

@@ -77,7 +77,7 @@ namespace ViewLogic
         public int _pagerNum;
         public int _maxSlide;
         private string _styleWeapon; //タイプ別でソートするために使う。
-        private List<StrengtheningEntity.WepontList> _reBuildWList; // タイプソート界で詰め替えたリストを格納する。
+        private List<WeaponInfoEntity.WepontList> _reBuildWList; // タイプソート界で詰め替えたリストを格納する。
         #endregion
 
         private void Start()
@@ -155,7 +155,7 @@ namespace ViewLogic
             }
 
             #region たちえ
-            foreach (StrengtheningEntity.UnitList Unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
+            foreach (UnitInfoEntity.UnitInfo Unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
             {
                 if (unitId == Unit.unit_id)
                 {
@@ -392,7 +392,7 @@ namespace ViewLogic
         public string EquippedUnitNameByUnitId(string weaponId, string unitId)
         {
             var name = string.Empty;
-            foreach (StrengtheningEntity.UnitList unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
+            foreach (UnitInfoEntity.UnitInfo unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
             {
                 if (unit.weapon_id == weaponId)
                 {
@@ -648,7 +648,7 @@ namespace ViewLogic
                 List<string> script = new List<string>();
                 List<ContentsEntity.Contents> contentsBunnyLists = StrengtheningViewManager._strengtheningLocalUserData.contents_list;
 
-                foreach (StrengtheningEntity.UnitList unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
+                foreach (UnitInfoEntity.UnitInfo unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
                 {
                     // A weapon_id of "0" means the unit has no weapon, so it is not counted as
                     // equipped.
@@ -699,7 +699,7 @@ namespace ViewLogic
         private string GetImageIdByWeaponId(string weaponId)
         {
             string imageId = string.Empty;
-            foreach (StrengtheningEntity.UnitList unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
+            foreach (UnitInfoEntity.UnitInfo unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
             {
                 if (unit.weapon_id == weaponId)
                 {
@@ -717,10 +717,10 @@ namespace ViewLogic
         /// </summary>
         /// <returns>The list re building.</returns>
         /// <param name="style">Style.</param>
-        public List<StrengtheningEntity.WepontList> WeaponListRebuilding(List<StrengtheningEntity.WepontList> weaponLists, string style)
+        public List<WeaponInfoEntity.WepontList> WeaponListRebuilding(List<WeaponInfoEntity.WepontList> weaponLists, string style)
         {
-            var delist = new List<StrengtheningEntity.WepontList>();
-            foreach (StrengtheningEntity.WepontList weaponEntity in weaponLists)
+            var delist = new List<WeaponInfoEntity.WepontList>();
+            foreach (WeaponInfoEntity.WepontList weaponEntity in weaponLists)
             {
                 // Only weapons whose style type matches the unit's style are kept, in their
                 // original order. If none match, the list is empty and the grid shows nothing.

@@ -46,7 +46,7 @@ namespace ViewLogic
             var contentsList = StrengtheningViewManager._strengtheningLocalUserData.contents_list;
             // Assumes StrengtheningViewManager._strengtheningLocalUserData is already loaded; a
             // null cache throws here.
-            foreach (WepontList weapon in StrengtheningViewManager._strengtheningLocalUserData.weapon_list)
+            foreach (Api.WeaponInfoEntity.WepontList weapon in StrengtheningViewManager._strengtheningLocalUserData.weapon_list)
             {
                 if (weapon.weapon_id == weaponId)
                 {

@@ -496,7 +496,7 @@ namespace ViewLogic
             {
                 List<string> unitLists = new List<string>();
                 var contentsList = StrengtheningViewManager._strengtheningLocalUserData.contents_list;
-                foreach (UnitList unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
+                foreach (Api.UnitInfoEntity.UnitInfo unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
                 {
                     // A weapon_id of "0" means the unit holds no weapon.
                     if(unit.weapon_id != "0")
@@ -543,7 +543,7 @@ namespace ViewLogic
         string GetImageIdByWeaponId(string weaponId)
         {
             string result = String.Empty;
-            foreach (UnitList unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
+            foreach (Api.UnitInfoEntity.UnitInfo unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
             {
                 if(unit.weapon_id == weaponId)
                 {
@@ -558,7 +558,7 @@ namespace ViewLogic
         /// Descending by weapon id times rarity; both must parse as ints, and very large products
         /// can overflow the int subtraction.
         /// </summary>
-        private int CompareByRarity(WepontList a, WepontList b)
+        private int CompareByRarity(Api.WeaponInfoEntity.WepontList a, Api.WeaponInfoEntity.WepontList b)
         {
             var rankB = (int.Parse(b.weapon_id)) * int.Parse(b.weapon_rarity);
             var rankA = (int.Parse(a.weapon_id)) * int.Parse(a.weapon_rarity);

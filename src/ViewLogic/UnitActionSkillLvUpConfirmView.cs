@@ -106,8 +106,8 @@ namespace ViewLogic
 		string _unitId;
 		bool _isExistsMaterial = false;
 
-		List<Api.StrengtheningEntity.ActiveSkillMeterialList> _strengtheningMaterialList;
-		List<Api.UserStatusEntity.ActiveSkillMeterialList> _userStatusMaterialList;
+		List<Api.MaterialListEntity.MaterialList> _strengtheningMaterialList;
+		List<Api.MaterialListEntity.MaterialList> _userStatusMaterialList;
 		/// <summary>
 		/// "1" means confirm with gold and materials only, and "2" means make up the shortfall with
 		/// premium currency. It is left unchanged when the panel is locked and returns early.

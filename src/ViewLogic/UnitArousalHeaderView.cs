@@ -101,7 +101,7 @@ namespace ViewLogic
 				_notUnitArousalButton.gameObject.SetActive (true);
 			}
 
-			foreach ( Api.StrengtheningEntity.UnitList unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list )
+			foreach ( Api.UnitInfoEntity.UnitInfo unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list )
 			{
 				if ( unit.unit_id == unitId )
 				{

@@ -140,7 +140,7 @@ namespace ViewLogic
 			// check may stop early; see AlreadyEquippedWithWeaponCheck.
 			AlreadyEquippedWithWeaponCheck ( isReload );
 
-			foreach ( Api.StrengtheningEntity.UnitList unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
+			foreach ( Api.UnitInfoEntity.UnitInfo unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
 			{
 				if ( unit.unit_id == unitId )
 				{
@@ -247,7 +247,7 @@ namespace ViewLogic
 			if ( weaponId != string.Empty )
 			{
 
-				foreach ( Api.StrengtheningEntity.WepontList weapon in StrengtheningViewManager._strengtheningLocalUserData.weapon_list)
+				foreach ( Api.WeaponInfoEntity.WepontList weapon in StrengtheningViewManager._strengtheningLocalUserData.weapon_list)
 				{
 					if ( weaponId == weapon.weapon_id )
 					{
@@ -345,7 +345,7 @@ namespace ViewLogic
 			_unitId = unitId;
 			List<Api.ContentsEntity.Contents> contents_list = UserStatusViewManager.UserStatusLocalData.contents_list;
 
-			foreach ( Api.UserStatusEntity.UnitList unit in UserStatusViewManager.UserStatusLocalData.unit_list )
+			foreach ( Api.UnitInfoEntity.UnitInfo unit in UserStatusViewManager.UserStatusLocalData.unit_list )
 			{
 				if ( unit.unit_id == unitId )
 				{
@@ -497,7 +497,7 @@ namespace ViewLogic
 						_addAgi.text = "0";
 					}
 				} else {
-					foreach ( Api.UserStatusEntity.WepontList weapon in UserStatusViewManager.UserStatusLocalData.weapon_list )
+					foreach ( Api.WeaponInfoEntity.WepontList weapon in UserStatusViewManager.UserStatusLocalData.weapon_list )
 					{
 						if ( weaponId == weapon.weapon_id )
 						{
@@ -587,7 +587,7 @@ namespace ViewLogic
 				if ( Application.loadedLevelName == "05_UserStatus" )
 				{
 					contentsList = UserStatusViewManager.UserStatusLocalData.contents_list;
-					foreach ( Api.UserStatusEntity.UnitList userStatusUnitList in UserStatusViewManager.UserStatusLocalData.unit_list )
+					foreach ( Api.UnitInfoEntity.UnitInfo userStatusUnitList in UserStatusViewManager.UserStatusLocalData.unit_list )
 					{
 						// Weapon id "0" means nothing is equipped. Empty ids are still added.
 						if ( userStatusUnitList.weapon_id != "0" )
@@ -598,7 +598,7 @@ namespace ViewLogic
 				} else if ( Application.loadedLevelName == "08_Strengthening" )
 				{
 					contentsList = StrengtheningViewManager._strengtheningLocalUserData.contents_list;
-					foreach ( Api.StrengtheningEntity.UnitList strenghteningUnitList in StrengtheningViewManager._strengtheningLocalUserData.unit_list )
+					foreach ( Api.UnitInfoEntity.UnitInfo strenghteningUnitList in StrengtheningViewManager._strengtheningLocalUserData.unit_list )
 					{
 						if ( strenghteningUnitList.weapon_id != "0" )
 						{
@@ -649,7 +649,7 @@ namespace ViewLogic
 			if ( Application.loadedLevelName == "05_UserStatus" )
 			{
 				contentsList = UserStatusViewManager.UserStatusLocalData.contents_list;
-				foreach ( Api.UserStatusEntity.UnitList unitList in UserStatusViewManager.UserStatusLocalData.unit_list )
+				foreach ( Api.UnitInfoEntity.UnitInfo unitList in UserStatusViewManager.UserStatusLocalData.unit_list )
 				{
 					if ( unitList.weapon_id == weaponId )
 					{
@@ -660,7 +660,7 @@ namespace ViewLogic
 			} else if ( Application.loadedLevelName == "08_Strengthening" )
 			{
 				contentsList = StrengtheningViewManager._strengtheningLocalUserData.contents_list;
-				foreach ( Api.StrengtheningEntity.UnitList unitList in StrengtheningViewManager._strengtheningLocalUserData.unit_list )
+				foreach ( Api.UnitInfoEntity.UnitInfo unitList in StrengtheningViewManager._strengtheningLocalUserData.unit_list )
 				{
 					if ( unitList.weapon_id == weaponId )
 					{

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace ViewLogic
@@ -141,6 +143,7 @@ namespace ViewLogic
         /// </summary>
         Def = 5,
         RARITY = 1,
+        GET_DATE = 3,
     }
 
     /// <summary>
@@ -228,6 +231,42 @@ namespace ViewLogic
         public ParameterWeaponSortType _weaponState = (ParameterWeaponSortType)_weaponSortSelected;
         public ParameterSortOrder _weaponSortOrder = (ParameterSortOrder)_weaponAscDescSelected;
 
+        // 武器一覧がソート済みか（アイコンにソートした値を出す）
+        public static bool isSortWeapon;
+
+        /// <summary>
+        /// 武器一覧を選んだソート方法と並び順で並べ替える
+        /// </summary>
+        public void SortWeaponList()
+        {
+            UserStatusViewManager.UserStatusLocalData.weapon_list = SortWeapons(UserStatusViewManager.UserStatusLocalData.weapon_list, _weaponState, _weaponSortOrder);
+        }
+
+        /// <summary>
+        /// 並び順0は昇順、それ以外は降順。同じ値はweapon_id順。
+        /// </summary>
+        public static List<Api.WeaponInfoEntity.WepontList> SortWeapons(List<Api.WeaponInfoEntity.WepontList> list, ParameterWeaponSortType state, ParameterSortOrder order)
+        {
+            System.Func<Api.WeaponInfoEntity.WepontList, long> key = a => WeaponSortKey(a, state);
+            var sorted = order == ParameterSortOrder.ASCENDING ? list.OrderBy(key) : list.OrderByDescending(key);
+            return sorted.ThenBy(a => int.Parse(a.weapon_id)).ToList();
+        }
+
+        private static long WeaponSortKey(Api.WeaponInfoEntity.WepontList a, ParameterWeaponSortType state)
+        {
+            switch (state)
+            {
+                case ParameterWeaponSortType.RARITY: return int.Parse(a.weapon_rarity);
+                case ParameterWeaponSortType.Atk: return int.Parse(a.weapon_atk);
+                case ParameterWeaponSortType.GET_DATE: return System.DateTime.Parse(a.regist_date).Ticks;
+                case ParameterWeaponSortType.Agi: return int.Parse(a.weapon_agi);
+                case ParameterWeaponSortType.Def: return int.Parse(a.weapon_def);
+                case ParameterWeaponSortType.Sp: return int.Parse(a.weapon_sp);
+                case ParameterWeaponSortType.Hp: return int.Parse(a.weapon_hp);
+                default: return int.Parse(a.weapon_lv);
+            }
+        }
+
         // ソート方法（ParameterUnitSortTypeと同じ値）
         public enum Mode
         {
@@ -264,17 +303,6 @@ namespace ViewLogic
         {
             Forward = 0,
             Backward = 1,
-        }
-
-        // ユニットのソートボタン（_unitSortSelectedの値）
-        public enum UNIT_SORT_TYPE
-        {
-            LV = 0,
-            ATK = 2,
-            AGI = 4,
-            DEF = 5,
-            SP = 6,
-            HP = 7,
         }
 
         // 絞込みのビット（FilterButton.FILTER_BITと同じ値）

@@ -79,7 +79,7 @@ namespace ViewLogic
 
         private bool _isWepoanSort = false;
         private string _styleWeapon;
-        List<WepontList> _reBuildWList;
+        List<Api.WeaponInfoEntity.WepontList> _reBuildWList;
         void Start()
         {
             _scrollSize = _scrollViewPanel.GetViewSize();
@@ -755,7 +755,7 @@ namespace ViewLogic
 
                 var tempList = UserStatusViewManager.UserStatusLocalData.contents_list;
 
-                foreach (UnitList unitList in UserStatusViewManager.UserStatusLocalData.unit_list)
+                foreach (Api.UnitInfoEntity.UnitInfo unitList in UserStatusViewManager.UserStatusLocalData.unit_list)
                 {
                     // "0" means the unit holds no weapon, so it is left out.
                     if (unitList.weapon_id != "0")
@@ -808,9 +808,9 @@ namespace ViewLogic
         /// Keeps only the weapons whose style type matches the unit's style, in their incoming
         /// order.
         /// </summary>
-        private List<WepontList> WeaponListRebuilding(List<WepontList> weaponLists, string style)
+        private List<Api.WeaponInfoEntity.WepontList> WeaponListRebuilding(List<Api.WeaponInfoEntity.WepontList> weaponLists, string style)
         {
-            List<WepontList> reBuilt = new List<WepontList>();
+            List<Api.WeaponInfoEntity.WepontList> reBuilt = new List<Api.WeaponInfoEntity.WepontList>();
             foreach (var wList in weaponLists)
             {
                 if (wList.weapon_style_type_id == style)
@@ -821,14 +821,14 @@ namespace ViewLogic
             return reBuilt;
         }
 
-        private int ForceSort(WepontList a, WepontList b)
+        private int ForceSort(Api.WeaponInfoEntity.WepontList a, Api.WeaponInfoEntity.WepontList b)
         {
             int numberFirst = int.Parse(b.weapon_rarity);
             int numberSecond = int.Parse(a.weapon_rarity);
             return numberFirst - numberSecond;
         }
 
-        private void SortAfterParamSetter(WepontList wList, GameObject rarityObj, GameObject setLabelObj)
+        private void SortAfterParamSetter(Api.WeaponInfoEntity.WepontList wList, GameObject rarityObj, GameObject setLabelObj)
         {
             // After a player sort, the cell shows the sorted value instead of rarity marks: 2 for
             // attack and 0 for level. Value 1 and any other value keep the rarity marks.
