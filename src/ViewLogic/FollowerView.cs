@@ -199,7 +199,7 @@ namespace ViewLogic
 		public void LeftButton() {
 			// Does nothing unless the window state is Follower. Each page is rebuilt from
 			// follower_list[0].
-			if( ButtonManager.FriendFollowControlButton.WindowState == ( int )ViewLogic.LoadingManager.WindowState.Follower ) {
+			if( ButtonManager.FriendFollowControlButton.WindowState == ( int )WindowState.Follower ) {
 				CriSoundManager.sePlayCue( 9107 );
 				_currentPage--;
 				Init( UserFriendViewManager.UserFriendLocalData.follower_list[0], _currentPage );
@@ -207,7 +207,7 @@ namespace ViewLogic
 		}
 		
 		public void RightButton() {
-			if( ButtonManager.FriendFollowControlButton.WindowState == ( int )ViewLogic.LoadingManager.WindowState.Follower ) {
+			if( ButtonManager.FriendFollowControlButton.WindowState == ( int )WindowState.Follower ) {
 				CriSoundManager.sePlayCue( 9107 );
 				_currentPage++;
 				Init( UserFriendViewManager.UserFriendLocalData.follower_list[0], _currentPage );
