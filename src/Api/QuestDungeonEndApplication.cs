@@ -4,7 +4,6 @@ using Helper;
 using Extention;
 using ViewLogic;
 
-using Live2DModelViewer;
 
 namespace Api
 {
@@ -53,11 +52,11 @@ namespace Api
 			var request = new	DataSourceProxyRequest <QuestDungeonEndEntity.QuestDungeonEnd>(
 				"API_DATA_REQUEST_URI",
 				_apiProperty.ApiPostSendValue(_dataToSend,"user_quest_end"),
-				success: (res) =>
+				onResponseRequest: (res) =>
 				{
 					this.QuestDungeonEndReqestCallBack(res);
 				},
-				error: (errorRes) =>
+				onErrorResponseRequest: (errorRes) =>
 				{
 					this.OnApiError(errorRes);
 				});

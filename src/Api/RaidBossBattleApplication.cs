@@ -4,8 +4,6 @@ using Helper;
 using Extention;
 using ViewLogic;
 
-using Live2DModelViewer;
-using Entity;
 
 namespace Api
 {
@@ -53,7 +51,7 @@ namespace Api
 				(
 					"API_DATA_REQUEST_URI",
                     _apiProperty.ApiPostSendValue(_dataToSend, "user_raid_boss_battle"),
-					success: (res) =>
+					onResponseRequest: (res) =>
 					{
 						this.RaidBossBattleRequestCallBack(res);
 					});

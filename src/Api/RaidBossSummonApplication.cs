@@ -4,8 +4,6 @@ using Helper;
 using Extention;
 using ViewLogic;
 
-using Live2DModelViewer;
-using Entity;
 
 namespace Api
 {
@@ -54,7 +52,7 @@ namespace Api
 				(
 					"API_DATA_REQUEST_URI",
                     _apiProperty.ApiPostSendValue(_dataToSend, "user_raid_boss"),
-					success: (res) =>
+					onResponseRequest: (res) =>
 					{
 						this.RaidBossSummonRequestCallBack(res);
 					});

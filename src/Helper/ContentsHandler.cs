@@ -12,13 +12,21 @@ namespace Helper
 {
 	public class ContentsHandler : SingletonMonoBehaviourFast<ContentsHandler>
 	{
+		/// <summary>
+		/// コンテンツのファイルタイプID（GetContentsList の種別番号）
+		/// </summary>
+		public enum CONTENTS_TYPE
+		{
+			MATERIAL_IMAGE_FILENAME = 351,	// 素材画像（ITEM）
+		}
+
         /// <summary>
         /// USM（cri素材）ローカル用ファイルパスの取得
         /// </summary>
         /// <returns>ファイルCriLocalFilePath</returns>
         /// <param name="usmId">Usm identifier.</param>
         /// <param name="type">Type.</param>
-        public static string CriLocalFilePath(string usmId, string type, List<ContentsEntity.Contents> contentsList, string motionType)
+        public static string CriLocalFilePath(string usmId, string type, List<ContentsEntity.Contents> contentsList, string motionType = "")
 		{
 			string path = string.Empty;
             ContentsEntity.Contents contents = GetContentsList(usmId, type, contentsList, motionType);

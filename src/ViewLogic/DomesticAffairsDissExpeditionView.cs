@@ -4,9 +4,8 @@ using System.Collections.Generic;
 using ButtonManager;
 using System;
 using System.Linq;
-using Api.UnitInfoEntity;
+using static Api.UnitInfoEntity;
 using Api;
-using Constants;
 using ViewLogic;
 using Helper;
 

@@ -20,6 +20,8 @@ namespace StandIn
 		public const int PlaceholderArrayLength = 8;
 		/// <summary>How deep placeholders fill the fields of placeholders' components.</summary>
 		public const int PlaceholderMaxDepth = 4;
+		/// <summary>Components of one type that a placeholder answers GetComponents with.</summary>
+		public const int PlaceholderComponentCount = 2;
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Behaviour> behaviours = new List<Behaviour>();
@@ -86,6 +88,7 @@ namespace StandIn
 			c.Attach(go);
 			go.components.Add(c);
 			if (c is Behaviour) behaviours.Add((Behaviour)c);
+			InitSerialized(c);
 			if (go.isPlaceholder) FillFields(c, go.placeholderDepth + 1);
 			if (go.activeInHierarchy) Wake(c);
 			return c;
@@ -462,6 +465,22 @@ namespace StandIn
 			return go.transform;
 		}
 
+		/// <summary>As Unity's serializer does for a new component: null serialized strings, lists, arrays and
+		/// plain serializable objects of the game's fields become empty ones.</summary>
+		static void InitSerialized(Component c)
+		{
+			foreach (FieldInfo f in Fields(c.GetType(), typeof(MonoBehaviour)))
+			{
+				if (f.DeclaringType.Assembly == typeof(Object).Assembly || !Serialized(f) || f.GetValue(c) != null) continue;
+				Type t = f.FieldType;
+				if (t == typeof(string)) f.SetValue(c, "");
+				else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+				else if (t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom(t))
+					f.SetValue(c, Activator.CreateInstance(t));
+			}
+		}
+
 		/// <summary>Gives each null serialized field of an engine-object type a placeholder named after it.</summary>
 		public static void FillFields(Component c, int depth)
 		{
@@ -472,7 +491,8 @@ namespace StandIn
 				{
 					if (f.IsInitOnly || f.IsLiteral) continue;
 					if (!(f.IsPublic && !f.IsNotSerialized) && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (f.GetValue(c) != null && !(f.GetValue(c) is Array && ((Array)f.GetValue(c)).Length == 0)) continue;
+					object now = f.GetValue(c);
+					if (now != null && !(now is ICollection && ((ICollection)now).Count == 0)) continue;
 					object v = PlaceholderFor(f.FieldType, f.Name, c.transform, depth);
 					if (v != null) f.SetValue(c, v);
 				}
@@ -623,7 +643,7 @@ namespace StandIn
 			foreach (Component c in src.components)
 			{
 				if (c is Transform || c.destroyed) continue;
-				Component copy = (Component)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, null);
+				Component copy = CopyComponent(c);
 				copy.Reinit(go);
 				go.components.Add(copy);
 				if (copy is Behaviour) behaviours.Add((Behaviour)copy);
@@ -639,41 +659,88 @@ namespace StandIn
 			return go;
 		}
 
+		static IEnumerable<FieldInfo> Fields(Type type, Type stop)
+		{
+			for (Type t = type; t != null && t != stop; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					yield return f;
+		}
+
+		static bool Serialized(FieldInfo f) { return !f.IsInitOnly && ((f.IsPublic && !f.IsNotSerialized) || f.GetCustomAttribute<SerializeField>() != null); }
+
+		/// <summary>A copy as Unity's Instantiate makes it: the game's components are new objects that get the
+		/// serialized fields; the stand-ins' own components keep all their values. Lists and arrays are copied.</summary>
+		static Component CopyComponent(Component c)
+		{
+			Type type = c.GetType();
+			if (type.Assembly == typeof(Object).Assembly)
+			{
+				Component copy = (Component)MemberwiseCopy(c);
+				foreach (FieldInfo f in Fields(type, typeof(Component))) f.SetValue(copy, CopyValue(f.GetValue(c), 1));
+				return copy;
+			}
+			Component made = (Component)Activator.CreateInstance(type, true);
+			foreach (FieldInfo f in Fields(type, typeof(MonoBehaviour)))
+				if (Serialized(f)) f.SetValue(made, CopyValue(f.GetValue(c), 1));
+			return made;
+		}
+
+		static object MemberwiseCopy(object o) { return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null); }
+
+		/// <summary>Lists and arrays become new ones; plain serializable objects in them are copied too.</summary>
+		static object CopyValue(object v, int depth)
+		{
+			if (v == null || v is Object || v is string || v.GetType().IsValueType || v is Delegate) return v;
+			if (v is Array)
+			{
+				Array a = (Array)((Array)v).Clone();
+				for (int i = 0; i < a.Length; i++) a.SetValue(CopyValue(a.GetValue(i), depth + 1), i);
+				return a;
+			}
+			if (v is IList && v.GetType().IsGenericType)
+			{
+				IList l = (IList)Activator.CreateInstance(v.GetType());
+				foreach (object e in (IList)v) l.Add(CopyValue(e, depth + 1));
+				return l;
+			}
+			if (depth < 4 && (v.GetType().IsSerializable || v.GetType().Assembly == typeof(Object).Assembly) && !(v is IDictionary))
+			{
+				object copy = MemberwiseCopy(v);
+				foreach (FieldInfo f in Fields(v.GetType(), null)) f.SetValue(copy, CopyValue(f.GetValue(v), depth + 1));
+				return copy;
+			}
+			return v;
+		}
+
+		/// <summary>Points references into the copied hierarchy at their copies, in the component and in the
+		/// lists, arrays and plain objects it holds.</summary>
 		static void Remap(Component c, Dictionary<Object, Object> map)
 		{
-			for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+			foreach (FieldInfo f in Fields(c.GetType(), typeof(Component)))
 			{
-				if (t.Assembly == typeof(Object).Assembly && t.Namespace == "UnityEngine") continue;
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					object v = f.GetValue(c);
-					if (v is Object)
-					{
-						Object m;
-						if (map.TryGetValue((Object)v, out m)) f.SetValue(c, m);
-					}
-					else if (v is Array && typeof(Object).IsAssignableFrom(v.GetType().GetElementType()))
-					{
-						Array a = (Array)((Array)v).Clone();
-						for (int i = 0; i < a.Length; i++)
-						{
-							Object m, e = (Object)a.GetValue(i);
-							if (e != null && map.TryGetValue(e, out m)) a.SetValue(m, i);
-						}
-						f.SetValue(c, a);
-					}
-					else if (v is IList && v.GetType().IsGenericType && typeof(Object).IsAssignableFrom(v.GetType().GetGenericArguments()[0]))
-					{
-						IList l = (IList)Activator.CreateInstance(v.GetType());
-						foreach (object e in (IList)v)
-						{
-							Object m;
-							l.Add(e is Object && map.TryGetValue((Object)e, out m) ? m : e);
-						}
-						f.SetValue(c, l);
-					}
-				}
+				if (f.DeclaringType.Assembly == typeof(Object).Assembly && f.DeclaringType.Namespace == "UnityEngine") continue;
+				f.SetValue(c, RemapValue(f.GetValue(c), map, 0));
 			}
+		}
+
+		static object RemapValue(object v, Dictionary<Object, Object> map, int depth)
+		{
+			Object m;
+			if (v is Object) return map.TryGetValue((Object)v, out m) ? m : v;
+			if (v == null || v is string || v.GetType().IsValueType || depth > 4 || v is Delegate || v is IDictionary) return v;
+			if (v is Array)
+			{
+				Array a = (Array)v;
+				for (int i = 0; i < a.Length; i++) a.SetValue(RemapValue(a.GetValue(i), map, depth + 1), i);
+			}
+			else if (v is IList)
+			{
+				IList l = (IList)v;
+				for (int i = 0; i < l.Count; i++) l[i] = RemapValue(l[i], map, depth + 1);
+			}
+			else if (v.GetType().IsSerializable || v.GetType().Assembly == typeof(Object).Assembly)
+				foreach (FieldInfo f in Fields(v.GetType(), null)) f.SetValue(v, RemapValue(f.GetValue(v), map, depth + 1));
+			return v;
 		}
 	}
 }
