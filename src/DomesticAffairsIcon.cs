@@ -121,13 +121,13 @@ public class DomesticAffairsIcon : MonoBehaviour
 		this._showLabel.gameObject.SetActive (true);
 		switch(sortState)
 		{
-		case (int)ParameterUnitSortType.Level:
+		case (int)ParameterUnitSortType.LV:
 			this._showLabel.GetComponent<UILabel>().text = uList.unit_lv;
 			break;
-		case (int)ParameterUnitSortType.ATK:
+		case (int)ParameterUnitSortType.ATTACK:
 			this._showLabel.GetComponent<UILabel>().text = uList.unit_atk;
 			break; 
-		case (int)ParameterUnitSortType.Speed:
+		case (int)ParameterUnitSortType.AGIRITY:
 			this._showLabel.GetComponent<UILabel>().text = uList.unit_agi;
 			break; 
 		case (int)ParameterUnitSortType.SP:
@@ -136,7 +136,7 @@ public class DomesticAffairsIcon : MonoBehaviour
 		case (int)ParameterUnitSortType.HP:
 			this._showLabel.GetComponent<UILabel>().text = uList.unit_hp;
 			break;
-		case (int)ParameterUnitSortType.DEF:
+		case (int)ParameterUnitSortType.DEFENCE:
 			this._showLabel.GetComponent<UILabel>().text = uList.unit_def;
 			break;
 		default:

@@ -33,7 +33,7 @@ public class DomesticAffairsSortView :  SingletonMonoBehaviourFast<DomesticAffai
 	public void SetCursorOrderType(ParameterSortOrder sortorder)
 	{
 		// Any value other than ASC shows the descending cursor.
-		if(sortorder == ParameterSortOrder.ASC)
+		if(sortorder == ParameterSortOrder.ASCENDING)
 		{
 			_ascendingOrder.SetActive(true);
 			_descendingOrder.SetActive(false);

@@ -148,7 +148,7 @@ namespace ViewLogic
 			// stable between redraws and page turns.
 			switch	(	_sortState	)
 			{
-			case ParameterUnitSortType.Level:
+			case ParameterUnitSortType.LV:
 				// An _sortOrder of 0 means ascending and any other value means descending.
 				if	(	(int)_sortOrder == 0)
 				{
@@ -164,7 +164,7 @@ namespace ViewLogic
 				}
 				break;
 
-			case ParameterUnitSortType.Rarity:
+			case ParameterUnitSortType.RARITY:
 				if	(	(int)_sortOrder == 0)
 				{
 					Debug.Log("Rarity ASC");
@@ -181,7 +181,7 @@ namespace ViewLogic
 				}
 				break;
 
-			case ParameterUnitSortType.ATK:
+			case ParameterUnitSortType.ATTACK:
 				if	(	(int)_sortOrder == 0)
 				{
 					Debug.Log("ATK ASC");
@@ -196,7 +196,7 @@ namespace ViewLogic
 				}
 				break;
 
-			case ParameterUnitSortType.CreationDate:
+			case ParameterUnitSortType.GET_DATE:
 				if	(	(int)_sortOrder == 0)
 				{
 					Debug.Log("Date ASC");
@@ -213,7 +213,7 @@ namespace ViewLogic
 				}
 				break;
 
-			case ParameterUnitSortType.DEF:
+			case ParameterUnitSortType.DEFENCE:
 				if	(	(int)_sortOrder == 0)
 				{
 					Debug.Log("DEF ASC");
@@ -227,7 +227,7 @@ namespace ViewLogic
 				}
 				break;
 
-			case ParameterUnitSortType.Speed:
+			case ParameterUnitSortType.AGIRITY:
 				if	(	(int)_sortOrder == 0)
 				{
 					Debug.Log("AGI ASC");
@@ -272,7 +272,7 @@ namespace ViewLogic
 				}
 				break;
 
-			case ParameterUnitSortType.Kind:
+			case ParameterUnitSortType.ATTRIBUTE:
 				if	(	(int)_sortOrder == 0)
 				{
 					Debug.Log("ATTRIBUTE ASC");
@@ -287,7 +287,7 @@ namespace ViewLogic
 				}
 				break;
 
-			case ParameterUnitSortType.Type:
+			case ParameterUnitSortType.STYLE:
 				if	(	(int)_sortOrder == 0)
 				{
 					Debug.Log("STYLE ASC");
