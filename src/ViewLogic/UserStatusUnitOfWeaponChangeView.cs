@@ -78,7 +78,7 @@ namespace ViewLogic
 
         private bool _isWepoanSort = false;
         private string _styleWeapon;
-        List<Api.WeaponInfoEntity.WepontList> _reBuildWList;
+        List<WepontList> _reBuildWList;
         void Start()
         {
             _scrollSize = _scrollViewPanel.GetViewSize();
@@ -807,9 +807,9 @@ namespace ViewLogic
         /// Keeps only the weapons whose style type matches the unit's style, in their incoming
         /// order.
         /// </summary>
-        private List<Api.WeaponInfoEntity.WepontList> WeaponListRebuilding(List<Api.WeaponInfoEntity.WepontList> weaponLists, string style)
+        private List<WepontList> WeaponListRebuilding(List<WepontList> weaponLists, string style)
         {
-            List<Api.WeaponInfoEntity.WepontList> reBuilt = new List<Api.WeaponInfoEntity.WepontList>();
+            List<WepontList> reBuilt = new List<WepontList>();
             foreach (var wList in weaponLists)
             {
                 if (wList.weapon_style_type_id == style)
@@ -820,14 +820,14 @@ namespace ViewLogic
             return reBuilt;
         }
 
-        private int ForceSort(Api.WeaponInfoEntity.WepontList a, Api.WeaponInfoEntity.WepontList b)
+        private int ForceSort(WepontList a, WepontList b)
         {
             int numberFirst = int.Parse(b.weapon_rarity);
             int numberSecond = int.Parse(a.weapon_rarity);
             return numberFirst - numberSecond;
         }
 
-        private void SortAfterParamSetter(Api.WeaponInfoEntity.WepontList wList, GameObject rarityObj, GameObject setLabelObj)
+        private void SortAfterParamSetter(WepontList wList, GameObject rarityObj, GameObject setLabelObj)
         {
             // After a player sort, the cell shows the sorted value instead of rarity marks: 2 for
             // attack and 0 for level. Value 1 and any other value keep the rarity marks.
