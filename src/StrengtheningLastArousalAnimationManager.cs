@@ -195,7 +195,7 @@ public class StrengtheningLastArousalAnimationManager : SingletonMonoBehaviourFa
         //Stop
         _arousalCircle3.GetComponent<CriManaPlayManager>().Stop();
         //画像の登録とプレイバックオプションの記述
-        _arousalCircle3.GetComponent<CriManaPlayManager>().SetFileModeNew(Helper.ContentsHandler.CriLocalFilePath("ArousalCircle3.usm", "351", _localData.contents_list, string.Empty));
+        _arousalCircle3.GetComponent<CriManaPlayManager>().SetFileModeNew(Helper.ContentsHandler.CriLocalFilePath("ArousalCircle3.usm", "351", _localData.contents_list));
         // Loop and additive mode are set only on the first call; later members reuse the players
         // and only load new files.
         if (!alreadyPrepareCrimanaPlayManager)
@@ -208,7 +208,7 @@ public class StrengtheningLastArousalAnimationManager : SingletonMonoBehaviourFa
 
         //Stop
         _arousalClashRender.GetComponent<CriManaPlayManager>().Stop();
-        _arousalClashRender.GetComponent<CriManaPlayManager>().SetFileModeNew(Helper.ContentsHandler.CriLocalFilePath("arousal_clash_render.usm", "351", _localData.contents_list, string.Empty));
+        _arousalClashRender.GetComponent<CriManaPlayManager>().SetFileModeNew(Helper.ContentsHandler.CriLocalFilePath("arousal_clash_render.usm", "351", _localData.contents_list));
         if (!alreadyPrepareCrimanaPlayManager)
         {
             _arousalClashRender.GetComponent<CriManaPlayManager>().SetAdditiveMode(true);
@@ -216,7 +216,7 @@ public class StrengtheningLastArousalAnimationManager : SingletonMonoBehaviourFa
 
         //Stop
         _arousalLight.GetComponent<CriManaPlayManager>().Stop();
-        _arousalLight.GetComponent<CriManaPlayManager>().SetFileModeNew(Helper.ContentsHandler.CriLocalFilePath("arousal_light_render.usm", "351", _localData.contents_list, string.Empty));
+        _arousalLight.GetComponent<CriManaPlayManager>().SetFileModeNew(Helper.ContentsHandler.CriLocalFilePath("arousal_light_render.usm", "351", _localData.contents_list));
         if (!alreadyPrepareCrimanaPlayManager)
         {
             _arousalLight.GetComponent<CriManaPlayManager>().SetAdditiveMode(true);
@@ -230,19 +230,19 @@ public class StrengtheningLastArousalAnimationManager : SingletonMonoBehaviourFa
         _rarerity.GetComponent<CriManaPlayManager>().Stop();
         if (rarity == 1)
         {
-            _rarerity.GetComponent<CriManaPlayManager>().SetFileModeNew(Helper.ContentsHandler.CriLocalFilePath("reality2.usm", "351", _localData.contents_list, string.Empty));
+            _rarerity.GetComponent<CriManaPlayManager>().SetFileModeNew(Helper.ContentsHandler.CriLocalFilePath("reality2.usm", "351", _localData.contents_list));
         }
         else if (rarity == 2)
         {
-            _rarerity.GetComponent<CriManaPlayManager>().SetFileModeNew(Helper.ContentsHandler.CriLocalFilePath("reality3.usm", "351", _localData.contents_list, string.Empty));
+            _rarerity.GetComponent<CriManaPlayManager>().SetFileModeNew(Helper.ContentsHandler.CriLocalFilePath("reality3.usm", "351", _localData.contents_list));
         }
         else if (rarity == 3)
         {
-            _rarerity.GetComponent<CriManaPlayManager>().SetFileModeNew(Helper.ContentsHandler.CriLocalFilePath("reality4.usm", "351", _localData.contents_list, string.Empty));
+            _rarerity.GetComponent<CriManaPlayManager>().SetFileModeNew(Helper.ContentsHandler.CriLocalFilePath("reality4.usm", "351", _localData.contents_list));
         }
         else if (rarity == 4)
         {
-            _rarerity.GetComponent<CriManaPlayManager>().SetFileModeNew(Helper.ContentsHandler.CriLocalFilePath("reality5.usm", "351", _localData.contents_list, string.Empty));
+            _rarerity.GetComponent<CriManaPlayManager>().SetFileModeNew(Helper.ContentsHandler.CriLocalFilePath("reality5.usm", "351", _localData.contents_list));
         }
         if (!alreadyPrepareCrimanaPlayManager)
         {
