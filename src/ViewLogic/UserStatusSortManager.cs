@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace ViewLogic
@@ -35,6 +37,17 @@ namespace ViewLogic
         /// キャラごと
         /// </summary>
         Chara = 0,
+        // ソートボタン名の値（0 Lv, 1 レア度, 2 攻撃, 3 入手日, 4 速度, 5 防御, 6 SP, 7 HP, 8 属性, 9 タイプ）
+        LV = 0,
+        RARITY = 1,
+        ATTACK = 2,
+        GET_DATE = 3,
+        AGIRITY = 4,
+        DEFENCE = 5,
+        SP = 6,
+        HP = 7,
+        ATTRIBUTE = 8,
+        STYLE = 9,
     }
 
     /// <summary>
@@ -44,6 +57,9 @@ namespace ViewLogic
     {
         Asc = 1,
         Desc = 2,
+        // SortChangesButtonの値（0 昇順, 1 降順）
+        ASCENDING = 0,
+        DESCENDING = 1,
     }
 
     /// <summary>
@@ -83,6 +99,9 @@ namespace ViewLogic
         /// キャラごと
         /// </summary>
         Chara = 0,
+        LV = 0,
+        RARITY = 1,
+        ATTACK = 2,
     }
 
     /// <summary>
@@ -123,6 +142,8 @@ namespace ViewLogic
         /// 防御
         /// </summary>
         Def = 5,
+        RARITY = 1,
+        GET_DATE = 3,
     }
 
     /// <summary>
@@ -132,6 +153,26 @@ namespace ViewLogic
     {
         Asc = 1,
         Desc = 2,
+    }
+
+    /// <summary>
+    /// おすすめ編成の絞込みで使うタイプ（unit_style_type_id）
+    /// </summary>
+    public enum ParameterStyleType
+    {
+        KILL = 1,
+        ATTACK = 2,
+        DEF = 3,
+    }
+
+    /// <summary>
+    /// おすすめ編成の絞込みで使う属性（attribute_id）
+    /// </summary>
+    public enum ParameterAttribute
+    {
+        RED = 1,
+        GREEN = 2,
+        YELLOW = 3,
     }
 
     /// <summary>
@@ -160,7 +201,8 @@ namespace ViewLogic
         public static int _unitSortSelected = 1;
         public static int _unitAscDescSelected = 1;
         /// <summary>
-        /// The initial selection of 1 maps to Lv here but to AttachChara in the recommend enum.
+        /// The initial selection of 1 maps to RARITY (and the older Lv) here, and to RARITY and
+        /// AttachChara in the recommend enum.
         /// </summary>
         public ParameterUnitSortType _unitSortState = (ParameterUnitSortType)_unitSortSelected;
         public ParameterSortOrder _unitSortOrder = (ParameterSortOrder)_unitAscDescSelected;
@@ -183,10 +225,102 @@ namespace ViewLogic
         public static int _weaponSortSelected = 1;
         public static int _weaponAscDescSelected = 1;
         /// <summary>
-        /// _weaponSortSelected starts at 1, which matches no ParameterWeaponSortType member, so
-        /// weapon icons show rarity until a sort is chosen.
+        /// _weaponSortSelected starts at 1 (RARITY), so weapon icons show rarity until a sort is
+        /// chosen.
         /// </summary>
         public ParameterWeaponSortType _weaponState = (ParameterWeaponSortType)_weaponSortSelected;
         public ParameterSortOrder _weaponSortOrder = (ParameterSortOrder)_weaponAscDescSelected;
+
+        // 武器一覧がソート済みか（アイコンにソートした値を出す）
+        public static bool isSortWeapon;
+
+        /// <summary>
+        /// 武器一覧を選んだソート方法と並び順で並べ替える
+        /// </summary>
+        public void SortWeaponList()
+        {
+            UserStatusViewManager.UserStatusLocalData.weapon_list = SortWeapons(UserStatusViewManager.UserStatusLocalData.weapon_list, _weaponState, _weaponSortOrder);
+        }
+
+        /// <summary>
+        /// 並び順0は昇順、それ以外は降順。同じ値はweapon_id順。
+        /// </summary>
+        public static List<Api.WeaponInfoEntity.WepontList> SortWeapons(List<Api.WeaponInfoEntity.WepontList> list, ParameterWeaponSortType state, ParameterSortOrder order)
+        {
+            System.Func<Api.WeaponInfoEntity.WepontList, long> key = a => WeaponSortKey(a, state);
+            var sorted = order == ParameterSortOrder.ASCENDING ? list.OrderBy(key) : list.OrderByDescending(key);
+            return sorted.ThenBy(a => int.Parse(a.weapon_id)).ToList();
+        }
+
+        private static long WeaponSortKey(Api.WeaponInfoEntity.WepontList a, ParameterWeaponSortType state)
+        {
+            switch (state)
+            {
+                case ParameterWeaponSortType.RARITY: return int.Parse(a.weapon_rarity);
+                case ParameterWeaponSortType.Atk: return int.Parse(a.weapon_atk);
+                case ParameterWeaponSortType.GET_DATE: return System.DateTime.Parse(a.regist_date).Ticks;
+                case ParameterWeaponSortType.Agi: return int.Parse(a.weapon_agi);
+                case ParameterWeaponSortType.Def: return int.Parse(a.weapon_def);
+                case ParameterWeaponSortType.Sp: return int.Parse(a.weapon_sp);
+                case ParameterWeaponSortType.Hp: return int.Parse(a.weapon_hp);
+                default: return int.Parse(a.weapon_lv);
+            }
+        }
+
+        // ソート方法（ParameterUnitSortTypeと同じ値）
+        public enum Mode
+        {
+            LEVELS = 0,
+            RARITY = 1,
+            ATK = 2,
+            DATE = 3,
+            AGI = 4,
+            DEF = 5,
+            SP = 6,
+            HP = 7,
+            ATTRIBUTE_ID = 8,
+            STYLE = 9,
+        }
+
+        // 並び順（ParameterSortOrderと同じ値）
+        public enum Type
+        {
+            ASC = 0,
+            DESC = 1,
+        }
+
+        // 武器のソート方法（ParameterWeaponSortTypeと同じ値）
+        public enum ParameterState
+        {
+            Level = 0,
+            Rarity = 1,
+            Attack = 2,
+            GetDate = 3,
+        }
+
+        // 武器の並び順（ParameterSortOrderと同じ値）
+        public enum SortOrder
+        {
+            Forward = 0,
+            Backward = 1,
+        }
+
+        // 絞込みのビット（FilterButton.FILTER_BITと同じ値）
+        public static class Filter
+        {
+            public enum AttributeFilter
+            {
+                FIRE = 1,
+                WATER = 2,
+                WIND = 4,
+            }
+
+            public enum StyleFilter
+            {
+                SWORD = 8,
+                ARROW = 16,
+                ROD = 32,
+            }
+        }
     }
 }
