@@ -151,7 +151,7 @@ namespace ViewLogic{
 				   // The success flag is cleared before the quest menu, common view and present
 				   // list are rebuilt from the local data.
 				   PresentReciveApplication._success = false;
-					ViewLogic.QuestMenuListView quest = new QuestMenuListView();
+					ViewLogic.QuestMenuListView quest = SingletonMonoBehaviourFast<QuestMenuListView>.Instance;
 					quest.Init(MainQuestViewManager.UserQuestLocalData);
                 	SingletonMonoBehaviourFast<QuestCommonView>.Instance.Init(MainQuestViewManager.UserQuestLocalData);
                     

@@ -82,18 +82,19 @@ namespace Player
 			return null;
 		}
 
-		/// <summary>Builds a scene: each line "Path/To/Object [#Tag] [(inactive)] = Type, Type[field ...] ..." of the
-		/// scene's section (after those of the [*] section, which every scene has) makes the object and adds its
-		/// components; their serialized fields get placeholders, but those named in brackets, which stay empty.</summary>
+		/// <summary>Builds a scene: each line "[-]Path/To/Object [#Tag] = Type, Type ..." of the scene's section
+		/// (after those of the [*] section, which every scene has) makes the object (inactive with "-") and adds
+		/// its components, whose serialized fields get placeholders; then the "->" lines link fields.</summary>
 		void BuildScene(string name)
 		{
 			List<string> lines, common;
 			if (!scenes.TryGetValue(name, out lines)) { Engine.Report("scene " + name + " is not in the scene table"); return; }
 			if (scenes.TryGetValue("*", out common)) lines = common.Concat(lines).ToList();
-			foreach (string line in lines) BuildLine(line, null);
+			foreach (string line in lines.Where(l => !l.Contains("->"))) BuildLine(line, null);
+			foreach (string line in lines.Where(l => l.Contains("->"))) Link(line);
 		}
 
-		/// <summary>Fills a prefab that Resources loads: a section named by its Resources path, whose paths start
+		/// <summary>Fills a prefab that Resources loads: the section named by its Resources path, whose paths start
 		/// at the prefab's root (named after the path's last part).</summary>
 		bool BuildPrefab(string path, GameObject root)
 		{
@@ -107,28 +108,41 @@ namespace Player
 		{
 			string[] parts = line.Split(new[] { '=' }, 2);
 			string left = parts[0].Trim(), tag = null;
-			bool inactive = left.Contains("(inactive)");
-			left = left.Replace("(inactive)", "").Trim();
+			bool inactive = left.StartsWith("-");
+			if (inactive) left = left.Substring(1).Trim();
 			int hash = left.IndexOf('#');
 			if (hash >= 0) { tag = left.Substring(hash + 1).Trim(); left = left.Substring(0, hash).Trim(); }
 			GameObject go = MakePath(left, prefab);
 			if (tag != null) go.tag = tag;
 			if (inactive) go.SetActive(false);
 			if (parts.Length < 2) return;
-			foreach (string entry in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
+			foreach (string typeName in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
 			{
-				// "Type[field field]": the scene leaves those fields empty.
-				int open = entry.IndexOf('[');
-				string typeName = open < 0 ? entry : entry.Substring(0, open).Trim();
-				string[] empty = open < 0 ? null : entry.Substring(open + 1).TrimEnd(']').Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 				Type t = FindType(typeName);
 				if (t == null) { Engine.Report("scene table: no type " + typeName); continue; }
 				Component c = go.GetComponent(t) ?? go.AddComponent(t);
-				Engine.FillFields(c, 0, empty);
+				Engine.FillFields(c, 0);
 			}
 		}
 
-		static GameObject MakePath(string path, GameObject prefab)
+		/// <summary>"Path:Type.field -> Other/Path": the field holds that object (or its component of the field's
+		/// type), as when two fields of a scene name one object.</summary>
+		void Link(string line)
+		{
+			string[] parts = line.Split(new[] { "->" }, 2, StringSplitOptions.None);
+			string left = parts[0].Trim();
+			int colon = left.LastIndexOf(':'), dot = left.LastIndexOf('.');
+			GameObject owner = MakePath(left.Substring(0, colon)), target = MakePath(parts[1].Trim());
+			Type t = FindType(left.Substring(colon + 1, dot - colon - 1));
+			Component c = t == null ? null : owner.GetComponent(t);
+			FieldInfo f = c == null ? null : c.GetType().GetField(left.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f == null) { Engine.Report("scene table: no field " + left); return; }
+			if (f.FieldType == typeof(GameObject)) f.SetValue(c, target);
+			else if (f.FieldType == typeof(Transform)) f.SetValue(c, target.transform);
+			else f.SetValue(c, target.GetComponent(f.FieldType) ?? target.AddComponent(f.FieldType));
+		}
+
+		static GameObject MakePath(string path, GameObject prefab = null)
 		{
 			Transform parent = null;
 			foreach (string part in path.Split('/'))
@@ -253,11 +267,18 @@ namespace Player
 			return Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
+		/// <summary>Text typed into a UIInput and submitted; on an object with only a label (the label an input
+		/// writes to), the label takes the text.</summary>
 		string InputText(string name, string text)
 		{
 			GameObject go = Find(name);
 			if (go == null) return "no active object named " + name;
-			if (!UIInput.TypeAndSubmit(go, text)) return name + " has no UIInput";
+			if (!UIInput.TypeAndSubmit(go, text))
+			{
+				UILabel label = go.GetComponent<UILabel>();
+				if (label == null) return name + " has no UIInput or UILabel";
+				label.text = text;
+			}
 			Frames(1);
 			return "input " + PathOf(go.transform) + " = " + text;
 		}

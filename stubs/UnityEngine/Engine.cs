@@ -486,9 +486,8 @@ namespace StandIn
 			}
 		}
 
-		/// <summary>Gives each null serialized field of an engine-object type a placeholder named after it, but
-		/// those named in leaveEmpty (fields the scene leaves empty).</summary>
-		public static void FillFields(Component c, int depth, ICollection<string> leaveEmpty = null)
+		/// <summary>Gives each null serialized field of an engine-object type a placeholder named after it.</summary>
+		public static void FillFields(Component c, int depth)
 		{
 			if (depth > PlaceholderMaxDepth) return;
 			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
@@ -497,7 +496,6 @@ namespace StandIn
 				{
 					if (f.IsInitOnly || f.IsLiteral) continue;
 					if (!(f.IsPublic && !f.IsNotSerialized) && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (leaveEmpty != null && leaveEmpty.Contains(f.Name)) continue;
 					object now = f.GetValue(c);
 					if (now != null && !(now is ICollection && ((ICollection)now).Count == 0)) continue;
 					object v = PlaceholderFor(f.FieldType, f.Name, c.transform, depth);
@@ -524,17 +522,13 @@ namespace StandIn
 			return null;
 		}
 
-		/// <summary>A field's placeholder is the owner's child of that name: one the scene table made or another
-		/// component's field of the same name already got, else a new one.</summary>
 		static Object Placeholder(Type type, string name, Transform owner, int depth)
 		{
-			Transform child = owner == null ? null : owner.children.FirstOrDefault(c => c.gameObject.name == name);
-			if (type == typeof(GameObject) || type == typeof(Object)) return (child ?? NewPlaceholder(name, owner, depth)).gameObject;
-			if (typeof(Transform).IsAssignableFrom(type) && type == typeof(Transform)) return child ?? NewPlaceholder(name, owner, depth);
+			if (type == typeof(GameObject) || type == typeof(Object)) return NewPlaceholder(name, owner, depth).gameObject;
+			if (typeof(Transform).IsAssignableFrom(type) && type == typeof(Transform)) return NewPlaceholder(name, owner, depth);
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				if (type.IsAbstract || type.IsInterface) return null;
-				if (child != null) return child.gameObject.GetComponent(type) ?? child.gameObject.AddComponent(type);
 				return NewPlaceholder(name, owner, depth).gameObject.AddComponent(type);
 			}
 			return NewAsset(type, name);
