@@ -8,6 +8,7 @@ namespace Extention
 	/// 一つの PlayerPrefs キーに JSON でまとめて置く保存先（各 Prefs クラスが一つずつ持つ）。
 	/// Set はメモリに置き、Flush で PlayerPrefs に書く。Delete で丸ごと消える。
 	/// PlayerPrefs 側の中身が変わっていれば（別の端末データなど）読み直す。
+	/// ダウンロードのスレッドからも読み書きされるので、一度に一つずつ。
 	/// </summary>
 	public class PrefsFile
 	{
@@ -42,12 +43,12 @@ namespace Extention
 		public string GetString(string key)
 		{
 			string value;
-			return Values.TryGetValue(key, out value) ? value : null;
+			lock (this) return Values.TryGetValue(key, out value) ? value : null;
 		}
 
 		public void SetString(string key, string value)
 		{
-			Values[key] = value;
+			lock (this) Values[key] = value;
 		}
 
 		public bool GetBool(string key)
@@ -62,9 +63,12 @@ namespace Extention
 
 		public void Flush()
 		{
-			_raw = JsonMapper.ToJson(Values);
-			PlayerPrefs.SetString(_name, _raw);
-			PlayerPrefs.Save();
+			lock (this)
+			{
+				_raw = JsonMapper.ToJson(Values);
+				PlayerPrefs.SetString(_name, _raw);
+				PlayerPrefs.Save();
+			}
 		}
 
 		public void Save<T>(string key, T value)

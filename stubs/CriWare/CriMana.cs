@@ -86,7 +86,7 @@ namespace CriMana
 		public void Prepare()
 		{
 			Advance();
-			if (_status == Status.Stop) { _status = Status.Dechead; start = false; }
+			if (_status == Status.Stop || _status == Status.PlayEnd) { _status = Status.Dechead; start = false; }
 		}
 
 		public void Start()

@@ -208,6 +208,8 @@ namespace UnityEngine
 	{
 		static Dictionary<string, string> values;
 		static string loadedFrom;
+		/// <summary>The game also writes prefs from download threads; one at a time.</summary>
+		static readonly object gate = new object();
 
 		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 
@@ -243,31 +245,34 @@ namespace UnityEngine
 			return b.ToString();
 		}
 
-		static void Set(string key, string value) { Values[key] = value; Save(); }
+		static void Set(string key, string value) { lock (gate) { Values[key] = value; Save(); } }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
 		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue) { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
+		public static string GetString(string key, string defaultValue) { string v; lock (gate) return Values.TryGetValue(key, out v) ? v : defaultValue; }
 		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) { string v; int i; return Values.TryGetValue(key, out v) && int.TryParse(v, out i) ? i : defaultValue; }
+		public static int GetInt(string key, int defaultValue) { string v; int i; lock (gate) return Values.TryGetValue(key, out v) && int.TryParse(v, out i) ? i : defaultValue; }
 		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue)
 		{
 			string v; float f;
-			return Values.TryGetValue(key, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f) ? f : defaultValue;
+			lock (gate) return Values.TryGetValue(key, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f) ? f : defaultValue;
 		}
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
+		public static bool HasKey(string key) { lock (gate) return Values.ContainsKey(key); }
+		public static void DeleteKey(string key) { lock (gate) if (Values.Remove(key)) Save(); }
+		public static void DeleteAll() { lock (gate) { Values.Clear(); Save(); } }
 		public static void Save()
 		{
-			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-			StringBuilder b = new StringBuilder();
-			foreach (var kv in Values) b.Append(Escape(kv.Key)).Append('\t').Append(Escape(kv.Value)).Append('\n');
-			File.WriteAllText(FilePath, b.ToString(), Encoding.UTF8);
+			lock (gate)
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+				StringBuilder b = new StringBuilder();
+				foreach (var kv in Values) b.Append(Escape(kv.Key)).Append('\t').Append(Escape(kv.Value)).Append('\n');
+				File.WriteAllText(FilePath, b.ToString(), Encoding.UTF8);
+			}
 		}
-		internal static void Forget() { values = null; }
+		internal static void Forget() { lock (gate) values = null; }
 	}
 
 	public static class Resources
