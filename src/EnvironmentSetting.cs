@@ -23,6 +23,8 @@ namespace EnvironmentSetting
 		public string API_WEBVIEW_EVENT_QUEST_URI;
 		public string API_WEBVIEW_EVENT_PAGE_URI;
 		public string API_WEBVIEW_BATTLE_ARENA_URI;
+		public string API_WEBVIEW_GACHA_DESCRIPTION_URI;
+		public string API_WEBVIEW_GACHA_OUT_ITEM_LIST_URI;
 		public string API_TORVATRA_PAYMENT_CALLBACK_URI;
 		public string API_TORVATRA_PAYMENT_FINISH_URI;
 	}

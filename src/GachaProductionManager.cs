@@ -494,7 +494,7 @@ public class GachaProductionManager : SingletonMonoBehaviourFast<GachaProduction
 
                             _gachaResultListBg.SetActive(true);
                             _gachaResultList.SetActive(true);
-                            _gachaResultList.GetComponent<GachaResultListView>().Init(UserGachaPullLocalData);
+                            _gachaResultList.GetComponent<GachaResultListView>().Init();
                         }
                     }
                 }
@@ -1111,7 +1111,7 @@ public class GachaProductionManager : SingletonMonoBehaviourFast<GachaProduction
     // ガチャロード情報
     private IEnumerator GachaPullLoad()
     {
-        UserGachaPullLocalData = Extention.GachaPullPrefs.GachaPullLoad<Api.GachaPullEntity.GachaPull>("gacha");
+        UserGachaPullLocalData = Extention.GachaPullPrefs.GachaPullLoad<Api.GachaPullEntity.GachaPull>("user_gacha_exec");
 
         // The load returns at once. If it gives null, this loop yields forever, because nothing
         // here assigns the value again.

@@ -12,12 +12,19 @@ public class NetLoadingView : SingletonMonoBehaviourFast<NetLoadingView> {
 	[SerializeField]
 	private GameObject _loadingObj;
 
+	//表示中にタップを防ぐコライダー（表示する画面がセットする）
+	public static GameObject coliderObj;
+
 	/// <summary>
 	/// Each enable restarts the looping icon movie from Stop with the renderer hidden, so no stale
 	/// frame shows.
 	/// </summary>
 	void OnEnable()
 	{
+		if( coliderObj != null )
+		{
+			coliderObj.SetActive( true );
+		}
 		if( _loadingObj != null )
 		{
 			Debug.Log( "初期化" );
@@ -61,6 +68,10 @@ public class NetLoadingView : SingletonMonoBehaviourFast<NetLoadingView> {
 
 	void OnDisable()
 	{
+		if( coliderObj != null )
+		{
+			coliderObj.SetActive( false );
+		}
 		// Only tidies up if the movie reached Ready and turned the camera on.
 		if(_loadingCamera.activeSelf == true)
 		{

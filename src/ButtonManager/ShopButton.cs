@@ -25,7 +25,7 @@ namespace ButtonManager {
 						// reaching it.
 						if (parentView != null) {
 							//表示シーンの制御
-							InAppPurchaseHelper.sceneName = "06_Gacha";
+							RakutenIabHelper.sceneName = "06_Gacha";
 							//AES
 							AES256Cipher aes = new AES256Cipher ();
 							// The payload is the device uiid and store id joined by a colon, then
@@ -78,7 +78,7 @@ namespace ButtonManager {
 				if (parentView != null) {
 					//表示シーンの制御
 					Debug.Log ("Common 課金");
-					InAppPurchaseHelper.sceneName = "06_GachaProduction";
+					RakutenIabHelper.sceneName = "06_GachaProduction";
 					string uiid = UiidManager.GetUiid (ApiData._bundle);
 					AES256Cipher aes = new AES256Cipher ();
 					string payload = aes.AES_encrypt (uiid + ":" + parentView._itemStoreID, "YOUR_AES_KEY");
@@ -110,7 +110,7 @@ namespace ButtonManager {
 			ViewLogic.GachaShopItemView parent = GetComponentInParent<ViewLogic.GachaShopItemView> ();
 			//アイテム交換通信
 
-			new Api.GachaBuyApplication (parent._shopID);
+			new Api.ShopBuyApplication (parent._shopID);
 			// 2 selects the purchase-complete popup text in isHttpFin.
 			StartCoroutine (isHttpFin (2));
 		}
@@ -129,7 +129,7 @@ namespace ButtonManager {
 			ViewLogic.GachaShopItemView parent = GetComponentInParent<ViewLogic.GachaShopItemView> ();
 			//アイテム交換通信
 
-			new Api.GachaBuyApplication (parent._shopID);
+			new Api.ShopBuyApplication (parent._shopID);
 			// 3 selects the conversion-complete popup text in isHttpFin.
 			StartCoroutine (isHttpFin (3));
 		}
@@ -166,12 +166,12 @@ namespace ButtonManager {
 			loadObj.transform.localPosition = new Vector3 (0, -20.0f, 0.0f);
 			
 			//HTTPリクエストの完了を待っている
-			while (!Api.GachaBuyApplication.isHttpFin()) {
-				yield return Api.GachaBuyApplication.isHttpFin();
+			while (!Api.ShopBuyApplication.isHttpFin()) {
+				yield return Api.ShopBuyApplication.isHttpFin();
 			}
 			
 			//一度実行させたらフラグを落とす
-			Api.GachaBuyApplication._success = false;
+			Api.ShopBuyApplication._success = false;
 			
 			string popupTitle = string.Empty;
 			string popupText = string.Empty;

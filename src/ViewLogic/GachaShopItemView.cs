@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Helper;
 using static Api.GachaEntity;
+using static Api.ShopEntity;
 using static Api.ContentsEntity;
 using static Api.InAppPurchaseEntity;
 

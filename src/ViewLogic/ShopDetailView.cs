@@ -120,8 +120,8 @@ namespace ViewLogic
 
 					// アイテムイメージ
 					UnityEngine.Texture2D texture = ContentsHandler.UnitTextueMaterial(
-						id: row.image_id + "_l", // _lは高解像画像
-						type: ((int)ContentsHandler.ContentsType.Item).ToString(),
+						itemId: row.image_id + "_l", // _lは高解像画像
+						type: ((int)Api.ContentsEntity.FILE_TYPE_ID.ShopIcon).ToString(),
 						contentsList: ShopViewManager.contentsList
 					);
 					// When no texture is found, the image from the previously shown item stays in
@@ -444,8 +444,8 @@ namespace ViewLogic
 		private void SetPayItem(string imageId, string needCount, string totalCount, string haveCount)
 		{
 			UnityEngine.Texture2D texture = ContentsHandler.UnitTextueMaterial(
-				id: imageId,
-				type: ((int)ContentsHandler.ContentsType.Item).ToString(),
+				itemId: imageId,
+				type: ((int)Api.ContentsEntity.FILE_TYPE_ID.ShopIcon).ToString(),
 				contentsList: ShopViewManager.contentsList
 			);
 			if (texture != null)

@@ -42,8 +42,8 @@ namespace ViewLogic
 		{
 			// 描画するアイコンのチェック
 			Texture2D texture = ContentsHandler.UnitTextueMaterial(
-				id: (isPayment == true ? "payment_" + imageId : imageId + "_l"), 
-				type: ((int)ContentsHandler.ContentsType.Item).ToString(),
+				itemId: (isPayment == true ? "payment_" + imageId : imageId + "_l"), 
+				type: ((int)Api.ContentsEntity.FILE_TYPE_ID.ShopIcon).ToString(),
 				contentsList: ShopViewManager.contentsList
 			);
 
@@ -62,8 +62,8 @@ namespace ViewLogic
 					// Fallback for payment items only. If no texture is found, the image keeps
 					// whatever it showed before.
 					texture = ContentsHandler.UnitTextueMaterial(
-						id: "payment_cp_" + imageId, 
-						type: ((int)ContentsHandler.ContentsType.Item).ToString(),
+						itemId: "payment_cp_" + imageId, 
+						type: ((int)Api.ContentsEntity.FILE_TYPE_ID.ShopIcon).ToString(),
 						contentsList: ShopViewManager.contentsList
 					);
 
@@ -77,7 +77,7 @@ namespace ViewLogic
 			if (isPayment == true)
 			{
 				// dモバ用のポイント対応の文言追加
-				if (ApiData._subPlatformId == (int)SubPlatformManager.SubPlatform.TORVATRA)
+				if (ApiData._subPlatformId == (int)BasicSetting.SubPlatform.TORVATRA)
 				{
 					_price.GetComponent<UILabel>().height = (int)ShopProperty.Height_Width.ShopDetailPriceRab;
 					// Payment prices show with thousands separators. For example "12000" becomes
@@ -106,8 +106,8 @@ namespace ViewLogic
 				{
 					// マテリアルアイコンの取得
 					texture = ContentsHandler.UnitTextueMaterial(
-						id: materialId, 
-						type: ((int)ContentsHandler.ContentsType.Item).ToString(), 
+						itemId: materialId, 
+						type: ((int)Api.ContentsEntity.FILE_TYPE_ID.ShopIcon).ToString(), 
 						contentsList: ShopViewManager.contentsList
 					);
 					if (texture != null)
@@ -167,7 +167,7 @@ namespace ViewLogic
 							(int)ShopProperty.LocalPos.ShopPricePosZ
 						);
 
-						if (ApiData._subPlatformId == (int)SubPlatformManager.SubPlatform.TORVATRA)
+						if (ApiData._subPlatformId == (int)BasicSetting.SubPlatform.TORVATRA)
 						{
 							// DMM対応
 							_materialName.GetComponent<UILabel>().text = string.Format("{0:#,0}", int.Parse(price)) + " DMMポイント";
@@ -186,7 +186,7 @@ namespace ViewLogic
 						);
 
 						// dモバ用のポイント対応の文言追加
-						if (ApiData._subPlatformId == (int)SubPlatformManager.SubPlatform.TORVATRA)
+						if (ApiData._subPlatformId == (int)BasicSetting.SubPlatform.TORVATRA)
 						{
 							_price.GetComponent<UILabel>().height = (int)ShopProperty.Height_Width.ShopDetailPriceRab;
 							_price.GetComponent<UILabel>().text = string.Format(

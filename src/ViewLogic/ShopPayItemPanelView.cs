@@ -49,8 +49,8 @@ namespace ViewLogic
 		public void Init(string imageId, string needCount, string totalCount, string haveCount)
 		{
 			Texture2D texture = ContentsHandler.UnitTextueMaterial(
-				id: imageId, 
-				type: ((int)ContentsHandler.ContentsType.Item).ToString(), 
+				itemId: imageId, 
+				type: ((int)Api.ContentsEntity.FILE_TYPE_ID.ShopIcon).ToString(), 
 				contentsList: ShopViewManager.contentsList
 			);
 			// 描画するものがあれば

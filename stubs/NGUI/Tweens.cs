@@ -86,11 +86,11 @@ public class TweenPosition : UITweener
 
 	protected override void OnUpdate(float f) { value = Vector3.LerpUnclamped(from, to, f); }
 
-	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
+	public static TweenPosition Begin(GameObject go, float duration, Vector3 position)
 	{
 		TweenPosition tween = Begin<TweenPosition>(go, duration);
 		tween.from = tween.value;
-		tween.to = pos;
+		tween.to = position;
 		tween.EndIfInstant();
 		return tween;
 	}
