@@ -87,7 +87,7 @@ namespace UnityEngine
 		public static string loadedLevelName { get { return Engine.LoadedScene; } }
 		public static int loadedLevel { get { return 0; } }
 		public static bool isLoadingLevel { get { return Engine.PendingScene != null; } }
-		public static int targetFrameRate { get; set; } = 30;
+		public static int targetFrameRate { get; set; } = -1;
 		public static bool runInBackground { get; set; }
 		public static string version { get; set; } = "1.0.0";
 		public static string bundleIdentifier { get; set; } = "com.example.game";
