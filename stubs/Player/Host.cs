@@ -84,15 +84,17 @@ namespace Player
 
 		/// <summary>Builds a scene: each line "[-]Path/To/Object [#Tag] = Type, Type ..." of the scene's section
 		/// (after those of the [*] section, which every scene has) makes the object (inactive with "-") and adds
-		/// its components, whose serialized fields get placeholders; then the "->" lines link fields.</summary>
+		/// its components, whose serialized fields get placeholders; then the "->" and ":=" lines set fields.</summary>
 		void BuildScene(string name)
 		{
 			List<string> lines, common;
 			if (!scenes.TryGetValue(name, out lines)) { Engine.Report("scene " + name + " is not in the scene table"); return; }
 			if (scenes.TryGetValue("*", out common)) lines = common.Concat(lines).ToList();
-			foreach (string line in lines.Where(l => !l.Contains("->"))) BuildLine(line, null);
-			foreach (string line in lines.Where(l => l.Contains("->"))) Link(line);
+			foreach (string line in lines.Where(l => !IsLink(l))) BuildLine(line, null);
+			foreach (string line in lines.Where(IsLink)) Link(line, null);
 		}
+
+		static bool IsLink(string line) { return line.Contains("->") || line.Contains(":="); }
 
 		/// <summary>Fills a prefab that Resources loads: the section named by its Resources path, whose paths start
 		/// at the prefab's root (named after the path's last part).</summary>
@@ -100,7 +102,8 @@ namespace Player
 		{
 			List<string> lines;
 			if (!path.Contains("/") || !scenes.TryGetValue(path, out lines)) return false;
-			foreach (string line in lines) BuildLine(line, root);
+			foreach (string line in lines.Where(l => !IsLink(l))) BuildLine(line, root);
+			foreach (string line in lines.Where(IsLink)) Link(line, root);
 			return true;
 		}
 
@@ -126,17 +129,21 @@ namespace Player
 		}
 
 		/// <summary>"Path:Type.field -> Other/Path": the field holds that object (or its component of the field's
-		/// type), as when two fields of a scene name one object.</summary>
-		void Link(string line)
+		/// type), as when two fields of a scene name one object. "Path:Type.field := value": the field holds a
+		/// value set in the scene (a number, a string, an enum member's name).</summary>
+		void Link(string line, GameObject prefab)
 		{
-			string[] parts = line.Split(new[] { "->" }, 2, StringSplitOptions.None);
+			bool literal = !line.Contains("->");
+			string[] parts = line.Split(new[] { literal ? ":=" : "->" }, 2, StringSplitOptions.None);
 			string left = parts[0].Trim();
 			int colon = left.LastIndexOf(':'), dot = left.LastIndexOf('.');
-			GameObject owner = MakePath(left.Substring(0, colon)), target = MakePath(parts[1].Trim());
+			GameObject owner = MakePath(left.Substring(0, colon), prefab);
 			Type t = FindType(left.Substring(colon + 1, dot - colon - 1));
 			Component c = t == null ? null : owner.GetComponent(t);
 			FieldInfo f = c == null ? null : c.GetType().GetField(left.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (f == null) { Engine.Report("scene table: no field " + left); return; }
+			if (literal) { f.SetValue(c, ConvertArg(parts[1].Trim(), f.FieldType)); return; }
+			GameObject target = MakePath(parts[1].Trim(), prefab);
 			if (f.FieldType == typeof(GameObject)) f.SetValue(c, target);
 			else if (f.FieldType == typeof(Transform)) f.SetValue(c, target.transform);
 			else f.SetValue(c, target.GetComponent(f.FieldType) ?? target.AddComponent(f.FieldType));
