@@ -1,6 +1,7 @@
 // Stand-in for the game's server: a plain HTTP listener on 127.0.0.1 that answers each API
 // request (a JSON body with api_name) from data/<api_name>.json and serves the placeholder files
-// under contents/ at /contents/. Not a game server: it keeps no state between requests.
+// under contents/ at /contents/. Not a game server: its only state is what cases say to remember
+// (e.g. that the tutorial is done), kept in a small file beside the device's data.
 //
 // A data file is the reply itself, plus optional rules:
 //   "_errors": [ { "when": { "name": "" }, "errorCode": "1000", "errorMsg": "..." } ]
@@ -10,7 +11,8 @@
 // "_base" starts the reply from another data file's reply (without its rules), the file's own
 // fields replacing those at the top.
 // A rule matches when every field under "when" has that value in the request (a missing field
-// counts as ""; no "when" always matches). The first matching error rule is answered instead of
+// counts as ""; no "when" always matches); a field "@name" is matched against what was remembered
+// under name. A matching case's "remember": { "name": "value" } is remembered. The first matching error rule is answered instead of
 // the data: api_name, the request's user_id, result "0" and the rule's other fields.
 // Otherwise a top-level field of the reply that the request also sends takes the request's
 // value, and so does each path named under "_echo" (a list on the path means each of its
@@ -43,10 +45,16 @@ namespace StandIn
 
 		/// <param name="port">0 takes a free port; Port tells which once started.</param>
 		/// <param name="folder">Holds data/ and contents/; by default the copy beside this assembly.</param>
-		public GameServer(int port = 0, string folder = null)
+		readonly string stateFile;
+		readonly JsonData remembered;
+
+		/// <param name="stateFile">Where what cases remember is kept; none: kept in memory.</param>
+		public GameServer(int port = 0, string folder = null, string stateFile = null)
 		{
 			Port = port;
-			this.folder = folder ?? Path.Combine(Path.GetDirectoryName(typeof(GameServer).Assembly.Location), "GameServer");
+			this.folder = folder ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer");
+			this.stateFile = stateFile;
+			remembered = stateFile != null && File.Exists(stateFile) ? JsonMapper.ToObject(File.ReadAllText(stateFile)) : JsonMapper.ToObject("{}");
 		}
 
 		public void Start()
@@ -138,7 +146,8 @@ namespace StandIn
 				if (Matches(rule, request))
 				{
 					foreach (string key in rule.Keys)
-						if (key != "when") answer[key] = rule[key];
+						if (key == "remember") Remember(rule[key]);
+						else if (key != "when") answer[key] = rule[key];
 					break;
 				}
 			FillContents(answer);
@@ -158,12 +167,24 @@ namespace StandIn
 			return reply;
 		}
 
-		static bool Matches(JsonData rule, JsonData request)
+		bool Matches(JsonData rule, JsonData request)
 		{
 			if (!rule.ContainsKey("when")) return true;
 			foreach (string field in rule["when"].Keys)
-				if (Value(request, field) != (string)rule["when"][field]) return false;
+			{
+				string have = field.StartsWith("@") ? Value(remembered, field.Substring(1)) : Value(request, field);
+				if (have != (string)rule["when"][field]) return false;
+			}
 			return true;
+		}
+
+		void Remember(JsonData values)
+		{
+			lock (remembered)
+			{
+				foreach (string key in values.Keys) remembered[key] = (string)values[key];
+				if (stateFile != null) File.WriteAllText(stateFile, remembered.ToJson());
+			}
 		}
 
 		static JsonData ErrorReply(string apiName, JsonData rule, JsonData request)

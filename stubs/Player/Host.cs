@@ -37,7 +37,7 @@ namespace Player
 			assemblies.Add(typeof(LoadingManager).Assembly);
 			assemblies.Add(typeof(GameObject).Assembly);
 			ReadSceneTable(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "scenes.txt"));
-			Server = new GameServer(0);
+			Server = new GameServer(0, null, Path.Combine(Engine.DataFolder, "server-state.json"));
 			Server.Start();
 			PointSettingsAtServer();
 			Engine.SceneBuilder = BuildScene;

@@ -14,10 +14,38 @@ namespace Game.Tests
 		public readonly Host Host;
 		public readonly string DataFolder;
 
-		public Run()
+		/// <param name="tutorialDone">The server remembers that this player finished the tutorial.</param>
+		public Run(bool tutorialDone = false)
 		{
 			DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-			Host = new Host(DataFolder);
+			Directory.CreateDirectory(DataFolder);
+			if (tutorialDone) File.WriteAllText(Path.Combine(DataFolder, "server-state.json"), "{\"tutorial\":\"3\"}");
+			Host = new Host(DataFolder, new StreamWriter(Path.Combine(DataFolder, "log.txt")) { AutoFlush = true });
+		}
+
+		/// <summary>A player whose tutorial is done starts the game from the title and reaches the main quest.</summary>
+		public static Run AtMainQuest()
+		{
+			Run run = new Run(true);
+			run.FramesUntilScene("01_Start");
+			run.Do("tap TouchScreen");
+			run.FramesUntilScene("03_MainQuest", 2000);
+			return run;
+		}
+
+		/// <summary>Goes to a scene as the footer and menu buttons do: through 99_Loading, which calls the scene's API.</summary>
+		public void GoTo(string scene)
+		{
+			Extention.CommonPlayerPrefs.CommonSetString("SCENE_BEFORE_QUEUE_SAVE_KEY", Scene);
+			Extention.CommonPlayerPrefs.CommonSetString("SCENE_AFTER_QUEUE_SAVE_KEY", scene);
+			SceneManager.NextSceneRedirect("99_Loading");
+			FramesUntilScene(scene, 2000);
+		}
+
+		/// <summary>The requests the game sent with that api_name, newest last.</summary>
+		public System.Collections.Generic.List<string> Sent(string apiName)
+		{
+			return Host.Server.Requests.FindAll(r => r.Contains("\"api_name\":\"" + apiName + "\""));
 		}
 
 		public string Do(string command) { return Host.Execute(command); }
