@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Player;
 using Xunit;
 
@@ -20,7 +21,20 @@ namespace Game.Tests
 			DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(DataFolder);
 			if (tutorialDone) File.WriteAllText(Path.Combine(DataFolder, "server-state.json"), "{\"tutorial\":\"3\"}");
+			FreshStatics();
 			Host = new Host(DataFolder, new StreamWriter(Path.Combine(DataFolder, "log.txt")) { AutoFlush = true });
+		}
+
+		/// <summary>Each run is a new start of the program: the game's static fields go back to their first values.</summary>
+		static void FreshStatics()
+		{
+			foreach (Type t in typeof(LoadingManager).Assembly.GetTypes())
+			{
+				if (t.ContainsGenericParameters) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+			}
 		}
 
 		/// <summary>A player whose tutorial is done starts the game from the title and reaches the main quest.</summary>
@@ -58,6 +72,13 @@ namespace Game.Tests
 		{
 			for (int i = 0; i < max && Scene != scene; i++) Host.Frames(1);
 			Assert.Equal(scene, Scene);
+		}
+
+		/// <summary>Runs frames until a stand-in reports a line ending so (a movie file that starts playing), or fails.</summary>
+		public void FramesUntilReport(string end, int max = 1500)
+		{
+			for (int i = 0; i < max && !Host.Reports.Exists(r => r.EndsWith(end)); i++) Host.Frames(1);
+			Assert.Contains(Host.Reports, r => r.EndsWith(end));
 		}
 
 		public void Dispose()
