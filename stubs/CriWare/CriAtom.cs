@@ -1,6 +1,7 @@
 // Stand-in for CRI ADX2 (CriAtom), the sound middleware: CriAtom keeps the cue sheets registered by name; a
 // CriAtomSource that plays a cue is Playing for a fixed time (CueLength), then PlayEnd. Nothing is decoded or
-// heard: each cue played is reported as "cri play <cueSheet>/<cue>" so a run can be read.
+// heard: each cue played is reported as "cri play <cueSheet>/<cue>", and each change of a source's volume, so a
+// run can be read.
 using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
@@ -46,7 +47,14 @@ public class CriAtomSource : MonoBehaviour
 
 	public string cueSheet = string.Empty;
 	public string cueName = string.Empty;
-	public float volume = 1f;
+	float _volume = 1f;
+
+	/// <summary>A change of volume is reported as "cri volume <cueSheet> <volume>".</summary>
+	public float volume
+	{
+		get { return _volume; }
+		set { if (value != _volume) Engine.Report("cri volume " + cueSheet + " " + value.ToString(System.Globalization.CultureInfo.InvariantCulture)); _volume = value; }
+	}
 
 	bool playing, paused;
 	float played, since;

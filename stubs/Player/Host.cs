@@ -30,6 +30,7 @@ namespace Player
 		public Host(string dataFolder, TextWriter log = null)
 		{
 			Engine.Reset();
+			NewProgram(typeof(LoadingManager).Assembly);
 			Engine.DataFolder = Path.GetFullPath(dataFolder);
 			Directory.CreateDirectory(Engine.DataFolder);
 			Engine.Log = log ?? TextWriter.Null;
@@ -44,6 +45,19 @@ namespace Player
 			Engine.PrefabBuilder = BuildPrefab;
 			Engine.LoadScene(FirstScene);
 			Engine.Step();
+		}
+
+		/// <summary>A run is a new start of the program: the game's static fields take their initial values again
+		/// (each class's static initializer runs again), as in a new process.</summary>
+		static void NewProgram(Assembly game)
+		{
+			foreach (Type t in game.GetTypes())
+			{
+				if (t.ContainsGenericParameters) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+			}
 		}
 
 		void PointSettingsAtServer()
@@ -275,12 +289,14 @@ namespace Player
 		}
 
 		/// <summary>Text typed into a UIInput and submitted; on an object with only a label (the label an input
-		/// writes to), the label takes the text.</summary>
+		/// writes to), the label takes the text; on a slider, the value it is moved to.</summary>
 		string InputText(string name, string text)
 		{
 			GameObject go = Find(name);
 			if (go == null) return "no active object named " + name;
-			if (!UIInput.TypeAndSubmit(go, text))
+			UISlider slider = go.GetComponent<UISlider>();
+			if (slider != null) slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+			else if (!UIInput.TypeAndSubmit(go, text))
 			{
 				UILabel label = go.GetComponent<UILabel>();
 				if (label == null) return name + " has no UIInput or UILabel";

@@ -11,8 +11,9 @@ namespace Game.Tests
 	/// stand-in in-process, on a new install's empty data folder.</summary>
 	public sealed class Run : IDisposable
 	{
-		public readonly Host Host;
+		public Host Host { get; private set; }
 		public readonly string DataFolder;
+		readonly TextWriter log;
 
 		/// <param name="tutorialDone">The server remembers that this player finished the tutorial.</param>
 		public Run(bool tutorialDone = false)
@@ -20,7 +21,15 @@ namespace Game.Tests
 			DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(DataFolder);
 			if (tutorialDone) File.WriteAllText(Path.Combine(DataFolder, "server-state.json"), "{\"tutorial\":\"3\"}");
-			Host = new Host(DataFolder, new StreamWriter(Path.Combine(DataFolder, "log.txt")) { AutoFlush = true });
+			log = new StreamWriter(Path.Combine(DataFolder, "log.txt")) { AutoFlush = true };
+			Host = new Host(DataFolder, log);
+		}
+
+		/// <summary>Ends this start of the program and starts it again on the same device's data (a second start).</summary>
+		public void Restart()
+		{
+			Host.Dispose();
+			Host = new Host(DataFolder, log);
 		}
 
 		/// <summary>A player whose tutorial is done starts the game from the title and reaches the main quest.</summary>
