@@ -294,7 +294,7 @@ namespace Player
 		{
 			GameObject go = Find(name);
 			if (go == null) return "no active object named " + name;
-			UISlider slider = go.GetComponent<UISlider>();
+			UISlider slider = go.GetComponent("UISlider") as UISlider;
 			if (slider != null) slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 			else if (!UIInput.TypeAndSubmit(go, text))
 			{

@@ -72,7 +72,8 @@ namespace Game.Tests
 		{
 			using (Run run = Run.AtMainQuest())
 			{
-				run.GoTo("02_StoryBoard");
+				run.Do("call MainQuestButtonManager.StoryButton");
+				run.FramesUntilScene("02_StoryBoard");
 				run.Frames(20);
 				Assert.Single(run.Host.Reports, r => r.StartsWith("cri movie ") && r.EndsWith("/movie/story_1_1.usm"));
 				Assert.DoesNotContain("cri play CueSheetSoundEffect/9511", run.Host.Reports);
