@@ -64,8 +64,6 @@ namespace Game.Tests
 			{
 				WatchStoryOfChapter(run, "2");
 				run.FramesUntilReport("movie/story_1_2.usm");
-				for (int i = 0; i < 200 && run.Host.Find("nextLabel") == null; i++) run.Frames(1);
-				run.Do("tap Camera");
 				run.FramesUntilScene("03_MainQuest", 1000);
 				Assert.DoesNotContain(run.Host.Reports, r => r.EndsWith("/9511"));
 			}
