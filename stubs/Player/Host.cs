@@ -275,12 +275,14 @@ namespace Player
 		}
 
 		/// <summary>Text typed into a UIInput and submitted; on an object with only a label (the label an input
-		/// writes to), the label takes the text.</summary>
+		/// writes to), the label takes the text; on a slider, the value it is dragged to.</summary>
 		string InputText(string name, string text)
 		{
 			GameObject go = Find(name);
 			if (go == null) return "no active object named " + name;
-			if (!UIInput.TypeAndSubmit(go, text))
+			UISlider slider = go.GetComponentInChildren<UISlider>();
+			if (slider != null) slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+			else if (!UIInput.TypeAndSubmit(go, text))
 			{
 				UILabel label = go.GetComponent<UILabel>();
 				if (label == null) return name + " has no UIInput or UILabel";
