@@ -50,7 +50,8 @@ namespace Api
             var request = new Helper.DataSourceProxyRequest<QuestInfoEntity.UserQuest>(
                 nameof(EnvironmentSetting.SettingDataContainer.API_DATA_REQUEST_URI),
                 _apiProperty.ApiPostSendValue(param, "user_material_sell"),
-                MaterialSellRequestCallBack);
+                MaterialSellRequestCallBack,
+                OnApiError);
             request.DoRequest();
         }
 

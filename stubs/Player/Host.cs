@@ -280,7 +280,7 @@ namespace Player
 		{
 			GameObject go = Find(name);
 			if (go == null) return "no active object named " + name;
-			UISlider slider = go.GetComponentInChildren<UISlider>();
+			UISlider slider = go.GetComponentInChildren(typeof(UISlider)) as UISlider;
 			if (slider != null) slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 			else if (!UIInput.TypeAndSubmit(go, text))
 			{

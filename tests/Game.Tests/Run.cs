@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Player;
 using Xunit;
 
@@ -20,7 +21,20 @@ namespace Game.Tests
 			DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(DataFolder);
 			if (tutorialDone) File.WriteAllText(Path.Combine(DataFolder, "server-state.json"), "{\"tutorial\":\"3\"}");
+			ResetGameStatics();
 			Host = new Host(DataFolder, new StreamWriter(Path.Combine(DataFolder, "log.txt")) { AutoFlush = true });
+		}
+
+		/// <summary>Each run is an app start: the game's static fields start afresh, as in a new process.</summary>
+		static void ResetGameStatics()
+		{
+			foreach (Type t in typeof(LoadingManager).Assembly.GetTypes())
+			{
+				if (t.ContainsGenericParameters) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+			}
 		}
 
 		/// <summary>A player whose tutorial is done starts the game from the title and reaches the main quest.</summary>
