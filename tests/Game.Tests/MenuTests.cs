@@ -227,7 +227,12 @@ namespace Game.Tests
 				Button(run, "EventPageButton");
 				run.Do("call ViewLogic.QuestWebview.CloseWebview");
 				Assert.Null(run.Host.Find("Camera/_questWebview"));
-				Assert.Equal(new[] { "news?user_id=10001", "help?user_id=10001", "invite?user_id=10001", "event_page?user_id=10001" },
+				run.Do("call ButtonManager.MainQuestButtonManager.EventButton false");
+				run.Do("tap 1");
+				Button(run, "EventQuestDetailButton");
+				run.Do("call ViewLogic.QuestWebview.CloseWebview");
+				Assert.Null(run.Host.Find("Camera/_questWebview"));
+				Assert.Equal(new[] { "news?user_id=10001", "help?user_id=10001", "invite?user_id=10001", "event_page?user_id=10001", "event_quest?user_id=10001&event_story_id=1" },
 					run.Host.Reports.FindAll(r => r.StartsWith("webview load ")).ConvertAll(r => r.Substring(13 + url.Length)));
 			}
 		}
