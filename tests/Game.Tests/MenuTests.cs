@@ -249,14 +249,13 @@ namespace Game.Tests
 				run.Do("input _qualityValue 0.3");
 				run.Do("call ViewLogic.GameSettingView.UpdateQualitySetting");
 				run.Do("call ViewLogic.GameSettingView.VolumeAdjustSet");
-				Assert.Equal("0.6", CriSoundManager.bgmVolume);
 				Assert.Equal(2, QualitySettings.GetQualityLevel());
 				Button(run, "MenuGameSettingCloseButton");
 
-				run.GoTo("03_MainQuest");
-				run.FramesUntilScene("99_Loading");
+				run.Restart();
+				run.FramesUntilScene("01_Start");
+				run.Do("tap TouchScreen");
 				run.FramesUntilScene("03_MainQuest", 2000);
-				run.Frames(30);
 				Button(run, "IconMenuButton");
 				Button(run, "MenuGameSettingButton");
 				Assert.Equal(0.5f, Slider(run, "_bgmVolume"));

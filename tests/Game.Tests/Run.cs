@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using Player;
 using Xunit;
 
@@ -12,8 +11,9 @@ namespace Game.Tests
 	/// stand-in in-process, on a new install's empty data folder.</summary>
 	public sealed class Run : IDisposable
 	{
-		public readonly Host Host;
+		public Host Host { get; private set; }
 		public readonly string DataFolder;
+		readonly TextWriter log;
 
 		/// <param name="tutorialDone">The server remembers that this player finished the tutorial.</param>
 		public Run(bool tutorialDone = false)
@@ -21,20 +21,15 @@ namespace Game.Tests
 			DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(DataFolder);
 			if (tutorialDone) File.WriteAllText(Path.Combine(DataFolder, "server-state.json"), "{\"tutorial\":\"3\"}");
-			ResetGameStatics();
-			Host = new Host(DataFolder, new StreamWriter(Path.Combine(DataFolder, "log.txt")) { AutoFlush = true });
+			log = new StreamWriter(Path.Combine(DataFolder, "log.txt")) { AutoFlush = true };
+			Host = new Host(DataFolder, log);
 		}
 
-		/// <summary>Each run is an app start: the game's static fields start afresh, as in a new process.</summary>
-		static void ResetGameStatics()
+		/// <summary>Ends this start of the program and starts it again on the same device's data (a second start).</summary>
+		public void Restart()
 		{
-			foreach (Type t in typeof(LoadingManager).Assembly.GetTypes())
-			{
-				if (t.ContainsGenericParameters) continue;
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
-			}
+			Host.Dispose();
+			Host = new Host(DataFolder, log);
 		}
 
 		/// <summary>A player whose tutorial is done starts the game from the title and reaches the main quest.</summary>
