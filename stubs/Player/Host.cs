@@ -143,7 +143,7 @@ namespace Player
 		}
 
 		/// <summary>"Path:Type.field -> Other/Path": the field holds that object (or its component of the field's
-		/// type), as when two fields of a scene name one object. "Path:Type.field := value": the field holds a
+		/// type), as when two fields of a scene name one object; the placeholder it held goes. "Path:Type.field := value": the field holds a
 		/// value set in the scene (a number, a string, an enum member's name).</summary>
 		void Link(string line, GameObject prefab)
 		{
@@ -158,6 +158,10 @@ namespace Player
 			if (f == null) { Engine.Report("scene table: no field " + left); return; }
 			if (literal) { f.SetValue(c, ConvertArg(parts[1].Trim(), f.FieldType)); return; }
 			GameObject target = MakePath(parts[1].Trim(), prefab);
+			Component old = f.GetValue(c) as Component;
+			GameObject placeholder = f.GetValue(c) as GameObject ?? (old == null ? null : old.gameObject);
+			if (placeholder != null && placeholder != target && placeholder.name == f.Name && placeholder.transform.parent == owner.transform)
+				Object.DestroyImmediate(placeholder);
 			if (f.FieldType == typeof(GameObject)) f.SetValue(c, target);
 			else if (f.FieldType == typeof(Transform)) f.SetValue(c, target.transform);
 			else f.SetValue(c, target.GetComponent(f.FieldType) ?? target.AddComponent(f.FieldType));
