@@ -346,7 +346,8 @@ public class LoadingManager : SingletonMonoBehaviourFast<LoadingManager>
 	
 	//遷移先がクエスト画面の場合の分岐処理
 	private void NextToQuest(){
-		if(Application.loadedLevelName == "99_Loading" && _afterScene == "03_MainQuest"||_beforeScene	== "00_Tutorial"){
+		//チュートリアル・スタートから来た場合も（ガシャへ送られた場合を除く）
+		if(Application.loadedLevelName == "99_Loading" && _afterScene == "03_MainQuest"||_beforeScene	== "00_Tutorial" && _afterScene != "06_Gacha"){
 			StartCoroutine(QuestMapApi());
 			return;
 		}

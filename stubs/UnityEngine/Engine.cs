@@ -64,13 +64,14 @@ namespace StandIn
 			PlayerPrefs.Forget();
 		}
 
-		public static void Trace(string message) { Log.WriteLine(message); }
+		/// <summary>Writes a line to Log; Debug.Log is called from the game's download threads too.</summary>
+		public static void Trace(string message) { lock (Log) Log.WriteLine(message); }
 		public static void Exception(string where, Exception e)
 		{
 			if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
 			string text = "Exception in " + where + ": " + e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace;
 			Errors.Add(text);
-			Log.WriteLine(text);
+			Trace(text);
 			Report("! " + where + ": " + e.GetType().Name + ": " + e.Message);
 		}
 

@@ -180,7 +180,7 @@ namespace UnityEngine
 		static void Write(LogType type, object message)
 		{
 			string text = message == null ? "Null" : message.ToString();
-			Engine.Log.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
+			Engine.Trace((type == LogType.Log ? "" : type + ": ") + text);
 			Application.RaiseLog(text, "", type);
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }

@@ -15,18 +15,19 @@ namespace Game.Tests
 		public readonly string DataFolder;
 
 		/// <param name="tutorialDone">The server remembers that this player finished the tutorial.</param>
-		public Run(bool tutorialDone = false)
+		/// <param name="serverState">All that the server remembers of this player instead (server-state.json).</param>
+		public Run(bool tutorialDone = false, string serverState = null)
 		{
 			DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(DataFolder);
-			if (tutorialDone) File.WriteAllText(Path.Combine(DataFolder, "server-state.json"), "{\"tutorial\":\"3\"}");
+			if (tutorialDone || serverState != null) File.WriteAllText(Path.Combine(DataFolder, "server-state.json"), serverState ?? "{\"tutorial\":\"3\"}");
 			Host = new Host(DataFolder, new StreamWriter(Path.Combine(DataFolder, "log.txt")) { AutoFlush = true });
 		}
 
 		/// <summary>A player whose tutorial is done starts the game from the title and reaches the main quest.</summary>
-		public static Run AtMainQuest()
+		public static Run AtMainQuest(string serverState = null)
 		{
-			Run run = new Run(true);
+			Run run = new Run(true, serverState);
 			run.FramesUntilScene("01_Start");
 			run.Do("tap TouchScreen");
 			run.FramesUntilScene("03_MainQuest", 2000);
