@@ -29,9 +29,9 @@ namespace Game.Tests
 
 				run.Do("tap _cacheDeleteButton");
 				run.Do("tap OKButton");
-				run.Frames(2);
-				Assert.Equal("99_Loading", run.Scene);
-				run.FramesUntilScene("01_Start");
+				run.Frames(10);
+				Assert.Equal(new[] { "scene 99_Loading", "scene 01_Start" }, run.Host.Reports.FindAll(r => r.StartsWith("scene ")).GetRange(2, 2));
+				Assert.Equal("01_Start", run.Scene);
 				Assert.False(File.Exists(file));
 				Assert.True(Directory.Exists(Path.Combine(run.DataFolder, "Library", "android")));
 				Assert.Null(Extention.CacheAssetContentsPrefs.CacheAssetContentsGetString("image/1.png"));
@@ -82,7 +82,8 @@ namespace Game.Tests
 				AssertHeader(run.Screen, "UI Root/Header");
 				run.Do("tap Footer/06_Gacha");
 				Assert.Equal("06_Gacha", Extention.CommonPlayerPrefs.CommonGetString("SCENE_AFTER_QUEUE_SAVE_KEY"));
-				Assert.Equal("scene 99_Loading", run.Host.Reports.FindLast(r => r.StartsWith("scene ")));
+				run.Frames(1);
+				Assert.Equal("99_Loading", run.Scene);
 				run.FramesUntilScene("06_Gacha", 2000);
 				Assert.Single(run.Sent("user_gacha"));
 				AssertHeader(run.Screen, "UI Root/CommonHeader");

@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Security.Cryptography;
+using System.Threading;
+using Helper;
+using UnityEngine;
+using Xunit;
+using Contents = Api.ContentsEntity.Contents;
+
+namespace Game.Tests
+{
+	/// <summary>The title, the loading scene's routes and the content download.</summary>
+	public class TitleAndLoadingTests
+	{
+		[Fact]
+		public void StartFromTheTitleGoesToTheTutorialOrDownloadsAndGoesToTheMap()
+		{
+			using (Run run = new Run())
+			{
+				run.FramesUntilScene("01_Start");
+				run.Do("tap TouchScreen");
+				run.FramesUntilScene("00_Tutorial");
+				Assert.Single(run.Sent("user_tutorial_load"));
+				Assert.Empty(run.Sent("contents_download"));
+			}
+			using (Run run = Run.AtMainQuest())
+			{
+				Assert.Single(run.Sent("contents_download"));
+				Assert.True(File.Exists(Path.Combine(run.DataFolder, "Library", "movie", "op_1_1.usm")));
+				Assert.Equal("1", Extention.CacheAssetContentsPrefs.CacheAssetContentsGetString("movie/op_1_1.usm"));
+				Assert.Single(run.Sent("user_quest"));
+			}
+		}
+
+		/// <summary>Each destination key sends its scene's API first and opens the scene; the title sends a player
+		/// whose answer has the gacha flag to the gacha alone.</summary>
+		[Fact]
+		public void EachLoadingRouteSendsItsApiAndOpensItsScene()
+		{
+			using (Run run = Run.AtMainQuest())
+			{
+				string[,] routes = {
+					{ "02_StoryBoard", "user_quest_facechat" }, { "03_QuestDungeon", "user_quest_start" },
+					{ "05_UserStatus", "user_status" }, { "06_Gacha", "user_gacha" }, { "06_GachaProduction", "user_gacha_exec" },
+					{ "07_DomesticAffairs", "user_grow" }, { "08_Strengthening", "user_strength" }, { "09_RaidBoss", "user_raid" },
+					{ "10_Friend", "user_friend" }, { "12_BattleArena", "user_battle_arena" }, { "13_ScratchBoard", "user_board" },
+					{ "03_MainQuest", "user_quest" } };
+				for (int i = 0; i < routes.GetLength(0); i++)
+				{
+					int sent = run.Host.Server.Requests.Count;
+					run.GoTo(routes[i, 0]);
+					Assert.Contains("\"api_name\":\"" + routes[i, 1] + "\"", run.Host.Server.Requests[sent]);
+				}
+				int before = run.Host.Server.Requests.Count;
+				Extention.CommonPlayerPrefs.CommonSetString("SCENE_AFTER_QUEUE_SAVE_KEY", "12_ArenaStart");
+				SceneManager.NextSceneRedirect("99_Loading");
+				run.Frames(1);
+				run.FramesUntilScene("04_Battle", 2000);
+				Assert.Contains("\"api_name\":\"user_event_quest_start\"", run.Host.Server.Requests[before]);
+			}
+			using (Run run = new Run(true, "{\"tutorial\":\"3\",\"gacha\":\"1\"}"))
+			{
+				run.FramesUntilScene("01_Start");
+				run.Do("tap TouchScreen");
+				run.FramesUntilScene("06_Gacha", 2000);
+				Assert.Empty(run.Sent("user_quest"));
+			}
+		}
+
+		/// <summary>A file whose md5 is not the listed one is not counted: the download does not finish and the
+		/// retry popup comes up; its OK downloads the file again. A matching file is recorded with its release.</summary>
+		[Fact]
+		public void AFileWhoseMd5DiffersCountsAsAnErrorAndTheRetryDownloadsItAgain()
+		{
+			using (Run run = new Run())
+			{
+				run.FramesUntilScene("01_Start");
+				byte[] served = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer", "contents", "image", "1.png"));
+				string md5 = BitConverter.ToString(MD5.Create().ComputeHash(served)).Replace("-", "");
+				ContentDownloadEngine.Instance.MultipleDownload(new List<Contents> { Image("1.png", md5), Image("2.png", "0") });
+				WaitFor(run, () => GameObject.Find("NGUI_COMMON_POPUP") != null);
+				Assert.Contains("label   \"リトライしますか？\"", run.Screen);
+				Assert.False(ContentDownloadEngine._isLoadFin);
+				Assert.Equal("1", Extention.CacheAssetContentsPrefs.CacheAssetContentsGetString("image/1.png"));
+				Assert.Equal("", Extention.CacheAssetContentsPrefs.CacheAssetContentsGetString("image/2.png"));
+
+				string bad = Path.Combine(run.DataFolder, "Library", "image", "2.png");
+				File.Delete(bad);
+				run.Do("tap OKButton");
+				WaitFor(run, () => File.Exists(bad));
+				Assert.False(ContentDownloadEngine._isLoadFin);
+			}
+		}
+
+		static Contents Image(string name, string md5)
+		{
+			return new Contents { file_type_id = "363", release_id = "1", org_name = name, file_name = name, directory = "image/", file_path = "image/" + name, file_hash = md5 };
+		}
+
+		/// <summary>Runs frames, letting the download threads work between them, until the condition holds.</summary>
+		static void WaitFor(Run run, Func<bool> condition)
+		{
+			for (int i = 0; i < 1000 && !condition(); i++) { run.Frames(1); Thread.Sleep(5); }
+			Assert.True(condition());
+		}
+
+		[Fact]
+		public void HelpAndMaintenancePagesOpenAndClose()
+		{
+			using (Run run = new Run())
+			{
+				run.FramesUntilScene("01_Start");
+				run.Do("call ButtonManager.StartButtonManager.MenuHelpButton");
+				Assert.NotNull(GameObject.Find("/UI Root/ButtonManager/_infoWebview"));
+				run.Do("tap TouchScreen");
+				run.Frames(30);
+				Assert.Equal("01_Start", run.Scene);
+				run.Do("call ButtonManager.StartButtonManager.HelpCloseButton");
+				Assert.Null(GameObject.Find("/UI Root/ButtonManager/_infoWebview"));
+
+				// What a maintenance answer would set: nothing in src/ sets it.
+				ViewLogic.StartView.isMaintenance = true;
+				run.Frames(1);
+				Assert.NotNull(GameObject.Find("/UI Root/StartView/_MaintenanceWebview"));
+				run.Do("call ButtonManager.StartButtonManager.MaintenanceCloseButton");
+				run.Frames(1);
+				Assert.Equal("99_Loading", run.Scene);
+				Assert.Equal("01_Start", Extention.CommonPlayerPrefs.CommonGetString("SCENE_AFTER_QUEUE_SAVE_KEY"));
+			}
+		}
+
+		/// <summary>An empty mail field gets the code's popup and sends nothing; a passcode is issued and the mail
+		/// kept; the takeover stores the other account's id, wipes the data folder and shows the completion popup.</summary>
+		[Fact]
+		public void DataTransferIssuesAPasscodeAndTakesOverAnotherAccount()
+		{
+			using (Run run = new Run())
+			{
+				run.FramesUntilScene("01_Start");
+				string old = Path.Combine(run.DataFolder, "Library", "Data", "image", "1.png");
+				Directory.CreateDirectory(Path.GetDirectoryName(old));
+				File.WriteAllText(old, "x");
+				run.Do("call ButtonManager.StartButtonManager.UserTransfertSwitchPanelButton");
+				run.Do("call ButtonManager.StartButtonManager.PasswordIssueButton");
+				Assert.Contains("label   \"入力項目が不足しています\"", run.Screen);
+				Assert.Empty(run.Sent("user_data_send_pass"));
+				run.Do("tap OKButton");
+
+				run.Do("input _mailAddressIssue player@example.com");
+				run.Do("call ButtonManager.StartButtonManager.PasswordIssueButton");
+				run.Frames(2);
+				Assert.Contains("label   \"パスコードを発行しました\"", run.Screen);
+				Assert.Equal("player@example.com", Extention.CommonPlayerPrefs.CommonGetString("mail"));
+				run.Do("tap OKButton");
+
+				run.Do("input _mailAddressTakeover player@example.com");
+				run.Do("input _passwordTakeover 1234");
+				run.Do("call ButtonManager.StartButtonManager.DataTransferFixButton");
+				run.Frames(1);
+				Assert.Contains("label   \"データ引き継ぎが完了しました\"", run.Screen);
+				run.Frames(10);
+				Assert.Equal("01_Start", run.Scene);
+				Assert.False(File.Exists(old));
+				Assert.True(Directory.Exists(Path.GetDirectoryName(Path.GetDirectoryName(old))));
+				Assert.Equal("20002", new AES256Cipher().AES_decrypt(Extention.CommonPlayerPrefs.CommonGetString("531vvvf8z2d1dfd67d4ddg92470eg27d"), ""));
+			}
+		}
+	}
+}
