@@ -119,11 +119,14 @@ namespace Player
 			if (tag != null) go.tag = tag;
 			if (inactive) go.SetActive(false);
 			if (parts.Length < 2) return;
+			List<Type> added = new List<Type>();
 			foreach (string typeName in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
 			{
 				Type t = FindType(typeName);
 				if (t == null) { Engine.Report("scene table: no type " + typeName); continue; }
-				Component c = go.GetComponent(t) ?? go.AddComponent(t);
+				// A type named twice on one line is two components (e.g. two tweens).
+				Component c = (added.Contains(t) ? null : go.GetComponent(t)) ?? go.AddComponent(t);
+				added.Add(t);
 				Engine.FillFields(c, 0);
 			}
 		}
