@@ -47,8 +47,9 @@ public class UICamera : MonoBehaviour
 
 	static bool Touchable(GameObject go)
 	{
-		Collider[] c = go.GetComponents<Collider>();
-		Collider2D[] c2 = go.GetComponents<Collider2D>();
+		// The object's own colliders (asking a placeholder for them would add new ones).
+		Collider[] c = go.GetComponents(typeof(Collider)).Cast<Collider>().ToArray();
+		Collider2D[] c2 = go.GetComponents(typeof(Collider2D)).Cast<Collider2D>().ToArray();
 		return c.Length + c2.Length == 0 || c.Any(x => x.enabled) || c2.Any(x => x.enabled);
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Player;
 using Xunit;
 
@@ -17,10 +18,24 @@ namespace Game.Tests
 		/// <param name="tutorialDone">The server remembers that this player finished the tutorial.</param>
 		public Run(bool tutorialDone = false)
 		{
+			ResetGameStatics();
 			DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(DataFolder);
 			if (tutorialDone) File.WriteAllText(Path.Combine(DataFolder, "server-state.json"), "{\"tutorial\":\"3\"}");
 			Host = new Host(DataFolder, new StreamWriter(Path.Combine(DataFolder, "log.txt")) { AutoFlush = true });
+		}
+
+		/// <summary>A run is a new start of the program: the game's static fields (what one run's screens keep for the
+		/// next, e.g. the purchase helper's store) go back to their first values.</summary>
+		static void ResetGameStatics()
+		{
+			foreach (Type t in typeof(LoadingManager).Assembly.GetTypes())
+			{
+				if (t.ContainsGenericParameters) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+			}
 		}
 
 		/// <summary>A player whose tutorial is done starts the game from the title and reaches the main quest.</summary>
