@@ -20,8 +20,9 @@ public class UICamera : MonoBehaviour
 	/// Host: a finger touches the object and lifts from it TapTime later. As NGUI does, the object gets
 	/// OnPress(true) now, then OnPress(false) and OnClick when the finger lifts (while it is still active).
 	/// An object whose colliders are all disabled cannot be touched. Returns whether the touch reached it.
+	/// A long press holds the finger down for hold seconds.
 	/// </summary>
-	public static bool Tap(GameObject target)
+	public static bool Tap(GameObject target, float hold = TapTime)
 	{
 		if (target == null || !target.activeInHierarchy || !Touchable(target)) return false;
 		if (touches == null)
@@ -31,13 +32,13 @@ public class UICamera : MonoBehaviour
 			touches = go.AddComponent<Touches>();
 		}
 		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		touches.StartCoroutine(Release(target));
+		touches.StartCoroutine(Release(target, hold));
 		return true;
 	}
 
-	static IEnumerator Release(GameObject target)
+	static IEnumerator Release(GameObject target, float hold)
 	{
-		yield return new WaitForSeconds(TapTime);
+		yield return new WaitForSeconds(hold);
 		if (target == null || !target.activeInHierarchy) yield break;
 		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		if (target.activeInHierarchy) target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

@@ -178,7 +178,7 @@ namespace Player
 				case "tap": return Tap(arg);
 				case "call": return Call(arg);
 				case "input": return InputText(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
-				case "longpress": return Gesture(arg, go => FingerGestures.LongPress(go));
+				case "longpress": return Gesture(arg, go => FingerGestures.LongPress(go) | UICamera.Tap(go, FingerGestures.LongPressTime), FingerGestures.LongPressTime);
 				case "swipe": return Swipe(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
 				case "drag": return Drag(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
 				case "screen": return Screen();
@@ -221,12 +221,12 @@ namespace Player
 			return "tapped " + path;
 		}
 
-		string Gesture(string name, Func<GameObject, bool> deliver)
+		string Gesture(string name, Func<GameObject, bool> deliver, float seconds = 0)
 		{
 			GameObject go = Find(name);
 			if (go == null) return "no active object named " + name;
 			deliver(go);
-			Frames(1);
+			Frames((int)Math.Ceiling(seconds / Engine.FrameTime) + 1);
 			return "done on " + PathOf(go.transform);
 		}
 
