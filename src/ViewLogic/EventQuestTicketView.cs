@@ -211,7 +211,7 @@ namespace ViewLogic
 		}
 		
 		/// <summary>
-		/// Retry from the error popup sends the same item and story ids again.
+		/// Retry from the error popup sends the same item and story ids again, with the override flag.
 		/// </summary>
 		public void IsQuestUsingNowItemOk()
 		{
@@ -221,7 +221,7 @@ namespace ViewLogic
 			// アイテムを消費する
 			Api.UserItemUseApplication call = new Api.UserItemUseApplication(
 				_itemId,
-				"0",
+				"1",
 				_eventStroryId);
 			
 			StartCoroutine(IsUseItemHttp());
