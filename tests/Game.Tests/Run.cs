@@ -15,11 +15,12 @@ namespace Game.Tests
 		public readonly string DataFolder;
 
 		/// <param name="tutorialDone">The server remembers that this player finished the tutorial.</param>
-		public Run(bool tutorialDone = false)
+		/// <param name="remembered">More of what the server remembers of this player, e.g. "\"login_bonus\":\"1\"".</param>
+		public Run(bool tutorialDone = false, string remembered = null)
 		{
 			DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(DataFolder);
-			if (tutorialDone) File.WriteAllText(Path.Combine(DataFolder, "server-state.json"), "{\"tutorial\":\"3\"}");
+			if (tutorialDone) File.WriteAllText(Path.Combine(DataFolder, "server-state.json"), "{\"tutorial\":\"3\"" + (remembered == null ? "" : "," + remembered) + "}");
 			Host = new Host(DataFolder, new StreamWriter(Path.Combine(DataFolder, "log.txt")) { AutoFlush = true });
 		}
 
