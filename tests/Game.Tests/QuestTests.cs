@@ -12,16 +12,6 @@ namespace Game.Tests
 	{
 		const int TapWait = 4;	// QuestDungeonStepControl's state while the choices wait for a tap
 
-		public QuestTests()
-		{
-			// What a new process starts with; the game keeps these between scenes, and the tests share one process.
-			QuestDungeonView._nowStepBackup = 0;
-			QuestDungeonView._GoldBackup = 0;
-			QuestDungeonView._GetMaterialListBackup = null;
-			QuestDungeonView._parameterBackup = null;
-			QuestFriendFixView._currentNo = 1;
-		}
-
 		static string Label(Run run, string path)
 		{
 			string line = run.Screen.Split('\n').FirstOrDefault(l => l.StartsWith("label") && l.EndsWith("/" + path));
@@ -47,6 +37,14 @@ namespace Game.Tests
 		{
 			for (int i = 0; i < 900 && QuestDungeonStepControl.Instance._state != TapWait; i++) run.Frames(1);
 			Assert.StartsWith("tapped", run.Do("tap MainEffect" + choice));
+		}
+
+		/// <summary>The map again, through 99_Loading and user_quest.</summary>
+		static void Reload(Run run)
+		{
+			run.FramesUntilScene("99_Loading");
+			run.FramesUntilScene("03_MainQuest");
+			run.Frames(10);
 		}
 
 		static string Results()
@@ -82,25 +80,23 @@ namespace Game.Tests
 			{
 				run.Do("call MainQuestButtonManager.MapSelectButton");
 				run.Do("tap _chapterSelect/_scrollList/2");
-				run.FramesUntilScene("03_MainQuest");
-				run.Frames(10);
+				Reload(run);
 				Assert.Contains("\"chapter_id\":\"2\"", run.Sent("user_quest").Last());
 				Assert.NotNull(run.Host.Find("_parentObj/3"));
 				Assert.Null(run.Host.Find("_parentObj/1"));
 
 				run.Do("call MainQuestButtonManager.MapSelectButton");
 				run.Do("tap _chapterSelect/_scrollList/1");
-				run.FramesUntilScene("03_MainQuest");
+				Reload(run);
 				run.Do("call MainQuestButtonManager.ModeChangeButton");
-				run.FramesUntilScene("03_MainQuest");
-				run.Frames(10);
+				Reload(run);
 				Assert.Contains("\"mode_id\":\"2\"", run.Sent("user_quest").Last());
 				Assert.Contains("sprite  quest_mode_hard  UI Root/MainQuestViewManager/_questCommon/_modeButton", run.Screen);
 				run.Do("tap 1");
 				Assert.Equal("村はずれの魔物（ハード）", Label(run, "101/_questNameLabel"));
 
 				run.Do("call MainQuestButtonManager.ModeChangeButton");
-				run.FramesUntilScene("03_MainQuest");
+				Reload(run);
 				Assert.Contains("\"mode_id\":\"1\"", run.Sent("user_quest").Last());
 			}
 		}
@@ -164,6 +160,7 @@ namespace Game.Tests
 				run.Do("call MainQuestButtonManager.EventButton false");
 				Assert.Equal(3, run.Screen.Split('\n').Count(l => l.EndsWith("/_remainingTime")));
 				run.Do("call EventQuestCategoryView.OnWeeklyButton");
+				run.Frames(1);
 				Assert.Equal("2027-01-07 23:59:59", Label(run, "_remainingTime"));
 				Assert.Equal(1, run.Screen.Split('\n').Count(l => l.EndsWith("/_remainingTime")));
 
@@ -183,6 +180,7 @@ namespace Game.Tests
 
 				run.Do("call QuestPanelView.TicketConfirmClose");
 				run.Do("call EventQuestCategoryView.OnWeeklyButton");
+				run.Frames(1);
 				run.Do("tap Child0/3");
 				Assert.Equal("魔神の影", Label(run, "3001/_questNameLabel"));
 			}
@@ -198,16 +196,123 @@ namespace Game.Tests
 				string first = banner();
 				run.Do("call QuestBannerPanelView.OnCreateNext");
 				run.Do("call QuestBannerPanelView.OnFinishDestroy");
+				run.Frames(1);
 				Assert.NotEqual(first, banner());
 				if (!banner().EndsWith("gacha.png"))
 				{
 					run.Do("call QuestBannerPanelView.OnCreateNext");
 					run.Do("call QuestBannerPanelView.OnFinishDestroy");
+					run.Frames(1);
 					Assert.Equal(first, banner());
 				}
 				run.Do("call QuestBannerPanelView.OnChangeScrren");
-				Assert.Equal("99_Loading", run.Scene);
+				run.FramesUntilScene("99_Loading");
 				run.FramesUntilScene("06_Gacha", 2000);
+			}
+		}
+
+		[Fact]
+		public void TheDungeonRecordsEachTappedStepAndAMonsterStepGoesToBattle()
+		{
+			using (Run run = AtDungeon("1", "2"))
+			{
+				Choose(run, 1);
+				Assert.Equal("2 村はずれの魔物", Label(run, "_questTitle"));
+				Assert.Equal("1", Label(run, "_questDungeonNowStepLabel"));
+				Assert.Equal("5", Label(run, "_questMaxSteplabel"));
+				run.Frames(120);
+				Assert.Equal("500", Label(run, "_goldLabel"));
+				Choose(run, 1);
+				Assert.Equal("2", Label(run, "_questDungeonNowStepLabel"));
+				run.FramesUntilScene("04_Battle", 900);
+				Assert.Equal("1:31:1:0 2:12:1:0 3:2:0:0", Results());
+			}
+		}
+
+		[Fact]
+		public void AHealRestoresItsShareOfEachLivingUnitsHpUpToItsMaximum()
+		{
+			using (Run run = AtDungeon("1", "2"))
+			{
+				for (int i = 0; i < 900 && QuestDungeonStepControl.Instance._state != TapWait; i++) run.Frames(1);
+				List<QuestDungeonView.ParameterBackUp> party = QuestDungeonView.Instance.GetHeaderManager()._playerParameterList;
+				party[0]._battleParameter._hp = 0;
+				party[1]._battleParameter._hp = 600;
+				party[2]._battleParameter._hp = 1100;
+				Choose(run, 0);
+				run.Frames(120);
+				string[] hp = run.Screen.Split('\n').Where(l => l.EndsWith("/_hpText")).Select(l => l.Split('"')[1]).ToArray();
+				Assert.Equal(new[] { "0", "960", "1200", "1200" }, hp.Take(4));
+			}
+		}
+
+		[Fact]
+		public void LootIconsScrollWithinTheirEnds()
+		{
+			using (Run run = AtDungeon("1", "2"))
+			{
+				Choose(run, 2);
+				run.Frames(60);
+				Transform list = run.Host.Find("_materialPanelList").transform;
+				Assert.Equal(8, list.childCount);
+				foreach (string swipe in new[] { "Left -60", "Right -30", "Right 0", "Right 0", "Left -30" })
+				{
+					run.Do("swipe _materialPanelList " + swipe.Split(' ')[0]);
+					run.Frames(90);
+					Assert.Equal(float.Parse(swipe.Split(' ')[1]), list.localPosition.x, 1);
+				}
+				Assert.Equal("1:21:2:0", Results());
+			}
+		}
+
+		[Fact]
+		public void ARareEnemyTappedInTimeIsFoughtElseItEscapes()
+		{
+			using (Run run = AtDungeon("1", "2"))
+			{
+				Choose(run, 1);
+				Choose(run, 0);
+				run.Frames(20);
+				run.Do("tap QuestDungeonViewManager");
+				run.FramesUntilScene("04_Battle", 300);
+				Assert.Equal("1:31:1:0 2:3:0:1", Results());
+			}
+			using (Run run = AtDungeon("1", "2"))
+			{
+				Choose(run, 1);
+				Choose(run, 0);
+				for (int i = 0; i < 600 && Label(run, "_questDungeonNowStepLabel") != "3"; i++) run.Frames(1);
+				Assert.Equal("03_QuestDungeon", run.Scene);
+				Assert.Equal("1:31:1:0 2:3:0:0", Results());
+			}
+		}
+
+		[Fact]
+		public void TheStartStoryPlaysBeforeAQuestsFirstClear()
+		{
+			using (Run run = AtDungeon("2", "3"))
+			{
+				run.FramesUntilScene("04_BattleStory");
+				Assert.Equal((int)STORY_TYPE.STORY_TYPE_START, BattleStoryManager._facechatTypeId);
+			}
+		}
+
+		[Fact]
+		public void RetireAsksFirstAndReturnsToTheMap()
+		{
+			using (Run run = AtDungeon("1", "2"))
+			{
+				Choose(run, 1);
+				run.Do("tap RetireButton");
+				Assert.Equal("リタイヤしますか？\\nクエストで取得したものを失います", Label(run, "2_PopUp2Choice/Background/Label"));
+				run.Do("tap NGButton");
+				run.Frames(30);
+				Assert.Equal("03_QuestDungeon", run.Scene);
+				run.Do("tap RetireButton");
+				run.Do("tap OKButton");
+				run.FramesUntilScene("03_MainQuest");
+				Assert.Equal(0, QuestDungeonView._GoldBackup);
+				Assert.Equal(0, QuestDungeonView._nowStepBackup);
 			}
 		}
 	}
