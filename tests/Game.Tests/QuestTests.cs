@@ -19,7 +19,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Map pointer, quest, helper 20002, the deck shown, confirm: the dungeon, on a device that has seen its tutorial.</summary>
-		static Run AtDungeon(string story, string quest)
+		internal static Run AtDungeon(string story, string quest)
 		{
 			Run run = Run.AtMainQuest();
 			Extention.TutorialPlayerPrefs.TutorialSetBool("DUNGEON_TUTORIAL_FLAG_KEY", true);
@@ -33,7 +33,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Waits for the step's choices, then taps one.</summary>
-		static void Choose(Run run, int choice)
+		internal static void Choose(Run run, int choice)
 		{
 			for (int i = 0; i < 900 && QuestDungeonStepControl.Instance._state != TapWait; i++) run.Frames(1);
 			Assert.StartsWith("tapped", run.Do("tap MainEffect" + choice));
@@ -217,6 +217,7 @@ namespace Game.Tests
 			using (Run run = AtDungeon("1", "2"))
 			{
 				Choose(run, 1);
+				Assert.Equal("+500", Label(run, "HUDPrefab(Clone)"));
 				Assert.Equal("2 村はずれの魔物", Label(run, "_questTitle"));
 				Assert.Equal("1", Label(run, "_questDungeonNowStepLabel"));
 				Assert.Equal("5", Label(run, "_questMaxSteplabel"));
