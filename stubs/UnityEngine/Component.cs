@@ -13,7 +13,7 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool started;
 
-		internal void Attach(GameObject go) { _gameObject = go; }
+		internal void Attach(GameObject go) { _gameObject = go; name = go.name; }
 		internal void Reinit(GameObject go) { NewId(); awoken = false; started = false; Attach(go); }
 
 		public GameObject gameObject { get { return _gameObject; } }
