@@ -43,7 +43,7 @@ namespace Game.Tests
 		[Fact]
 		public void HttpErrorPopupClosesRetriesAndCancelsToTheTitle()
 		{
-			using (Run run = Run.AtMainQuest("{\"tutorial\":\"3\",\"arena_stamina\":\"0\"}"))
+			using (Run run = Run.AtMainQuest("\"arena_stamina\":\"0\""))
 			{
 				run.Do("call ButtonManager.MainQuestButtonManager.IconBattleArenaButton");
 				run.FramesUntilScene("12_BattleArena", 2000);

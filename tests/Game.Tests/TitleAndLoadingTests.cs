@@ -59,7 +59,7 @@ namespace Game.Tests
 				run.FramesUntilScene("04_Battle", 2000);
 				Assert.Contains("\"api_name\":\"user_event_quest_start\"", run.Host.Server.Requests[before]);
 			}
-			using (Run run = new Run(true, "{\"tutorial\":\"3\",\"gacha\":\"1\"}"))
+			using (Run run = new Run(true, "\"gacha\":\"1\""))
 			{
 				run.FramesUntilScene("01_Start");
 				run.Do("tap TouchScreen");
