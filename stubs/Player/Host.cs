@@ -133,11 +133,14 @@ namespace Player
 			if (tag != null) go.tag = tag;
 			if (inactive) go.SetActive(false);
 			if (parts.Length < 2) return;
+			List<Type> added = new List<Type>();
 			foreach (string typeName in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
 			{
 				Type t = FindType(typeName);
 				if (t == null) { Engine.Report("scene table: no type " + typeName); continue; }
-				Component c = go.GetComponent(t) ?? go.AddComponent(t);
+				// A type named twice on one line is two components (e.g. two tweens).
+				Component c = (added.Contains(t) ? null : go.GetComponent(t)) ?? go.AddComponent(t);
+				added.Add(t);
 				Engine.FillFields(c, 0);
 			}
 		}
@@ -196,7 +199,7 @@ namespace Player
 				case "tap": return Tap(arg);
 				case "call": return Call(arg);
 				case "input": return InputText(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
-				case "longpress": return Gesture(arg, go => FingerGestures.LongPress(go));
+				case "longpress": return Gesture(arg, go => FingerGestures.LongPress(go) | UICamera.Tap(go, FingerGestures.LongPressTime), FingerGestures.LongPressTime);
 				case "swipe": return Swipe(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
 				case "drag": return Drag(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
 				case "screen": return Screen();
@@ -239,12 +242,12 @@ namespace Player
 			return "tapped " + path;
 		}
 
-		string Gesture(string name, Func<GameObject, bool> deliver)
+		string Gesture(string name, Func<GameObject, bool> deliver, float seconds = 0)
 		{
 			GameObject go = Find(name);
 			if (go == null) return "no active object named " + name;
 			deliver(go);
-			Frames(1);
+			Frames((int)Math.Ceiling(seconds / Engine.FrameTime) + 1);
 			return "done on " + PathOf(go.transform);
 		}
 
