@@ -28,47 +28,63 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>A chapter's pointer on the map opens its quest list; the story row there plays the story.</summary>
-		static void WatchStoryOfChapter(Run run, string chapter)
+		/// <summary>The chapter's pointer on the map opens its quest list; the story row there plays the story.</summary>
+		static void WatchTheFirstChaptersStory(Run run)
 		{
-			run.Do("tap " + chapter);
-			run.Do("tap " + chapter);
+			run.Do("tap 1");
+			run.Do("tap 1");
 			run.FramesUntilScene("02_StoryBoard", 1000);
+			run.FramesUntilReport("movie/story_1_2.usm");
+			run.Do("call ScenarioManager.SkipButton");
+			for (int i = 0; i < 60 && run.Host.Find("nextLabel") == null; i++) run.Frames(1);
+			run.Do("tap Camera");
 		}
 
 		[Fact]
-		public void AChapterStoryPlaysItsClipsWithTapAndSkipThenTheRewardPopup()
+		public void AChapterStoryPlaysItsClipsWithTapAndSkipThenTheRewardPopupOrWhenSeenBeforeTheMainQuest()
 		{
 			using (Run run = Run.AtMainQuest())
 			{
-				WatchStoryOfChapter(run, "1");
+				WatchTheFirstChaptersStory(run);
 				Assert.Contains("\"story_id\":\"1\"", run.Sent("user_quest_facechat")[0]);
-				run.FramesUntilReport("movie/story_1_2.usm");
-				run.Do("call ScenarioManager.SkipButton");
-				for (int i = 0; i < 60 && run.Host.Find("nextLabel") == null; i++) run.Frames(1);
-				Assert.DoesNotContain(run.Host.Reports, r => r.EndsWith("story_1_3.usm"));
-				run.Do("tap Camera");
 				run.FramesUntilReport("movie/story_1_3.usm", 60);
-
 				for (int i = 0; i < 200 && run.Host.Find("_collisionQuad") == null; i++) run.Frames(1);
 				Assert.Contains("label   \"スタミナ回復薬\"", run.Screen);
 				run.Do("tap _collisionQuad");
 				run.FramesUntilScene("03_MainQuest", 1000);
+
+				// The second time the answer has no popup text: the last clip leads straight back.
+				run.Host.Reports.Clear();
+				WatchTheFirstChaptersStory(run);
+				run.FramesUntilScene("03_MainQuest", 1000);
+				Assert.Contains(run.Host.Reports, r => r.EndsWith("movie/story_1_3.usm"));
+				Assert.DoesNotContain(run.Host.Reports, r => r.EndsWith("/9511"));
 			}
 		}
 
 		[Fact]
-		public void AStoryWhoseAnswerHasNoPopupTextGoesStraightBackToTheMainQuest()
+		public void DungeonStoriesPlayBeforeTheDungeonAtTheBossAndAfterItAndGoOnToTheirScenes()
 		{
-			using (Run run = Run.AtMainQuest())
+			using (Run run = QuestTests.AtDungeon("2", "3"))
 			{
-				WatchStoryOfChapter(run, "2");
+				run.FramesUntilScene("04_BattleStory");
 				run.FramesUntilReport("movie/story_1_2.usm");
-				run.FramesUntilScene("03_MainQuest", 1000);
-				Assert.DoesNotContain(run.Host.Reports, r => r.EndsWith("/9511"));
+				run.FramesUntilScene("03_QuestDungeon");
+				// The boss step (the fifth) and the won battle send the player on as QuestDungeonStepControl and BattleView do.
+				foreach (string[] story in new[] { new[] { "2", "04_Battle" }, new[] { "3", "03_MainQuest" } })
+				{
+					ViewLogic.QuestDungeonView._nowStepBackup = 4;
+					BattleStoryManager._facechatTypeId = int.Parse(story[0]);
+					SceneManager.NextSceneRedirect("04_BattleStory");
+					run.FramesUntilScene("04_BattleStory");
+					run.Host.Reports.Clear();
+					run.FramesUntilReport("movie/story_1_2.usm");
+					run.FramesUntilScene(story[1], 1000);
+				}
+				Assert.True(BattleStoryManager._isPlayStartStory && BattleStoryManager._isPlayBattleStory && BattleStoryManager._isPlayEndStory);
 			}
 		}
-	
+
 		[Fact]
 		public void EachFirstVisitOverlayShowsOnceOnItsScreenAndNotOnTheNextVisit()
 		{
@@ -79,20 +95,38 @@ namespace Game.Tests
 				Assert.NotNull(run.Host.Find("_presentDescriptionPanel"));
 				run.Do("call ViewLogic.TutorialMainQuestViewManager.TurorialStep3");
 				run.Do("call ViewLogic.TutorialMainQuestViewManager.TurorialStep4");
+				EnterQuestTwo(run);
+				Assert.Contains("label   \"瘴気(ミアズマ)について\"", run.Screen);
+				for (int i = 0; i < 6; i++) run.Do("tap QuestDungeonViewManager");
+				Assert.Contains("瘴気は色や大きさでその効果が違います", run.Screen);
+				run.Do("call ViewLogic.TutorialDungeonDescriptionAnimationManager.DescriptionAnimationEnd");
 				foreach (string[] overlay in new[] { new[] { "09_RaidBoss", "Raid" }, new[] { "12_BattleArena", "Arena" } })
 				{
 					run.GoTo(overlay[0]);
 					Assert.NotNull(run.Host.Find("_tutorialPanel"));
 					run.Do("call ViewLogic.Tutorial" + overlay[1] + "ViewManager.NextStep");
 				}
-				foreach (string scene in new[] { "03_MainQuest", "09_RaidBoss", "12_BattleArena" })
+				foreach (string scene in new[] { "09_RaidBoss", "12_BattleArena", "03_MainQuest" })
 				{
 					run.GoTo(scene);
 					run.Frames(30);
 					Assert.Null(run.Host.Find("_itemDescriptionPanel"));
 					Assert.Null(run.Host.Find("_tutorialPanel"));
 				}
+				run.Do("tap 1");
+				EnterQuestTwo(run);
+				Assert.DoesNotContain("瘴気", run.Screen);
 			}
+		}
+
+		/// <summary>From the first chapter's open quest list: its second quest, helper 20002, the deck shown, confirm.</summary>
+		static void EnterQuestTwo(Run run)
+		{
+			run.Do("tap 2");
+			run.Do("tap 20002");
+			run.Do("call MainQuestButtonManager.ConfirmQuestFixPopUp");
+			run.FramesUntilScene("03_QuestDungeon", 3000);
+			run.Frames(30);
 		}
 	}
 }
