@@ -36,6 +36,7 @@ namespace Api
 				}
 			}
 			_success = false;
+			_errorData = null;
 			RaidBossSummonRequest(monster_id);
 		}
 
@@ -55,7 +56,8 @@ namespace Api
 					onResponseRequest: (res) =>
 					{
 						this.RaidBossSummonRequestCallBack(res);
-					});
+					},
+					onErrorResponseRequest: this.OnApiError);
 			request.DoRequest();
 		}
 

@@ -52,27 +52,6 @@ namespace ViewLogic
             yield return null;
         }
 
-        /// <summary>
-        /// アプリ復帰時はスタミナを取り直して、ヘッダー・スタミナ・デッキを更新する（ランクとスコアはそのまま）
-        /// </summary>
-        void OnApplicationPause(bool pauseStatus)
-        {
-            if (pauseStatus == false)
-            {
-                StartCoroutine(BattleStaminaApi());
-            }
-        }
-
-        IEnumerator BattleStaminaApi()
-        {
-            new Api.BattleStaminaApplication();
-            while (!Api.BattleStaminaApplication.isHttpFin())
-            {
-                yield return Api.BattleStaminaApplication.isHttpFin();
-            }
-            SingletonMonoBehaviourFast<BattleArenaView>.Instance.UpdateViewInfo();
-        }
-
         IEnumerator UserBattleArenaLoad()
         {
             _userArenaLocalData = BattleArenaPrefs.Load<UserBattleArena>("user_battle_arena");

@@ -147,7 +147,7 @@ namespace Player
 
 		/// <summary>"Path:Type.field -> Other/Path": the field holds that object (or its component of the field's
 		/// type), as when two fields of a scene name one object; the placeholder it held goes. "Path:Type.field := value": the field holds a
-		/// value set in the scene (a number, a string, an enum member's name).</summary>
+		/// value set in the scene (a number, a string, an enum member's name, an asset's name).</summary>
 		void Link(string line, GameObject prefab)
 		{
 			bool literal = !line.Contains("->");
@@ -276,9 +276,10 @@ namespace Player
 			if (t == null) return "no type " + typeName;
 			Component c = Object.FindObjectOfType(t) as Component;
 			if (c == null) return "no live " + typeName;
-			MethodInfo m = Engine.FindMethod(t, method, parts.Length > 1 ? 1 : 0);
-			if (m == null) return "no method " + method;
-			object[] args = parts.Length > 1 ? new[] { ConvertArg(parts[1], m.GetParameters()[0].ParameterType) } : null;
+			// A button's event may call a method whose further parameters are optional: they keep their defaults.
+			MethodInfo m = Engine.FindMethod(t, method, parts.Length > 1 ? 1 : 0) ?? Engine.FindMethod(t, method, -1);
+			if (m == null || m.GetParameters().Skip(parts.Length > 1 ? 1 : 0).Any(p => !p.IsOptional)) return "no method " + method;
+			object[] args = m.GetParameters().Select((p, i) => i == 0 && parts.Length > 1 ? ConvertArg(parts[1], p.ParameterType) : p.DefaultValue).ToArray();
 			try
 			{
 				object r = m.Invoke(m.IsStatic ? null : c, args);
@@ -292,6 +293,7 @@ namespace Player
 		{
 			if (t.IsEnum) return Enum.Parse(t, s);
 			if (t == typeof(GameObject)) return GameObject.Find(s);
+			if (typeof(Object).IsAssignableFrom(t)) return Engine.NewAsset(t, s);
 			return Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
