@@ -293,7 +293,7 @@ namespace Player
 		{
 			if (t.IsEnum) return Enum.Parse(t, s);
 			if (t == typeof(GameObject)) return GameObject.Find(s);
-			if (typeof(Object).IsAssignableFrom(t)) return Engine.NewAsset(t, s);
+			if (typeof(Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t)) return Engine.NewAsset(t, s);
 			return Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
