@@ -151,8 +151,7 @@ namespace Game.Tests
 				run.Do("swipe _dissExpeditionPopUp Right");
 				Assert.Equal("1", Label(run, "_nowPageNumber"));
 
-				run.Host.Find("_dissExpeditionPopUp/1").SendMessage("OnPress", true);
-				run.Frames(20);
+				run.Do("longpress _dissExpeditionPopUp/1");
 				Assert.Equal("剣士アレン", Label(run, "_CharacterDetail/_unitName"));
 
 				Call(run, "DissExpeditionSortButton");
