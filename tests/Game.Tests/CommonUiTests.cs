@@ -18,7 +18,7 @@ namespace Game.Tests
 				string file = Path.Combine(run.DataFolder, "Library", "Data", "image", "1.png");
 				Directory.CreateDirectory(Path.GetDirectoryName(file));
 				File.WriteAllText(file, "x");
-				Extention.CacheAssetContentsPrefs.CacheAssetContentsSetString("image/1.png", "1");
+				Extention.CacheAssetContentsPrefs.CacheAssetContentsSetString("Data/image/1.png", "1");
 
 				run.Do("tap _cacheDeleteButton");
 				Assert.Contains("label   \"キャッシュ削除\"  NGUI_COMMON_POPUP/Camera/2_PopUp2Choice/Background/TitleLabel", run.Screen);
@@ -34,7 +34,7 @@ namespace Game.Tests
 				Assert.Equal("01_Start", run.Scene);
 				Assert.False(File.Exists(file));
 				Assert.True(Directory.Exists(Path.Combine(run.DataFolder, "Library", "android")));
-				Assert.Null(Extention.CacheAssetContentsPrefs.CacheAssetContentsGetString("image/1.png"));
+				Assert.Null(Extention.CacheAssetContentsPrefs.CacheAssetContentsGetString("Data/image/1.png"));
 			}
 		}
 

@@ -27,8 +27,8 @@ namespace Game.Tests
 			using (Run run = Run.AtMainQuest())
 			{
 				Assert.Single(run.Sent("contents_download"));
-				Assert.True(File.Exists(Path.Combine(run.DataFolder, "Library", "movie", "op_1_1.usm")));
-				Assert.Equal("1", Extention.CacheAssetContentsPrefs.CacheAssetContentsGetString("movie/op_1_1.usm"));
+				Assert.True(File.Exists(Path.Combine(run.DataFolder, "Library", "Data", "movie", "op_1_1.usm")));
+				Assert.Equal("1", Extention.CacheAssetContentsPrefs.CacheAssetContentsGetString("Data/movie/op_1_1.usm"));
 				Assert.Single(run.Sent("user_quest"));
 			}
 		}
@@ -76,16 +76,16 @@ namespace Game.Tests
 			using (Run run = new Run())
 			{
 				run.FramesUntilScene("01_Start");
-				byte[] served = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer", "contents", "image", "1.png"));
+				byte[] served = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer", "contents", "Data", "image", "1.png"));
 				string md5 = BitConverter.ToString(MD5.Create().ComputeHash(served)).Replace("-", "");
 				ContentDownloadEngine.Instance.MultipleDownload(new List<Contents> { Image("1.png", md5), Image("2.png", "0") });
 				WaitFor(run, () => GameObject.Find("NGUI_COMMON_POPUP") != null);
 				Assert.Contains("label   \"リトライしますか？\"", run.Screen);
 				Assert.False(ContentDownloadEngine._isLoadFin);
-				Assert.Equal("1", Extention.CacheAssetContentsPrefs.CacheAssetContentsGetString("image/1.png"));
-				Assert.Equal("", Extention.CacheAssetContentsPrefs.CacheAssetContentsGetString("image/2.png"));
+				Assert.Equal("1", Extention.CacheAssetContentsPrefs.CacheAssetContentsGetString("Data/image/1.png"));
+				Assert.Equal("", Extention.CacheAssetContentsPrefs.CacheAssetContentsGetString("Data/image/2.png"));
 
-				string bad = Path.Combine(run.DataFolder, "Library", "image", "2.png");
+				string bad = Path.Combine(run.DataFolder, "Library", "Data", "image", "2.png");
 				File.Delete(bad);
 				run.Do("tap OKButton");
 				WaitFor(run, () => File.Exists(bad));
@@ -95,7 +95,7 @@ namespace Game.Tests
 
 		static Contents Image(string name, string md5)
 		{
-			return new Contents { file_type_id = "363", release_id = "1", org_name = name, file_name = name, directory = "image/", file_path = "image/" + name, file_hash = md5 };
+			return new Contents { file_type_id = "363", release_id = "1", org_name = name, file_name = name, directory = "Data/image/", file_path = "Data/image/" + name, file_hash = md5 };
 		}
 
 		/// <summary>Runs frames, letting the download threads work between them, until the condition holds.</summary>
