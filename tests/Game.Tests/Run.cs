@@ -16,11 +16,12 @@ namespace Game.Tests
 		readonly TextWriter log;
 
 		/// <param name="tutorialDone">The server remembers that this player finished the tutorial.</param>
-		public Run(bool tutorialDone = false)
+		/// <param name="remembered">More of what the server remembers of this player, e.g. "\"login_bonus\":\"1\"".</param>
+		public Run(bool tutorialDone = false, string remembered = null)
 		{
 			DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(DataFolder);
-			if (tutorialDone) File.WriteAllText(Path.Combine(DataFolder, "server-state.json"), "{\"tutorial\":\"3\"}");
+			if (tutorialDone) File.WriteAllText(Path.Combine(DataFolder, "server-state.json"), "{\"tutorial\":\"3\"" + (remembered == null ? "" : "," + remembered) + "}");
 			log = new StreamWriter(Path.Combine(DataFolder, "log.txt")) { AutoFlush = true };
 			Host = new Host(DataFolder, log);
 		}
