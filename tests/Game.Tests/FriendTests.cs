@@ -149,6 +149,8 @@ namespace Game.Tests
 				run.Do("longpress 20001/_leaderCaracter");
 				Assert.Equal(new[] { "剣士アレン", "1200", "ロングソード", "炎のオーラ" }, new[] { Label(run, "_CharacterDetail/_unitName"), Label(run, "_hpParam"), Label(run, "_weaponName"), Label(run, "_auraName") });
 				Assert.Equal("", Names(run));
+				run.Do("call ViewLogic.CharacterDetail.Close");
+				Assert.Equal("ハルカ ソウタ", Names(run));
 			}
 		}
 
