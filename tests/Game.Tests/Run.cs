@@ -34,9 +34,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>A player whose tutorial is done starts the game from the title and reaches the main quest.</summary>
-		public static Run AtMainQuest()
+		public static Run AtMainQuest(string remembered = null)
 		{
-			Run run = new Run(true);
+			Run run = new Run(true, remembered);
 			run.FramesUntilScene("01_Start");
 			run.Do("tap TouchScreen");
 			run.FramesUntilScene("03_MainQuest", 2000);
