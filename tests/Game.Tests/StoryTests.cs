@@ -106,12 +106,15 @@ namespace Game.Tests
 					Assert.NotNull(run.Host.Find("_tutorialPanel"));
 					run.Do("call ViewLogic.Tutorial" + overlay[1] + "ViewManager.NextStep");
 				}
-				foreach (string scene in new[] { "09_RaidBoss", "12_BattleArena", "03_MainQuest" })
+				run.GoTo("07_DomesticAffairs");
+				run.Frames(30);
+				Assert.NotNull(run.Host.Find("_piggyBankPanel"));
+				for (int step = 2; step <= 6; step++) run.Do("call ViewLogic.TutorialDomesticAffairsViewManager.TurorialStep" + step);
+				foreach (string scene in new[] { "09_RaidBoss", "12_BattleArena", "07_DomesticAffairs", "03_MainQuest" })
 				{
 					run.GoTo(scene);
 					run.Frames(30);
-					Assert.Null(run.Host.Find("_itemDescriptionPanel"));
-					Assert.Null(run.Host.Find("_tutorialPanel"));
+					Assert.Null(run.Host.Find("_itemDescriptionPanel") ?? run.Host.Find("_tutorialPanel") ?? run.Host.Find("_piggyBankPanel"));
 				}
 				run.Do("tap 1");
 				EnterQuestTwo(run);
