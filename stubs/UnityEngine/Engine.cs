@@ -169,16 +169,18 @@ namespace StandIn
 					if (go.transform.parent == null && go.name == parts[0])
 					{
 						if (parts.Length == 1) return go;
-						Transform t = go.transform.Find(parts[1]);
+						Transform t = go.transform.Find(parts[1], false);
 						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 					}
 				return null;
 			}
 			if (name.Contains("/"))
 			{
+				string[] parts = name.Split(new[] { '/' }, 2);
 				foreach (GameObject go in ActiveObjects())
 				{
-					Transform t = go.transform.Find(name);
+					if (go.name != parts[0]) continue;
+					Transform t = go.transform.Find(parts[1], false);
 					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 				}
 				return null;

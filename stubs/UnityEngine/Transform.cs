@@ -72,14 +72,17 @@ namespace UnityEngine
 				throw new UnityException("Transform child out of bounds");
 			return children[index];
 		}
-		public Transform Find(string n)
+		public Transform Find(string n) { return Find(n, true); }
+
+		/// <summary>The child on that path; a placeholder makes the missing ones when asked to.</summary>
+		internal Transform Find(string n, bool make)
 		{
 			Transform t = this;
 			foreach (string part in n.Split('/'))
 			{
 				Transform next = null;
 				foreach (Transform c in t.children) if (c.gameObject.name == part) { next = c; break; }
-				if (next == null && t.gameObject.isPlaceholder) next = Engine.NewPlaceholder(part, t, t.gameObject.placeholderDepth);
+				if (next == null && make && t.gameObject.isPlaceholder) next = Engine.NewPlaceholder(part, t, t.gameObject.placeholderDepth);
 				if (next == null) return null;
 				t = next;
 			}
