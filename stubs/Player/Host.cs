@@ -82,7 +82,7 @@ namespace Player
 			return null;
 		}
 
-		/// <summary>Builds a scene: each line "[-]Path/To/Object [#Tag] = Type, Type ..." of the scene's section
+		/// <summary>Builds a scene: each line "[-]Path/To/Object [#Tag] = Type, Type ..." (a type named twice: two of them) of the scene's section
 		/// (after those of the [*] section, which every scene has) makes the object (inactive with "-") and adds
 		/// its components, whose serialized fields get placeholders; then the "->" and ":=" lines set fields.</summary>
 		void BuildScene(string name)
@@ -119,17 +119,20 @@ namespace Player
 			if (tag != null) go.tag = tag;
 			if (inactive) go.SetActive(false);
 			if (parts.Length < 2) return;
+			List<Type> named = new List<Type>();
 			foreach (string typeName in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
 			{
 				Type t = FindType(typeName);
 				if (t == null) { Engine.Report("scene table: no type " + typeName); continue; }
-				Component c = go.GetComponent(t) ?? go.AddComponent(t);
+				Component c = (named.Contains(t) ? null : go.GetComponent(t)) ?? go.AddComponent(t);
+				named.Add(t);
 				Engine.FillFields(c, 0);
 			}
 		}
 
 		/// <summary>"Path:Type.field -> Other/Path": the field holds that object (or its component of the field's
-		/// type), as when two fields of a scene name one object. "Path:Type.field := value": the field holds a
+		/// type), as when two fields of a scene name one object; a list field holds the objects of "-> A, B, C"; a button's
+		/// onClick gets "-> Other/Path:Type.Method". "Path:Type.field := value": the field holds a
 		/// value set in the scene (a number, a string, an enum member's name).</summary>
 		void Link(string line, GameObject prefab)
 		{
@@ -143,10 +146,27 @@ namespace Player
 			FieldInfo f = c == null ? null : c.GetType().GetField(left.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (f == null) { Engine.Report("scene table: no field " + left); return; }
 			if (literal) { f.SetValue(c, ConvertArg(parts[1].Trim(), f.FieldType)); return; }
-			GameObject target = MakePath(parts[1].Trim(), prefab);
-			if (f.FieldType == typeof(GameObject)) f.SetValue(c, target);
-			else if (f.FieldType == typeof(Transform)) f.SetValue(c, target.transform);
-			else f.SetValue(c, target.GetComponent(f.FieldType) ?? target.AddComponent(f.FieldType));
+			if (f.FieldType == typeof(List<EventDelegate>))
+			{
+				string[] to = parts[1].Trim().Split(new[] { ':' }, 2);
+				int at = to[1].LastIndexOf('.');
+				MonoBehaviour target = (MonoBehaviour)MakePath(to[0], prefab).GetComponent(FindType(to[1].Substring(0, at)));
+				((List<EventDelegate>)f.GetValue(c)).Add(new EventDelegate(target, to[1].Substring(at + 1)));
+			}
+			else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList list = (IList)Activator.CreateInstance(f.FieldType);
+				foreach (string path in parts[1].Split(',')) list.Add(Held(MakePath(path.Trim(), prefab), f.FieldType.GetGenericArguments()[0]));
+				f.SetValue(c, list);
+			}
+			else f.SetValue(c, Held(MakePath(parts[1].Trim(), prefab), f.FieldType));
+		}
+
+		static object Held(GameObject target, Type type)
+		{
+			if (type == typeof(GameObject)) return target;
+			if (type == typeof(Transform)) return target.transform;
+			return target.GetComponent(type) ?? target.AddComponent(type);
 		}
 
 		static GameObject MakePath(string path, GameObject prefab = null)

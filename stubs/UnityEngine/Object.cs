@@ -14,7 +14,12 @@ namespace UnityEngine
 		string _name;
 		internal bool destroyed;
 
-		public string name { get { return _name; } set { _name = value; } }
+		/// <summary>A component's name is its object's name, as in Unity.</summary>
+		public string name
+		{
+			get { Component c = this as Component; return c != null && c._gameObject != null ? c._gameObject.name : _name; }
+			set { Component c = this as Component; if (c != null && c._gameObject != null) c._gameObject.name = value; else _name = value; }
+		}
 		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID() { return id; }
