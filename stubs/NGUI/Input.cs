@@ -17,11 +17,11 @@ public class UICamera : MonoBehaviour
 	static MonoBehaviour touches;
 
 	/// <summary>
-	/// Host: a finger touches the object and lifts from it TapTime later. As NGUI does, the object gets
+	/// Host: a finger touches the object and lifts from it TapTime (or the seconds given, a held press) later. As NGUI does, the object gets
 	/// OnPress(true) now, then OnPress(false) and OnClick when the finger lifts (while it is still active).
 	/// An object whose colliders are all disabled cannot be touched. Returns whether the touch reached it.
 	/// </summary>
-	public static bool Tap(GameObject target)
+	public static bool Tap(GameObject target, float seconds = TapTime)
 	{
 		if (target == null || !target.activeInHierarchy || !Touchable(target)) return false;
 		if (touches == null)
@@ -31,13 +31,13 @@ public class UICamera : MonoBehaviour
 			touches = go.AddComponent<Touches>();
 		}
 		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		touches.StartCoroutine(Release(target));
+		touches.StartCoroutine(Release(target, seconds));
 		return true;
 	}
 
-	static IEnumerator Release(GameObject target)
+	static IEnumerator Release(GameObject target, float seconds)
 	{
-		yield return new WaitForSeconds(TapTime);
+		yield return new WaitForSeconds(seconds);
 		if (target == null || !target.activeInHierarchy) yield break;
 		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		if (target.activeInHierarchy) target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

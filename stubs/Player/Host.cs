@@ -133,7 +133,7 @@ namespace Player
 		/// <summary>"Path:Type.field -> Other/Path": the field holds that object (or its component of the field's
 		/// type), as when two fields of a scene name one object; a list field holds the objects of "-> A, B, C"; a button's
 		/// onClick gets "-> Other/Path:Type.Method". "Path:Type.field := value": the field holds a
-		/// value set in the scene (a number, a string, an enum member's name).</summary>
+		/// value set in the scene (a number, a string, an enum member's name, or null: a field the scene leaves empty).</summary>
 		void Link(string line, GameObject prefab)
 		{
 			bool literal = !line.Contains("->");
@@ -198,7 +198,7 @@ namespace Player
 				case "tap": return Tap(arg);
 				case "call": return Call(arg);
 				case "input": return InputText(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
-				case "longpress": return Gesture(arg, go => FingerGestures.LongPress(go));
+				case "longpress": return LongPress(arg);
 				case "swipe": return Swipe(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
 				case "drag": return Drag(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
 				case "screen": return Screen();
@@ -239,6 +239,20 @@ namespace Player
 			UICamera.Tap(go);
 			Frames((int)Math.Ceiling(UICamera.TapTime / Engine.FrameTime) + 1);
 			return "tapped " + path;
+		}
+
+		/// <summary>A finger held on the object: NGUI's press, held for FingerGestures' long-press time, and its
+		/// long press; runs the frames until the finger lifts.</summary>
+		string LongPress(string name)
+		{
+			GameObject go = Find(name);
+			if (go == null) return "no active object named " + name;
+			string path = PathOf(go.transform);
+			UICamera.Tap(go, FingerGestures.LongPressTime);
+			Frames((int)Math.Ceiling(FingerGestures.LongPressTime / Engine.FrameTime));
+			FingerGestures.LongPress(go);
+			Frames(2);
+			return "long-pressed " + path;
 		}
 
 		string Gesture(string name, Func<GameObject, bool> deliver)
@@ -289,6 +303,7 @@ namespace Player
 
 		static object ConvertArg(string s, Type t)
 		{
+			if (s == "null" && !t.IsValueType) return null;
 			if (t.IsEnum) return Enum.Parse(t, s);
 			if (t == typeof(GameObject)) return GameObject.Find(s);
 			return Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
