@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Player;
 using Xunit;
 
@@ -17,10 +18,24 @@ namespace Game.Tests
 		/// <param name="tutorialDone">The server remembers that this player finished the tutorial.</param>
 		public Run(bool tutorialDone = false)
 		{
+			NewProcess();
 			DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(DataFolder);
 			if (tutorialDone) File.WriteAllText(Path.Combine(DataFolder, "server-state.json"), "{\"tutorial\":\"3\"}");
 			Host = new Host(DataFolder, new StreamWriter(Path.Combine(DataFolder, "log.txt")) { AutoFlush = true });
+		}
+
+		/// <summary>Each run is a new start of the app: the game's static fields (kept between runs in this test
+		/// process) go back to their defaults and their initializers run again.</summary>
+		static void NewProcess()
+		{
+			const BindingFlags Static = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			Type[] types = Array.FindAll(typeof(LoadingManager).Assembly.GetTypes(), t => !t.ContainsGenericParameters);
+			foreach (Type t in types)
+				foreach (FieldInfo f in t.GetFields(Static))
+					if (!f.IsLiteral) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			foreach (Type t in types)
+				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
 		}
 
 		/// <summary>A player whose tutorial is done starts the game from the title and reaches the main quest.</summary>
