@@ -166,13 +166,13 @@ namespace ViewLogic
     }
 
     /// <summary>
-    /// おすすめ編成の絞込みで使う属性（attribute_id）
+    /// おすすめ編成の絞込みで使う属性（attribute_id: BATTLE_UNIT_ATTRIBUTE の FIRE, WATER, WIND。絞込みビット 0x01, 0x02, 0x04）
     /// </summary>
     public enum ParameterAttribute
     {
-        RED = 1,
-        GREEN = 2,
-        YELLOW = 3,
+        RED = 2,
+        GREEN = 3,
+        YELLOW = 4,
     }
 
     /// <summary>
