@@ -1702,32 +1702,32 @@ namespace ViewLogic
                 switch (UserStatusSortManager._unitSortSelected)
                 {
                     // Lv
-                    case (int)UserStatusSortManager.UNIT_SORT_TYPE.LV:
+                    case (int)ParameterUnitSortType.LV:
                         setLabelObj.GetComponent<UILabel>().text = "Lv:" + uList.unit_lv;
                         break;
 
                     // 攻撃
-                    case (int)UserStatusSortManager.UNIT_SORT_TYPE.ATK:
+                    case (int)ParameterUnitSortType.ATTACK:
                         setLabelObj.GetComponent<UILabel>().text = "攻撃:" + uList.unit_atk;
                         break;
 
                     // 速度
-                    case (int)UserStatusSortManager.UNIT_SORT_TYPE.AGI:
+                    case (int)ParameterUnitSortType.AGIRITY:
                         setLabelObj.GetComponent<UILabel>().text = "速度:" + uList.unit_agi;
                         break;
 
                     // SP
-                    case (int)UserStatusSortManager.UNIT_SORT_TYPE.SP:
+                    case (int)ParameterUnitSortType.SP:
                         setLabelObj.GetComponent<UILabel>().text = "SP:" + uList.unit_sp;
                         break;
 
                     // HP
-                    case (int)UserStatusSortManager.UNIT_SORT_TYPE.HP:
+                    case (int)ParameterUnitSortType.HP:
                         setLabelObj.GetComponent<UILabel>().text = "HP:" + uList.unit_hp;
                         break;
 
                     // 防御
-                    case (int)UserStatusSortManager.UNIT_SORT_TYPE.DEF:
+                    case (int)ParameterUnitSortType.DEFENCE:
                         setLabelObj.GetComponent<UILabel>().text = "防御:" + uList.unit_def;
                         break;
 

@@ -234,6 +234,37 @@ namespace ViewLogic
         // 武器一覧がソート済みか（アイコンにソートした値を出す）
         public static bool isSortWeapon;
 
+        // ユニット一覧がソート済みか（アイコンにソートした値を出す）
+        public static bool isSortUnit;
+
+        /// <summary>
+        /// ユニット一覧を選んだソート方法と並び順で並べ替える（並び順0は昇順、それ以外は降順。同じ値はunit_id順）
+        /// </summary>
+        public void SortUnitList()
+        {
+            System.Func<Api.UnitInfoEntity.UnitInfo, long> key = a => UnitSortKey(a, _unitSortState);
+            var list = UserStatusViewManager.UserStatusLocalData.unit_list;
+            var sorted = _unitSortOrder == ParameterSortOrder.ASCENDING ? list.OrderBy(key) : list.OrderByDescending(key);
+            UserStatusViewManager.UserStatusLocalData.unit_list = sorted.ThenBy(a => int.Parse(a.unit_id)).ToList();
+        }
+
+        private static long UnitSortKey(Api.UnitInfoEntity.UnitInfo a, ParameterUnitSortType state)
+        {
+            switch (state)
+            {
+                case ParameterUnitSortType.RARITY: return int.Parse(a.unit_rarity);
+                case ParameterUnitSortType.ATTACK: return int.Parse(a.unit_atk);
+                case ParameterUnitSortType.GET_DATE: return System.DateTime.Parse(a.regist_date).Ticks;
+                case ParameterUnitSortType.AGIRITY: return int.Parse(a.unit_agi);
+                case ParameterUnitSortType.DEFENCE: return int.Parse(a.unit_def);
+                case ParameterUnitSortType.SP: return int.Parse(a.unit_sp);
+                case ParameterUnitSortType.HP: return int.Parse(a.unit_hp);
+                case ParameterUnitSortType.ATTRIBUTE: return int.Parse(a.attribute_id);
+                case ParameterUnitSortType.STYLE: return int.Parse(a.unit_style_type_id);
+                default: return int.Parse(a.unit_lv);
+            }
+        }
+
         /// <summary>
         /// 武器一覧を選んだソート方法と並び順で並べ替える
         /// </summary>
