@@ -14,8 +14,8 @@ namespace CriMana
 		public enum Status { Stop, Dechead, WaitPrep, Prep, Ready, Playing, PlayEnd, Error, StopProcessing }
 		public enum SetMode { New, Append }
 
-		/// <summary>How long every movie file plays, in seconds at speed 1.</summary>
-		public const float MovieLength = 3f;
+		/// <summary>How long every movie file plays, in seconds at speed 1 (a test may lengthen the movies it waits on).</summary>
+		public static float MovieLength = 3f;
 		const int FrameRate = 30;
 
 		public class MovieInfo
