@@ -187,6 +187,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASkillLevelUpTheServerRefusesShowsItsMessage()
+		{
+			using (Run run = AtStrengthening())
+			{
+				Select(run, "_unitScrolList/4");
+				run.Do(Manager + "UnitSkillLvUpConfirmOpen");
+				run.Do(Manager + "UnitSkillLvUpFixMaterial");
+				run.Frames(30);
+				Assert.Equal("スキルレベルが最大です", Text(run, "1_PopUp1Choice/Background/Label"));
+				Assert.DoesNotContain(run.Host.Reports, r => r.EndsWith("movie/CommonLevelUp.usm"));
+				Assert.False(run.Host.Find("UI Root/Camera").GetComponent<UICamera>().enabled);
+				run.Do(Manager + "IsUnitSkillLvUpHttpPopupOk");
+				Assert.True(run.Host.Find("UI Root/Camera").GetComponent<UICamera>().enabled);
+				Assert.Equal("52000", Text(run, "Header/_gold"));
+			}
+		}
+
+		[Fact]
 		public void AWeaponIsStrengthenedToAChosenLevelAndAwakened()
 		{
 			using (Run run = AtStrengthening())
