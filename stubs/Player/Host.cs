@@ -30,6 +30,7 @@ namespace Player
 		public Host(string dataFolder, TextWriter log = null)
 		{
 			Engine.Reset();
+			NewProgram(typeof(LoadingManager).Assembly);
 			Engine.DataFolder = Path.GetFullPath(dataFolder);
 			Directory.CreateDirectory(Engine.DataFolder);
 			Engine.Log = log ?? TextWriter.Null;
@@ -44,6 +45,19 @@ namespace Player
 			Engine.PrefabBuilder = BuildPrefab;
 			Engine.LoadScene(FirstScene);
 			Engine.Step();
+		}
+
+		/// <summary>A run is a new start of the program: the game's static fields take their initial values again
+		/// (each class's static initializer runs again), as in a new process.</summary>
+		static void NewProgram(Assembly game)
+		{
+			foreach (Type t in game.GetTypes())
+			{
+				if (t.ContainsGenericParameters) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+			}
 		}
 
 		void PointSettingsAtServer()
@@ -82,7 +96,7 @@ namespace Player
 			return null;
 		}
 
-		/// <summary>Builds a scene: each line "[-]Path/To/Object [#Tag] = Type, Type ..." (a type named twice: two of them) of the scene's section
+		/// <summary>Builds a scene: each line "[-]Path/To/Object [#Tag] = Type, Type ..." of the scene's section
 		/// (after those of the [*] section, which every scene has) makes the object (inactive with "-") and adds
 		/// its components, whose serialized fields get placeholders; then the "->" and ":=" lines set fields.</summary>
 		void BuildScene(string name)
@@ -119,20 +133,21 @@ namespace Player
 			if (tag != null) go.tag = tag;
 			if (inactive) go.SetActive(false);
 			if (parts.Length < 2) return;
-			List<Type> named = new List<Type>();
+			List<Type> added = new List<Type>();
 			foreach (string typeName in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
 			{
 				Type t = FindType(typeName);
 				if (t == null) { Engine.Report("scene table: no type " + typeName); continue; }
-				Component c = (named.Contains(t) ? null : go.GetComponent(t)) ?? go.AddComponent(t);
-				named.Add(t);
+				// A type named twice on one line is two components (e.g. two tweens).
+				Component c = (added.Contains(t) ? null : go.GetComponent(t)) ?? go.AddComponent(t);
+				added.Add(t);
 				Engine.FillFields(c, 0);
 			}
 		}
 
 		/// <summary>"Path:Type.field -> Other/Path": the field holds that object (or its component of the field's
-		/// type), as when two fields of a scene name one object; a list field holds the objects of "-> A, B, C"; a button's
-		/// onClick gets "-> Other/Path:Type.Method". "Path:Type.field := value": the field holds a
+		/// type), as when two fields of a scene name one object; the placeholder it held goes. A list field holds the objects
+		/// of "-> A, B, C"; a button's onClick gets "-> Other/Path:Type.Method". "Path:Type.field := value": the field holds a
 		/// value set in the scene (a number, a string, an enum member's name, or null: a field the scene leaves empty).</summary>
 		void Link(string line, GameObject prefab)
 		{
@@ -150,16 +165,23 @@ namespace Player
 			{
 				string[] to = parts[1].Trim().Split(new[] { ':' }, 2);
 				int at = to[1].LastIndexOf('.');
-				MonoBehaviour target = (MonoBehaviour)MakePath(to[0], prefab).GetComponent(FindType(to[1].Substring(0, at)));
-				((List<EventDelegate>)f.GetValue(c)).Add(new EventDelegate(target, to[1].Substring(at + 1)));
+				MonoBehaviour handler = (MonoBehaviour)MakePath(to[0], prefab).GetComponent(FindType(to[1].Substring(0, at)));
+				((List<EventDelegate>)f.GetValue(c)).Add(new EventDelegate(handler, to[1].Substring(at + 1)));
+				return;
 			}
-			else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+			if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList list = (IList)Activator.CreateInstance(f.FieldType);
 				foreach (string path in parts[1].Split(',')) list.Add(Held(MakePath(path.Trim(), prefab), f.FieldType.GetGenericArguments()[0]));
 				f.SetValue(c, list);
+				return;
 			}
-			else f.SetValue(c, Held(MakePath(parts[1].Trim(), prefab), f.FieldType));
+			GameObject target = MakePath(parts[1].Trim(), prefab);
+			Component old = f.GetValue(c) as Component;
+			GameObject placeholder = f.GetValue(c) as GameObject ?? (old == null ? null : old.gameObject);
+			if (placeholder != null && placeholder != target && placeholder.name == f.Name && placeholder.transform.parent == owner.transform)
+				Object.DestroyImmediate(placeholder);
+			f.SetValue(c, Held(target, f.FieldType));
 		}
 
 		static object Held(GameObject target, Type type)
@@ -198,7 +220,7 @@ namespace Player
 				case "tap": return Tap(arg);
 				case "call": return Call(arg);
 				case "input": return InputText(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
-				case "longpress": return LongPress(arg);
+				case "longpress": return Gesture(arg, go => FingerGestures.LongPress(go) | UICamera.Tap(go, FingerGestures.LongPressTime), FingerGestures.LongPressTime);
 				case "swipe": return Swipe(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
 				case "drag": return Drag(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
 				case "screen": return Screen();
@@ -241,26 +263,12 @@ namespace Player
 			return "tapped " + path;
 		}
 
-		/// <summary>A finger held on the object: NGUI's press, held for FingerGestures' long-press time, and its
-		/// long press; runs the frames until the finger lifts.</summary>
-		string LongPress(string name)
-		{
-			GameObject go = Find(name);
-			if (go == null) return "no active object named " + name;
-			string path = PathOf(go.transform);
-			UICamera.Tap(go, FingerGestures.LongPressTime);
-			Frames((int)Math.Ceiling(FingerGestures.LongPressTime / Engine.FrameTime));
-			FingerGestures.LongPress(go);
-			Frames(2);
-			return "long-pressed " + path;
-		}
-
-		string Gesture(string name, Func<GameObject, bool> deliver)
+		string Gesture(string name, Func<GameObject, bool> deliver, float seconds = 0)
 		{
 			GameObject go = Find(name);
 			if (go == null) return "no active object named " + name;
 			deliver(go);
-			Frames(1);
+			Frames((int)Math.Ceiling(seconds / Engine.FrameTime) + 1);
 			return "done on " + PathOf(go.transform);
 		}
 
@@ -310,12 +318,14 @@ namespace Player
 		}
 
 		/// <summary>Text typed into a UIInput and submitted; on an object with only a label (the label an input
-		/// writes to), the label takes the text.</summary>
+		/// writes to), the label takes the text; on a slider, the value it is moved to.</summary>
 		string InputText(string name, string text)
 		{
 			GameObject go = Find(name);
 			if (go == null) return "no active object named " + name;
-			if (!UIInput.TypeAndSubmit(go, text))
+			UISlider slider = go.GetComponent("UISlider") as UISlider;
+			if (slider != null) slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+			else if (!UIInput.TypeAndSubmit(go, text))
 			{
 				UILabel label = go.GetComponent<UILabel>();
 				if (label == null) return name + " has no UIInput or UILabel";

@@ -14,7 +14,7 @@ namespace UnityEngine
 		string _name;
 		internal bool destroyed;
 
-		/// <summary>A component's name is its object's name, as in Unity.</summary>
+		// A component's name is its object's, as in Unity.
 		public string name
 		{
 			get { Component c = this as Component; return c != null && c._gameObject != null ? c._gameObject.name : _name; }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using Player;
 using Xunit;
 
@@ -12,36 +11,32 @@ namespace Game.Tests
 	/// stand-in in-process, on a new install's empty data folder.</summary>
 	public sealed class Run : IDisposable
 	{
-		public readonly Host Host;
+		public Host Host { get; private set; }
 		public readonly string DataFolder;
+		readonly TextWriter log;
 
 		/// <param name="tutorialDone">The server remembers that this player finished the tutorial.</param>
-		public Run(bool tutorialDone = false)
+		/// <param name="remembered">More of what the server remembers of this player, e.g. "\"login_bonus\":\"1\"".</param>
+		public Run(bool tutorialDone = false, string remembered = null)
 		{
-			NewProcess();
 			DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(DataFolder);
-			if (tutorialDone) File.WriteAllText(Path.Combine(DataFolder, "server-state.json"), "{\"tutorial\":\"3\"}");
-			Host = new Host(DataFolder, new StreamWriter(Path.Combine(DataFolder, "log.txt")) { AutoFlush = true });
+			if (tutorialDone) File.WriteAllText(Path.Combine(DataFolder, "server-state.json"), "{\"tutorial\":\"3\"" + (remembered == null ? "" : "," + remembered) + "}");
+			log = new StreamWriter(Path.Combine(DataFolder, "log.txt")) { AutoFlush = true };
+			Host = new Host(DataFolder, log);
 		}
 
-		/// <summary>Each run is a new start of the app: the game's static fields (kept between runs in this test
-		/// process) go back to their defaults and their initializers run again.</summary>
-		static void NewProcess()
+		/// <summary>Ends this start of the program and starts it again on the same device's data (a second start).</summary>
+		public void Restart()
 		{
-			const BindingFlags Static = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-			Type[] types = Array.FindAll(typeof(LoadingManager).Assembly.GetTypes(), t => !t.ContainsGenericParameters);
-			foreach (Type t in types)
-				foreach (FieldInfo f in t.GetFields(Static))
-					if (!f.IsLiteral) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			foreach (Type t in types)
-				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+			Host.Dispose();
+			Host = new Host(DataFolder, log);
 		}
 
 		/// <summary>A player whose tutorial is done starts the game from the title and reaches the main quest.</summary>
-		public static Run AtMainQuest()
+		public static Run AtMainQuest(string remembered = null)
 		{
-			Run run = new Run(true);
+			Run run = new Run(true, remembered);
 			run.FramesUntilScene("01_Start");
 			run.Do("tap TouchScreen");
 			run.FramesUntilScene("03_MainQuest", 2000);

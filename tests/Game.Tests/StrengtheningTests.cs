@@ -243,7 +243,7 @@ namespace Game.Tests
 				foreach (string unit in new[] { "2", "3" })
 				{
 					exp.Add(new Api.QuestDungeonEndEntity.ExpInfo { unit_id = unit, image_id = unit, awake_flag = "1" });
-					Api.QuestDungeonEndApplication._localData.contents_list.Add(new Api.ContentsEntity.Contents { file_type_id = "372", org_name = unit + ".png", directory = "image/", file_name = unit + ".png" });
+					Api.QuestDungeonEndApplication._localData.contents_list.Add(new Api.ContentsEntity.Contents { file_type_id = "372", org_name = unit + ".png", directory = "Data/image/", file_name = unit + ".png" });
 				}
 				float length = CriMana.Player.MovieLength;
 				CriMana.Player.MovieLength = 4f; // the clash movie runs past 3.5 s, where the rarity movie starts
