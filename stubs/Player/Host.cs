@@ -146,8 +146,10 @@ namespace Player
 		}
 
 		/// <summary>"Path:Type.field -> Other/Path": the field holds that object (or its component of the field's
-		/// type), as when two fields of a scene name one object; the placeholder it held goes. "Path:Type.field := value": the field holds a
-		/// value set in the scene (a number, a string, an enum member's name, an asset's name).</summary>
+		/// type), as when two fields of a scene name one object; the placeholder it held goes. A list field holds the objects
+		/// of "-> A, B, C"; a button's onClick gets "-> Other/Path:Type.Method". "Path:Type.field := value": the field holds a
+		/// value set in the scene (a number, a string, an enum member's name, an asset's name, or null: a field the scene
+		/// leaves empty).</summary>
 		void Link(string line, GameObject prefab)
 		{
 			bool literal = !line.Contains("->");
@@ -160,14 +162,34 @@ namespace Player
 			FieldInfo f = c == null ? null : c.GetType().GetField(left.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (f == null) { Engine.Report("scene table: no field " + left); return; }
 			if (literal) { f.SetValue(c, ConvertArg(parts[1].Trim(), f.FieldType)); return; }
+			if (f.FieldType == typeof(List<EventDelegate>))
+			{
+				string[] to = parts[1].Trim().Split(new[] { ':' }, 2);
+				int at = to[1].LastIndexOf('.');
+				MonoBehaviour handler = (MonoBehaviour)MakePath(to[0], prefab).GetComponent(FindType(to[1].Substring(0, at)));
+				((List<EventDelegate>)f.GetValue(c)).Add(new EventDelegate(handler, to[1].Substring(at + 1)));
+				return;
+			}
+			if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList list = (IList)Activator.CreateInstance(f.FieldType);
+				foreach (string path in parts[1].Split(',')) list.Add(Held(MakePath(path.Trim(), prefab), f.FieldType.GetGenericArguments()[0]));
+				f.SetValue(c, list);
+				return;
+			}
 			GameObject target = MakePath(parts[1].Trim(), prefab);
 			Component old = f.GetValue(c) as Component;
 			GameObject placeholder = f.GetValue(c) as GameObject ?? (old == null ? null : old.gameObject);
 			if (placeholder != null && placeholder != target && placeholder.name == f.Name && placeholder.transform.parent == owner.transform)
 				Object.DestroyImmediate(placeholder);
-			if (f.FieldType == typeof(GameObject)) f.SetValue(c, target);
-			else if (f.FieldType == typeof(Transform)) f.SetValue(c, target.transform);
-			else f.SetValue(c, target.GetComponent(f.FieldType) ?? target.AddComponent(f.FieldType));
+			f.SetValue(c, Held(target, f.FieldType));
+		}
+
+		static object Held(GameObject target, Type type)
+		{
+			if (type == typeof(GameObject)) return target;
+			if (type == typeof(Transform)) return target.transform;
+			return target.GetComponent(type) ?? target.AddComponent(type);
 		}
 
 		static GameObject MakePath(string path, GameObject prefab = null)
@@ -291,6 +313,7 @@ namespace Player
 
 		static object ConvertArg(string s, Type t)
 		{
+			if (s == "null" && !t.IsValueType) return null;
 			if (t.IsEnum) return Enum.Parse(t, s);
 			if (t == typeof(GameObject)) return GameObject.Find(s);
 			if (typeof(Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t)) return Engine.NewAsset(t, s);
