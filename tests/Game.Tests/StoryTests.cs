@@ -100,7 +100,7 @@ namespace Game.Tests
 				for (int i = 0; i < 6; i++) run.Do("tap QuestDungeonViewManager");
 				Assert.Contains("瘴気は色や大きさでその効果が違います", run.Screen);
 				run.Do("call ViewLogic.TutorialDungeonDescriptionAnimationManager.DescriptionAnimationEnd");
-				foreach (string[] overlay in new[] { new[] { "09_RaidBoss", "Raid" }, new[] { "12_BattleArena", "Arena" } })
+				foreach (string[] overlay in new[] { new[] { "09_RaidBoss", "Raid" }, new[] { "12_BattleArena", "Arena" }, new[] { "05_UserStatus", "UserStatus" }, new[] { "08_Strengthening", "Strengthening" } })
 				{
 					run.GoTo(overlay[0]);
 					Assert.NotNull(run.Host.Find("_tutorialPanel"));
@@ -110,7 +110,7 @@ namespace Game.Tests
 				run.Frames(30);
 				Assert.NotNull(run.Host.Find("_piggyBankPanel"));
 				for (int step = 2; step <= 6; step++) run.Do("call ViewLogic.TutorialDomesticAffairsViewManager.TurorialStep" + step);
-				foreach (string scene in new[] { "09_RaidBoss", "12_BattleArena", "07_DomesticAffairs", "03_MainQuest" })
+				foreach (string scene in new[] { "09_RaidBoss", "12_BattleArena", "05_UserStatus", "08_Strengthening", "07_DomesticAffairs", "03_MainQuest" })
 				{
 					run.GoTo(scene);
 					run.Frames(30);
