@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of the scene managers and views that are one per scene. The instance is the live component of
-/// type T in the scene, found on the first ask and kept until it is destroyed.
+/// Base of the scene managers and views that are one per scene. The instance is the component of type T
+/// that woke first in the scene (so it is found while its object is inactive), else the live one found on
+/// the first ask, kept until it is destroyed.
 /// </summary>
 public class SingletonMonoBehaviourFast<T> : MonoBehaviour where T : SingletonMonoBehaviourFast<T>
 {
@@ -23,5 +24,13 @@ public class SingletonMonoBehaviourFast<T> : MonoBehaviour where T : SingletonMo
 	public static T instance
 	{
 		get { return Instance; }
+	}
+
+	protected virtual void Awake()
+	{
+		if (_instance == null)
+		{
+			_instance = (T)this;
+		}
 	}
 }

@@ -104,7 +104,7 @@ namespace Player
 			List<string> lines, common;
 			if (!scenes.TryGetValue(name, out lines)) { Engine.Report("scene " + name + " is not in the scene table"); return; }
 			if (scenes.TryGetValue("*", out common)) lines = common.Concat(lines).ToList();
-			foreach (string line in lines.Where(l => !IsLink(l))) BuildLine(line, null);
+			foreach (string line in lines.Where(l => !IsLink(l))) BuildLine(line, null, lines);
 			foreach (string line in lines.Where(IsLink)) Link(line, null);
 		}
 
@@ -116,12 +116,14 @@ namespace Player
 		{
 			List<string> lines;
 			if (!path.Contains("/") || !scenes.TryGetValue(path, out lines)) return false;
-			foreach (string line in lines.Where(l => !IsLink(l))) BuildLine(line, root);
+			foreach (string line in lines.Where(l => !IsLink(l))) BuildLine(line, root, lines);
 			foreach (string line in lines.Where(IsLink)) Link(line, root);
 			return true;
 		}
 
-		void BuildLine(string line, GameObject prefab)
+		/// <summary>A field that a link line of the section sets gets no placeholder; ":= []" and ":= null" say the
+		/// scene leaves it empty (a list or object the code fills at run time).</summary>
+		void BuildLine(string line, GameObject prefab, List<string> section)
 		{
 			string[] parts = line.Split(new[] { '=' }, 2);
 			string left = parts[0].Trim(), tag = null;
@@ -138,7 +140,9 @@ namespace Player
 				Type t = FindType(typeName);
 				if (t == null) { Engine.Report("scene table: no type " + typeName); continue; }
 				Component c = go.GetComponent(t) ?? go.AddComponent(t);
-				Engine.FillFields(c, 0);
+				string owner = left + ":" + typeName + ".";
+				Engine.FillFields(c, 0, new HashSet<string>(section.Where(l => IsLink(l) && l.StartsWith(owner))
+					.Select(l => l.Substring(owner.Length).Split(new[] { ' ', '-', ':' }, 2)[0])));
 			}
 		}
 
@@ -156,6 +160,7 @@ namespace Player
 			Component c = t == null ? null : owner.GetComponent(t);
 			FieldInfo f = c == null ? null : c.GetType().GetField(left.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (f == null) { Engine.Report("scene table: no field " + left); return; }
+			if (literal && (parts[1].Trim() == "[]" || parts[1].Trim() == "null")) return;
 			if (literal) { f.SetValue(c, ConvertArg(parts[1].Trim(), f.FieldType)); return; }
 			GameObject target = MakePath(parts[1].Trim(), prefab);
 			Component old = f.GetValue(c) as Component;

@@ -93,7 +93,7 @@ namespace StandIn
 			c.Attach(go);
 			go.components.Add(c);
 			if (c is Behaviour) behaviours.Add((Behaviour)c);
-			InitSerialized(c);
+			InitSerialized(c, go.isPlaceholder || awakeQueue != null || go.transform.root.gameObject.isAsset);
 			if (go.isPlaceholder) FillFields(c, go.placeholderDepth + 1);
 			if (go.activeInHierarchy) Wake(c);
 			return c;
@@ -470,9 +470,10 @@ namespace StandIn
 			return go.transform;
 		}
 
-		/// <summary>As Unity's serializer does for a new component: null serialized strings, lists, arrays and
-		/// plain serializable objects of the game's fields become empty ones.</summary>
-		static void InitSerialized(Component c)
+		/// <summary>As Unity's serializer does for a new component: null serialized strings, lists, arrays and, for
+		/// one a scene or prefab holds (not one the code adds at run time), plain serializable objects of the game's
+		/// fields become empty ones.</summary>
+		static void InitSerialized(Component c, bool deserialized)
 		{
 			foreach (FieldInfo f in Fields(c.GetType(), typeof(MonoBehaviour)))
 			{
@@ -481,13 +482,14 @@ namespace StandIn
 				if (t == typeof(string)) f.SetValue(c, "");
 				else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
-				else if (t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom(t))
+				else if (deserialized && t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom(t))
 					f.SetValue(c, Activator.CreateInstance(t));
 			}
 		}
 
-		/// <summary>Gives each null serialized field of an engine-object type a placeholder named after it.</summary>
-		public static void FillFields(Component c, int depth)
+		/// <summary>Gives each null serialized field of an engine-object type a placeholder named after it, but
+		/// those named in set (fields the scene itself sets, or leaves empty).</summary>
+		public static void FillFields(Component c, int depth, ICollection<string> set = null)
 		{
 			if (depth > PlaceholderMaxDepth) return;
 			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
@@ -496,6 +498,7 @@ namespace StandIn
 				{
 					if (f.IsInitOnly || f.IsLiteral) continue;
 					if (!(f.IsPublic && !f.IsNotSerialized) && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (set != null && set.Contains(f.Name)) continue;
 					object now = f.GetValue(c);
 					if (now != null && !(now is ICollection && ((ICollection)now).Count == 0)) continue;
 					object v = PlaceholderFor(f.FieldType, f.Name, c.transform, depth);
