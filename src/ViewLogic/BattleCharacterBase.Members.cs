@@ -594,6 +594,9 @@ namespace ViewLogic
 				_HeroStateMotionList.Add(motion);
 				_criManaMovieMaterialHeroStateList.Add(player);
 			}
+			// ダメージの枠は空（キャラと同じく3枠で状態番号に揃える）
+			_HeroStateMotionList.Add(null);
+			_criManaMovieMaterialHeroStateList.Add(null);
 		}
 
 		/// <summary>
