@@ -20,8 +20,9 @@ public class UICamera : MonoBehaviour
 	/// Host: a finger touches the object and lifts from it TapTime later. As NGUI does, the object gets
 	/// OnPress(true) now, then OnPress(false) and OnClick when the finger lifts (while it is still active).
 	/// An object whose colliders are all disabled cannot be touched. Returns whether the touch reached it.
+	/// A long press holds the finger down for hold seconds.
 	/// </summary>
-	public static bool Tap(GameObject target)
+	public static bool Tap(GameObject target, float hold = TapTime)
 	{
 		if (target == null || !target.activeInHierarchy || !Touchable(target)) return false;
 		if (touches == null)
@@ -31,13 +32,13 @@ public class UICamera : MonoBehaviour
 			touches = go.AddComponent<Touches>();
 		}
 		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		touches.StartCoroutine(Release(target));
+		touches.StartCoroutine(Release(target, hold));
 		return true;
 	}
 
-	static IEnumerator Release(GameObject target)
+	static IEnumerator Release(GameObject target, float hold)
 	{
-		yield return new WaitForSeconds(TapTime);
+		yield return new WaitForSeconds(hold);
 		if (target == null || !target.activeInHierarchy) yield break;
 		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		if (target.activeInHierarchy) target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
@@ -47,8 +48,9 @@ public class UICamera : MonoBehaviour
 
 	static bool Touchable(GameObject go)
 	{
-		Collider[] c = go.GetComponents<Collider>();
-		Collider2D[] c2 = go.GetComponents<Collider2D>();
+		// The object's own colliders (asking a placeholder for them would add new ones).
+		Collider[] c = go.GetComponents(typeof(Collider)).Cast<Collider>().ToArray();
+		Collider2D[] c2 = go.GetComponents(typeof(Collider2D)).Cast<Collider2D>().ToArray();
 		return c.Length + c2.Length == 0 || c.Any(x => x.enabled) || c2.Any(x => x.enabled);
 	}
 }

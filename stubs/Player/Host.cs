@@ -135,11 +135,14 @@ namespace Player
 			if (tag != null) go.tag = tag;
 			if (inactive) go.SetActive(false);
 			if (parts.Length < 2) return;
+			List<Type> added = new List<Type>();
 			foreach (string typeName in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
 			{
 				Type t = FindType(typeName);
 				if (t == null) { Engine.Report("scene table: no type " + typeName); continue; }
-				Component c = go.GetComponent(t) ?? go.AddComponent(t);
+				// A type named twice on one line is two components (e.g. two tweens).
+				Component c = (added.Contains(t) ? null : go.GetComponent(t)) ?? go.AddComponent(t);
+				added.Add(t);
 				string owner = left + ":" + typeName + ".";
 				Engine.FillFields(c, 0, new HashSet<string>(section.Where(l => IsLink(l) && l.StartsWith(owner))
 					.Select(l => l.Substring(owner.Length).Split(new[] { ' ', '-', ':' }, 2)[0])));
@@ -148,7 +151,7 @@ namespace Player
 
 		/// <summary>"Path:Type.field -> Other/Path": the field holds that object (or its component of the field's
 		/// type), as when two fields of a scene name one object; the placeholder it held goes. "Path:Type.field := value": the field holds a
-		/// value set in the scene (a number, a string, an enum member's name).</summary>
+		/// value set in the scene (a number, a string, an enum member's name, an asset's name).</summary>
 		void Link(string line, GameObject prefab)
 		{
 			bool literal = !line.Contains("->");
@@ -201,7 +204,7 @@ namespace Player
 				case "tap": return Tap(arg);
 				case "call": return Call(arg);
 				case "input": return InputText(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
-				case "longpress": return Gesture(arg, go => FingerGestures.LongPress(go));
+				case "longpress": return Gesture(arg, go => FingerGestures.LongPress(go) | UICamera.Tap(go, FingerGestures.LongPressTime), FingerGestures.LongPressTime);
 				case "swipe": return Swipe(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
 				case "drag": return Drag(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : "");
 				case "screen": return Screen();
@@ -244,12 +247,12 @@ namespace Player
 			return "tapped " + path;
 		}
 
-		string Gesture(string name, Func<GameObject, bool> deliver)
+		string Gesture(string name, Func<GameObject, bool> deliver, float seconds = 0)
 		{
 			GameObject go = Find(name);
 			if (go == null) return "no active object named " + name;
 			deliver(go);
-			Frames(1);
+			Frames((int)Math.Ceiling(seconds / Engine.FrameTime) + 1);
 			return "done on " + PathOf(go.transform);
 		}
 
@@ -278,9 +281,10 @@ namespace Player
 			if (t == null) return "no type " + typeName;
 			Component c = Object.FindObjectOfType(t) as Component;
 			if (c == null) return "no live " + typeName;
-			MethodInfo m = Engine.FindMethod(t, method, parts.Length > 1 ? 1 : 0);
-			if (m == null) return "no method " + method;
-			object[] args = parts.Length > 1 ? new[] { ConvertArg(parts[1], m.GetParameters()[0].ParameterType) } : null;
+			// A button's event may call a method whose further parameters are optional: they keep their defaults.
+			MethodInfo m = Engine.FindMethod(t, method, parts.Length > 1 ? 1 : 0) ?? Engine.FindMethod(t, method, -1);
+			if (m == null || m.GetParameters().Skip(parts.Length > 1 ? 1 : 0).Any(p => !p.IsOptional)) return "no method " + method;
+			object[] args = m.GetParameters().Select((p, i) => i == 0 && parts.Length > 1 ? ConvertArg(parts[1], p.ParameterType) : p.DefaultValue).ToArray();
 			try
 			{
 				object r = m.Invoke(m.IsStatic ? null : c, args);
@@ -294,6 +298,7 @@ namespace Player
 		{
 			if (t.IsEnum) return Enum.Parse(t, s);
 			if (t == typeof(GameObject)) return GameObject.Find(s);
+			if (typeof(Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t)) return Engine.NewAsset(t, s);
 			return Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
