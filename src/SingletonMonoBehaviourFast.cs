@@ -2,8 +2,13 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the scene managers and views that are one per scene. The instance is the component of type T
+<<<<<<< HEAD
 /// that woke first in the scene (so it is found while its object is inactive), else the live one found on
 /// the first ask, kept until it is destroyed.
+=======
+/// that woke first (so it stays known while its object is inactive), or else the live one found on the
+/// first ask; it is kept until it is destroyed.
+>>>>>>> main
 /// </summary>
 public class SingletonMonoBehaviourFast<T> : MonoBehaviour where T : SingletonMonoBehaviourFast<T>
 {
@@ -18,6 +23,14 @@ public class SingletonMonoBehaviourFast<T> : MonoBehaviour where T : SingletonMo
 				_instance = (T)FindObjectOfType(typeof(T));
 			}
 			return _instance;
+		}
+	}
+
+	void Awake()
+	{
+		if (_instance == null)
+		{
+			_instance = (T)this;
 		}
 	}
 
