@@ -2,13 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the scene managers and views that are one per scene. The instance is the component of type T
-<<<<<<< HEAD
-/// that woke first in the scene (so it is found while its object is inactive), else the live one found on
-/// the first ask, kept until it is destroyed.
-=======
 /// that woke first (so it stays known while its object is inactive), or else the live one found on the
 /// first ask; it is kept until it is destroyed.
->>>>>>> main
 /// </summary>
 public class SingletonMonoBehaviourFast<T> : MonoBehaviour where T : SingletonMonoBehaviourFast<T>
 {
@@ -37,13 +32,5 @@ public class SingletonMonoBehaviourFast<T> : MonoBehaviour where T : SingletonMo
 	public static T instance
 	{
 		get { return Instance; }
-	}
-
-	protected virtual void Awake()
-	{
-		if (_instance == null)
-		{
-			_instance = (T)this;
-		}
 	}
 }
