@@ -165,7 +165,7 @@ namespace Player
 			Component c = t == null ? null : owner.GetComponent(t);
 			FieldInfo f = c == null ? null : c.GetType().GetField(left.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (f == null) { Engine.Report("scene table: no field " + left); return; }
-			if (literal && (parts[1].Trim() == "[]" || parts[1].Trim() == "null")) return;
+			if (literal && parts[1].Trim() == "[]") return;
 			if (literal) { f.SetValue(c, ConvertArg(parts[1].Trim(), f.FieldType)); return; }
 			if (f.FieldType == typeof(List<EventDelegate>))
 			{
