@@ -184,6 +184,8 @@ namespace ViewLogic
 		public virtual void ParameterInit()
 		{
 			_battleParameter = new BattleParameter();
+			// 味方はリストの番号の名前を持つ（結果画面用の仮キャラは 0）
+			int.TryParse(gameObject.name, out _battleParameter._ID);
 			_battleParameter._hp = int.Parse(_unitInfo.unit_hp);
 			_battleParameter._sp = int.Parse(_unitInfo.unit_sp);
 			_battleParameter._LimitBreak = 0;
