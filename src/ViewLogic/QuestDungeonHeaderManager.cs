@@ -110,6 +110,7 @@ namespace ViewLogic
 			parameter._weaponInfo = weaponInfo;
 			parameter._auraInfo = auraInfo;
 			parameter._battleParameter = new BattleCharacterBase.BattleParameter();
+			parameter._battleParameter._ID = _playerParameterList.Count;	// パーティの枠番号（戦闘のキャラの番号）
 			parameter._battleParameter._hp = int.Parse(unitInfo.unit_hp);
 			parameter._battleParameter._sp = int.Parse(unitInfo.unit_sp);
 			parameter._battleParameter._Critical = BattleTypeConstFloats.UNIT_CRITICAL_RATE;

@@ -61,6 +61,7 @@ namespace StandIn
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); assets.Clear();
 			awakeQueue = null; pendingScene = null; Time = 0; FrameCount = 0; LoadedScene = ""; Errors.Clear(); QuitRequested = false;
 			Input.Clear();
+			UnityEngine.Random.InitState(12345);
 			PlayerPrefs.Forget();
 		}
 

@@ -313,7 +313,6 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random(12345);
 		public static void InitState(int seed) { rng = new System.Random(seed); }
-		[Obsolete] public static int seed { set { InitState(value); } }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 		public static float value { get { return (float)rng.NextDouble(); } }

@@ -150,7 +150,7 @@ namespace Game.Tests
 		public void AnIconSwapsThePossessedUnitAndItsSkills()
 		{
 			// The dungeon hands each party slot's parameters with the slot's index.
-			using (Run run = AtBattle("5", party => { for (int i = 0; i < party.Count; i++) party[i]._battleParameter._ID = i; }))
+			using (Run run = AtBattle("5"))
 			{
 				run.Do("tap 2/BattlePossesionCharaIcon(Clone)");
 				run.Do("call BattleCharaPossessionSwapSpriteManager.EndPossesionAnimation");
