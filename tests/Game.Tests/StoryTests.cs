@@ -1,3 +1,4 @@
+using ViewLogic;
 using Xunit;
 
 namespace Game.Tests
@@ -100,6 +101,15 @@ namespace Game.Tests
 				for (int i = 0; i < 6; i++) run.Do("tap QuestDungeonViewManager");
 				Assert.Contains("瘴気は色や大きさでその効果が違います", run.Screen);
 				run.Do("call ViewLogic.TutorialDungeonDescriptionAnimationManager.DescriptionAnimationEnd");
+				// The first battle's walkthrough: taps page it, its clips' ends are their animation events.
+				FirstBattle(run);
+				Assert.Contains("\"バトルについて\"", run.Screen);
+				foreach (string step in ("Command.BattleCommandDescriptionAnimationEnd tap tap Command.BattleCommandDescriptionCloseAnimationEnd tap tap tap tap "
+					+ "Command.BattleAllAttackDescriptionAnimationEnd tap tap tap tap tap tap tap Possesion.PossesionDescriptionAnimationEnd tap tap tap tap "
+					+ "LimitBreak.LimitBreakDescriptionAnimationEnd tap tap LimitBreak.SummaryDescriptionAnimationEnd").Split(' '))
+					run.Do(step == "tap" ? "tap Camera" : "call ViewLogic.TutorialBattle" + step.Replace(".", "AnimationManager."));
+				for (int i = 0; i < 600 && BattleSequenceControl.Instance._state != BattleSequenceControl.BATTLE_SEQUENCE_STATE.PLAYER_COMMAND_SELECT; i++) run.Frames(1);
+				Assert.Equal(BattleSequenceControl.BATTLE_SEQUENCE_STATE.PLAYER_COMMAND_SELECT, BattleSequenceControl.Instance._state);
 				foreach (string[] overlay in new[] { new[] { "09_RaidBoss", "Raid" }, new[] { "12_BattleArena", "Arena" }, new[] { "05_UserStatus", "UserStatus" }, new[] { "08_Strengthening", "Strengthening" } })
 				{
 					run.GoTo(overlay[0]);
@@ -119,7 +129,19 @@ namespace Game.Tests
 				run.Do("tap 1");
 				EnterQuestTwo(run);
 				Assert.DoesNotContain("瘴気", run.Screen);
+				FirstBattle(run);
+				Assert.DoesNotContain("バトルについて", run.Screen);
 			}
+		}
+
+		/// <summary>The dungeon's steps are tapped on (choice 1 each) until a monster step's battle.</summary>
+		static void FirstBattle(Run run)
+		{
+			for (int i = 0; i < 3000 && run.Scene == "03_QuestDungeon"; i++)
+				if (QuestDungeonStepControl.Instance._state == 4) run.Do("tap MainEffect1");	// the choices wait for a tap
+				else run.Frames(1);
+			run.FramesUntilScene("04_Battle");
+			run.Frames(100);
 		}
 
 		/// <summary>From the first chapter's open quest list: its second quest, helper 20002, the deck shown, confirm.</summary>
