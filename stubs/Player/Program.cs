@@ -11,7 +11,8 @@ namespace Player
 		{
 			string data = Environment.GetEnvironmentVariable("PLAYER_DATA") ?? ".player-data";
 			Directory.CreateDirectory(data);
-			using (StreamWriter log = new StreamWriter(Path.Combine(data, "player.log"), true) { AutoFlush = true })
+			// The log stays open to the end of the process: the game's download threads may still write to it.
+			StreamWriter log = new StreamWriter(Path.Combine(data, "player.log"), true) { AutoFlush = true };
 			using (Host host = new Host(data, log))
 			{
 				host.OnReport = s => Console.WriteLine("# " + s);
