@@ -15,7 +15,7 @@ namespace CriMana
 		public enum SetMode { New, Append }
 
 		/// <summary>How long every movie file plays, in seconds at speed 1 (a test may lengthen the movies it waits on).</summary>
-		public static float MovieLength = 3f;
+		public const float MovieLength = 4f;
 		const int FrameRate = 30;
 
 		public class MovieInfo

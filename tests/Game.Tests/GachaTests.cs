@@ -88,7 +88,7 @@ namespace Game.Tests
 
 				// The new unit's flash replays its production, then the grid comes back and flashes it.
 				run.Do("call GachaResultListView.OnDetailPlay");
-				run.Frames(150);
+				run.Frames(200);
 				Assert.True(first.Find("BgFlash").gameObject.activeSelf);
 				for (int i = 0; i < 5; i++) { run.Do("call GachaResultPanel.OnFlashCount"); run.Frames(5); }
 				Assert.All(grid.Cast<Transform>(), c => Assert.True(c.Find("TextureDetail").gameObject.activeSelf));

@@ -245,25 +245,19 @@ namespace Game.Tests
 					exp.Add(new Api.QuestDungeonEndEntity.ExpInfo { unit_id = unit, image_id = unit, awake_flag = "1" });
 					Api.QuestDungeonEndApplication._localData.contents_list.Add(new Api.ContentsEntity.Contents { file_type_id = "372", org_name = unit + ".png", directory = "Data/image/", file_name = unit + ".png" });
 				}
-				float length = CriMana.Player.MovieLength;
-				CriMana.Player.MovieLength = 4f; // the clash movie runs past 3.5 s, where the rarity movie starts
-				try
-				{
-					SceneManager.NextSceneRedirect("08_StrengtheningArousalProduction");
-					run.FramesUntilScene("08_StrengtheningArousalProduction");
-					run.Frames(5);
-					Assert.Contains("cri play CueSheetUnitVoice_2/14", run.Host.Reports);
-					run.Do("tap StrengtheningLastArousalAnimationManager");
-					Assert.DoesNotContain("cri play CueSheetUnitVoice_3/14", run.Host.Reports);
-					run.Frames(400);
-					Assert.Equal("2", run.Host.Find("_spriteAfter").GetComponent<SpriteRenderer>().sprite.name);
-					run.Do("tap StrengtheningLastArousalAnimationManager");
-					Assert.Contains("cri play CueSheetUnitVoice_3/14", run.Host.Reports);
-					run.Frames(400);
-					run.Do("tap StrengtheningLastArousalAnimationManager");
-					run.FramesUntilScene("04_Battle");
-				}
-				finally { CriMana.Player.MovieLength = length; }
+				SceneManager.NextSceneRedirect("08_StrengtheningArousalProduction");
+				run.FramesUntilScene("08_StrengtheningArousalProduction");
+				run.Frames(5);
+				Assert.Contains("cri play CueSheetUnitVoice_2/14", run.Host.Reports);
+				run.Do("tap StrengtheningLastArousalAnimationManager");
+				Assert.DoesNotContain("cri play CueSheetUnitVoice_3/14", run.Host.Reports);
+				run.Frames(400);
+				Assert.Equal("2", run.Host.Find("_spriteAfter").GetComponent<SpriteRenderer>().sprite.name);
+				run.Do("tap StrengtheningLastArousalAnimationManager");
+				Assert.Contains("cri play CueSheetUnitVoice_3/14", run.Host.Reports);
+				run.Frames(400);
+				run.Do("tap StrengtheningLastArousalAnimationManager");
+				run.FramesUntilScene("04_Battle");
 			}
 		}
 	}
