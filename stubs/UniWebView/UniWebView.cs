@@ -60,11 +60,4 @@ public class UniWebViewBase<TView, TMessage> : MonoBehaviour where TView : UniWe
 	public void SetTransparentBackground(bool transparent) { }
 
 	/// <summary>A message from the page, e.g. "uniwebview://quest?event_story_id=1", to every live webview.</summary>
-	public static void ReceiveMessage(string rawMessage)
-	{
-		Engine.Report("webview message " + rawMessage);
-		TMessage message = (TMessage)Activator.CreateInstance(typeof(TMessage), rawMessage);
-		foreach (TView view in FindObjectsOfType<TView>())
-			if (view.OnReceivedMessage != null) view.OnReceivedMessage(view, message);
-	}
 }

@@ -1,5 +1,5 @@
 // The engine stand-in's core: what Unity's player loop does, so that the game's code runs without Unity.
-// It keeps every GameObject, calls the MonoBehaviour lifecycle by name, runs coroutines, Invoke and deferred
+// It keeps every GameObject, calls the MonoBehaviour lifecycle by name, runs coroutines and deferred
 // Destroy, loads scenes through a builder that the host (stubs/Player) gives, and makes blank placeholders
 // for serialized fields that a scene or prefab would fill. Time advances a fixed 1/30 s a frame.
 using System;
@@ -26,7 +26,6 @@ namespace StandIn
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Behaviour> behaviours = new List<Behaviour>();
 		static readonly List<CoroutineState> coroutines = new List<CoroutineState>();
-		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		static readonly List<KeyValuePair<float, Object>> destroyQueue = new List<KeyValuePair<float, Object>>();
 		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 		static List<Component> awakeQueue;
@@ -48,7 +47,6 @@ namespace StandIn
 		/// <summary>The device's data folder: Documents (persistentDataPath) and Library lie in it.</summary>
 		public static string DataFolder = Path.GetFullPath(Environment.GetEnvironmentVariable("PLAYER_DATA") ?? ".player-data");
 		/// <summary>This install's device id.</summary>
-		public static string DeviceId = "00000000-0000-0000-0000-000000000000";
 		public static bool QuitRequested;
 		/// <summary>Folders searched by Resources.Load for real files.</summary>
 		public static readonly List<string> ResourceFolders = new List<string>();
@@ -58,7 +56,7 @@ namespace StandIn
 		{
 			// The last run's objects are gone: a reference the game's statics still hold reads as destroyed.
 			foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
-			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); assets.Clear();
+			objects.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear(); assets.Clear();
 			awakeQueue = null; pendingScene = null; Time = 0; FrameCount = 0; LoadedScene = ""; Errors.Clear(); QuitRequested = false;
 			Input.Clear();
 			UnityEngine.Random.InitState(12345);
@@ -243,7 +241,7 @@ namespace StandIn
 			if (c.destroyed) return;
 			if (active && c.awoken && c is Behaviour && ((Behaviour)c)._enabled) Call(c, "OnDisable");
 			if (c.awoken) Call(c, "OnDestroy");
-			if (c is MonoBehaviour) { StopAllCoroutines((MonoBehaviour)c); CancelInvoke((MonoBehaviour)c, null); }
+			if (c is MonoBehaviour) StopAllCoroutines((MonoBehaviour)c);
 			c.destroyed = true;
 			if (c is Behaviour) behaviours.Remove((Behaviour)c);
 		}
@@ -386,38 +384,13 @@ namespace StandIn
 			return true;
 		}
 
-		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine, Coroutine handle, string method)
-		{
-			foreach (CoroutineState s in coroutines.ToArray())
-				if (s.owner == owner && ((routine != null && s.root == routine) || (handle != null && s.handle == handle) || (method != null && s.method == method)))
-					Finish(s);
-		}
-
 		internal static void StopAllCoroutines(MonoBehaviour owner)
 		{
 			foreach (CoroutineState s in coroutines.ToArray()) if (ReferenceEquals(s.owner, owner)) Finish(s);
 		}
 
-		public static int RunningCoroutines { get { return coroutines.Count; } }
-
-		// ---- Invoke ----
-		class InvokeEntry { public MonoBehaviour owner; public string method; public float at; public float repeat; }
-
-		internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
-		{
-			invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time + time, repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Any(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-		}
-
 		// ---- the frame ----
-		/// <summary>Runs one frame: scene load, Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, end of frame, Destroy.</summary>
+		/// <summary>Runs one frame: scene load, Start, FixedUpdate, Update, coroutines, LateUpdate, end of frame, Destroy.</summary>
 		public static void Step()
 		{
 			if (pendingScene != null) DoLoadScene();
@@ -426,12 +399,6 @@ namespace StandIn
 				if (!b.destroyed && !b.started && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
 			Each("FixedUpdate");
 			Each("Update");
-			foreach (InvokeEntry i in invokes.ToArray())
-			{
-				if (i.at > Time || !invokes.Contains(i)) continue;
-				if (i.repeat >= 0) i.at = Time + Math.Max(i.repeat, FrameTime); else invokes.Remove(i);
-				if (!i.owner.destroyed) Invoke(i.owner, i.method, null, false);
-			}
 			foreach (CoroutineState s in coroutines.ToArray())
 				if (!s.done && !s.endOfFrame && Ready(s)) Advance(s);
 			Each("LateUpdate");
@@ -452,7 +419,6 @@ namespace StandIn
 
 		// ---- scenes ----
 		public static void LoadScene(string name) { pendingScene = name; }
-		public static string PendingScene { get { return pendingScene; } }
 
 		static void DoLoadScene()
 		{

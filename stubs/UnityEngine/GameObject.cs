@@ -38,7 +38,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return _tag; } set { _tag = value; } }
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
 		public bool activeSelf { get { return _activeSelf; } }
 		public bool activeInHierarchy
 		{
@@ -61,8 +60,6 @@ namespace UnityEngine
 			if (before != after) Engine.ActivationChanged(this, after);
 		}
 		[Obsolete] public void SetActiveRecursively(bool state) { SetActive(state); foreach (Transform c in _transform.Children()) c.gameObject.SetActiveRecursively(state); }
-
-		public bool CompareTag(string tag) { return _tag == tag; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type) { return Engine.AddComponent(this, type); }
@@ -102,11 +99,6 @@ namespace UnityEngine
 			foreach (T c in GetComponentsInChildren<T>(includeInactive)) return c;
 			return isPlaceholder ? GetComponent<T>() : default(T);
 		}
-		public Component GetComponentInChildren(Type type)
-		{
-			foreach (Component c in Engine.ComponentsInChildren(this, type, false)) return c;
-			return null;
-		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
@@ -121,23 +113,8 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, false, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, true, options); }
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			foreach (Transform t in Engine.Descendants(_transform, false))
-				Engine.SendMessage(t.gameObject, methodName, parameter, parameter != null, SendMessageOptions.DontRequireReceiver);
-		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform t = _transform; t != null; t = t.parent)
-				Engine.SendMessage(t.gameObject, methodName, value, value != null, SendMessageOptions.DontRequireReceiver);
-		}
 
 		public static GameObject Find(string name) { return Engine.FindByName(name); }
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
@@ -146,11 +123,7 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.FindWithTag(tag)) return go;
 			return null;
 		}
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return new List<GameObject>(Engine.FindWithTag(tag)).ToArray(); }
-
-		public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString()); }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 }

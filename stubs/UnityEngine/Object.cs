@@ -20,7 +20,6 @@ namespace UnityEngine
 			get { Component c = this as Component; return c != null && c._gameObject != null ? c._gameObject.name : _name; }
 			set { Component c = this as Component; if (c != null && c._gameObject != null) c._gameObject.name = value; else _name = value; }
 		}
-		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID() { return id; }
 		public override string ToString() { return (name ?? "") + " (" + GetType().Name + ")"; }
@@ -38,18 +37,9 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent); }
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Engine.Clone(original, parent); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			Object o = Engine.Clone(original, null);
-			Transform t = Engine.TransformOf(o);
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return o;
-		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			Object o = Engine.Clone(original, parent);
 			Transform t = Engine.TransformOf(o);
 			if (t != null) { t.position = position; t.rotation = rotation; }
 			return o;
@@ -62,7 +52,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DestroyObject(Object obj) { Engine.Destroy(obj, 0f); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target) { Engine.KeepOnLoad(target); }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -77,10 +66,7 @@ namespace UnityEngine
 			foreach (Object o in Engine.FindObjects(typeof(T))) list.Add((T)o);
 			return list.ToArray();
 		}
-		public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Engine.FindObjects(type)).ToArray(); }
 	}
-
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
 	public class ScriptableObject : Object
 	{

@@ -24,7 +24,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -55,91 +54,53 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	public static class Time
 	{
 		public static float deltaTime { get { return Engine.FrameTime; } }
-		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-		public static float smoothDeltaTime { get { return Engine.FrameTime; } }
 		public static float fixedDeltaTime { get; set; } = Engine.FrameTime;
 		public static float time { get { return Engine.Time; } }
-		public static float unscaledTime { get { return Engine.Time; } }
-		public static float realtimeSinceStartup { get { return Engine.Time; } }
-		public static float timeSinceLevelLoad { get { return Engine.Time; } }
-		public static int frameCount { get { return Engine.FrameCount; } }
-		public static float timeScale { get; set; } = 1f;
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum ThreadPriority { Low, BelowNormal, Normal, High = 4 }
 
 	public static class Application
 	{
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static string loadedLevelName { get { return Engine.LoadedScene; } }
-		public static int loadedLevel { get { return 0; } }
-		public static bool isLoadingLevel { get { return Engine.PendingScene != null; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 		public static string version { get; set; } = "1.0.0";
-		public static string bundleIdentifier { get; set; } = "com.example.game";
-		public static string identifier { get { return bundleIdentifier; } }
-		public static string unityVersion { get { return "5.6.0"; } }
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
-		public static ThreadPriority backgroundLoadingPriority { get; set; }
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string persistentDataPath { get { return Path.Combine(Engine.DataFolder, "Documents"); } }
-		public static string temporaryCachePath { get { return Path.Combine(Engine.DataFolder, "Caches"); } }
-		public static string dataPath { get { return Path.Combine(Engine.DataFolder, "Data"); } }
 		public static string streamingAssetsPath { get { return Path.Combine(Engine.DataFolder, "StreamingAssets"); } }
 
 		public static void LoadLevel(string name) { Engine.LoadScene(name); }
-		public static AsyncOperation LoadLevelAsync(string name) { Engine.LoadScene(name); return new AsyncOperation { isDone = true }; }
 		public static void Quit() { Engine.Report("quit"); Engine.QuitRequested = true; }
 		public static void OpenURL(string url) { Engine.Report("open url " + url); }
-		public static event Action<string, string, LogType> logMessageReceived;
-		internal static void RaiseLog(string text, string trace, LogType type) { logMessageReceived?.Invoke(text, trace, type); }
 	}
-
-	public enum SystemLanguage { English = 10, Japanese = 22, Unknown = 43 }
 
 	public static class SleepTimeout
 	{
-		public const int NeverSleep = -1;
 		public const int SystemSetting = -2;
 	}
-
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 
 	public static class Screen
 	{
 		public static int width { get; set; } = 640;
 		public static int height { get; set; } = 1136;
-		public static float dpi { get { return 326f; } }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		public static bool fullScreen { get; set; } = true;
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 		public int tapCount { get; set; }
 	}
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319 }
 
 	/// <summary>Input: the host's taps are seen as a press in one frame and a release in the next.</summary>
 	public static class Input
@@ -147,7 +108,6 @@ namespace UnityEngine
 		static readonly Queue<int> pending = new Queue<int>(); // 1 press, 2 release
 		static int phase;
 		public static Vector3 mousePosition { get; set; }
-		public static bool multiTouchEnabled { get; set; }
 		public static GameObject tappedObject { get; private set; }
 
 		/// <summary>Host: a finger presses and lifts on the object, in the next two frames.</summary>
@@ -158,49 +118,26 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && phase == 1; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && phase == 2; }
-		public static bool GetMouseButton(int button) { return button == 0 && phase == 1; }
 		public static int touchCount { get { return phase == 0 ? 0 : 1; } }
 		public static Touch GetTouch(int index)
 		{
 			return new Touch { position = mousePosition, phase = phase == 1 ? TouchPhase.Began : TouchPhase.Ended, tapCount = 1 };
 		}
-		public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(string key) { return false; }
-		public static float GetAxis(string axis) { return 0f; }
 	}
 
 	public enum LogType { Error, Assert, Warning, Log, Exception }
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		static void Write(LogType type, object message)
 		{
 			string text = message == null ? "Null" : message.ToString();
 			Engine.Trace((type == LogType.Log ? "" : type + ": ") + text);
-			Application.RaiseLog(text, "", type);
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }
-		public static void Log(object message, Object context) { Write(LogType.Log, message); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
-		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
-		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 		public static void LogException(Exception exception) { Engine.Exception("LogException", exception); }
-		public static void LogException(Exception exception, Object context) { Engine.Exception("LogException", exception); }
-		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-		public static void Break() { }
 	}
 
 	/// <summary>PlayerPrefs kept in a file under Application.persistentDataPath.</summary>
@@ -248,20 +185,11 @@ namespace UnityEngine
 		static void Set(string key, string value) { lock (gate) { Values[key] = value; Save(); } }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { string v; lock (gate) return Values.TryGetValue(key, out v) ? v : defaultValue; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { string v; int i; lock (gate) return Values.TryGetValue(key, out v) && int.TryParse(v, out i) ? i : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue)
-		{
-			string v; float f;
-			lock (gate) return Values.TryGetValue(key, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f) ? f : defaultValue;
-		}
 		public static bool HasKey(string key) { lock (gate) return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { lock (gate) if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { lock (gate) { Values.Clear(); Save(); } }
 		public static void Save()
 		{
 			lock (gate)
@@ -281,7 +209,6 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance) { return Engine.LoadResource(path, systemTypeInstance); }
 		public static T Load<T>(string path) where T : Object { return Engine.LoadResource(path, typeof(T)) as T; }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
-		public static void UnloadAsset(Object assetToUnload) { }
 	}
 
 	public static class QualitySettings
@@ -290,23 +217,11 @@ namespace UnityEngine
 		public static void SetQualityLevel(int index) { level = index; }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
 		public static int GetQualityLevel() { return level; }
-		public static string[] names { get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
-		public static int vSyncCount { get; set; }
-		public static int antiAliasing { get; set; }
 	}
-
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
 
 	public static class SystemInfo
 	{
 		public static string deviceModel { get { return "StandIn Phone"; } }
-		public static string deviceName { get { return "standin"; } }
-		public static string deviceUniqueIdentifier { get { return Engine.DeviceId; } }
-		public static string operatingSystem { get { return "Android OS 9 / API-28"; } }
-		public static DeviceType deviceType { get { return DeviceType.Handheld; } }
-		public static int systemMemorySize { get { return 4096; } }
-		public static int graphicsMemorySize { get { return 1024; } }
-		public static int processorCount { get { return 2; } }
 	}
 
 	public static class Random
@@ -315,13 +230,10 @@ namespace UnityEngine
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-		public static float value { get { return (float)rng.NextDouble(); } }
-		public static Vector2 insideUnitCircle { get { double a = rng.NextDouble() * Math.PI * 2, r = Math.Sqrt(rng.NextDouble()); return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r)); } }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class NonSerializedAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
@@ -333,10 +245,6 @@ namespace UnityEngine
 		public RequireComponent(Type t) { }
 		public RequireComponent(Type t, Type t2) { }
 	}
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 	[AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } }
-	[AttributeUsage(AttributeTargets.Method)] public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 }

@@ -27,8 +27,6 @@ namespace UnityEngine
 			get { return _parent == null ? localRotation : _parent.rotation * localRotation; }
 			set { localRotation = value; }
 		}
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale
 		{
 			get
@@ -38,16 +36,10 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.identity; } }
-		public Matrix4x4 worldToLocalMatrix { get { return Matrix4x4.identity; } }
 
 		public Transform parent { get { return _parent; } set { SetParent(value); } }
 		public Transform root { get { Transform t = this; while (t._parent != null) t = t._parent; return t; } }
 		public int childCount { get { return children.Count; } }
-		public bool hasChanged { get; set; }
 
 		internal IEnumerable<Transform> Children() { return children.ToArray(); }
 
@@ -90,32 +82,9 @@ namespace UnityEngine
 		}
 		[Obsolete] public Transform FindChild(string n) { return Find(n); }
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }
-		public void DetachChildren() { foreach (Transform c in Children()) c.SetParent(null); }
-		public int GetSiblingIndex() { return _parent == null ? 0 : _parent.children.IndexOf(this); }
-		public void SetSiblingIndex(int index)
-		{
-			if (_parent == null) return;
-			_parent.children.Remove(this);
-			_parent.children.Insert(Math.Max(0, Math.Min(index, _parent.children.Count)), this);
-		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
-		public void Translate(Vector3 translation) { localPosition += translation; }
 		public void Translate(float x, float y, float z) { localPosition += new Vector3(x, y, z); }
-		public void Translate(Vector3 translation, Space relativeTo) { position += translation; }
 		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 eulers, Space relativeTo) { Rotate(eulers); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
-		public void RotateAround(Vector3 point, Vector3 axis, float angle) { Rotate(axis, angle); }
-		public void LookAt(Transform target) { }
-		public void LookAt(Vector3 worldPosition) { }
-		public Vector3 TransformPoint(Vector3 p) { return position + p; }
-		public Vector3 InverseTransformPoint(Vector3 p) { return p - position; }
-		public Vector3 TransformDirection(Vector3 d) { return d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return d; }
 
 		public IEnumerator GetEnumerator() { return Children().GetEnumerator(); }
 	}
@@ -124,13 +93,7 @@ namespace UnityEngine
 	{
 		public Vector2 sizeDelta { get; set; }
 		public Vector2 anchoredPosition { get; set; }
-		public Vector2 anchorMin { get; set; }
-		public Vector2 anchorMax { get; set; }
-		public Vector2 pivot { get; set; }
-		public Rect rect { get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); } }
 	}
-
-	public enum Space { World, Self }
 
 	public class UnityException : Exception
 	{

@@ -78,6 +78,5 @@ namespace UnityEngine
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 		public static string EscapeURL(string s, Encoding e) { return Uri.EscapeDataString(s); }
 		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace("+", " ")); }
-		public static string UnEscapeURL(string s, Encoding e) { return UnEscapeURL(s); }
 	}
 }
