@@ -30,6 +30,9 @@ namespace Player
 		public Host(string dataFolder, TextWriter log = null)
 		{
 			Engine.Reset();
+			// The content download's threads come from the pool and each waits on a blocking HTTP request whose
+			// own completion needs a pool thread: with the pool kept at the core count they can starve.
+			System.Threading.ThreadPool.SetMinThreads(32, 32);
 			NewProgram(typeof(LoadingManager).Assembly);
 			Engine.DataFolder = Path.GetFullPath(dataFolder);
 			Directory.CreateDirectory(Engine.DataFolder);
@@ -237,7 +240,16 @@ namespace Player
 
 		public void Frames(int n)
 		{
-			for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.Step();
+			for (int i = 0; i < n && !Engine.QuitRequested; i++)
+			{
+				Engine.Step();
+				// A frame takes no time here: while the game's pool threads work (the content download), each frame
+				// gives them a moment of wall time, as a device's frame would.
+				int busy, io, max;
+				System.Threading.ThreadPool.GetAvailableThreads(out busy, out io);
+				System.Threading.ThreadPool.GetMaxThreads(out max, out io);
+				if (busy < max) System.Threading.Thread.Sleep(1);
+			}
 		}
 
 		static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
@@ -296,12 +308,17 @@ namespace Player
 		string Call(string arg)
 		{
 			string[] parts = arg.Split(new[] { ' ' }, 2);
+			// "NAME:Class.Method": the component on that object or the nearest parent that has one.
+			int colon = parts[0].LastIndexOf(':');
+			GameObject on = colon < 0 ? null : Find(parts[0].Substring(0, colon));
+			parts[0] = parts[0].Substring(colon + 1);
 			int dot = parts[0].LastIndexOf('.');
-			if (dot < 0) return "call Class.Method [arg]";
+			if (dot < 0) return "call [NAME:]Class.Method [arg]";
 			string typeName = parts[0].Substring(0, dot), method = parts[0].Substring(dot + 1);
 			Type t = FindType(typeName);
 			if (t == null) return "no type " + typeName;
-			Component c = Object.FindObjectOfType(t) as Component;
+			Component c = colon < 0 ? Object.FindObjectOfType(t) as Component : null;
+			for (Transform p = on == null ? null : on.transform; p != null && c == null; p = p.parent) c = p.gameObject.GetComponent(t);
 			if (c == null) return "no live " + typeName;
 			// A button's event may call a method whose further parameters are optional: they keep their defaults.
 			MethodInfo m = Engine.FindMethod(t, method, parts.Length > 1 ? 1 : 0) ?? Engine.FindMethod(t, method, -1);
