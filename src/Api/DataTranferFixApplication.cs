@@ -69,8 +69,8 @@ namespace Api
 			if(res != null && res.result == "1")
 			{
 				_success = true;
-				// ローカルデータキャッシュ削除
-				Directory.Delete(GetFilePath(false) + "Data/", true);
+				// ローカルデータキャッシュ削除 (a new install that has downloaded nothing has no folder yet)
+				if (Directory.Exists(GetFilePath(false) + "Data/")) Directory.Delete(GetFilePath(false) + "Data/", true);
 				Directory.CreateDirectory(GetFilePath(false) + "Data/");
 
 				// 取得したユーザーIDを保存

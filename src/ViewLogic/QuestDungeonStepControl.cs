@@ -189,9 +189,9 @@ namespace ViewLogic
 				}
 			}
 
-			// Once the start story has played, the screen always starts at step 0 and the backup
-			// is reset to match.
-			if(BattleStoryManager._isPlayStartStory)
+			// Back from the start story (not from a battle), the screen starts at step 0 and the
+			// backup is reset to match.
+			if(BattleStoryManager._isPlayStartStory && !QuestDungeonView._ReturnFromBattle)
 			{
 				_nowStep = 0;
 					QuestDungeonView._nowStepBackup = _nowStep;

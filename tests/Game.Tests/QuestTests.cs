@@ -289,12 +289,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheStartStoryPlaysBeforeAQuestsFirstClear()
+		public void TheStartStoryPlaysBeforeAQuestsFirstClearAndABattleAfterItResumesItsStep()
 		{
 			using (Run run = AtDungeon("2", "3"))
 			{
 				run.FramesUntilScene("04_BattleStory");
 				Assert.Equal((int)STORY_TYPE.STORY_TYPE_START, BattleStoryManager._facechatTypeId);
+				run.FramesUntilScene("03_QuestDungeon", 2000);
+				Assert.Equal(0, QuestDungeonStepControl.Instance._nowStep);
+				// Back from a won battle at the third step (as BattleView sends the player), not from the start.
+				QuestDungeonView._nowStepBackup = 2;
+				QuestDungeonView._ReturnFromBattle = true;
+				SceneManager.NextSceneRedirect("03_QuestDungeon");
+				run.Frames(60);
+				Assert.Equal(2, QuestDungeonStepControl.Instance._nowStep);
 			}
 		}
 

@@ -165,6 +165,16 @@ namespace Game.Tests
 				Assert.True(Directory.Exists(Path.GetDirectoryName(Path.GetDirectoryName(old))));
 				Assert.Equal("20002", new AES256Cipher().AES_decrypt(Extention.CommonPlayerPrefs.CommonGetString("531vvvf8z2d1dfd67d4ddg92470eg27d"), ""));
 			}
+			// A new install that has downloaded nothing yet takes over an account too.
+			using (Run run = new Run())
+			{
+				run.FramesUntilScene("01_Start");
+				run.Do("input _mailAddressTakeover player@example.com");
+				run.Do("input _passwordTakeover 1234");
+				run.Do("call ButtonManager.StartButtonManager.DataTransferFixButton");
+				run.Frames(10);
+				Assert.Equal("20002", new AES256Cipher().AES_decrypt(Extention.CommonPlayerPrefs.CommonGetString("531vvvf8z2d1dfd67d4ddg92470eg27d"), ""));
+			}
 		}
 	}
 }
