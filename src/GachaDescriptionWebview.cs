@@ -28,10 +28,18 @@ public class GachaDescriptionWebview : MonoBehaviour {
         _webView.OnLoadComplete += OnLoadComplete;
     }
 
+    /// <summary>
+    /// 読み込むページ（{0}=user_id）
+    /// </summary>
+    protected virtual string PageUrl(string userId)
+    {
+        return ApiData.GetWebviewDataURL("API_WEBVIEW_GACHA_DESCRIPTION_URI").Replace("{0}", userId);
+    }
+
     void OnEnable()
     {
         var uDevice = Extention.CommonPlayerPrefs.CommonLoad<Api.UserDeviceEntity.UserDevice>("user_device");
-        var loadUrl = ApiData.GetWebviewDataURL("API_WEBVIEW_GACHA_DESCRIPTION_URI").Replace("{0}", uDevice.user_id);
+        var loadUrl = PageUrl(uDevice.user_id);
         Debug.Log("loadUrl : " + loadUrl);
         _loadObj = Instantiate(Resources.Load("Prefab/Loading/ApiLoading"), Vector3.zero, Quaternion.identity) as GameObject;
         _loadObj.transform.localPosition = new Vector3(0, -20, 0);

@@ -1,51 +1,10 @@
-using UnityEngine;
-
 /// <summary>
-/// ガチャ出現率ページのWebView。ページ（06_GachaOutItemList）が開かれると、選ばれたガチャグループの出現率を読み込む。
-/// 閉じる時は GachaButtonManager が loadingObj を消して WebView を隠す。
+/// ガチャ出現率ページのWebView。説明ページと同じ動きで、選ばれたガチャグループの出現率を読み込む。
 /// </summary>
-public class GachaOutItemListWebview : MonoBehaviour {
+public class GachaOutItemListWebview : GachaDescriptionWebview {
 
-    private UniWebView _webView;
-    private GameObject _loadObj;
-
-    public GameObject loadingObj
+    protected override string PageUrl(string userId)
     {
-        get
-        {
-            return this._loadObj;
-        }
-    }
-
-    void Awake()
-    {
-        _webView = gameObject.AddComponent<UniWebView>();
-        _webView.SetShowSpinnerWhenLoading(false);
-        _webView.backButtonEnable = false;
-        _webView.autoShowWhenLoadComplete = true;
-        _webView.immersiveMode = false;
-        _webView.SetTransparentBackground(true);
-        _webView.OnLoadComplete += OnLoadComplete;
-    }
-
-    void OnEnable()
-    {
-        var uDevice = Extention.CommonPlayerPrefs.CommonLoad<Api.UserDeviceEntity.UserDevice>("user_device");
-        var loadUrl = ApiData.GetWebviewDataURL("API_WEBVIEW_GACHA_OUT_ITEM_LIST_URI").Replace("{0}", uDevice.user_id).Replace("{1}", ButtonManager.GachaButtonManager.gachaGroupId);
-        Debug.Log("loadUrl : " + loadUrl);
-        _loadObj = Instantiate(Resources.Load("Prefab/Loading/ApiLoading"), Vector3.zero, Quaternion.identity) as GameObject;
-        _loadObj.transform.localPosition = new Vector3(0, -20, 0);
-        _webView.Load(loadUrl);
-    }
-
-    void OnLoadComplete(UniWebView webView, bool success, string errorMessage)
-    {
-        Destroy(_loadObj);
-        if (!success)
-        {
-            string html =
-                @"<html><body><font color='#ffffff'></font></body></html>";
-            _webView.LoadHTMLString(html, string.Empty);
-        }
+        return ApiData.GetWebviewDataURL("API_WEBVIEW_GACHA_OUT_ITEM_LIST_URI").Replace("{0}", userId).Replace("{1}", ButtonManager.GachaButtonManager.gachaGroupId);
     }
 }

@@ -16,10 +16,6 @@ public class NewsWebview : MonoBehaviour {
         {
             return this._loadObj;
         }
-        set
-        {
-            this._loadObj = value;
-        }
     }
 
     /// <summary>

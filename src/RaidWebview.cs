@@ -14,10 +14,6 @@ public class RaidWebview : MonoBehaviour {
         {
             return this._loadObj;
         }
-        set
-        {
-            this._loadObj = value;
-        }
     }
 
     void OnEnable()

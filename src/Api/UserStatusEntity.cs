@@ -11,8 +11,6 @@ namespace Api
 		[Serializable]
 		public class UserStatus
 		{
-			public string api_name;
-			public string user_id;
 			public string scroll_unit_detail;
 			public List<UserInfoEntity.UserInfo> user_info;
 			public List<CharaInfo> chara_info;

@@ -1052,6 +1052,10 @@ namespace ButtonManager
 
         public void isHttpRaidBossBattleFin()
         {
+            if(_raidHome != null)
+            {
+                _raidHome.SetActive(false);
+            }
             if(_raidSummonList != null)
             {
                 _raidSummonList.SetActive(false);

@@ -34,15 +34,6 @@ namespace ViewLogic {
             }
         }
 
-        /// <summary>
-        /// 閉じるボタン。購入ボタンを押せるように戻す
-        /// </summary>
-        public void CloseButton() {
-            CriSoundManager.sePlayCue(9104);
-            ButtonManager.GachaButtonManager.Instance.GachaLayerHandler(false);
-            gameObject.SetActive(false);
-        }
-
         private void SetItem(string itemName, string description, string imageId, Api.GachaEntity.GachaLoad gachaData) {
             _itemName.text = itemName;
             _description.text = description;

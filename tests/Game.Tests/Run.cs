@@ -67,8 +67,6 @@ namespace Game.Tests
 		public void FramesUntilScene(string scene, int max = 600)
 		{
 			for (int i = 0; i < max && Scene != scene; i++) Host.Frames(1);
-			// The content download runs on threads, as on a device: they get wall time before the run counts as stuck.
-			for (var clock = System.Diagnostics.Stopwatch.StartNew(); Scene != scene && clock.Elapsed.TotalSeconds < 20; System.Threading.Thread.Sleep(5)) Host.Frames(1);
 			Assert.Equal(scene, Scene);
 		}
 
