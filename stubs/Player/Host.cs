@@ -26,9 +26,11 @@ namespace Player
 		public Action<string> OnReport = s => { };
 		public GameServer Server { get; private set; }
 
-		/// <summary>Starts a run: the data folder holds the device's files (empty for a new install).</summary>
-		public Host(string dataFolder, TextWriter log = null)
+		/// <summary>Starts a run: the data folder holds the device's files (empty for a new install); onReport gets
+		/// each stand-in's report from the first frame on.</summary>
+		public Host(string dataFolder, TextWriter log = null, Action<string> onReport = null)
 		{
+			if (onReport != null) OnReport = onReport;
 			Engine.Reset();
 			// The content download's threads come from the pool and each waits on a blocking HTTP request whose
 			// own completion needs a pool thread: with the pool kept at the core count they can starve.

@@ -13,9 +13,8 @@ namespace Player
 			Directory.CreateDirectory(data);
 			// The log stays open to the end of the process: the game's download threads may still write to it.
 			StreamWriter log = new StreamWriter(Path.Combine(data, "player.log"), true) { AutoFlush = true };
-			using (Host host = new Host(data, log))
+			using (Host host = new Host(data, log, s => Console.WriteLine("# " + s)))
 			{
-				host.OnReport = s => Console.WriteLine("# " + s);
 				Console.WriteLine("server on port " + host.Server.Port + "; scene " + Engine.LoadedScene);
 				string line;
 				while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)

@@ -1,8 +1,8 @@
 // Stand-in for UniWebView, a device webview: nothing is fetched or shown. It records the page it is asked to load
 // (reported as "webview load <url>") and, on its next Update, fires OnLoadComplete as for a page that loaded.
-// A page's message is sent by the host or a test with UniWebView.ReceiveMessage("scheme://path?a=b"): every live
-// webview's OnReceivedMessage gets it. The game's src/UniWebView.cs holds the plug-in's helper types
-// (UniWebViewMessage, UniWebViewEdgeInsets) and names the component: UniWebView : UniWebViewBase<UniWebView, UniWebViewMessage>.
+// A page's message is sent by the host or a test with UniWebView.ReceiveMessage("scheme://path?a=b") (the player's
+// "call UniWebView.ReceiveMessage scheme://path?a=b"): every live webview's OnReceivedMessage gets it. The game's
+// src/UniWebView.cs holds the plug-in's helper types (UniWebViewMessage, UniWebViewEdgeInsets) and names the component: UniWebView : UniWebViewBase<UniWebView, UniWebViewMessage>.
 using System;
 using StandIn;
 using UnityEngine;
@@ -59,5 +59,13 @@ public class UniWebViewBase<TView, TMessage> : MonoBehaviour where TView : UniWe
 	public void SetShowSpinnerWhenLoading(bool show) { }
 	public void SetTransparentBackground(bool transparent) { }
 
-	/// <summary>A message from the page, e.g. "uniwebview://quest?event_story_id=1", to every live webview.</summary>
+	/// <summary>A message from the page, e.g. "uniwebview://quest?event_story_id=1", to every live webview: as the
+	/// plug-in does, the game's message type is made from the raw text (TMessage's constructor parses it).</summary>
+	public static void ReceiveMessage(string rawMessage)
+	{
+		Engine.Report("webview message " + rawMessage);
+		TMessage message = (TMessage)Activator.CreateInstance(typeof(TMessage), rawMessage);
+		foreach (TView view in FindObjectsOfType<TView>())
+			if (view.OnReceivedMessage != null) view.OnReceivedMessage(view, message);
+	}
 }

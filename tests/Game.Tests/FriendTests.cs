@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Friends (follow, follower and search tabs, follow updates, unit detail) and the scratch board.</summary>
+	/// <summary>Friends (follow, follower and search tabs, follow updates, unit detail, the invite page's links) and the scratch board.</summary>
 	public class FriendTests
 	{
 		static string Label(Run run, string path)
@@ -151,6 +151,31 @@ namespace Game.Tests
 				Assert.Equal("", Names(run));
 				run.Do("call ViewLogic.CharacterDetail.Close");
 				Assert.Equal("ハルカ ソウタ", Names(run));
+			}
+		}
+
+		/// <summary>The invite page's links (a page's message to the live webview) lead to their screens: the quest link
+		/// to its event's quests, the gacha link to 06_Gacha through 99_Loading.</summary>
+		[Fact]
+		public void TheInvitePagesLinksLeadToTheirScreens()
+		{
+			using (Run run = Run.AtMainQuest())
+			{
+				run.Do("call ButtonManager.MainQuestButtonManager.IconMenuButton");
+				run.Frames(10);
+				run.Do("call ButtonManager.MainQuestButtonManager.MenuInviteInputButton");
+				run.Frames(10);
+				Assert.Contains(run.Host.Reports, r => r.StartsWith("webview load") && r.EndsWith("/webview/invite?user_id=10001"));
+
+				run.Do("call UniWebView.ReceiveMessage uniwebview://quest?event_story_id=1");
+				run.Frames(10);
+				Assert.Equal("03_MainQuest", run.Scene);
+				Assert.Equal(new[] { "冬のイベント", "雪原の決戦" }, new[] { Label(run, "_questSelect/_headerTitle"), Label(run, "_scrollList/1001/_questNameLabel") });
+
+				run.Do("call UniWebView.ReceiveMessage uniwebview://gacha");
+				run.Frames(1);
+				Assert.Equal("99_Loading", run.Scene);
+				run.FramesUntilScene("06_Gacha", 2000);
 			}
 		}
 
