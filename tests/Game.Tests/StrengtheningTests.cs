@@ -105,6 +105,12 @@ namespace Game.Tests
 				Assert.Equal("2", Text(run, "_materialScrolList/101/_materialCount"));
 				Assert.Equal("1000", Text(run, "_unitAuraConfirm/_needGold"));
 				Assert.Equal("66.7 %", Text(run, "_unitAuraConfirm/_auraExpPercent"));
+				// Taken back out of its slot, the material returns to the list with its gold and exp.
+				run.Do("tap _unitAuraConfirm/Slots/101");
+				Assert.Equal("3", Text(run, "_materialScrolList/101/_materialCount"));
+				Assert.Equal("0", Text(run, "_unitAuraConfirm/_needGold"));
+				Assert.Equal("33.3 %", Text(run, "_unitAuraConfirm/_auraExpPercent"));
+				run.Do("tap _materialScrolList/101");
 				run.Do(Manager + "UnitAuraStrengthConfirm");
 				run.Do("tap 2_PopUp2ChoiceMesh/OKButton");
 				run.Frames(60);
@@ -124,7 +130,7 @@ namespace Game.Tests
 				Assert.False(Enabled(run, "_unitArousalConfirm/_arousalButton"));
 				run.Do("tap _unitArousalConfirm/_awakeMaterialB");
 				Assert.True(Enabled(run, "_unitArousalConfirm/_arousalButton"));
-				run.Do(Manager + "UnitArousalFix");
+				run.Do("tap _unitArousalConfirm/_arousalButton");
 				run.Frames(150);
 				Assert.Contains("\"unit_id\":\"1\",\"material_id\":\"201\"", run.Sent("user_unit_wakeup")[0]);
 				Assert.Contains(run.Host.Reports, r => r.EndsWith("movie/arousal.usm"));
@@ -137,12 +143,13 @@ namespace Game.Tests
 		{
 			using (Run run = AtStrengthening())
 			{
-				// Too little gold: the material can be chosen, the button stays grey.
+				// Too little gold: the material can be chosen, the button stays grey (a tap on it sends nothing, below).
 				Select(run, "_unitScrolList/2");
 				run.Do(Manager + "UnitArousalConfirmOpen");
 				run.Do("tap _unitArousalConfirm/_awakeMaterialB");
 				Assert.Equal(Color.red, run.Host.Find("_unitArousalConfirm/_needGold").GetComponent<UILabel>().color);
 				Assert.False(Enabled(run, "_unitArousalConfirm/_arousalButton"));
+				run.Do("tap _unitArousalConfirm/_arousalButton");
 				run.Do(Manager + "UnitArousalCancel");
 				// Too little material: it cannot be chosen.
 				Up(run);
@@ -163,6 +170,11 @@ namespace Game.Tests
 				Assert.Equal("55,000 G", Text(run, "_weaponStrengthConfirm/_needGold"));
 				Assert.False(Enabled(run, "_weaponStrengthConfirm/_strengthButton"));
 				Assert.Equal("2", Text(run, "_weaponStrengthConfirm/_materialB/_needNumber"));
+				// Neither grey button sent anything when tapped.
+				run.Do("tap _weaponStrengthConfirm/_strengthButton");
+				run.Frames(30);
+				Assert.Empty(run.Sent("user_unit_wakeup"));
+				Assert.Empty(run.Sent("user_weapon_strength"));
 			}
 		}
 
@@ -215,14 +227,14 @@ namespace Game.Tests
 				run.Do("call ViewLogic.WeaponStrengthConfirmView.OnLevelUp");
 				Assert.Equal("7", Text(run, "_weaponStrengthConfirm/_nextWeaponLv"));
 				Assert.Equal("96", Text(run, "_weaponStrengthConfirm/_afterParamAtk"));
-				run.Do(Manager + "WeaponStrengthFix");
+				run.Do("tap _weaponStrengthConfirm/_strengthButton");
 				run.Frames(150);
 				Assert.Contains("\"weapon_id\":\"1\",\"weapon_lv\":\"7\"", run.Sent("user_weapon_strength")[0]);
 				run.Do(Manager + "WeaponStrengthCancel");
 
 				run.Do(Manager + "WeaponArousalConfirmOpen");
 				run.Do("tap _weaponArousalConfirm/_awakeMaterialB");
-				run.Do(Manager + "WeaponArousalFix");
+				run.Do("tap _weaponArousalConfirm/_arousalButton");
 				run.Frames(150);
 				Assert.Contains("\"weapon_id\":\"1\",\"material_id\":\"203\"", run.Sent("user_weapon_wakeup")[0]);
 				Assert.Contains(run.Host.Reports, r => r.EndsWith("movie/arousal.usm"));
