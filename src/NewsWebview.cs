@@ -54,7 +54,11 @@ public class NewsWebview : MonoBehaviour {
     void OnLoadComplete(UniWebView webView, bool success, string errorMessage)
     {
         Destroy(_loadObj);
-        SingletonMonoBehaviourFast<ViewLogic.QuestWebview>.Instance.ButtonPossition(webView.url != _topUrl);
+        // The title's help (01_Start) has no quest webview whose back button to place.
+        if (SingletonMonoBehaviourFast<ViewLogic.QuestWebview>.Instance != null)
+        {
+            SingletonMonoBehaviourFast<ViewLogic.QuestWebview>.Instance.ButtonPossition(webView.url != _topUrl);
+        }
         if (!success)
         {
             string html =

@@ -132,7 +132,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>The expedition list, then the unit picker of an idle expedition (its pages, swipe, sort and
-		/// filter, a held icon's detail) and the unit sent after the popup's OK.</summary>
+		/// filter, a held icon's detail in place of the picker and home until it closes) and the unit sent after the
+		/// popup's OK.</summary>
 		[Fact]
 		public void ExpeditionPicksAUnitAndSendsIt()
 		{
@@ -151,8 +152,14 @@ namespace Game.Tests
 				run.Do("swipe _dissExpeditionPopUp Right");
 				Assert.Equal("1", Label(run, "_nowPageNumber"));
 
+				string[] home = { "_dissExpeditionPopUp", "UI Root/DomesticAffairsHome", "UI Root/Header", "UI Root/Footer" };
 				run.Do("longpress _dissExpeditionPopUp/1");
 				Assert.Equal("剣士アレン", Label(run, "_CharacterDetail/_unitName"));
+				Assert.DoesNotContain(home, name => Active(run, name));
+				run.Do("call ViewLogic.CharacterDetail.Close");
+				Assert.DoesNotContain(run.Host.Reports, r => r.StartsWith("! "));
+				Assert.False(Active(run, "_CharacterDetail"));
+				Assert.All(home, name => Assert.True(Active(run, name)));
 
 				Call(run, "DissExpeditionSortButton");
 				Call(run, "AttackButton");

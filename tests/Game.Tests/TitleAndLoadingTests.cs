@@ -116,6 +116,8 @@ namespace Game.Tests
 				run.Do("tap TouchScreen");
 				run.Frames(30);
 				Assert.Equal("01_Start", run.Scene);
+				Assert.Equal(new[] { "webview load " + run.Host.Server.Url + "webview/help?user_id=10001" }, run.Host.Reports.FindAll(r => r.StartsWith("webview load ")));
+				Assert.DoesNotContain(run.Host.Reports, r => r.StartsWith("! "));
 				run.Do("call ButtonManager.StartButtonManager.HelpCloseButton");
 				Assert.Null(GameObject.Find("/UI Root/ButtonManager/_infoWebview"));
 
