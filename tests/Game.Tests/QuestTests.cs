@@ -187,6 +187,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheEventPageIconAndAnEventsDetailButtonOpenTheirPages()
+		{
+			using (Run run = Run.AtMainQuest())
+			{
+				string url = run.Host.Server.Url + "webview/";
+				run.Frames(10);
+				Assert.StartsWith("tapped", run.Do("tap _eventPageIcon"));
+				Assert.Contains("webview load " + url + "event_page?user_id=10001", run.Host.Reports);
+				run.Do("call ViewLogic.QuestWebview.CloseWebview");
+
+				run.Do("call MainQuestButtonManager.EventButton false");
+				run.Do("tap Child0/1");
+				Assert.StartsWith("tapped", run.Do("tap _questSelect/_detailButton"));
+				Assert.Contains("webview load " + url + "event_quest?user_id=10001&event_story_id=1", run.Host.Reports);
+			}
+		}
+
+		[Fact]
 		public void BannersRotateAndTheGachaBannerGoesToTheGacha()
 		{
 			using (Run run = Run.AtMainQuest())
