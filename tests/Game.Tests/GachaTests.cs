@@ -143,7 +143,7 @@ namespace Game.Tests
 			using (Run run = AtGacha())
 			{
 				run.Do("call ViewLogic.GachaShopView.ItemButton");
-				Assert.Equal(new[] { "クエストチケット", "オーブ:5個" }, ShopTests.Labels(run.Screen, "_parentObj/1/_itemName", "_parentObj/1/_priceLabel"));
+				Assert.Equal(new[] { "クエストチケット", "オーブ:5個", "光の欠片", "オーブ:10個", "期間限定セット", "オーブ:30個" }, ShopTests.Labels(run.Screen, "_itemName", "_priceLabel"));
 				run.Do("tap _parentObj/1/BuyButton");
 				Assert.Contains("\"オーブ5個でアイテムを購入します\\n\\n(所持オーブ:120個)\"", run.Screen);
 				run.Do("tap 2_PopUp2Choice/OKButton");
