@@ -8,6 +8,8 @@ namespace ButtonManager {
 		void OnClick ()
 		{
 			CriSoundManager.sePlayCue (0x2391);
+			//購入結果をガチャのデータにも反映させる
+			ShopViewManager._sceneBackName = "06_Gacha";
 			
 			// Shop type 1 buys through the app store, 2 spends orbs, 3 converts souls; any other
 			// type also buys through the app store but returns to a different scene.

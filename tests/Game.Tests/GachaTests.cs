@@ -169,5 +169,24 @@ namespace Game.Tests
 				Assert.Empty(run.Sent("user_payment"));
 			}
 		}
+
+		[Fact]
+		public void AnInSceneBuyIsWhatTheNextItemAndDrawConfirmsCount()
+		{
+			using (Run run = AtGacha())
+			{
+				run.Do("call ViewLogic.GachaShopView.ItemButton");
+				run.Do("tap _parentObj/1/BuyButton");
+				run.Do("tap 2_PopUp2Choice/OKButton");
+				run.Frames(5);
+				run.Do("tap 1_PopUp1Choice/OKButton");
+
+				run.Do("tap _parentObj/1/BuyButton");
+				Assert.Contains("\"オーブ5個でアイテムを購入します\\n\\n(所持オーブ:115個)\"", run.Screen);
+				run.Do("tap 2_PopUp2Choice/NGButton");
+				run.Do("tap 61_GachaViewTopPanel(Clone)/1");
+				Assert.Contains("(所持オーブ：115個)", run.Screen);
+			}
+		}
 	}
 }
