@@ -143,7 +143,7 @@ namespace Game.Tests
 			using (Run run = AtGacha())
 			{
 				run.Do("call ViewLogic.GachaShopView.ItemButton");
-				Assert.Equal(new[] { "クエストチケット", "オーブ:5個" }, ShopTests.Labels(run.Screen, "_parentObj/1/_itemName", "_parentObj/1/_priceLabel"));
+				Assert.Equal(new[] { "クエストチケット", "オーブ:5個", "光の欠片", "オーブ:10個", "期間限定セット", "オーブ:30個" }, ShopTests.Labels(run.Screen, "_itemName", "_priceLabel"));
 				run.Do("tap _parentObj/1/BuyButton");
 				Assert.Contains("\"オーブ5個でアイテムを購入します\\n\\n(所持オーブ:120個)\"", run.Screen);
 				run.Do("tap 2_PopUp2Choice/OKButton");
@@ -167,6 +167,25 @@ namespace Game.Tests
 				run.Do("tap _parentObj/1001/BuyButton");
 				Assert.Contains("Unibill: purchase jp.co.standin.game.orb60 cancelled (unpaid)", run.Host.Reports);
 				Assert.Empty(run.Sent("user_payment"));
+			}
+		}
+
+		[Fact]
+		public void AnInSceneBuyIsWhatTheNextItemAndDrawConfirmsCount()
+		{
+			using (Run run = AtGacha())
+			{
+				run.Do("call ViewLogic.GachaShopView.ItemButton");
+				run.Do("tap _parentObj/1/BuyButton");
+				run.Do("tap 2_PopUp2Choice/OKButton");
+				run.Frames(5);
+				run.Do("tap 1_PopUp1Choice/OKButton");
+
+				run.Do("tap _parentObj/1/BuyButton");
+				Assert.Contains("\"オーブ5個でアイテムを購入します\\n\\n(所持オーブ:115個)\"", run.Screen);
+				run.Do("tap 2_PopUp2Choice/NGButton");
+				run.Do("tap 61_GachaViewTopPanel(Clone)/1");
+				Assert.Contains("(所持オーブ：115個)", run.Screen);
 			}
 		}
 	}
