@@ -7,6 +7,7 @@
 //   "_errors": [ { "when": { "name": "" }, "errorCode": "1000", "errorMsg": "..." } ]
 //   "_cases":  [ { "when": { "tutorial_id": "2" }, "tutorial_flag": "1" } ]
 //   "_echo":   { "name": "user_info.user_name" }
+//   "_set":    [ { "when": { "friend_user_id": "20002" }, "friend_info.name": "ソウタ" } ]
 //   "_base":   "user_quest"
 // "_base" starts the reply from another data file's reply (without its rules), the file's own
 // fields replacing those at the top.
@@ -16,7 +17,8 @@
 // the data: api_name, the request's user_id, result "0" and the rule's other fields.
 // Otherwise a top-level field of the reply that the request also sends takes the request's
 // value, and so does each path named under "_echo" (a list on the path means each of its
-// items); then the first matching case sets its other fields at the top of the reply. Each
+// items); then the first matching case sets its other fields at the top of the reply, and every
+// matching "_set" rule sets each path it names (as "_echo" does) to its value. Each
 // object with a file_path gets the file_hash (MD5, upper-case hex) and file_size of
 // contents/<file_path>.
 using System;
@@ -134,7 +136,7 @@ namespace StandIn
 			string apiName = Value(request, "api_name");
 			JsonData answer = Load(apiName);
 			if (answer == null) return null;
-			JsonData errors = Take(answer, "_errors", "[]"), cases = Take(answer, "_cases", "[]"), echo = Take(answer, "_echo", "{}");
+			JsonData errors = Take(answer, "_errors", "[]"), cases = Take(answer, "_cases", "[]"), echo = Take(answer, "_echo", "{}"), set = Take(answer, "_set", "[]");
 			foreach (JsonData rule in errors)
 				if (Matches(rule, request)) return ErrorReply(apiName, rule, request).ToJson();
 
@@ -150,6 +152,10 @@ namespace StandIn
 						else if (key != "when") answer[key] = rule[key];
 					break;
 				}
+			foreach (JsonData rule in set)
+				if (Matches(rule, request))
+					foreach (string path in rule.Keys)
+						if (path != "when") EchoPath(answer, path.Split('.'), 0, (string)rule[path]);
 			FillContents(answer);
 			return answer.ToJson();
 		}
@@ -161,7 +167,7 @@ namespace StandIn
 			JsonData data = JsonMapper.ToObject(File.ReadAllText(file));
 			if (!data.ContainsKey("_base")) return data;
 			JsonData reply = Load((string)data["_base"]);
-			foreach (string rule in new[] { "_errors", "_cases", "_echo" }) Take(reply, rule, "[]");
+			foreach (string rule in new[] { "_errors", "_cases", "_echo", "_set" }) Take(reply, rule, "[]");
 			foreach (string key in data.Keys)
 				if (key != "_base") reply[key] = data[key];
 			return reply;

@@ -9,7 +9,7 @@ using State = ViewLogic.BattleSequenceControl.BATTLE_SEQUENCE_STATE;
 
 namespace Game.Tests
 {
-	/// <summary>04_Battle: commands and turns, possession, limit break, results (step, quest, auras, follow), defeat and
+	/// <summary>04_Battle: commands and turns, possession, limit break, results (step, quest, auras, follow, an awakening), defeat and
 	/// continue, raid and arena battles; and the battle's damage, heal, status and targeting rules. Quests of the first
 	/// story: 2 (the dungeon's), 5 (a monster that outlasts a turn, then a weak one), 6 (monsters that defeat the
 	/// party), 7 (one weak monster).</summary>
@@ -17,9 +17,9 @@ namespace Game.Tests
 	{
 		/// <summary>The quest started from the map with helper 20002, its dungeon's monster step handing the party to
 		/// 04_Battle, up to the first command (a device that has seen both tutorials).</summary>
-		static Run AtBattle(string quest, Action<List<QuestDungeonView.ParameterBackUp>> party = null)
+		static Run AtBattle(string quest, Action<List<QuestDungeonView.ParameterBackUp>> party = null, string remembered = null)
 		{
-			Run run = QuestTests.AtDungeon("1", quest);
+			Run run = QuestTests.AtDungeon("1", quest, remembered);
 			TutorialSetBattleSeen();
 			if (party != null)
 			{
@@ -203,7 +203,9 @@ namespace Game.Tests
 				Assert.Contains("\\\"step_count\\\":\\\"1\\\"", Sent(run, "user_quest_end"));
 				Assert.Equal(new[] { "3400", "52000" }, Labels(run, "_totalExpLabel", "_totalGoldLabel"));
 				Assert.Equal(new[] { "Lv.1" }, Labels(run, "ResultCharaObject(Clone)/_level"));
-				Assert.NotEqual(new[] { "Lv.1" }, Labels(run, "ResultCharaObject(Clone)/_levelAfter"));
+				// The bar fills to the answer's level (one loop past Lv.1) and stops there.
+				Assert.Equal(new[] { "Lv.2" }, Labels(run, "ResultCharaObject(Clone)/_levelAfter"));
+				Assert.True(BattleResultAllView.Instance._characterResultExpList.All(card => card.GetComponent<BattleResultCharaExp>()._AnimationComplete));
 				Assert.Equal(new[] { "x5" }, Labels(run, "_itemList/_materialBase(Clone)/MaterialIcon(Clone)/_GetNum"));
 			}
 		}
@@ -254,13 +256,31 @@ namespace Game.Tests
 				run.Frames(10);
 				Assert.Equal(new[] { "スタミナ回復薬" }, Labels(run, "_GetObjectName"));
 				run.Do("tap _nextPanel");
-				Assert.Equal(new[] { "ハルカ" }, Labels(run, "_followPanel/_userNameLabel"));
+				Assert.Equal(new[] { "ソウタ" }, Labels(run, "_followPanel/_userNameLabel"));
 				run.Do("tap _followButton");
 				run.Frames(10);
-				Assert.Contains("\"follow_user_id\":\"" + QuestDungeonApplication._localData.friend_info[0].user_id + "\",\"update_type_id\":\"1\"", Sent(run, "user_friend_update"));
+				Assert.Contains("\"follow_user_id\":\"20002\",\"update_type_id\":\"1\"", Sent(run, "user_friend_update"));
 				run.Do("tap _totalExpLabel");
 				run.Do("call BattleGameOver.GameOverAnimationEnd");
 				run.FramesUntilScene("03_MainQuest");
+			}
+		}
+
+		[Fact]
+		public void AUnitAwakenedAtTheQuestsEndPlaysItsCutSceneFromTheFilesDownloadedBeforeTheBattle()
+		{
+			using (Run run = AtBattle("7", remembered: "\"awaken\":\"1\""))
+			{
+				QuestResultShown(run);
+				run.Do("tap EndTap");
+				run.Do("call BattleResultAllView.AllResultAnimationEnd");
+				run.FramesUntilScene("08_StrengtheningArousalProduction");
+				// Unit 2 (rarity 3): the circle, light, clash and rarity movies.
+				foreach (string movie in new[] { "ArousalCircle3.usm", "arousal_light_render.usm", "arousal_clash_render.usm", "reality4.usm" })
+				{
+					run.FramesUntilReport("/Data/movie/" + movie);
+					Assert.True(System.IO.File.Exists(run.Host.Reports.Last(r => r.EndsWith(movie)).Substring("cri movie ".Length)));
+				}
 			}
 		}
 

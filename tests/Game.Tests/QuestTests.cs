@@ -19,9 +19,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>Map pointer, quest, helper 20002, the deck shown, confirm: the dungeon, on a device that has seen its tutorial.</summary>
-		internal static Run AtDungeon(string story, string quest)
+		internal static Run AtDungeon(string story, string quest, string remembered = null)
 		{
-			Run run = Run.AtMainQuest();
+			Run run = Run.AtMainQuest(remembered);
 			Extention.TutorialPlayerPrefs.TutorialSetBool("DUNGEON_TUTORIAL_FLAG_KEY", true);
 			run.Frames(10);
 			run.Do("tap " + story);
