@@ -20,11 +20,12 @@ namespace Game.Tests
 			return texts;
 		}
 
-		/// <summary>The shop opened from the gacha's shop button.</summary>
-		static Run AtShop()
+		/// <summary>The shop opened from the gacha's shop button, on its orb tab; or, for the exchanges (which the
+		/// gacha's shop list does not hold), from the main quest's shop icon, on its item tab.</summary>
+		static Run AtShop(bool exchanges = false)
 		{
-			Run run = GachaTests.AtGacha();
-			run.Do("call ButtonManager.GachaButtonManager.OpenShopButton");
+			Run run = exchanges ? Run.AtMainQuest() : GachaTests.AtGacha();
+			run.Do(exchanges ? "call ButtonManager.MainQuestButtonManager.IconShopButton" : "call ButtonManager.GachaButtonManager.OpenShopButton");
 			run.FramesUntilScene("11_Shop");
 			return run;
 		}
@@ -36,8 +37,9 @@ namespace Game.Tests
 		[Fact]
 		public void TabsListTheirRowsWithTheirPrices()
 		{
-			using (Run run = AtShop())
+			using (Run run = AtShop(true))
 			{
+				run.Do("tap _orbButton");
 				Assert.Equal(new[] { "¥120", "¥120", "¥240", "¥240", "¥600", "¥600" }, Rows(run));
 				run.Do("tap _itemButton");
 				Assert.Equal(new[] { "5個", "10個", "30個" }, Rows(run));
@@ -94,7 +96,7 @@ namespace Game.Tests
 		[Fact]
 		public void LimitsComeFromWhatIsLeftAndWhatIsHeldAndAnErrorShowsTheServersMessage()
 		{
-			using (Run run = AtShop())
+			using (Run run = AtShop(true))
 			{
 				// Nothing left until the reset: the count stays 0 and the buy button cannot be touched.
 				run.Do("tap _itemButton");
