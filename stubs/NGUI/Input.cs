@@ -1,8 +1,8 @@
 // Stand-in for NGUI's input side: UICamera (touches become OnPress / OnClick messages on the touched object),
 // UIButton (runs its onClick EventDelegates), UIButtonMessage (sends its functionName to its target),
-// EventDelegate (a target behaviour and method name, or a callback) and UIInput (a text field that keeps its
-// value and shows it on its label). Nothing is drawn; the host's taps and typing come in through
-// UICamera.Tap and UIInput.TypeAndSubmit.
+// UIButtonActivate (sets its target active or inactive), EventDelegate (a target behaviour and method name, or a
+// callback) and UIInput (a text field that keeps its value and shows it on its label). Nothing is drawn; the
+// host's taps and typing come in through UICamera.Tap and UIInput.TypeAndSubmit.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -121,6 +121,14 @@ public class UIButtonMessage : MonoBehaviour
 		if (!enabled || string.IsNullOrEmpty(functionName)) return;
 		(target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
+}
+
+public class UIButtonActivate : MonoBehaviour
+{
+	public GameObject target;
+	public bool state = true;
+
+	void OnClick() { if (target != null) target.SetActive(state); }
 }
 
 public class UIInput : MonoBehaviour

@@ -207,7 +207,8 @@ namespace Player
 			{
 				Transform found = null;
 				if (parent == null && prefab != null) found = prefab.transform;
-				else if (parent == null) { GameObject root = Engine.AllObjects().FirstOrDefault(o => o.transform.parent == null && o.name == part && o.activeInHierarchy); found = root == null ? null : root.transform; }
+				// A root: an active one, else one set inactive ("-Root"; a loaded prefab is inactive only as an asset).
+				else if (parent == null) { GameObject root = Engine.AllObjects().Where(o => o.transform.parent == null && o.name == part && (o.activeInHierarchy || !o.activeSelf)).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault(); found = root == null ? null : root.transform; }
 				else foreach (Transform c in parent) if (c.name == part) { found = c; break; }
 				if (found == null) { found = new GameObject(part).transform; if (parent != null) found.SetParent(parent, false); }
 				parent = found;

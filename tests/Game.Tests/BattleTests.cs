@@ -129,6 +129,19 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The raid fighters' template stays as the scene holds it, under one inactive Templates: in a quest's
+		/// battle nothing of it is live.</summary>
+		[Fact]
+		public void TheRaidFighterTemplateStaysInactiveInAQuestBattle()
+		{
+			using (Run run = AtBattle("5"))
+			{
+				GameObject templates = Assert.Single(StandIn.Engine.AllObjects(), o => o.transform.parent == null && o.name == "Templates");
+				Assert.False(templates.activeSelf);
+				Assert.Null(UnityEngine.Object.FindObjectOfType<BattleRaidAttackCharaAnimationManager>());
+			}
+		}
+
 		[Fact]
 		public void AllAttackThenTheLastTurnsCommandsAgain()
 		{

@@ -38,6 +38,34 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A choice's cancel and OK hide it as they send their message, so a later tap finds no stale button:
+		/// the items list's sale confirm, then its done message, send the sale once.</summary>
+		[Fact]
+		public void AChoiceHidesOnCancelAndOkSoALaterTapSendsNothingAgain()
+		{
+			using (Run run = Run.AtMainQuest())
+			{
+				run.Do("call ButtonManager.MainQuestButtonManager.ItemListViewOpen");
+				run.Frames(10);
+				run.Do("tap 1");
+				run.Do("tap CountUp");
+				run.Do("call ViewLogic.QuestMyItemListView.MaterialSellConfirm");
+				run.Do("tap NGButton");
+				Assert.DoesNotContain("売却してよろしいですか？", run.Screen);
+
+				run.Do("call ViewLogic.QuestMyItemListView.MaterialSellConfirm");
+				run.Do("tap OKButton");
+				run.Frames(20);
+				Assert.DoesNotContain("売却してよろしいですか？", run.Screen);
+				Assert.Contains("label   \"売却完了しました\"  NGUI_COMMON_POPUP/Camera/1_PopUp1Choice/Background/Label", run.Screen);
+				run.Do("tap OKButton");
+				Assert.DoesNotContain("売却完了しました", run.Screen);
+				Assert.Equal("no active object named OKButton", run.Do("tap OKButton"));
+				run.Frames(20);
+				Assert.Single(run.Sent("user_material_sell"));
+			}
+		}
+
 		/// <summary>The arena start that the server refuses: the popup shows the server's message; the popup's
 		/// own OK closes it, the loading scene's OK sends again, retry loads 99_Loading again, cancel goes to the title.</summary>
 		[Fact]
