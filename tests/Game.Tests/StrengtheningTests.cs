@@ -111,7 +111,7 @@ namespace Game.Tests
 				Assert.Equal("0", Text(run, "_unitAuraConfirm/_needGold"));
 				Assert.Equal("33.3 %", Text(run, "_unitAuraConfirm/_auraExpPercent"));
 				run.Do("tap _materialScrolList/101");
-				run.Do(Manager + "UnitAuraStrengthConfirm");
+				run.Do("tap _unitAuraConfirm/_lvUpButton");
 				run.Do("tap 2_PopUp2ChoiceMesh/OKButton");
 				run.Frames(60);
 				Assert.Contains("\"unit_id\":\"1\",\"material_ids\":\",101,material,material,material,material\"", run.Sent("user_aura_strength")[0]);
@@ -163,10 +163,10 @@ namespace Game.Tests
 				run.Do(Manager + "WeaponListButton");
 				Select(run, "_weaponScrolList/1");
 				run.Do(Manager + "WeaponStrengthConfirmOpen");
-				run.Do("call ViewLogic.WeaponStrengthConfirmView.OnLevelUp");
+				run.Do("tap _weaponStrengthConfirm/_lvUpButton");
 				Assert.Equal("25,000 G", Text(run, "_weaponStrengthConfirm/_needGold"));
 				Assert.True(Enabled(run, "_weaponStrengthConfirm/_strengthButton"));
-				run.Do("call ViewLogic.WeaponStrengthConfirmView.OnLevelUp");
+				run.Do("tap _weaponStrengthConfirm/_lvUpButton");
 				Assert.Equal("55,000 G", Text(run, "_weaponStrengthConfirm/_needGold"));
 				Assert.False(Enabled(run, "_weaponStrengthConfirm/_strengthButton"));
 				Assert.Equal("2", Text(run, "_weaponStrengthConfirm/_materialB/_needNumber"));
@@ -224,7 +224,7 @@ namespace Game.Tests
 				run.Do(Manager + "WeaponListButton");
 				Select(run, "_weaponScrolList/1");
 				run.Do(Manager + "WeaponStrengthConfirmOpen");
-				run.Do("call ViewLogic.WeaponStrengthConfirmView.OnLevelUp");
+				run.Do("tap _weaponStrengthConfirm/_lvUpButton");
 				Assert.Equal("7", Text(run, "_weaponStrengthConfirm/_nextWeaponLv"));
 				Assert.Equal("96", Text(run, "_weaponStrengthConfirm/_afterParamAtk"));
 				run.Do("tap _weaponStrengthConfirm/_strengthButton");
