@@ -23,14 +23,12 @@ namespace Player
 		readonly Dictionary<string, List<string>> scenes = new Dictionary<string, List<string>>();
 		readonly List<Assembly> assemblies = new List<Assembly>();
 		public readonly List<string> Reports = new List<string>();
-		public Action<string> OnReport = s => { };
 		public GameServer Server { get; private set; }
 
 		/// <summary>Starts a run: the data folder holds the device's files (empty for a new install); onReport gets
 		/// each stand-in's report from the first frame on.</summary>
 		public Host(string dataFolder, TextWriter log = null, Action<string> onReport = null)
 		{
-			if (onReport != null) OnReport = onReport;
 			Engine.Reset();
 			// The content download's threads come from the pool and each waits on a blocking HTTP request whose
 			// own completion needs a pool thread: with the pool kept at the core count they can starve.
@@ -39,7 +37,7 @@ namespace Player
 			Engine.DataFolder = Path.GetFullPath(dataFolder);
 			Directory.CreateDirectory(Engine.DataFolder);
 			Engine.Log = log ?? TextWriter.Null;
-			Engine.Report = s => { Reports.Add(s); OnReport(s); };
+			Engine.Report = s => { Reports.Add(s); if (onReport != null) onReport(s); };
 			assemblies.Add(typeof(LoadingManager).Assembly);
 			assemblies.Add(typeof(GameObject).Assembly);
 			ReadSceneTable(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "scenes.txt"));

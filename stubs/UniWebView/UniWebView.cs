@@ -2,7 +2,8 @@
 // (reported as "webview load <url>") and, on its next Update, fires OnLoadComplete as for a page that loaded.
 // A page's message is sent by the host or a test with UniWebView.ReceiveMessage("scheme://path?a=b") (the player's
 // "call UniWebView.ReceiveMessage scheme://path?a=b"): every live webview's OnReceivedMessage gets it. The game's
-// src/UniWebView.cs holds the plug-in's helper types (UniWebViewMessage, UniWebViewEdgeInsets) and names the component: UniWebView : UniWebViewBase<UniWebView, UniWebViewMessage>.
+// src/UniWebView.cs holds the plug-in's helper types (UniWebViewMessage, UniWebViewEdgeInsets) and names the
+// component: UniWebView : UniWebViewBase<UniWebView, UniWebViewMessage>.
 using System;
 using StandIn;
 using UnityEngine;

@@ -242,8 +242,9 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Auras kept as they are turn into soul; then the rewards, the helper followed and the map.</summary>
 		[Fact]
-		public void AurasKeptAsTheyAreTurnIntoSoul()
+		public void AurasKeptTurnIntoSoulAndTheHelperIsFollowedAfterTheRewardsAndTheQuestEndsOnTheMap()
 		{
 			using (Run run = AtBattle("7"))
 			{
@@ -253,18 +254,6 @@ namespace Game.Tests
 				run.Frames(10);
 				Assert.Contains("\"user_aura_id\":\"1\"", Sent(run, "user_aura_equipment"));
 				Assert.Equal(new[] { "炎のオーラ" }, Labels(run, "ShowList/_equipmentPanel/_auraName"));
-			}
-		}
-
-		[Fact]
-		public void TheHelperIsFollowedAfterTheRewardsAndTheQuestEndsOnTheMap()
-		{
-			using (Run run = AtBattle("7"))
-			{
-				AurasShown(run);
-				run.Do("tap ChangeSoulButton");
-				run.Do("call BattleResultConfirmAuraToSoulListManager.OnConfirmOk");
-				run.Frames(10);
 				run.Do("tap NextButton");
 				run.Frames(10);
 				Assert.Equal(new[] { "スタミナ回復薬" }, Labels(run, "_GetObjectName"));
