@@ -174,9 +174,11 @@ public class BattleDamageTextAnimation : MonoBehaviour {
 			
 			
 			// タイプ的にレートを算出
+			max = 0;
+			min = 100;
 			if(myChara._unitInfo != null){
-				// max and min carry over from the attribute pass rather than being reset. The type
-				// midpoint therefore spans both tables together.
+				// max and min are reset after the attribute pass, so the type
+				// midpoint spans the type table alone.
 				for(int i = 0 ; i < Api.QuestDungeonApplication._localData.mst_style_battle_list.Count ; i++){
 					// MAX算出
 					if( float.Parse(Api.QuestDungeonApplication._localData.mst_style_battle_list[i].unit_attack_param) >= max )max = float.Parse(Api.QuestDungeonApplication._localData.mst_style_battle_list[i].unit_attack_param);
