@@ -41,6 +41,8 @@ public class BattleUnitHeaderStatusIcon : MonoBehaviour
 
     private float _spMovePos = 0;
 
+    private bool _ownsIconTexture = false;
+
     public void SetHpText(string text)
     {
         _hpText.text = text;
@@ -51,9 +53,13 @@ public class BattleUnitHeaderStatusIcon : MonoBehaviour
     /// </summary>
     public void Init(string hp, Api.QuestDungeonEntity.UnitInfo unit_info, List<Api.ContentsEntity.Contents> contentsList, string heroIconID = "")
     {
-        // The previous icon texture is destroyed before replacement, so the one assigned here is
-        // owned by this badge from now on.
-        Destroy(_iconTexture.mainTexture);
+        // A previous icon texture created for this badge is destroyed before replacement; icons
+        // loaded from resources are shared and are left alone.
+        if (_ownsIconTexture)
+        {
+            Destroy(_iconTexture.mainTexture);
+        }
+        _ownsIconTexture = heroIconID == string.Empty;
         Texture2D texture = null;
 
         if (heroIconID == string.Empty)
