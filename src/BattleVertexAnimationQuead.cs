@@ -208,9 +208,8 @@ public class BattleVertexAnimationQuead : MonoBehaviour {
         //初期位置は自分自身の下に置いておく
         _controlQuad.transform.parent = parent.transform;
         _controlQuad.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-        // _parent is rebound to the quad, so Update watches the quad's local position, not the
-        // object passed in.
-        _parent = _controlQuad;
+        // _parent stays the object passed in, so Update watches that object's local position.
+        _parent = parent;
     }
 
     // Update is called once per frame
