@@ -204,11 +204,11 @@ namespace ButtonManager
             if (_IntelligenceBook != null)
             {
                 CriSoundManager.sePlayCue(SeCueId.UI_CLOSE);
-                // This close path leaves _animationShow false once the handler returns, because
-                // the assignment below runs after the handler has set it to true.
+                // This close path leaves _animationShow true once the handler returns, as the
+                // assignment below keeps the value the handler has set.
                 ThisSceneLayerHandler(false);
                 _IntelligenceBook.GetComponent<Animator>().Play("IntelligenceBookClose");
-                DomesticAffairsCharaUsmManager.Instance._animationShow = false;
+                DomesticAffairsCharaUsmManager.Instance._animationShow = true;
                 DomesticAffairsCharaUsmManager.Instance.ClearRunCharaSprite();
             }
             else
