@@ -163,8 +163,8 @@ namespace ButtonManager
 			loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
 
 
-				// Unlike the quest path, this path does not close the use-orb popup before
-				// refreshing the views.
+				// As in the quest path, the use-orb popup is closed before refreshing the views.
+				SingletonMonoBehaviourFast<DomesticAffairsButtonManager>.Instance.UseOrbPopUp().GetComponent<ViewPopUp>().ClosePopUP();
 				SingletonMonoBehaviourFast<DomesticAffairsHomeView>.Instance.Init ();
 				SingletonMonoBehaviourFast<CommonHeader>.Instance.CreateHeader (DomesticAffairsViewManager.DomesticAffairsLocalData.user_info, DomesticAffairsViewManager.DomesticAffairsLocalData.use_item);
 				SingletonMonoBehaviourFast<DomesticAffairsButtonManager>.Instance.GetStyleStrengthPopUp ().GetComponent<DomesticAffairsStyleStrengthView> ().Init (); 
