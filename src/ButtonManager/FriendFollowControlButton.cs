@@ -66,7 +66,10 @@ namespace ButtonManager
 				yield return Api.UserFriendUpdateApplication.isHttpFin() == status;
 			}
 			//複数回このメソッドでビューを再生成するので、ここで毎回init
-			followerFlag = false;
+			if(UserFriendUpdateApplication._errorData == null || UserFriendUpdateApplication._errorData.errorCode != "9999")
+			{
+				followerFlag = false;
+			}
 			// The success flag is reset so the next update waits again instead of finishing at
 			// once.
 			Api.UserFriendUpdateApplication._success = false;
@@ -184,8 +187,8 @@ namespace ButtonManager
 			{
 				Destroy(GameObject.FindGameObjectWithTag("API_LOADING_ANIMATION"));
 			}
-			// OK on a "9999" error retries with the same flags. followerFlag was already cleared,
-			// so a follower update is resent as type 1 or 2.
+			// OK on a "9999" error retries with the same flags, so a follower update is resent
+			// as type 3.
 			FollowButton();
 		}
 
@@ -194,6 +197,9 @@ namespace ButtonManager
 		{
 			//クリック音
 			CriSoundManager.sePlayCue(9106);
+			// The follower update kept for a retry is given up, so a later follow is not sent as
+			// type 3.
+			followerFlag = false;
             // Cancel leaves the friends screen and goes back to the start scene.
             SceneManager.NextSceneRedirect("01_Start");
 		}
