@@ -65,6 +65,11 @@ namespace ButtonManager
 		/// </summary>
 		private string _useOrb,_userOrb;
 
+		/// <summary>
+		/// True when _userOrb holds the paid orb count; set by GachaButton.
+		/// </summary>
+		private bool _isChargeOrb;
+
 		#endregion private
 
 		#region public
@@ -271,6 +276,7 @@ namespace ButtonManager
 				// the confirm popup is shown instead of the shop offer.
 				_useOrb = "0";
 				_userOrb = "0";
+				_isChargeOrb = false;
 
 				string gachaText   = "ガチャ";
 				string orbType     = "所持";
@@ -296,6 +302,7 @@ namespace ButtonManager
 							{
 								orbType = "有償";
 								_userOrb = GachaViewManager.UserGachaLocalData.user_info[0].charge_orb;
+								_isChargeOrb = true;
 							}else
 							{
 								_userOrb = GachaViewManager.UserGachaLocalData.user_info[0].orb;
@@ -351,7 +358,13 @@ namespace ButtonManager
 		{
 			CriSoundManager.sePlayCue(9101);
 			// アーティファクト結果画面表示用にユーザのオーブの量を保存しておく
-			GachaViewManager.UserGachaLocalData.user_info[0].orb = (int.Parse(_userOrb) - int.Parse(_useOrb)).ToString();
+			if(_isChargeOrb)
+			{
+				GachaViewManager.UserGachaLocalData.user_info[0].charge_orb = (int.Parse(_userOrb) - int.Parse(_useOrb)).ToString();
+			}else
+			{
+				GachaViewManager.UserGachaLocalData.user_info[0].orb = (int.Parse(_userOrb) - int.Parse(_useOrb)).ToString();
+			}
 			
 			// The loading scene reads these two keys to know which scene to open next and which
 			// one to return to.
