@@ -884,9 +884,8 @@ namespace ButtonManager
                     this._uiCamera.enabled = false;
                     GameObject _instance = base.gameObject;
                     NguiPopupHelper.COMMON_POPUP_ANIMATION_ID scaling = NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING;
-                    // This popup has no OK callback, while the UI camera was turned off above.
-                    // Nothing in this class turns it back on for this path.
-                    new NguiPopupHelper().CommonPopUpHelper("入力確認", "文字数を正しく入力してください", _instance, _instance, string.Empty, string.Empty, "1_PopUp1Choice", "O K", "キャンセル", scaling);
+                    // The popup's OK is wired to UserNameUpdateOk, which turns the UI camera back on.
+                    new NguiPopupHelper().CommonPopUpHelper("入力確認", "文字数を正しく入力してください", _instance, _instance, "UserNameUpdateOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", scaling);
                 }
             }
             else
@@ -1207,8 +1206,8 @@ namespace ButtonManager
                     helper.CommonPopUpHelper("クエスト確認", message, _instance, _instance, "NoContinueQuestOk", cancelMethod, popUpName, "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
                     return;
                 }
-                // A deck that contains disallowed units blocks the launch. The popup's OK only
-                // plays a sound, so the player stays on the friend/deck view to rebuild the deck.
+                // A deck that contains disallowed units blocks the launch. The popup's OK restores
+                // input, so the player stays on the friend/deck view to rebuild the deck.
                 bool hasNgUnit = SingletonMonoBehaviourFast<QuestFriendFixView>.Instance.NgUnitCheck(QuestFriendFixView._currentNo.ToString());
                 if (hasNgUnit)
                 {
@@ -1255,6 +1254,8 @@ namespace ButtonManager
         public void NoContinueQuestCancel()
         {
             CriSoundManager.sePlayCue(0x2392);
+            this._nguiBaseUICamera.enabled = true;
+            this._friendPanelRayCaster.enabled = true;
         }
 
         /// <summary>

@@ -92,6 +92,21 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A name of the wrong length: the popup's OK gives the screen its input back.</summary>
+		[Fact]
+		public void AWrongLengthNamesPopupOkGivesTheInputBack()
+		{
+			using (Run run = Run.AtMainQuest())
+			{
+				Button(run, "IconMenuButton");
+				Button(run, "MenuOptionButton");
+				run.Do("input _option/_userName ア");
+				Button(run, "UserNameChangeButton");
+				run.Do("tap OKButton");
+				Assert.True(GameObject.FindGameObjectWithTag("NguiCamera").GetComponent<UICamera>().enabled);
+			}
+		}
+
 		[Fact]
 		public void MailForDataTransferIsRegistered()
 		{
