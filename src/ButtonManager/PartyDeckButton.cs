@@ -16,8 +16,8 @@ namespace ButtonManager
 
 		private void OnClick()
 		{
-			// Update may already have reset this to 0 after a long press, so releasing then would
-			// also drop the unit.
+			// After a long press Update leaves this at 1.5 or more, so releasing then does not
+			// drop the unit.
 			if (_waitTime < 1.5f)
 			{
 				_waitTime = 0.0f;
@@ -50,9 +50,8 @@ namespace ButtonManager
 				_waitTime = _waitTime + 0.1f;
 			}
 
-			if (1.5f <= _waitTime)
+			if (_pressFlag && 1.5f <= _waitTime)
 			{
-				_waitTime = 0f;
 				_pressFlag = false;
 
 				//キャラクター詳細シーン移動
