@@ -76,9 +76,10 @@ namespace ButtonManager
 					// 降順ボタンを押した際の分岐。
 				} else if (this.gameObject.name == "Desc") {
 
-					// In the Desc branch the unit direction is set only through the party setting
-					// view, not the user status sort manager.
-					if(PartySettingView.Instance != null && PartySettingView.Instance.gameObject.activeSelf)
+					// In the Desc branch the unit direction is set through the party setting
+					// view or the user status sort manager.
+					if((PartySettingView.Instance != null && PartySettingView.Instance.gameObject.activeSelf)
+						|| (UserStatusSortManager.Instance != null && UserStatusSortManager.Instance.gameObject.activeSelf))
 					{
 						if(UserStatusSortManager._sortWindowID == UserStatusSortManager.SORT_WINDOW_ID.Unit)
 						{
