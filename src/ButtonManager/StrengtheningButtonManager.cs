@@ -401,8 +401,8 @@ namespace ButtonManager
             // request.
             _uiCamera.enabled = false;
             FooterLightRender.Instance.Hide();
-            // Loading overlay for the request. It is only told to destroy itself on success. On
-            // the error paths it is left for the popup flow to deal with.
+            // Loading overlay for the request. It is told to destroy itself once the response
+            // arrives, on both the success and error paths.
             GameObject loadObj = Instantiate(Resources.Load("Prefab/Loading/ApiLoading"), Vector3.zero,
                                        Quaternion.identity) as GameObject;
             loadObj.transform.localPosition = new Vector3(0, -20, 0);
@@ -442,6 +442,7 @@ namespace ButtonManager
             //強化が失敗した場合（id省略）はポップアップを出す
             if ( Api.UnitArousalApplication._errorData != null )
             {
+                loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
                 // Error code "9999" gets a popup whose OK sends the same request again. Any other
                 // error gets a popup whose OK only restores the camera and footer.
                 if ( Api.UnitArousalApplication._errorData.errorCode == "9999" )
@@ -566,6 +567,7 @@ namespace ButtonManager
             //強化が失敗した場合（id省略）はポップアップを出す
             if ( Api.UnitAuraStrengthApplication._errorData != null )
             {
+                loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
                 if ( Api.UnitAuraStrengthApplication._errorData.errorCode == "9999" )
                 {
                     var content = Api.UnitAuraStrengthApplication._errorData.errorMsg;
@@ -824,6 +826,8 @@ namespace ButtonManager
 
         public void UnitSkillLvUpOrbHttpErrorOk()
         {
+            _uiCamera.enabled = true;
+            FooterLightRender.Instance.Show();
             UnitSkillLvUpFixOrb();
             var nguiPopupHelper = new NguiPopupHelper();
             nguiPopupHelper.CommonPopUpDestroy();
@@ -865,6 +869,7 @@ namespace ButtonManager
             //強化が失敗した場合（id省略）はポップアップを出す
             if ( Api.WeaponStrengthApplication._errorData != null )
             {
+                loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
                 if ( Api.WeaponStrengthApplication._errorData.errorCode == "9999" )
                 {
                     var content = Api.WeaponStrengthApplication._errorData.errorMsg;
@@ -934,6 +939,8 @@ namespace ButtonManager
         public void WeaponStrengtheningHttpErrorOk()
         {
             WeaponStrengthFix();
+            var nguiPopupHelper = new NguiPopupHelper();
+            nguiPopupHelper.CommonPopUpDestroy();
         }
 
         //ポップアップが終了後に呼び出されるメソッド
@@ -982,6 +989,7 @@ namespace ButtonManager
             //強化が失敗した場合（id省略）はポップアップを出す
             if ( Api.WeaponArousalApplication._errorData != null )
             {
+                loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
                 if ( Api.WeaponArousalApplication._errorData.errorCode == "9999" )
                 {
                     var content = Api.WeaponArousalApplication._errorData.errorMsg;

@@ -217,6 +217,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnOrbSkillLevelUpRetriedAfterAConnectionErrorGivesTheScreenBack()
+		{
+			using (Run run = AtStrengthening())
+			{
+				Select(run, "_unitScrolList/4");
+				run.Do(Manager + "UnitSkillLvUpConfirmOpen");
+				run.Do(Manager + "UnitSkillLvUpFixOrb");
+				run.Do("tap 2_PopUp2Choice/OKButton");
+				run.Frames(30);
+				Assert.Equal("通信に失敗しました", Text(run, "2_PopUp2Choice/Background/Label"));
+				run.Do("tap 2_PopUp2Choice/OKButton");
+				run.Frames(5);
+				Assert.True(run.Host.Find("UI Root/Camera").GetComponent<UICamera>().enabled);
+			}
+		}
+
+		[Fact]
 		public void AWeaponIsStrengthenedToAChosenLevelAndAwakened()
 		{
 			using (Run run = AtStrengthening())
