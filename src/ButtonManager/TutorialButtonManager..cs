@@ -191,15 +191,14 @@ namespace ButtonManager
 				{
 					//UserNameの横がドス黒い原因
 					this._uiCamera.enabled = false;
-                    // This popup has no close action method, so the camera disabled above is not
-                    // switched back on by this code.
+                    // The popup's OK handler switches the camera disabled above back on.
                     NguiPopupHelper popupHelper = new NguiPopupHelper();
 					popupHelper.CommonPopUpHelper(
 						messageTitle: "入力確認",
 						message: "文字数を正しく入力してください",
 						relatedGameObject: this.gameObject,
 						closeActionTargetObj: this.gameObject,
-						closeActionMethodName: string.Empty,
+						closeActionMethodName: "MessageOkButton",
 						cancelActionMethodName: string.Empty,
 						commonPopUpPrefabName: "1_PopUp1Choice",
 						popupButtonLabel: "O K",
@@ -211,7 +210,7 @@ namespace ButtonManager
 
 		//APIで叩くよ
 		private IEnumerator tutorialApi () {
-			//CharaIDの格納元が見つからないため、デフォ値として１を渡す
+			//チュートリアルのステップ"1"を送る（CharaIDはcharaIdから送られる）
             new Api.TutorialResultApplication("1");
 			
 			// Waits one frame at a time until the registration request reports success. If success

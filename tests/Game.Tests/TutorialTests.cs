@@ -1,4 +1,5 @@
 using LitJson;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -67,6 +68,22 @@ namespace Game.Tests
 
 				run.Do("call ButtonManager.TutorialButtonManager.DisAgreeButton");
 				run.FramesUntilScene("01_Start");
+			}
+		}
+
+		[Fact]
+		public void TheWrongLengthPopupsOkTurnsTheUiCameraBackOn()
+		{
+			using (Run run = AtTutorial())
+			{
+				run.Do("call ButtonManager.TutorialButtonManager.AgreeButton");
+				run.Do("call ButtonManager.TutorialButtonManager.MenButton");
+				run.Do("input NameInput ア");
+				run.Do("call ButtonManager.TutorialButtonManager.UserNameInput");
+				UICamera camera = GameObject.Find("/UI Root/Camera").GetComponent<UICamera>();
+				Assert.False(camera.enabled);
+				run.Do("tap OKButton");
+				Assert.True(camera.enabled);
 			}
 		}
 
