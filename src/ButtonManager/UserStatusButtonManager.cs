@@ -199,7 +199,7 @@ namespace ButtonManager
         {
             CriSoundManager.sePlayCue(0x2391);
             // The wait movie is hidden while another full-screen view covers it;
-            // DeckEditBackButton shows it again.
+            // CharacterDetailBackButton shows it again.
             this._characterWaitUsm.GetComponent<MeshRenderer>().enabled = false;
             UserStatusViewManager._showRegistGameObject = this._userStatusView.name;
             this._commonHeaderView.gameObject.SetActive(false);
@@ -214,6 +214,7 @@ namespace ButtonManager
         public void CharacterDetailBackButton()
         {
             CriSoundManager.sePlayCue(0x2390);
+            this._characterWaitUsm.GetComponent<MeshRenderer>().enabled = true;
             this._commonHeaderView.gameObject.SetActive(true);
             this._userStatusView.SetActive(true);
             this._footerCommonMenu.SetActive(true);
@@ -724,9 +725,10 @@ namespace ButtonManager
                 {
                     new NguiPopupHelper().CommonPopUpHelper("武器強化", errMsg, this.gameObject, this.gameObject, "IsUnitSkillLvUpHttpPopupOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
                 }
+                UserStatusUnitSkillLvUpApplication._success = false;
                 yield break;
             }
-            // Cleared only on the success path, so the next request waits afresh.
+            // Cleared on both paths, so the next request waits afresh.
             UserStatusUnitSkillLvUpApplication._success = false;
             if (this._strengtheinigUsm != null)
             {
