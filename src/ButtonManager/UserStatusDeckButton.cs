@@ -45,10 +45,9 @@ namespace ButtonManager
 				_waitTime += 0.1f;
 			}
 
-			if (1.5f <= _waitTime)
+			if (_pressFlag && 1.5f <= _waitTime)
 			{
-				// Clearing both values makes the long press fire once per hold.
-				_waitTime = 0;
+				// Clearing the flag makes the long press fire once per hold; the wait time is kept until the next press.
 				_pressFlag = false;
 				if(DissDeckListView._isFlick == false)  // ぱらぱら漫画防止
 				{
