@@ -97,9 +97,9 @@ public class CobwebChartManager : MonoBehaviour {
 	}
 
 	public void SetItemValue( int itemIndex , float value) {
-		// The angle divides by _vertices.Length, which is itemNum + 1 because of the centre, so it
-		// differs from Init's spacing; itemIndex must be below itemNum or the centre is moved.
-		_vertices[itemIndex] = new Vector3( Mathf.Cos( ( 2 * Mathf.PI ) / _vertices.Length * itemIndex ) * value, Mathf.Sin( ( 2 * Mathf.PI ) / _vertices.Length * itemIndex ) * value, 0f );
+		// The angle divides by _vertices.Length - 1, leaving out the centre, so it matches Init's
+		// spacing; itemIndex must be below itemNum or the centre is moved.
+		_vertices[itemIndex] = new Vector3( Mathf.Cos( ( 2 * Mathf.PI ) / ( _vertices.Length - 1 ) * itemIndex ) * value, Mathf.Sin( ( 2 * Mathf.PI ) / ( _vertices.Length - 1 ) * itemIndex ) * value, 0f );
 		// The vertex array is assigned back to the mesh because editing the array alone does not
 		// update the mesh.
 		_controlMesh.GetComponent<MeshFilter>().mesh.vertices  = _vertices;
