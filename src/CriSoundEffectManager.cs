@@ -442,6 +442,10 @@ public class CriSoundEffectManager : MonoBehaviour
                 atomSourceUnitVoice.volume = float.Parse(seVolume);
                 atomSourceSoundEffect.volume = float.Parse(seVolume);
                 atomSourceGacha.volume = float.Parse(seVolume);
+                foreach (CriAtomSource atomSource in atomSourceUnitVoiceList)
+                {
+                    atomSource.volume = float.Parse(seVolume);
+                }
             }
         }
 
