@@ -38,8 +38,7 @@ public class DomesticAffairsIcon : MonoBehaviour
 
 	/// <summary>
 	/// Reads contents_list from the shared local data, so that data must be loaded before this is
-	/// called. Stars are only switched on here and never off, so a reused icon keeps stars left
-	/// over from an earlier unit.
+	/// called. Every star is switched off before the ones for the unit's rarity are switched on.
 	/// </summary>
 	public void Init(UnitInfoEntity.UnitInfo unitList,bool GlayOutFlag)
 	{
@@ -61,6 +60,7 @@ public class DomesticAffairsIcon : MonoBehaviour
 		// 3, slot 0 from rarity 4 and slot 4 only at rarity 5. Rarity 1 therefore shows one star
 		// and rarity 5 shows five. Level "120" swaps every slot to the "Reality_r" sprite.
 		for (int i = 0; i < _rarityList.Count; i++) {
+			this._rarityList [i].gameObject.SetActive (false);
 			if (unitList.unit_lv == "120") {
 				this._rarityList [i].gameObject.GetComponent<UISprite> ().spriteName = "Reality_r";
 			}
@@ -97,9 +97,10 @@ public class DomesticAffairsIcon : MonoBehaviour
 		}
 
 		if (this._leaderCaracter) {
+			this._leaderCaracter.GetComponent<UITexture> ().color = Color.white;
 			if (unitList.display_flag == "0") {
 				// The icon is greyed only when display_flag is "0" and the caller asks for it.
-				// Nothing here restores the colour.
+				// Otherwise the colour is left at white.
 				if (GlayOutFlag) {
 					this._leaderCaracter.GetComponent<UITexture> ().color = Color.gray;
 				}
