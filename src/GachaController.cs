@@ -76,7 +76,8 @@ public class GachaController : SingletonMonoBehaviourFast<GachaController>
 				
 				foreach(PlayInfo unit in this.playUnitList)
 				{
-					if (contents.org_name == "introduce_" + unit.unitId + ".usm" && !isUp)
+					if (contents.org_name == "introduce_" + unit.unitId + ".usm" && !isUp
+					    && !contentsList.Exists(c => c.file_type_id == 341.ToString() && c.org_name == "introduce_up_" + unit.unitId + ".usm"))
 					{
 						PlayInfo info = new PlayInfo();
 						info.filePath = WWW.UnEscapeURL(contents.file_path);
