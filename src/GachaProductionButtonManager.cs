@@ -70,6 +70,12 @@ public class GachaProductionButtonManager : MonoBehaviour
 		//Nguiのレイヤーをタップできるようにする
 		GachaLayerHandler(false);
 		
+		//UICameraコンポーネントをオンに戻す
+		if (_nguiBaseUICamera != null)
+		{
+			_nguiBaseUICamera.enabled = true;
+		}
+		
 	}
 
 	/// <summary>

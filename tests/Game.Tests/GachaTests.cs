@@ -66,6 +66,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CancellingTheDrawAgainConfirmTurnsTheProductionsTouchesBackOn()
+		{
+			using (Run run = AtGacha())
+			{
+				run.Do("tap 61_GachaViewTopPanel(Clone)/1");
+				run.Do("tap 2_PopUp2ChoiceMesh/OKButton");
+				run.FramesUntilScene("06_GachaProduction", 2000);
+				run.Frames(30);
+				run.Do("tap GachaProductionController");
+				run.Do("tap GachaProductionController");
+				run.Do("call GachaProductionButtonManager.GachaButton");
+				Assert.False(GameObject.Find("/UI Root/Camera").GetComponent<UICamera>().enabled);
+				run.Do("tap 2_PopUp2ChoiceMesh/NGButton");
+				Assert.True(GameObject.Find("/UI Root/Camera").GetComponent<UICamera>().enabled);
+			}
+		}
+
+		[Fact]
 		public void MultiDrawLaysOutTheCardsFlashesThemAndTurnsThemToTheWeapons()
 		{
 			using (Run run = AtGacha())
