@@ -346,7 +346,7 @@ public class GachaProductionManager : SingletonMonoBehaviourFast<GachaProduction
                 StartCoroutine(DivisionPlay());
 
                 // ランダムで特定voice再生
-                if (UnityEngine.Random.Range(0f, 1f) == 0)
+                if (UnityEngine.Random.Range(0, 2) == 0)
                 {
                     CriSoundEffectManager.unitVoicePlayCue(unitId, 9);
                 }
@@ -407,7 +407,7 @@ public class GachaProductionManager : SingletonMonoBehaviourFast<GachaProduction
                     PlayMovie(rarityAddPlayer);
 
                     // ランダムで特定voice再生
-                    if (UnityEngine.Random.Range(0f, 1f) == 0)
+                    if (UnityEngine.Random.Range(0, 2) == 0)
                     {
                         CriSoundEffectManager.unitVoicePlayCue(unitId, 9);
                     }
@@ -421,6 +421,7 @@ public class GachaProductionManager : SingletonMonoBehaviourFast<GachaProduction
                     {
                         waitTap = false;
                     }
+                    skipFlag = false;
                 }
             }
 
