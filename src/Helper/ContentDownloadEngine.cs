@@ -291,6 +291,7 @@ namespace Helper
             // popup opens after 0.3 s and nothing is queued.
             if (!NetworkCheck())
             {
+                _cacheContentsList = (List<Contents>)_list;
                 _displayNetworkPopupFlag = true;
                 StartCoroutine(WaitActionTimeHelper.deferredInvoke(0.3f, () =>
                     {

@@ -93,6 +93,25 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A download started while the server cannot be reached gets the retry popup; its OK downloads the listed file.</summary>
+		[Fact]
+		public void ADownloadStartedWithoutNetworkDownloadsItsFilesOnRetry()
+		{
+			using (Run run = new Run())
+			{
+				run.FramesUntilScene("01_Start");
+				byte[] served = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer", "contents", "Data", "image", "1.png"));
+				string md5 = BitConverter.ToString(MD5.Create().ComputeHash(served)).Replace("-", "");
+				run.Host.Server.Stop();
+				ContentDownloadEngine.Instance.MultipleDownload(new List<Contents> { Image("1.png", md5) });
+				WaitFor(run, () => GameObject.Find("NGUI_COMMON_POPUP") != null);
+				run.Host.Server.Start();
+				run.Do("tap OKButton");
+				WaitFor(run, () => ContentDownloadEngine._isLoadFin);
+				Assert.True(File.Exists(Path.Combine(run.DataFolder, "Library", "Data", "image", "1.png")));
+			}
+		}
+
 		static Contents Image(string name, string md5)
 		{
 			return new Contents { file_type_id = "363", release_id = "1", org_name = name, file_name = name, directory = "Data/image/", file_path = "Data/image/" + name, file_hash = md5 };
