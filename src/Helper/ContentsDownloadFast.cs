@@ -219,7 +219,7 @@ namespace Helper {
 				progress.SetActive(true);
 			} 
 			
-			mDownloadTotalCount = newcontentList.Count - _exeptionFlagCount; // ダウンロード合計数を設定
+			mDownloadTotalCount = newcontentList.Count; // ダウンロード合計数を設定
 
 			var runThreadLoopSwhich = newcontentList.Count / mThreadConcurrencyNum; //1スレッドあたりのダウンロード数
 			var tmpNoThreadThroughCount = 1; // スレッドスルーカウンター
@@ -489,8 +489,10 @@ namespace Helper {
 						break;
 					}
 				} catch(WebException e) {
-					lock(mStatusLock) {
-						_exeptionFlag = 1; //通信失敗
+					if(i == tryCount) {
+						lock(mStatusLock) {
+							_exeptionFlag = 1; //通信失敗
+						}
 					}
 
 					if(e.Status == WebExceptionStatus.ProtocolError) {
