@@ -123,9 +123,9 @@ namespace Helper
 			String filepath = ContentsHandler.CriLocalFilePath(fileName, 332.ToString(), DomesticAffairsViewManager.DomesticAffairsLocalData.contents_list);
 			targetObj.name = fileName;
 			targetObj.GetComponent <MeshRenderer>().enabled = false;
-			// Stops any earlier clip before a new file is set; a clip that already ended needs no
-			// Stop.
-			if(targetObj.GetComponent<CriManaMovieController>().player.status != Player.Status.PlayEnd) 
+			// Stops any earlier clip before a new file is set, an ended one included, so Update can
+			// prepare the new clip from Stop; a player already stopped needs no Stop.
+			if(targetObj.GetComponent<CriManaMovieController>().player.status != Player.Status.Stop) 
 			{  
 				targetObj.GetComponent<CriManaMovieController>().Stop();
 			}

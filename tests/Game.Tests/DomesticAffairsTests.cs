@@ -304,6 +304,34 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The home's characters walk again once the intelligence book is closed, and the piggy bank's
+		/// movie plays again once the gold-get movie has ended.</summary>
+		[Fact]
+		public void CharactersAndThePiggyBankMovieComeBackAfterAPopUp()
+		{
+			using (Run run = AtHome())
+			{
+				Call(run, "IntelligenceBookTap");
+				Assert.Null(run.Host.Find("usmChara0"));
+				Call(run, "IntelligenceBookCancelButton");
+				Call(run, "ViewLogic.DomesticAffairsIntelligenceBookView.CloseAnimationEnd");
+				Call(run, "ViewLogic.DomesticAffairsViewManager.OnApplicationPause False");
+				run.Frames(10);
+				Assert.NotNull(run.Host.Find("usmChara0"));
+
+				Call(run, "PiggyBankTap");
+				run.Do("tap _ReceiveGoldButton");
+				run.FramesUntilReport("movie/gold_get_pig.usm");
+				run.Frames(150);
+				run.Do("tap CloseButton");
+				Call(run, "ViewLogic.DomesticAffairsPiggyBankView.CloseAnimationEnd");
+				int played = run.Host.Reports.Count(r => r.EndsWith("movie/gold_pig.usm"));
+				Call(run, "ViewLogic.DomesticAffairsViewManager.OnApplicationPause False");
+				run.Frames(30);
+				Assert.Equal(played + 1, run.Host.Reports.Count(r => r.EndsWith("movie/gold_pig.usm")));
+			}
+		}
+
 		/// <summary>The picker shows twelve units a page (13 need two pages), a filter change goes back to the first
 		/// page, and a filter that leaves no unit shows page 0 of 0.</summary>
 		[Fact]
