@@ -80,9 +80,8 @@ public class LoadingTopicsManager : SingletonMonoBehaviourFast<LoadingTopicsMana
 				if (!_startloadComplete)
 						return;
 				if (_baseObj != null && fileName != null) {
-						// frameCount also counts while a movie plays, so the check below only
-						// matches if PlayEnd is still in effect exactly when the count reaches
-						// keyFrame.
+						// frameCount also counts while a movie plays, so the check below may
+						// already be met when PlayEnd is reached.
 						frameCount++;
 						if (_baseObj.GetComponent<CriManaMovieController> ().player.status == CriMana.Player.Status.Stop) {
 								_baseObj.GetComponent<CriManaMovieController> ().player.Prepare ();
@@ -98,9 +97,9 @@ public class LoadingTopicsManager : SingletonMonoBehaviourFast<LoadingTopicsMana
 						
 						if (_baseObj.GetComponent<CriManaMovieController> ().player.status == CriMana.Player.Status.PlayEnd) {
 								if (_loadingObjTemporary == null) {
-										// An exact equality test: once the count has passed
-										// keyFrame, no further switch happens.
-										if (keyFrame == frameCount) {
+										// Switch once the count has reached or passed
+										// keyFrame.
+										if (frameCount >= keyFrame) {
 												if (playNo == fileName.Count - 1) {
 														playNo = 0;
 												} else {
