@@ -169,16 +169,11 @@ public class LoginBonusAnimationManager : SingletonMonoBehaviourFast<LoginBonusA
                 _loginBonus.GetComponent<MeshRenderer>().enabled = true;
                 _loginBonus.GetComponent<CriManaMovieController>().Play();
 
-                // The check mark starts 2.5 s after the bonus movie, and only if its own Prepare
-                // has reached Ready by then. Otherwise it is never started, so it never reaches
-                // PlayEnd and taps stay ignored.
+                // The check mark starts 2.5 s after the bonus movie, or later once its own Prepare
+                // has reached Ready, so it always reaches PlayEnd and taps are accepted.
                 StartCoroutine(Helper.WaitActionTimeHelper.deferredInvoke(2.5f, (() =>
                     {
-                        if (_checkMark.GetComponent<CriManaMovieController>().player.status == CriMana.Player.Status.Ready)
-                        {
-                            _checkMark.GetComponent<MeshRenderer>().enabled = true;
-                            _checkMark.GetComponent<CriManaMovieController>().Play();
-                        }
+                        StartCoroutine(PlayCheckMarkWhenReady());
                     })));
             }
         }
@@ -250,6 +245,18 @@ public class LoginBonusAnimationManager : SingletonMonoBehaviourFast<LoginBonusA
     {
         CriSoundManager.sePlayCue(9105);
         SceneManager.NextSceneRedirect("03_MainQuest");
+    }
+
+    // Other
+    private IEnumerator PlayCheckMarkWhenReady()
+    {
+        CriManaMovieController controller = _checkMark.GetComponent<CriManaMovieController>();
+        while (controller.player.status != CriMana.Player.Status.Ready)
+        {
+            yield return null;
+        }
+        _checkMark.GetComponent<MeshRenderer>().enabled = true;
+        controller.Play();
     }
 
     // Other
