@@ -37,8 +37,8 @@ public class OpenPopUp : MonoBehaviour
 	//起動中
 	void Update ()
 	{
-		// Height is capped at 1; nothing here increases _size, so it is expected to be set from
-		// outside.
+		// Height grows each frame and is capped at 1.
+		_size += Time.deltaTime;
 		if( _size > 1.0f )
 		{
 			_size = 1.0f;
