@@ -120,10 +120,10 @@ public class OpeningManager : SingletonMonoBehaviourFast<OpeningManager>
         //再生数取得
         foreach (Api.ContentsEntity.Contents contents in ContentsDownloadApplication.ContentsDownloadData.contents_list)
         {
-            // Counts every type-301 entry whose org_name contains "op_" anywhere in the name. This
-            // count also decides which playNo values mark the end of the opening and the start of
-            // the story.
-            if ((contents.file_type_id == 301.ToString()) && contents.org_name.IndexOf("op_") >= 0)
+            // Counts every type-301 entry whose org_name contains "op_<charaId>_" anywhere in the
+            // name. This count also decides which playNo values mark the end of the opening and
+            // the start of the story.
+            if ((contents.file_type_id == 301.ToString()) && contents.org_name.IndexOf("op_" + charaId + "_") >= 0)
             {
                 opningPlayCount++;
             }
@@ -460,8 +460,11 @@ public class OpeningManager : SingletonMonoBehaviourFast<OpeningManager>
                     if (_criManaMovieControllerSwap != null)
                     {
                         _criManaMovieControllerSwap.Stop();
+                        if (_criManaMovieControllerSwap.gameObject != playerGameObject)
+                        {
+                            Destroy(_criManaMovieControllerSwap.gameObject, 0.5f);
+                        }
                     }
-                    Destroy(_SwapCreateManaControllerObject, 0.5f);
                     _SwapCreateManaControllerObject = null;
                 }
 
@@ -620,8 +623,11 @@ public class OpeningManager : SingletonMonoBehaviourFast<OpeningManager>
                 if (_criManaMovieControllerSwap != null)
                 {
                     _criManaMovieControllerSwap.Stop();
+                    if (_criManaMovieControllerSwap.gameObject != playerGameObject)
+                    {
+                        Destroy(_criManaMovieControllerSwap.gameObject, 0.5f);
+                    }
                 }
-                Destroy(_SwapCreateManaControllerObject, 0.5f);
                 _SwapCreateManaControllerObject = null;
             }
             
