@@ -193,8 +193,8 @@ public class PartyUnitIconPanelView : MonoBehaviour {
 			// Allows 0.5 units of drift either way; beyond that the press is marked as moved and
 			// stops accumulating.
 			if (_tapPosition - 0.5f <= ViewLogic.PartySettingView._xPosition && ViewLogic.PartySettingView._xPosition <= _tapPosition + 0.5f) {
-				// Adds a fixed 0.1 per frame, not per second, so the thresholds depend on frame
-				// rate: 0.3 is about 3 frames and 1.2 about 12.
+				// Adds a fixed 0.1 per frame, not per second, so the long-press threshold depends on
+				// frame rate: 1.2 is about 12 frames.
 				_waitTime += 0.1f;
 			} else {
 				_tapPositionChange = true;
@@ -203,7 +203,7 @@ public class PartyUnitIconPanelView : MonoBehaviour {
 		// 離したら0.0は通過するので分岐に使用できない
 		else {
 			// リリース
-			if (0.3f <= _waitTime && _waitTime < 1.2f) {
+			if (0f < _waitTime && _waitTime < 1.2f) {
 				_waitTime = 0f;
 				SingletonMonoBehaviourFast<ViewLogic.PartySettingView>.Instance.SetDeck(_unitId, gameObject, _focus);
 			}

@@ -118,6 +118,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AUnitIconAddsTheUnitOnAQuickTapAndShowsItOnALongPress()
+		{
+			using (Run run = AtUserStatus())
+			{
+				run.Do(Manager + "DeckEditOpenButton");
+				run.Do("tap _partyChangeView/2");
+				run.Do("tap _partyChangeView/3");
+				// A finger down for two frames.
+				run.Do("call _unitScrolList/4:PartyUnitIconPanelView.OnPress True");
+				run.Frames(2);
+				run.Do("call _unitScrolList/4:PartyUnitIconPanelView.OnPress False");
+				run.Frames(2);
+				Assert.Equal("Cost 38/40", Text(run, "_partyChangeView/_cost"));
+
+				run.Do("longpress _unitScrolList/2");
+				Assert.Equal("弓使いリナ", Text(run, "_charactarDetail/_unitName"));
+				run.Do("call ViewLogic.CharacterDetail.Close");
+				Assert.Equal("Cost 38/40", Text(run, "_partyChangeView/_cost"));
+			}
+		}
+
+		[Fact]
 		public void UnitDetailChangesWeaponAndArtworkAndShowsAuraAndWeapon()
 		{
 			using (Run run = AtUserStatus())
