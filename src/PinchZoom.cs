@@ -21,9 +21,9 @@ public class PinchZoom : MonoBehaviour {
             float prevTouchDeltaMag = (touchZeroPrevPos - touchOnePrevPos).magnitude;
             float touchDeltaMag = (touchZero.position - touchOne.position).magnitude;
 
-            // This is positive when the fingers move together. For example, going from 300 to 290
+            // This is positive when the fingers move apart. For example, going from 290 to 300
             // apart gives 10, which adds 2 to the scale at speed 0.2.
-            float deltaMagnitudeDiff = prevTouchDeltaMag - touchDeltaMag;
+            float deltaMagnitudeDiff = touchDeltaMag - prevTouchDeltaMag;
 
             float x = _targetObject.localScale.x;
             float y = _targetObject.localScale.y;
