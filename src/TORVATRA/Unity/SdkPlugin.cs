@@ -141,7 +141,7 @@ namespace TORVATRA.Unity
             get
             {
                 _loginInfo = _loginInfo ?? nativeBridge.loginInfo;
-                return nativeBridge.loginInfo;
+                return _loginInfo.Value;
             }
             private set { _loginInfo = value; }
         }
