@@ -264,7 +264,7 @@ public class TutorialManager : SingletonMonoBehaviourFast<TutorialManager>
         }
 
 
-        while (!ContentDownloadEngine._isLoadFin)
+        while (_contentDownloadEngine != null && 0 < gameContentsList.Count && !ContentDownloadEngine._isLoadFin)
         {
             yield return ContentDownloadEngine._isLoadFin;
         }
@@ -315,7 +315,7 @@ public class TutorialManager : SingletonMonoBehaviourFast<TutorialManager>
 
         foreach (var content in ContentsDownloadApplication.ContentsDownloadData.contents_list)
         {
-            if (content.file_type_id == 301.ToString() && 0 <= content.org_name.IndexOf("op_"))
+            if (content.file_type_id == 301.ToString() && 0 <= content.org_name.IndexOf("op_" + charaId + "_"))
             {
                 // opningPlayCount is never reset, so each extra Init call adds to the previous
                 // count.
@@ -613,7 +613,10 @@ public class TutorialManager : SingletonMonoBehaviourFast<TutorialManager>
 
                     // The half-second delay lets the stopped player release before the object is
                     // destroyed.
-                    Destroy(_SwapCreateManaControllerObject, 0.5f);
+                    if (_criManaMovieControllerSwap != null && _criManaMovieControllerSwap.gameObject != playerGameObject)
+                    {
+                        Destroy(_criManaMovieControllerSwap.gameObject, 0.5f);
+                    }
 
                     _SwapCreateManaControllerObject = null;
                 }
@@ -723,7 +726,10 @@ public class TutorialManager : SingletonMonoBehaviourFast<TutorialManager>
                     _criManaMovieControllerSwap.Stop();
                 }
 
-                Destroy(_SwapCreateManaControllerObject, 0.5f);
+                if (_criManaMovieControllerSwap != null && _criManaMovieControllerSwap.gameObject != playerGameObject)
+                {
+                    Destroy(_criManaMovieControllerSwap.gameObject, 0.5f);
+                }
 
                 _SwapCreateManaControllerObject = null;
             }

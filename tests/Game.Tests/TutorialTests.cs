@@ -87,6 +87,26 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A content list that holds only movies leaves nothing to fetch after the opening: the result is sent at once.</summary>
+		[Fact]
+		public void WithOnlyMoviesListedTheEndOfTheOpeningSendsTheResultAndReachesTheMainQuest()
+		{
+			using (Run run = AtTutorial())
+			{
+				run.Do("call ButtonManager.TutorialButtonManager.AgreeButton");
+				run.Do("call ButtonManager.TutorialButtonManager.MenButton");
+				run.Do("input NameInput ユウキ");
+				run.Do("call ButtonManager.TutorialButtonManager.UserNameInput");
+				run.FramesUntilReport("movie/op_1_4.usm");
+				Api.ContentsDownloadApplication.ContentsDownloadData.contents_list.RemoveAll(c => c.file_type_id != "301");
+				for (int i = 0; i < 200 && run.Host.Find("_nextLabel") == null; i++) run.Frames(1);
+				run.Do("tap Camera");
+				run.FramesUntilReport("movie/op_1_5.usm");
+				run.Do("call TutorialManager.SkipButton");
+				run.FramesUntilScene("03_MainQuest", 1500);
+			}
+		}
+
 		[Fact]
 		public void AFailedEntryGivesTheRetryPopupAndTheNameCanBeSentAgain()
 		{
