@@ -406,6 +406,7 @@ public class UnitInfoView : SingletonMonoBehaviourFast<UnitInfoView>
 				_unitInfo = current2;
 				// Keep the list icon's data in step so later selections use the upgraded values.
 				_selectObject.GetComponent<UnitIconPanelView>().UnitInfo = current2;
+				_unitLv.GetComponent<UILabel>().text = current2.unit_lv;
 				_unitMaxLv.GetComponent<UILabel>().text = current2.unit_max_lv;
 				_unitAwake.GetComponent<UILabel>().text = current2.unit_awake_rank;
 				_unitMaxAwake.GetComponent<UILabel>().text = current2.unit_max_awake_rank;
