@@ -114,7 +114,8 @@ namespace ViewLogic
 								// this line. From here on the local is reused for the slot's full
 								// list.
 								accesaryInfo = SingletonMonoBehaviourFast<AccessaryModel>.Instance.AccesaryInfoByShapeId (_shapeId);
-								AccessaryListShow (accesaryInfo, 0);
+								_pagerNum = 0;
+								AccessaryListShow (accesaryInfo, _pagerNum);
 								if (_firstViewLabel.activeSelf) {
 									_firstViewLabel.SetActive (false);
 								}
@@ -159,8 +160,8 @@ namespace ViewLogic
 						int third = 0;
 						int maxPager = 0;
 						if (acList.Count > 0) {
-							// Sorts in descending order of gold plus user_accessory_id, so the
-							// page contents depend on both values.
+							// Sorts in descending order of gold, then of user_accessory_id for
+							// equal gold.
 							acList.Sort (CompareByGold);
 
 							if (_noAccessaryDataLabel != null) {
@@ -821,15 +822,14 @@ namespace ViewLogic
 				} // アクセサリーを引き当てて初期の赤エフェクトがついたものを消して変える
 
 				/// <summary>
-				/// Descending comparer on gold + user_accessory_id. For example, a = (100, 5) gives
-				/// 105 and b = (200, 3) gives 203, so the result is 98 and b sorts first. Both
-				/// fields must parse as int, or int.Parse throws.
+				/// Descending comparer on gold, then on user_accessory_id for equal gold. For
+				/// example, a = (100, 5) and b = (200, 3) give b first. Both fields must parse as
+				/// int, or int.Parse throws.
 				/// </summary>
 				private int CompareByGold(Api.UserStatusEntity.AccessoryInfo a, Api.UserStatusEntity.AccessoryInfo b)
 				{
-						int bParam = int.Parse(b.gold) + int.Parse(b.user_accessory_id); // Lvがないのでゴールドの加算比較だけとする。
-						int aParam = int.Parse(a.gold) + int.Parse(a.user_accessory_id);
-						return bParam - aParam;
+						int result = int.Parse(b.gold).CompareTo(int.Parse(a.gold));
+						return result != 0 ? result : int.Parse(b.user_accessory_id).CompareTo(int.Parse(a.user_accessory_id));
 				}
 		}
 }
