@@ -313,7 +313,7 @@ namespace ViewLogic
                             // Newフラグのセット
                             if (!(texture.transform.GetChild(1).gameObject.activeSelf || texture.transform.GetChild(2).gameObject.activeSelf))
                             {
-                                bool aFlag = AccessoryNewFlagPrefs.AccessoryNewFlagGetBool(UserStatusViewManager.UserStatusLocalData.accessory_info[tapDataCnt].user_accessory_id);
+                                bool aFlag = AccessoryNewFlagPrefs.AccessoryNewFlagGetBool(_sellCtlAccessoryInfo[tapDataCnt].user_accessory_id);
                                 if(!aFlag)
                                 {
                                     texture.transform.GetChild(4).gameObject.SetActive(true);
@@ -859,14 +859,12 @@ namespace ViewLogic
         /// <returns></returns>
         private int CompareByGold(Api.UserStatusEntity.AccessoryInfo a, Api.UserStatusEntity.AccessoryInfo b)
         {
-            // The result is b minus a, so the sort is descending by gold plus user_accessory_id.
-            // For example, a with gold 100 and id 5 gives 105, and b with gold 200 and id 3 gives
-            // 203. The result is 203 - 105 = 98, which is positive, so b comes before a. Both
+            // The sort is descending by gold, then by user_accessory_id for equal gold. For
+            // example, a with gold 100 and id 5 and b with gold 200 and id 3 put b before a. Both
             // fields must parse as int or int.Parse throws.
-            int chkANum = int.Parse(b.gold) + int.Parse(b.user_accessory_id);
-            int chkBNum = int.Parse(a.gold) + int.Parse(a.user_accessory_id);
+            int result = int.Parse(b.gold).CompareTo(int.Parse(a.gold));
 
-            return chkANum - chkBNum;
+            return result != 0 ? result : int.Parse(b.user_accessory_id).CompareTo(int.Parse(a.user_accessory_id));
         }
     }
 }
