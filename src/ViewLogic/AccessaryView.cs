@@ -982,9 +982,14 @@ namespace ViewLogic
 		/// </summary>
 		private int CompareByGold(UserStatusEntity.AccessoryInfo a, UserStatusEntity.AccessoryInfo b)
 		{
-			int gold_b = int.Parse(b.gold) + int.Parse(b.user_accessory_id); ;
-			int gold_a = int.Parse(a.gold) + int.Parse(a.user_accessory_id); ;
-			return gold_b - gold_a;
+			int gold_b = int.Parse(b.gold);
+			int gold_a = int.Parse(a.gold);
+			int result = gold_b.CompareTo(gold_a);
+			if(result != 0)
+			{
+				return result;
+			}
+			return int.Parse(b.user_accessory_id).CompareTo(int.Parse(a.user_accessory_id));
 		}
 	}
 }
