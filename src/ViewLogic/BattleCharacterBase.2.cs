@@ -808,7 +808,7 @@ namespace ViewLogic
 
                                 // A unit pick whose attribute differs is swapped for the first
                                 // live player character that matches.
-                                if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._unitInfo.attribute_id != target_attribute_id)
+                                else if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._unitInfo.attribute_id != target_attribute_id)
                                 {
                                     _targetIndexes.Clear();
 
@@ -884,7 +884,7 @@ namespace ViewLogic
                                 }
 
                                 // A monster pick of a different attribute is swapped the same way.
-                                if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._monsterInfo.attribute_id != target_attribute_id)
+                                else if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._monsterInfo.attribute_id != target_attribute_id)
                                 {
                                     _targetIndexes.Clear();
 
@@ -963,7 +963,7 @@ namespace ViewLogic
 
                                 // An opponent of the wrong attribute is replaced by the first live
                                 // enemy that matches.
-                                if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._monsterInfo.attribute_id != target_attribute_id)
+                                else if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._monsterInfo.attribute_id != target_attribute_id)
                                 {
                                     _targetIndexes.Clear();
 
@@ -1038,7 +1038,7 @@ namespace ViewLogic
                                 }
 
                                 // A player pick of a different attribute is replaced the same way.
-                                if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._unitInfo.attribute_id != target_attribute_id)
+                                else if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._unitInfo.attribute_id != target_attribute_id)
                                 {
                                     _targetIndexes.Clear();
 
@@ -1587,7 +1587,7 @@ namespace ViewLogic
                                 }
 
                                 // A unit pick of a different style is replaced the same way.
-                                if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._unitInfo.style_type_id != target_org)
+                                else if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._unitInfo.style_type_id != target_org)
                                 {
                                     _targetIndexes.Clear();
 
@@ -1642,7 +1642,7 @@ namespace ViewLogic
                             //敵の場合
                             if (_targetIndexes.Count == 1)
                             {
-                                if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._monsterInfo == null)
+                                if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._monsterInfo != null)
                                 {
                                     _targetIndexes.Clear();
 
@@ -1665,7 +1665,7 @@ namespace ViewLogic
 
                                 // A player pick whose style differs is replaced by the first live
                                 // player character with the target style.
-                                if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._unitInfo.style_type_id != target_org)
+                                else if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._unitInfo.style_type_id != target_org)
                                 {
                                     _targetIndexes.Clear();
 
@@ -1754,7 +1754,7 @@ namespace ViewLogic
                                 }
                             }
                             // A pick of a different style is replaced the same way.
-                            if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._unitInfo.style_type_id != target_org)
+                            else if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._unitInfo.style_type_id != target_org)
                             {
                                 _targetIndexes.Clear();
                                 //最初のキャラをセットする
@@ -2178,7 +2178,7 @@ namespace ViewLogic
                                 }
 
                                 // A monster pick of a different type is replaced the same way.
-                                if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._monsterInfo.monster_type_id != target_monster_type_id)
+                                else if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._monsterInfo.monster_type_id != target_monster_type_id)
                                 {
                                     _targetIndexes.Clear();
                                     //最初のキャラをセットする
@@ -2253,7 +2253,7 @@ namespace ViewLogic
                                 }
 
                                 // An enemy pick of a different type is replaced the same way.
-                                if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._monsterInfo.monster_type_id != target_monster_type_id)
+                                else if (_targetIndexes[0].GetComponent<BattleCharacterBase>()._monsterInfo.monster_type_id != target_monster_type_id)
                                 {
                                     _targetIndexes.Clear();
                                     //最初のキャラをセットする
@@ -2442,8 +2442,8 @@ namespace ViewLogic
                         }
                     }
 
-                    //自分がユニットの場合
-                    if (_unitInfo != null)
+                    //自分がモンスターの場合
+                    if (_unitInfo == null)
                     {
                         //敵の場合
                         if (target_type_id == BATTLE_TARGET_TYPE.AGAINST)

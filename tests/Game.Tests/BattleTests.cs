@@ -457,6 +457,28 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Single-target skills limited by attribute or style: no match leaves no target (no throw), and a foe
+		/// is looked for on the other side.</summary>
+		[Fact]
+		public void LimitedSingleTargetSkillsAimAtTheOtherSideAndMayFindNone()
+		{
+			using (Run run = AtBattle("6"))
+			{
+				BattleCharacterBase hero = Characters._playerObjectList[0], archer = Characters._playerObjectList[1], monster = Characters._enemyObjectList[0];
+				// Attribute 9 for an ally: nobody has it.
+				hero._targetIndexes = new List<GameObject> { monster.gameObject };
+				hero.ThinkSkillTargetCases("1", "2", BATTLE_TARGET_TYPE.ALLIANCE, "9", "1");
+				Assert.Empty(hero._targetIndexes);
+				// Attribute and style (4), a foe: the hero's pick aims at a monster, the monster's at the archer (water, archer).
+				hero._targetIndexesDummy = new List<GameObject> { archer.gameObject };
+				hero.ThinkSkillTargetCasesForCommandDummy("4", "2", BATTLE_TARGET_TYPE.AGAINST, "22", "1");
+				Assert.Equal(new[] { monster.gameObject }, hero._targetIndexesDummy);
+				monster._targetIndexes = new List<GameObject> { Characters._enemyObjectList[1].gameObject };
+				monster.ThinkSkillTargetCases("4", "2", BATTLE_TARGET_TYPE.AGAINST, "22", "1");
+				Assert.Equal(new[] { archer.gameObject }, monster._targetIndexes);
+			}
+		}
+
 		[Fact]
 		public void SkillTargetsFollowRangeAndSideAndSkipTheFallenUnlessTheSkillRevives()
 		{
