@@ -805,7 +805,7 @@ namespace ViewLogic
 					{
 						if (this._targetIndexesDummy.Count == 1)
 						{
-							if (this._targetIndexesDummy[0].GetComponent<BattleCharacterBase>()._monsterInfo == null)
+							if (this._targetIndexesDummy[0].GetComponent<BattleCharacterBase>()._monsterInfo != null)
 							{
 								this._targetIndexesDummy.Clear();
 								for (int i = 0; i < SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList.Count; i++)
@@ -1184,24 +1184,24 @@ namespace ViewLogic
 					}
 					if (this._unitInfo != null && target_type_id == BATTLE_TARGET_TYPE.AGAINST)
 					{
-						if (this._targetIndexesDummy.Count == 1 && this._targetIndexesDummy[0].GetComponent<BattleCharacterBase>()._monsterInfo != null)
+						if (this._targetIndexesDummy.Count == 1 && this._targetIndexesDummy[0].GetComponent<BattleCharacterBase>()._unitInfo != null)
 						{
 							this._targetIndexesDummy.Clear();
-							for (int i = 0; i < SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList.Count; i++)
+							for (int i = 0; i < SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._enemyObjectList.Count; i++)
 							{
-								if (SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i]._battleParameter._hp > 0 || allowDead)
+								if (SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._enemyObjectList[i]._battleParameter._hp > 0 || allowDead)
 								{
-									this._targetIndexesDummy.Add(SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i].gameObject);
+									this._targetIndexesDummy.Add(SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._enemyObjectList[i].gameObject);
 									break;
 								}
 							}
 							return;
 						}
-						for (int i = 0; i < SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList.Count; i++)
+						for (int i = 0; i < SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._enemyObjectList.Count; i++)
 						{
-							if (SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i]._battleParameter._hp > 0 || allowDead)
+							if (SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._enemyObjectList[i]._battleParameter._hp > 0 || allowDead)
 							{
-								this._targetIndexesDummy.Add(SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i].gameObject);
+								this._targetIndexesDummy.Add(SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._enemyObjectList[i].gameObject);
 								break;
 							}
 						}
@@ -1385,6 +1385,7 @@ namespace ViewLogic
 							if (SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._unitInfo.attribute_id == attributeId && SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._unitInfo.style_type_id == styleTypeId && (SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._battleParameter._hp > 0 || allowDead))
 							{
 								this._targetIndexesDummy.Add(SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0].gameObject);
+								break;
 							}
 						}
 					}
@@ -1415,6 +1416,7 @@ namespace ViewLogic
 							if (SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._battleParameter._hp > 0 || allowDead)
 							{
 								this._targetIndexesDummy.Add(SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0].gameObject);
+								break;
 							}
 						}
 					}
