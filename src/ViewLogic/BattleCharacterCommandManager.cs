@@ -1179,6 +1179,7 @@ namespace ViewLogic
 			// or battle parameters depending on which one holds it.
 			if (!_AutoBattleCommand)
 			{
+				battleCharacterBase = SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[SingletonMonoBehaviourFast<BattleSequenceControl>.Instance._SelectCharacterID];
 				if (battleCharacterBase._isHero && 0 < battleCharacterBase._heroParameter._hp)
 				{
 					if (!battleCharacterBase._heroParameter._actionDisable)
@@ -1266,11 +1267,10 @@ namespace ViewLogic
 			}
 			// Swapping list entries alone would leave each motion object where it was placed. This
 			// loop also exchanges the world positions, so each motion stays with the slot's
-			// on-screen spot. A null entry in slot 0 skips that index, but a null entry on the
-			// other side is not checked.
+			// on-screen spot. A null entry on either side skips that index.
 			for (int l = 0; l < 3; l++)
 			{
-				if (!(null == SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._characterStateMotionList[l]))
+				if (!(null == SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._characterStateMotionList[l]) && !(null == SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[_nowSelectPossessionCharacterIndex]._characterStateMotionList[l]))
 				{
 					Vector3 position = SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._characterStateMotionList[l].transform.position;
 					SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._characterStateMotionList[l].transform.position = SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[_nowSelectPossessionCharacterIndex]._characterStateMotionList[l].transform.position;

@@ -457,6 +457,27 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A member paralysed, then given an attack up, stays passed over; the command passes to the next member,
+		/// whose command input opens.</summary>
+		[Fact]
+		public void AParalysedMemberIsPassedOverEvenAfterABuffAndTheNextMemberChoosesACommand()
+		{
+			using (Run run = AtBattle("5"))
+			{
+				BattleCharacterBase archer = Characters._playerObjectList[1];
+				archer.StatusChange(32u, 2);
+				archer.StatusChange(64u, 2, 20);
+				Assert.True(archer._battleParameter._actionDisable);
+				run.Do("tap _Attack");
+				run.Do("tap enemy1");
+				run.Do("tap _DesideAttackButton");
+				run.Frames(5);
+				Assert.Equal(BattleCharacterBase.BATTLE_SET_COMMAND.ACTION_DISABLE, archer._settedCommand);
+				Assert.Equal(2, Sequence._SelectCharacterID);
+				Assert.Equal(new[] { "コマンド選択" }, Labels(run, "Description/_description"));
+			}
+		}
+
 		/// <summary>Single-target skills limited by attribute or style: no match leaves no target (no throw), and a foe
 		/// is looked for on the other side.</summary>
 		[Fact]
