@@ -85,12 +85,12 @@ namespace ViewLogic
 						if(SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._heroParameter._statusTurnCount.ContainsKey("MAGIC_UP") && 
 						   SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._heroParameter._statusTurnCount["MAGIC_UP"] > 0)
 						{
-							attackUpParam = (float)SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._heroParameter._statusTurnCount["MAGIC_UPPARAM"] * 0.01f;
+							magicupparam = 1.0f + (float)SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._heroParameter._statusTurnCount["MAGIC_UPPARAM"] * 0.01f;
 						}
 						if(SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._heroParameter._statusTurnCount.ContainsKey("MAGIC_DOWN") && 
 						   SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._heroParameter._statusTurnCount["MAGIC_DOWN"] > 0)
 						{
-							attackDownParam = (float)SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._heroParameter._statusTurnCount["MAGIC_DOWNPARAM"] * 0.01f;
+							magicdownparam = 1.0f - (float)SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._heroParameter._statusTurnCount["MAGIC_DOWNPARAM"] * 0.01f;
 						}	
 						UDEF += SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._heroParameter._mag * magicupparam * magicdownparam;
 					}
