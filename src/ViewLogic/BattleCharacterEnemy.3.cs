@@ -793,8 +793,8 @@ namespace ViewLogic
 
 				_playManaPlayerList.Add(loadMoviePlayManagerSkillB.GetComponent<CriManaPlayManager>());
 
-				// This check uses the main skill's target type, not the sub skill's.
-				if(_monsterInfo.active_skill_target_type_id == BATTLE_TARGET_TYPE.ALLIANCE)
+				// This check uses the sub skill's target type.
+				if(_monsterInfo.active_sub_skill_target_type_id == BATTLE_TARGET_TYPE.ALLIANCE)
 				{
 					foreach(GameObject go in _targetIndexes)
 					{
