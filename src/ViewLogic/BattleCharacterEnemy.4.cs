@@ -299,10 +299,8 @@ public partial class BattleCharacterEnemy : BattleCharacterBase
                     }
                     else if (_targetIndexes[i].GetComponent<BattleCharacterBase>()._heroParameter._hp > 0)
                     {
-                        // The loop bound is read from player object i, but the sprites moved come
-                        // from target i. The two lists must line up by index for these counts to
-                        // match.
-                        for (int j = 0; j < SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i]._spriteHeroMotionList.Count; j++)
+                        // The loop bound and the sprites moved both come from target i.
+                        for (int j = 0; j < _targetIndexes[i].GetComponent<BattleCharacterBase>()._spriteHeroMotionList.Count; j++)
                         {
                             Vector3 targetHeroPos = _targetIndexes[i].GetComponent<BattleCharacterBase>()._spriteHeroMotionList[j].transform.localPosition;
                             targetHeroPos.x = targetHeroPos.x + BattleTypeConstFloats.COUNTER_BACK_POSX;
@@ -311,7 +309,7 @@ public partial class BattleCharacterEnemy : BattleCharacterBase
                     }
                     else
                     {
-                        for (int j = 0; j < SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i]._spriteMotionList.Count; j++)
+                        for (int j = 0; j < _targetIndexes[i].GetComponent<BattleCharacterBase>()._spriteMotionList.Count; j++)
                         {
                             Vector3 targetHeroPos = _targetIndexes[i].GetComponent<BattleCharacterBase>()._spriteMotionList[j].transform.localPosition;
                             targetHeroPos.x = targetHeroPos.x + BattleTypeConstFloats.COUNTER_BACK_POSX;
@@ -329,7 +327,7 @@ public partial class BattleCharacterEnemy : BattleCharacterBase
                     }
                     else
                     {
-                        for (int j = 0; j < SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i]._spriteMotionList.Count; j++)
+                        for (int j = 0; j < _targetIndexes[i].GetComponent<BattleCharacterBase>()._spriteMotionList.Count; j++)
                         {
                             Vector3 targetHeroPos = _targetIndexes[i].GetComponent<BattleCharacterBase>()._spriteMotionList[j].transform.localPosition;
                             targetHeroPos.x = targetHeroPos.x + BattleTypeConstFloats.COUNTER_BACK_POSX;
@@ -747,13 +745,9 @@ public partial class BattleCharacterEnemy : BattleCharacterBase
             {
                 if (_battleParameter._StatusShowActionDisableIconList[1] != null)
                 {
-                    // The paralyze icon is hidden, and its count reset, only when the swoon icon
-                    // slot is null.
-                    if (_battleParameter._StatusShowActionDisableIconList[0] == null)
-                    {
-                        _battleParameter._statusTurnCount["PARALYZE"] = 0;
-                        _battleParameter._StatusShowActionDisableIconList[1].SetActive(false);
-                    }
+                    // The paralyze icon is hidden, and its count reset.
+                    _battleParameter._statusTurnCount["PARALYZE"] = 0;
+                    _battleParameter._StatusShowActionDisableIconList[1].SetActive(false);
                 }
             }
             #endregion
