@@ -208,7 +208,10 @@ namespace ViewLogic
 				_criManaMovieMaterialCharaStateList[(int)ENUM_COMMAND_STATE.Standby].SetSpeed(0.5f);
 				// Runs after the Action setup above, so it overrides the SetAdditiveMode(false)
 				// set there. In raid, Action is already null at this point.
-				_criManaMovieMaterialCharaStateList[(int)ENUM_COMMAND_STATE.Action].SetAdditiveMode(true);
+				if (_criManaMovieMaterialCharaStateList[(int)ENUM_COMMAND_STATE.Action] != null)
+				{
+					_criManaMovieMaterialCharaStateList[(int)ENUM_COMMAND_STATE.Action].SetAdditiveMode(true);
+				}
 			}
 
 			if (BattleView._fromRaid)
