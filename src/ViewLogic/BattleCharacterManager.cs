@@ -469,8 +469,9 @@ namespace ViewLogic
 			//pvp行動順設定
 			if (SingletonMonoBehaviourFast<BattleView>.Instance._fromAutoBattle) {
 				ActionPriorityCalculate ();
-				// _pvpPriorityCharacterList is never cleared here, so a second Init in auto battle
-				// appends another copy of every character.
+				// _pvpPriorityCharacterList is cleared first, so a second Init in auto battle
+				// does not append another copy of every character.
+				_pvpPriorityCharacterList.Clear ();
 				for (int i = 0, n = _ActionPriorityList.Count; i < n; i++) {
 					_pvpPriorityCharacterList.Add (_ActionPriorityList [i]);
 				}
@@ -1538,10 +1539,11 @@ namespace ViewLogic
 
 			if (0 < _enemyObjectList.Count) {
 				foreach (var i in _enemyObjectList) {
-					// Each enemy ends up with the last monster_list entry, because the inner loop
-					// overwrites the value on every pass.
+					// Each enemy takes the monster_list entry at its own index in _enemyObjectList.
 					for (int a = 0, n = Api.RaidBossStartApplication._localData.monster_list.Count; a < n; a++) {
-						i._monsterInfo = Api.RaidBossStartApplication._localData.monster_list [a];
+						if (a == _enemyObjectList.IndexOf (i)) {
+							i._monsterInfo = Api.RaidBossStartApplication._localData.monster_list [a];
+						}
 					}
 				}
 			}
