@@ -133,9 +133,9 @@ namespace ViewLogic
             	    // The fractional part is dropped, so 12.9 is stored as 12.
             	    _heroParameter._statusTurnCount[statusTurndamageText] = (int)damage;
             	}
-				// This is assigned, not merged, so a change without confusion or paralysis clears
-				// an earlier action block.
-				_heroParameter._actionDisable = actionDisable;
+				// The action block follows the merged status bits, so it stays while confusion or
+				// paralysis is still set.
+				_heroParameter._actionDisable = actionDisable || (_heroParameter._statusBit & 48u) != 0;
 			}
 			else
 			{
@@ -152,7 +152,7 @@ namespace ViewLogic
 				{
             	    _battleParameter._statusTurnCount[statusTurndamageText] = (int)damage;
             	}
-				_battleParameter._actionDisable = actionDisable;
+				_battleParameter._actionDisable = actionDisable || (_battleParameter._statusBit & 48u) != 0;
 			}
 
             CreateStatusIcon(changeValue);
