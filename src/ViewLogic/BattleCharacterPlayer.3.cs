@@ -757,6 +757,7 @@ namespace ViewLogic
 				{
 					targetsOld.Add(target);
 				}
+				List<GameObject> firstTargetsOld = null;
 
 				
 				for(int i = 0; i < Api.QuestDungeonApplication._localData.app_effect_list.Count; i++)
@@ -768,6 +769,10 @@ namespace ViewLogic
 					
 					if(Api.QuestDungeonApplication._localData.app_effect_list[i].unit_id != "0")
 					{
+						if(firstTargetsOld == null)
+						{
+							firstTargetsOld = new List<GameObject>(SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._targetIndexes);
+						}
 						_targetIndexes.Clear();
 						// This also clears the first player object's target list, which is this
 						// list itself when this unit is that object.
@@ -881,6 +886,11 @@ namespace ViewLogic
 					}
 				}
 
+				if(firstTargetsOld != null)
+				{
+					SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._targetIndexes.Clear();
+					SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[0]._targetIndexes.AddRange(firstTargetsOld);
+				}
 				_targetIndexes = targetsOld;
 				
 				// Every entry is at least 1, heals included.

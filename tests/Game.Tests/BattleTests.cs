@@ -478,6 +478,25 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Another member's skill, figuring its damage with a unit's app effect, leaves the hero's chosen target
+		/// (and the dummy list a skill's pick shares with it) as it was.</summary>
+		[Fact]
+		public void AnotherMembersSkillLeavesTheHerosChosenTarget()
+		{
+			using (Run run = AtBattle("6"))
+			{
+				BattleCharacterBase hero = Characters._playerObjectList[0];
+				BattleCharacterPlayer archer = (BattleCharacterPlayer)Characters._playerObjectList[1];
+				GameObject chosen = Characters._enemyObjectList[2].gameObject;
+				hero._targetIndexes = hero._targetIndexesDummy = new List<GameObject> { chosen };
+				archer._settedCommand = BattleCharacterBase.BATTLE_SET_COMMAND.SKILL;
+				archer._targetIndexes = new List<GameObject> { Characters._enemyObjectList[0].gameObject };
+				archer.SetSkillDamageList();
+				Assert.Equal(new[] { chosen }, hero._targetIndexes);
+				Assert.Equal(new[] { chosen }, hero._targetIndexesDummy);
+			}
+		}
+
 		/// <summary>Single-target skills limited by attribute or style: no match leaves no target (no throw), and a foe
 		/// is looked for on the other side.</summary>
 		[Fact]
