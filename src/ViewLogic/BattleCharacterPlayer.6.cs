@@ -421,7 +421,8 @@ namespace ViewLogic {
 						
 						// A hit reduced to zero or less by passive skills is not recorded for
 						// display.
-						if(raidPower > 0){
+						bool isRaidRecorded = raidPower > 0;
+						if(isRaidRecorded){
 							_attackValueList.Add((int)raidPower);
 							_attackCharaList.Add(_targetIndexes[i].GetComponent<BattleCharacterBase>());
 						}
@@ -436,7 +437,7 @@ namespace ViewLogic {
 									// An additive aura is folded into the last recorded attack
 									// value and into raidPower, so the gauge and the report below
 									// include it.
-									_attackValueList[_attackValueList.Count - 1] = (int)raidPower + auraDamageList[j];
+									if(isRaidRecorded) _attackValueList[_attackValueList.Count - 1] = (int)raidPower + auraDamageList[j];
 									raidPower += auraDamageList[j];
 									Debug.Log("強化オーラ分加算表示ダメージ : " + raidPower);
 								} else {
@@ -514,7 +515,7 @@ namespace ViewLogic {
 									// In normal battles an additive aura only changes the
 									// displayed value; the aura HP change itself was already
 									// applied above.
-									_attackValueList[_attackValueList.Count - 1] = (int)damage + auraDamageList[j];
+									if(damage > 0) _attackValueList[_attackValueList.Count - 1] = (int)damage + auraDamageList[j];
 								} else {
 									// 表示判定のための追撃ダメージ(回復)の量を入れなおす
 									_auraValueList.Add(auraDamageList[j]);
