@@ -712,9 +712,9 @@ namespace ViewLogic
 
                 if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_PARALYZE) == 0)
                 {    
-                    // The paralyze icon is only hidden here while slot 0 of the action-disable
-                    // list is null.
-                    if(_heroParameter._StatusShowActionDisableIconList[(int)1] != null && _heroParameter._StatusShowActionDisableIconList[0] == null)
+                    // The paralyze icon is hidden here whenever slot 1 of the action-disable
+                    // list exists.
+                    if(_heroParameter._StatusShowActionDisableIconList[(int)1] != null)
                     {
                         _heroParameter._statusTurnCount["PARALYZE"] = 0;
                         _heroParameter._StatusShowActionDisableIconList[1].SetActive(false);
