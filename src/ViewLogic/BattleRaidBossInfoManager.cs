@@ -140,14 +140,14 @@ public class BattleRaidBossInfoManager : SingletonMonoBehaviourFast<BattleRaidBo
 		{
 			int sa = _DelayChangeHP - _nowHp;
 			// A gap of 1 or less, or the shown value already below the target, snaps to the
-			// target. A per-frame step rounded to 0 can stall the countdown until the next hit.
+			// target. Each frame moves the shown value by at least 1.
 			if(sa <= 1)
 			{
 				_DelayChangeHP = _nowHp;
 			}
 			else
 			{
-				_DelayChangeHP += (int)(_nowHpAddDelta * Time.deltaTime);
+				_DelayChangeHP += Mathf.Min((int)(_nowHpAddDelta * Time.deltaTime), -1);
 				// Shown HP never goes below 0.
 				if(_DelayChangeHP < 0)
 				{
@@ -167,7 +167,7 @@ public class BattleRaidBossInfoManager : SingletonMonoBehaviourFast<BattleRaidBo
 			}
 			else
 			{
-				_delayPoint += (int)(_pointAddDelta * Time.deltaTime);
+				_delayPoint += Mathf.Max((int)(_pointAddDelta * Time.deltaTime), 1);
 			}
 			// If a large frame step overshoots, the final score is shown in place of the
 			// overshoot.
