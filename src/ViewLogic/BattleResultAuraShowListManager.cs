@@ -179,7 +179,7 @@ namespace ViewLogic
 					AuraListInstance.transform.parent = _itemListParentObject.transform;
 					AuraListInstance.transform.localScale = new Vector3(1,1, 1);
 					AuraListInstance.transform.localPosition = new Vector3(0,positionY, 0);
-					positionY-=(60*i2);
+					positionY = 53f-(60*i2);
 					// Rows cascade in 0.2 s apart.
 					TweenPositionMove(AuraListInstance,_ItemList.Count*0.2f,positionY);
 					_ItemList.Add(AuraListInstance);
