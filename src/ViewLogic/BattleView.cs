@@ -266,6 +266,11 @@ namespace ViewLogic
 				}
 				
 				
+				if (QuestDungeonViewManager.QuestDungeonLocalData == null)
+				{
+					yield break;
+				}
+				
 				// The server sends the flag as a string, and only "1" turns auto battle on.
 				if (QuestDungeonViewManager.QuestDungeonLocalData.auto_battle_flag == "1")
 				{

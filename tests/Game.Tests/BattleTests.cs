@@ -540,5 +540,21 @@ namespace Game.Tests
 				Assert.Equal(enemies.Select(e => e.gameObject), targets("3", BATTLE_TARGET_TYPE.AGAINST, "1005"));
 			}
 		}
+
+		/// <summary>A start into the battle without quest data (a restarted app) stops at the popup that offers the start.</summary>
+		[Fact]
+		public void ABattleWithoutItsQuestDataStopsAtThePopup()
+		{
+			using (Run run = Run.AtMainQuest())
+			{
+				QuestDungeonApplication._localData = null;
+				QuestDungeonViewManager.QuestDungeonLocalData = null;
+				SceneManager.NextSceneRedirect("04_Battle");
+				run.FramesUntilScene("04_Battle");
+				run.Frames(30);
+				Assert.Contains("データが取得できませんでした\\nスタート画面に戻ります", Labels(run, "1_PopUp1Choice/Background/Label"));
+				Assert.DoesNotContain(run.Host.Reports, r => r.StartsWith("! BattleView"));
+			}
+		}
 	}
 }
