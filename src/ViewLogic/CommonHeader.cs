@@ -77,7 +77,7 @@ namespace ViewLogic
 
             // プレイヤー使用アイテムを表示
             // もしあるのならば
-            if(useItem != null && useItem[0] != null && useItem[0].last_date != null)
+            if(useItem != null && useItem.Count > 0 && useItem[0] != null && useItem[0].last_date != null)
             {
                 // The panel is only switched on here, never off, so a cleared item keeps an
                 // earlier display.
