@@ -218,14 +218,14 @@ namespace ViewLogic
                 //トータルコストが上限を超えたら別のディズをおすすめリストに追加して来る
                 if (totalCost > defaultMaxCost)
                 {
-                    // Only reached when the first pass filled all three slots: with fewer than
-                    // three picks and a total over the limit, indexing [1] or [2] throws.
-                    var lastCost = int.Parse(retList[0].cost) + int.Parse(retList[1].cost);
+                    // Sums the costs of at most the first two picks, since fewer than three
+                    // picks can also go over the limit.
+                    var lastCost = retList.Take(2).Sum(u => int.Parse(u.cost));
                     // Drops the third pick and keeps the first two; the scan below looks for one
                     // more unit whose cost fits with those two. Example: limit 20, picks cost 8,
                     // 7, 9 give 24; drop the 9, lastCost is 15, so the first passing unit costing
                     // 5 or less is taken.
-                    retList.Remove(retList[2]);
+                    retList = retList.Take(2).ToList();
                     //↑の処理にて、3番目のおすすめ対象を削除しているので、ここでも3番目の要素をリストに入れておじゃまし先を見つけて入れてる処理
                     foreach (Api.UnitInfoEntity.UnitInfo unit in unitList)
                     {
@@ -272,7 +272,7 @@ namespace ViewLogic
                         }
 
                         //おすすめに入っていたディズのコストと、候補として挙がっててリストに入りたいディズのコストの合計が上限になるかどうかを計算
-                        if (Int32.Parse(unit.cost) + lastCost <= defaultMaxCost)
+                        if (!retList.Contains(unit) && Int32.Parse(unit.cost) + lastCost <= defaultMaxCost)
                         {
                             // The first unit that passes the filters and fits ends the method; the
                             // result is the first two picks plus this one.
@@ -291,7 +291,7 @@ namespace ViewLogic
                     // plus that pick stay within the limit.
                     lastCost = int.Parse(retList[0].cost);
                     //↑の処理にて、2番目のおすすめ対象を削除しているので、ここでも2番目の要素をリストに入れておじゃましてる処理
-                    retList.Remove(retList[1]);
+                    retList = retList.Take(1).ToList();
                     foreach (Api.UnitInfoEntity.UnitInfo unit in unitList)
                     {
                         if (unit.grow_quest_flag == "1")
@@ -336,8 +336,8 @@ namespace ViewLogic
                             continue;
                         }
 
-                        // Nested scan over the same list: tries every filtered unit as the partner
-                        // of the outer unit, so the same unit can fill both slots. The cost is the
+                        // Nested scan over the same list: tries every other filtered unit that is
+                        // not already picked as the partner of the outer unit. The cost is the
                         // square of the list length.
                         foreach (Api.UnitInfoEntity.UnitInfo x in unitList)
                         {
@@ -384,7 +384,7 @@ namespace ViewLogic
                             }
                             // Example: limit 20, first pick costs 10; outer cost 6 and inner cost
                             // 4 give 20, which is accepted because the check is "<=".
-                            if ((Int32.Parse(unit.cost) + Int32.Parse(x.cost) + lastCost) <= defaultMaxCost)
+                            if (unit != x && !retList.Contains(unit) && !retList.Contains(x) && (Int32.Parse(unit.cost) + Int32.Parse(x.cost) + lastCost) <= defaultMaxCost)
                             {
                                 retList.Add(unit);
                                 retList.Add(x);
@@ -447,17 +447,19 @@ namespace ViewLogic
                             continue;
                         }
 
+                        // The first unit that passes the filters and fits becomes the only
+                        // recommended unit.
                         if ((Int32.Parse(unit.cost) + lastCost) <= defaultMaxCost)
                         {
                             lastCost = lastCost + int.Parse(unit.cost);
                             retList.Add(unit);
+                            tmpList.Add(unit.unit_id);
+                            _recomendtIdList = tmpList;
+                            isRecommendSet = true;
+                            return true;
                         }
-                        // This return runs on the first unit that passes the filters, whether or
-                        // not it was added. So at most one unit is tried, _recomendtIdList is not
-                        // filled and isRecommendSet stays unchanged.
-                        return true;
                     }
-                    // Reached only when every unit was skipped by grow_quest_flag or the filters.
+                    // Reached when no unit passes grow_quest_flag and the filters and fits the limit.
                     if (retList.Count == 0)
                     {
                         return false;
