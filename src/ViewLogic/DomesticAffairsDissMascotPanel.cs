@@ -152,6 +152,12 @@ namespace ViewLogic
 			
 			_BuildTime.text = growList.build_time_name;
 			
+			_paramTitleLeft.gameObject.SetActive( false );
+			_paramAddLeft.gameObject.SetActive( false );
+			_paramTitleCenter.gameObject.SetActive( false );
+			_paramAddCenter.gameObject.SetActive( false );
+			_paramTitleRight.gameObject.SetActive( false );
+			_paramAddRight.gameObject.SetActive( false );
 			if (growList.next_lv != "0")
 			{
 				foreach( ParamList param in growList.param_list )
@@ -168,8 +174,8 @@ namespace ViewLogic
 					}
 					else if(growList.param_list.Count == 2)
 					{
-						// Slots are picked by activeSelf, so they must start inactive; a reused
-						// panel with slots left active will write into the next slot along.
+						// Slots are picked by activeSelf, so they must start inactive; they are
+						// reset to inactive before the loop because panels are reused.
 						if( _paramTitleLeft.gameObject.activeSelf == false)
 						{
 							_paramTitleLeft.gameObject.SetActive( true );
