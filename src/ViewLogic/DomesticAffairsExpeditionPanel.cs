@@ -52,6 +52,12 @@ namespace ViewLogic
 
 		GameObject 				_unitIconObject;
 
+		Color					_prepareDefaultColor;
+		Color					_prepareDefaultGradientTop;
+		Color					_prepareDefaultGradientBottom;
+		string					_prepareDefaultText;
+		bool					_prepareDefaultsSaved;
+
 		public void Init( GrowList growList )
 		{
 			if( _growName != null )
@@ -181,6 +187,14 @@ namespace ViewLogic
 			}
 			
 			string charaLv = DomesticAffairsViewManager.DomesticAffairsLocalData.user_info[0].lv;
+			if( !_prepareDefaultsSaved )
+			{
+				_prepareDefaultColor = _prepareExpeditionButton.GetComponent< UISprite >().color;
+				_prepareDefaultGradientTop = _prepareLabel.gradientTop;
+				_prepareDefaultGradientBottom = _prepareLabel.gradientBottom;
+				_prepareDefaultText = _prepareLabel.text;
+				_prepareDefaultsSaved = true;
+			}
 			// The level lock runs after both branches, so a locked row always shows the gray
 			// prepare button with the unlock level even while away.
 			if (int.Parse( charaLv ) < int.Parse(growList.open_chara_lv))
@@ -190,6 +204,14 @@ namespace ViewLogic
 				_prepareLabel.gradientTop = Color.gray;
 				_prepareLabel.gradientBottom = Color.gray;
 				_prepareLabel.text = "解放Lv" + growList.open_chara_lv;
+			}
+			else
+			{
+				_prepareExpButtonHidden.SetActive( false );
+				_prepareExpeditionButton.GetComponent< UISprite >().color = _prepareDefaultColor;
+				_prepareLabel.gradientTop = _prepareDefaultGradientTop;
+				_prepareLabel.gradientBottom = _prepareDefaultGradientBottom;
+				_prepareLabel.text = _prepareDefaultText;
 			}
 	    }
 	}

@@ -304,6 +304,31 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A list opened again reuses its rows: each shows its row as the data now has it.</summary>
+		[Fact]
+		public void ReopenedListsShowTheRowsAsTheyAreNow()
+		{
+			using (Run run = AtHome())
+			{
+				Api.DomesticAffairsEntity.DomesticAffairs data = DomesticAffairsViewManager.DomesticAffairsLocalData;
+				Call(run, "DissMascotTap");
+				Call(run, "DissMascotCancelButton");
+				Call(run, "ViewLogic.DomesticAffairsDissMascotView.CloseAnimationEnd");
+				data.grow_group_list[4].grow_list[0].param_list.Reverse();
+				Call(run, "DissMascotTap");
+				Assert.Equal(new[] { "攻撃", "2%", "HP", "2%" }, Labels(run.Screen, "501/_paramTitleLeft", "501/_paramAddLeft",
+					"501/_paramTitleCenter", "501/_paramAddCenter", "501/_paramTitleRight", "501/_paramAddRight"));
+
+				Call(run, "ExpeditionPopupTap");
+				Call(run, "ExpeditionPopUpCancelButton");
+				Call(run, "ViewLogic.DomesticAffairsExpeditionView.CloseAnimationEnd");
+				data.user_info[0].lv = "30";
+				Call(run, "ExpeditionPopupTap");
+				Assert.DoesNotContain("解放Lv30", Labels(run.Screen, "_prepareLabel"));
+				Assert.False(Active(run, "_prepareExpButtonHidden"));
+			}
+		}
+
 		/// <summary>The home's characters walk again once the intelligence book is closed, and the piggy bank's
 		/// movie plays again once the gold-get movie has ended.</summary>
 		[Fact]
