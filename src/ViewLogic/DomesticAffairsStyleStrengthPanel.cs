@@ -165,12 +165,17 @@ namespace ViewLogic
 
 			_BuildTime.text = growList.build_time_name;
 				
+			// All slots are deactivated first so a reused panel starts empty.
+			((Component)_paramTitleLeft).gameObject.SetActive(false);
+			((Component)_paramAddLeft).gameObject.SetActive(false);
+			((Component)_paramTitleCenter).gameObject.SetActive(false);
+			((Component)_paramAddCenter).gameObject.SetActive(false);
+			((Component)_paramTitleRight).gameObject.SetActive(false);
+			((Component)_paramAddRight).gameObject.SetActive(false);
 			// 3つまでステータスパラメータを表示する
 			if (growList.next_lv != "0"){
 				// Slots fill left, centre, right by checking which title is still inactive, so the
-				// order follows param_list. Reused panels never deactivate slots, so a slot
-				// already active from an earlier Init is skipped and its neighbour is overwritten
-				// instead.
+				// order follows param_list.
 				foreach(Api.DomesticAffairsEntity.ParamList param in growList.param_list)
 				{
 					if(growList.param_list.Count == 1)
