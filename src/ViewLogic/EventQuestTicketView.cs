@@ -174,8 +174,8 @@ namespace ViewLogic
 				yield return UserItemUseApplication._success;
 			}
 			
-			// Error code "1000" asks the user whether to retry. The loading object and the
-			// disabled camera are left as they are on this path.
+			// Error code "1000" asks the user whether to retry. The loading object is removed
+			// and the disabled camera is left as it is on this path.
 			if(UserItemUseApplication._errorData != null && UserItemUseApplication._errorData.errorCode == "1000")
 			{
 				
@@ -195,6 +195,7 @@ namespace ViewLogic
 					"キャンセル",
 					Helper.NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
 				
+				Destroy(loadObj);
 				yield break;
 			}
 			
