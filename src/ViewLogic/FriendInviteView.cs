@@ -72,8 +72,8 @@ namespace ViewLogic
 			
 			// Subject and body are URL-escaped so that spaces, '&' and newlines survive inside the
 			// mailto query.
-			string subject = WWW.EscapeURL(MainQuestViewManager.UserQuestLocalData.invite_title);
-			string body = WWW.EscapeURL(MainQuestViewManager.UserQuestLocalData.invite_body);
+			string subject = WWW.EscapeURL(MainQuestViewManager.UserQuestLocalData.invite_title).Replace("+", "%20");
+			string body = WWW.EscapeURL(MainQuestViewManager.UserQuestLocalData.invite_body).Replace("+", "%20");
 			
 			// With an empty address, the mail app opens with no recipient filled in.
 			Application.OpenURL ("mailto:" + toAddress +
