@@ -40,10 +40,10 @@ namespace ViewLogic {
 		}
 
 		/// <summary>
-		/// sortTarget 3 sorts the follow list, 4 the follower list and 5 the search results; any
-		/// other value sorts nothing and still writes an empty page list back to the follow or
-		/// follower data. sortType and ascOrDesc take the enum values as ints, and a value outside
-		/// them leaves the target data with no pages.
+		/// sortTarget 3 sorts the follow list, 4 the follower list and 6 the search results (the
+		/// WindowState values); any other value sorts nothing and changes no list. sortType and
+		/// ascOrDesc take the enum values as ints, and a value outside them leaves the target data
+		/// with no pages.
 		/// </summary>
 		public void QuickSort(int sortType, int ascOrDesc, int sortTarget)
 		{
@@ -91,7 +91,7 @@ namespace ViewLogic {
 				}
 			}
 
-			else if (sortTarget == 5) {			//ソート対象がフォローかつ、検索しているならば
+			else if (sortTarget == 6) {			//ソート対象がフォローかつ、検索しているならば
 
 				foreach (Api.UserFriendEntity.UserList s in ButtonManager.FriendButtonManager.UserSearchLocalData.search_list)
 				{
@@ -160,7 +160,7 @@ namespace ViewLogic {
 					}
 				}
 			}
-			else if ( sortTarget == 5 ) {
+			else if ( sortTarget == 6 ) {
 				if (sortType == (int)_sortType.Lv) {
 					//昇順
 					if (ascOrDesc == (int)_ascOrDesc.Asc) {
@@ -210,7 +210,7 @@ namespace ViewLogic {
 
 			// Search results go to the overload that writes the search list; follow and follower
 			// lists pass sortTarget so the overload knows which one to replace.
-			if ( sortTarget == 5 ) {
+			if ( sortTarget == 6 ) {
 				this.UserLocalDataSet(_friendList);
 			}else {
 				this.UserLocalDataSet(_friendList, sortTarget);
@@ -284,6 +284,10 @@ namespace ViewLogic {
 				pageList.item_list.Add(_sortedFriendList[i]);
 				maxMax++;
 
+			}
+			if ( tt == 0 && _sortedFriendList.Count > 0 ) {
+				pageList.page_no = pageCount.ToString();
+				pageListGroups.Add(pageList);
 			}
 			Debug.Log(pageListGroups.Count + " 生成されたソート配列カウント ");
 
@@ -367,7 +371,7 @@ namespace ViewLogic {
 						Debug.Log(_witchMax + " == " + (runReturn+pageCount) + " >= " + tt);
 						// Adds pageCount to the count, unlike the other overload, so with 45
 						// entries the last page is first added when runReturn reaches 3.
-						if ( runReturn+pageCount >= tt ) {
+						if ( runReturn+pageCount >= tt && !pageListGroups.Contains(pageList) ) {
 							Debug.Log("ここは一回のみしか通らない。");
 							pageList.page_no = pageCount.ToString();
 							pageListGroups.Add(pageList);
@@ -378,6 +382,11 @@ namespace ViewLogic {
 				pageList.item_list.Add(_sortedFriendList[i]);
 				maxMax++;
 
+			}
+
+			if ( tt == 0 && _sortedFriendList.Count > 0 ) {
+				pageList.page_no = pageCount.ToString();
+				pageListGroups.Add(pageList);
 			}
 
 			//ローカルデーターの検索リストを一度空にします

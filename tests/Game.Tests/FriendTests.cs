@@ -75,6 +75,36 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Twenty follows sorted by level: the first page shows nineteen, the next the last one.</summary>
+		[Fact]
+		public void SortingTwentyFollowsKeepsEveryOne()
+		{
+			using (Run run = AtFriends())
+			{
+				Api.UserFriendEntity.UserList follows = ViewLogic.UserFriendViewManager.UserFriendLocalData.follow_list[0];
+				string one = LitJson.JsonMapper.ToJson(follows.page_list[0].item_list[0]);
+				follows.page_list = new System.Collections.Generic.List<Api.UserFriendEntity.PageList> { new Api.UserFriendEntity.PageList { page_no = "0" } };
+				for (int i = 1; i <= 20; i++)
+				{
+					Api.UserFriendEntity.ItemList friend = LitJson.JsonMapper.ToObject<Api.UserFriendEntity.ItemList>(one);
+					friend.user_id = (30000 + i).ToString();
+					friend.name = "F" + i;
+					friend.lv = i.ToString();
+					follows.page_list[0].item_list.Add(friend);
+				}
+				run.Do("call ButtonManager.FriendButtonManager.SortPanelOpen");
+				run.Do("tap _sortTypePanel/1");
+				run.Do("tap _sortTypePanel/Asc");
+				run.Do("call ButtonManager.FriendButtonManager.FriendListSortButton");
+				run.Do("call ButtonManager.FriendButtonManager.SortPanelClose");
+				run.Frames(2);
+				Assert.Equal(19, Names(run).Split(' ').Length);
+				run.Do("call ViewLogic.FollowView.RightButton");
+				run.Frames(2);
+				Assert.Equal("F20", Names(run));
+			}
+		}
+
 		[Fact]
 		public void FollowUnfollowAndRemovingAFollowerGoThroughTheirPopupsAndRebuildTheLists()
 		{
