@@ -72,13 +72,17 @@ namespace ViewLogic{
             //タイトルを表示
             _title.SetActive(true);
 
-            // Counters are reset here, but _detailScreen, _nextScreen, _skipFlag and _onSkipFlag
-            // keep their values from an earlier draw.
+            // Counters and the _detailScreen, _nextScreen, _skipFlag and _onSkipFlag flags are
+            // reset here for a new draw.
             _gachaResData = GachaProductionController.UserGachaPullLocalData;
 			_resultObjList = new List<ResultPanel>();
 			_activeCount = 0;
 			_flashCount = 0;
 			_rotationCount = 0;
+			_detailScreen = false;
+			_nextScreen = false;
+			_skipFlag = false;
+			_onSkipFlag = false;
 
 			int unitCount = 0;
 
