@@ -1215,10 +1215,10 @@ namespace ViewLogic
                     }
                     else
                     {
-                        // A unit count exactly equal to one page blocks forward swipes. With page
+                        // A unit count that fits within one page blocks forward swipes. With page
                         // 0 never calculating _maxSlide, the other checks alone would let it page
                         // forward.
-                        if (_maxPageNum == UserStatusViewManager.UserStatusLocalData.unit_list.Count)
+                        if (_maxPageNum >= UserStatusViewManager.UserStatusLocalData.unit_list.Count)
                         {
                             return;
                         }
