@@ -90,12 +90,13 @@ namespace ViewLogic{
 				yield return PresentReciveApplication.isHttpFin();
 			}
 
-			// The camera stays disabled after the request as well; it is not re-enabled anywhere
-			// in this class.
+			// The camera stays disabled while the result popup is up; its OK handler
+			// (PresentListView.OkConfirm, or PresentReciveHttpPopupOk here) turns it back on.
 			deliDrumph.enabled = false;
 			
 			if (PresentReciveApplication._errorData != null)
 			{
+				loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
 				
 				// Error code "9999" retries: its OK handler calls ReciveButton again. Other errors
 				// close the list instead.
@@ -129,8 +130,7 @@ namespace ViewLogic{
 			
 			}else{
 				 
-				// The loading overlay is released only on success; on the error paths it is left
-				// in place.
+				// The loading overlay is released here on success, as it is on the error paths.
 				loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
 				
 				GameObject _instance = SingletonMonoBehaviourFast<PresentListView>.Instance.gameObject;
@@ -174,6 +174,7 @@ namespace ViewLogic{
 			
 			// Switching the list back to the UI layer makes it receive raycasts again.
 			PresentLayerHandler(false);
+			GetGameObjectFast(string.Empty).GetComponent<UICamera>().enabled = true;
 			SingletonMonoBehaviourFast<PresentListView>.Instance.Init();
 			NguiPopupHelper npHelper = new NguiPopupHelper();
 			npHelper.CommonPopUpDestroy();
