@@ -381,6 +381,7 @@ namespace ViewLogic
                         "キャンセル",
                         NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
                 }
+                loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
                 yield break;
             }
 
