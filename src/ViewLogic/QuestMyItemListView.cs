@@ -608,11 +608,27 @@ namespace ViewLogic
             if (null != Api.UserItemUseApplication._errorData && Api.UserItemUseApplication._errorData.errorCode == "1000")
             {
                 string errMsg = Api.UserItemUseApplication._errorData.errorMsg;
+                loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
 
                 // ヘッダアニメーションが始まってから呼ばれるのでEventDelegateを使用しています
                 GameObject _instance = gameObject;
                 NguiPopupHelper _nguiPopupHelper = new NguiPopupHelper();
                 _nguiPopupHelper.CommonPopUpHelper("アイテム利用", errMsg, _instance, _instance, "IsQuestUsingNowItemOk", "IsQuestUsingNowItemCancel", "2_PopUp2Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+                yield break;
+            }
+            else if (null != Api.UserItemUseApplication._errorData)
+            {
+                loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
+                if (null != _uiCamera)
+                {
+                    _uiCamera.enabled = true;
+                }
+                Api.UserItemUseApplication._success = false;
+
+                GameObject.FindGameObjectWithTag("NguiCamera").GetComponent<UICamera>().enabled = false;
+                GameObject errInstance = gameObject;
+                NguiPopupHelper errPopupHelper = new NguiPopupHelper();
+                errPopupHelper.CommonPopUpHelper("確認", Api.UserItemUseApplication._errorData.errorMsg, errInstance, null, string.Empty, string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
                 yield break;
             }
 

@@ -207,6 +207,34 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Error 1000's prompt, on the items list and on an event's ticket, is not covered by a loading overlay.</summary>
+		[Fact]
+		public void AnItemInUsePromptLeavesNoLoadingOverlay()
+		{
+			using (Run run = Run.AtMainQuest())
+			{
+				Button(run, "ItemListViewOpen");
+				run.Do("call ViewLogic.QuestMyItemListView.TabItemListButton");
+				run.Do("tap 1");
+				run.Do("call ViewLogic.QuestMyItemListView.UserItemUseButton");
+				run.Do("tap OKButton");
+				run.Frames(10);
+				Assert.Contains("上書きしてよろしいですか", run.Screen);
+				Assert.Null(GameObject.FindGameObjectWithTag("API_LOADING_ANIMATION"));
+				run.Do("tap NGButton");
+
+				run.Do("call ButtonManager.MainQuestButtonManager.ItemListViewClose");
+				run.Do("call ButtonManager.MainQuestButtonManager.EventButton false");
+				run.Do("call EventQuestCategoryView.OnWeeklyButton");
+				run.Frames(1);
+				run.Do("tap Child0/3");
+				run.Do("call EventQuestTicketView.OkButton");
+				run.Frames(30);
+				Assert.Contains("魔神の招待状は使用中です", run.Screen);
+				Assert.Null(GameObject.FindGameObjectWithTag("API_LOADING_ANIMATION"));
+			}
+		}
+
 		[Fact]
 		public void FollowerBonusShowsItsTextAndRefreshesTheHeader()
 		{
