@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using static Api.QuestInfoEntity;
 
@@ -165,10 +166,10 @@ namespace ViewLogic
                          */
                         DungeonSelectPointMaker.storyId = questInfo.story_id;
                         //初期表示場所が、0.6の場合のみ、初期化される動きがあり。isSelectStart==trueの際に動きあり
-                        DungeonSelectPointMaker.characterPointerX = float.Parse(questInfo.x_position) + 0.6f;
+                        DungeonSelectPointMaker.characterPointerX = float.Parse(questInfo.x_position, CultureInfo.InvariantCulture) + 0.6f;
                         // float.Parse throws on an empty or non-numeric position and stops the
                         // whole Init here.
-                        DungeonSelectPointMaker.characterPointerY = float.Parse(questInfo.y_position) + 1f;
+                        DungeonSelectPointMaker.characterPointerY = float.Parse(questInfo.y_position, CultureInfo.InvariantCulture) + 1f;
 
                         if (questInfo.quest_list != null)
                         {
