@@ -48,6 +48,12 @@ namespace ViewLogic
 		bool _isDeckParentSet;
 
 		/// <summary>
+		/// True after InitOnBattleReadyList and false after InitOnSummonList. When both summon and
+		/// battle data are set, only this list is rebuilt and swiped forward.
+		/// </summary>
+		bool _isBattleList;
+
+		/// <summary>
 		/// Spacing between deck roots. For example, deck index 2 sits at local x 600.
 		/// </summary>
 		private readonly float _springPoint = 300.0f;
@@ -82,10 +88,11 @@ namespace ViewLogic
 					this._rightArrow.SetActive(false);
 				}
 
-				// The rebuild destroys only the pointers. Old deck roots stay under _parentObj, so
-				// this count comparison stops matching only once enough children exist.
-				if (Api.RaidBossSummonApplication._localData.deck_list.Count != this._parentObj.childCount) {
+				// The rebuild destroys the old pointers and deck roots, so this count comparison
+				// matches again once the new roots exist.
+				if (Api.RaidBossSummonApplication._localData.deck_list.Count != this._parentObj.childCount && !(this._isBattleList && Api.RaidBossBattleApplication._localData != null)) {
 					this._isDeckParentSet = true;
+					DestroyDeckRoots();
 
 					foreach (GameObject panel in _PointerList) {
 						Destroy(panel);
@@ -141,16 +148,17 @@ namespace ViewLogic
 				}
 			}
 
-			// Same rebuild for battle data. If both summon and battle data are set, both blocks
-			// run in the same frame.
+			// Same rebuild for battle data. If both summon and battle data are set, only the list
+			// last initialised is rebuilt.
 			if (Api.RaidBossBattleApplication._localData != null) {
 				if (_currentNo == Api.RaidBossBattleApplication._localData.deck_list.Count) {
 					this._leftArrow.SetActive(true);
 					this._rightArrow.SetActive(false);
 				}
 
-				if (Api.RaidBossBattleApplication._localData.deck_list.Count != this._parentObj.childCount) {
+				if (Api.RaidBossBattleApplication._localData.deck_list.Count != this._parentObj.childCount && !(!this._isBattleList && Api.RaidBossSummonApplication._localData != null)) {
 					this._isDeckParentSet = true;
+					DestroyDeckRoots();
 
 					foreach (GameObject panel in _PointerList) {
 						Destroy(panel);
@@ -211,6 +219,9 @@ namespace ViewLogic
 			this._scrollView.GetComponent<SpringPanel>().target = new Vector3(0.0f, 0.0f, 0.0f);
 			this._scrollView.GetComponent<SpringPanel>().enabled = true;
 
+			this._isBattleList = false;
+			this._isDeckParentSet = false;
+
 			Debug.Log("InitOnSummonList");
 
 			StartCoroutine(DeckSummonMaker());
@@ -222,6 +233,9 @@ namespace ViewLogic
 
 			this._scrollView.GetComponent<SpringPanel>().target = new Vector3(0.0f, 0.0f, 0.0f);
 			this._scrollView.GetComponent<SpringPanel>().enabled = true;
+
+			this._isBattleList = true;
+			this._isDeckParentSet = false;
 
 			Debug.Log("InitOnBattleReadyList ");
 
@@ -300,7 +314,7 @@ namespace ViewLogic
 
 			_currentNo++;
 
-			if (Api.RaidBossSummonApplication._localData != null) {
+			if (Api.RaidBossSummonApplication._localData != null && !(this._isBattleList && Api.RaidBossBattleApplication._localData != null)) {
 				if (_currentNo > Api.RaidBossSummonApplication._localData.deck_list.Count) {
 					_currentNo = Api.RaidBossSummonApplication._localData.deck_list.Count;
 
@@ -315,7 +329,7 @@ namespace ViewLogic
 				}
 			}
 
-			if (Api.RaidBossBattleApplication._localData != null) {
+			if (Api.RaidBossBattleApplication._localData != null && !(!this._isBattleList && Api.RaidBossSummonApplication._localData != null)) {
 				if (_currentNo > Api.RaidBossBattleApplication._localData.deck_list.Count) {
 					_currentNo = Api.RaidBossBattleApplication._localData.deck_list.Count;
 
@@ -384,6 +398,9 @@ namespace ViewLogic
 
 			// The loop body does not depend on dList. It re-centres the view on the current deck
 			// once per deck.
+			if (_currentNo > this._deckPos_x.Count) {
+				_currentNo = Mathf.Max(1, this._deckPos_x.Count);
+			}
 			foreach (Api.RaidBossSummonEntity.DeckList dList in Api.RaidBossSummonApplication._localData.deck_list) {
 				SetSlider(this._deckPos_x[_currentNo - 1], _currentNo);
 			}
@@ -430,9 +447,25 @@ namespace ViewLogic
 				_selectPointer.GetComponent<UIGrid>().enabled = true;
 			}
 
+			if (_currentNo > this._deckPos_x.Count) {
+				_currentNo = Mathf.Max(1, this._deckPos_x.Count);
+			}
 			foreach (Api.RaidBossBattleEntity.DeckList dList in Api.RaidBossBattleApplication._localData.deck_list) {
 				SetSlider(this._deckPos_x[_currentNo - 1],  _currentNo);
 			}
+		}
+
+		/// <summary>
+		/// Detaches and destroys every deck root under _parentObj so childCount drops at once.
+		/// </summary>
+		private void DestroyDeckRoots()
+		{
+			for (int k = this._parentObj.childCount - 1; k >= 0; k--) {
+				Transform old = this._parentObj.GetChild(k);
+				old.parent = null;
+				Destroy(old.gameObject);
+			}
+			this._deck_list.Clear();
 		}
 
 		/// <summary>

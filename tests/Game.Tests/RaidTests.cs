@@ -246,5 +246,37 @@ namespace Game.Tests
 				Assert.False(Active("UI Root/RaidBossButtonManager/_DissCommentInputPopup"));
 			}
 		}
+
+		/// <summary>Deck 4 chosen at a summon, then a combat ready whose list has three decks; in its battle a hit
+		/// smaller than the frame rate.</summary>
+		[Fact]
+		public void AShorterDeckListIsBuiltOnceAndKeepsTheChoiceAndASmallHitCountsDown()
+		{
+			using (Run run = AtRaid())
+			{
+				run.Do("tap raidbossgroup0");
+				Wheel(run);
+				run.Do("tap raidboss0");
+				run.Frames(30);
+				for (int i = 0; i < 3; i++) Button(run, "DeckRightButton");
+				Button(run, "BackHomeFromSummon");
+				Wheel(run);
+				CombatReady(run, "raidbossnowpanel0");
+				Api.RaidBossBattleApplication._localData.deck_list.RemoveAt(3);
+				Button(run, "OpenBattleCheckPopup");
+				int objects = StandIn.Engine.AllObjects().Count();
+				Button(run, "DeckRightButton");
+				Assert.Equal(objects, StandIn.Engine.AllObjects().Count());
+				Assert.DoesNotContain(run.Host.Reports, r => r.StartsWith("!"));
+				Button(run, "FromBattleReadyToBattleScene");
+				run.FramesUntilScene("04_Battle", 2000);
+				Assert.Contains("\"deck_id\":\"3\"", run.Sent("user_raid_start").Single());
+
+				run.Frames(30);
+				ViewLogic.BattleRaidBossInfoManager.Instance.ChangeParameter(20, false);
+				run.Frames(30);
+				Assert.Equal(new[] { "880 / 900", "20" }, Labels(run, "_RaidBossInfoPanel/_hplabel", "_RaidBossInfoPanel/_pointLabel"));
+			}
+		}
 	}
 }
