@@ -10,9 +10,11 @@ namespace Api
         ApiSendValue _apiProperty;
         static string _userId;
         public static bool _success;
+        public static ApiErrorEntity.ApiError _errorData;
         public SerialCodeSendApplication(string serialId,string serialCode)
         {
             _success = false;
+            _errorData = null;
             // ログインAPIから受け取った「user_id」をローカル受け取りデータから取得する
             _userId = LoadingManager._userId;
             if (LoadingManager._userId == string.Empty)
@@ -51,7 +53,8 @@ namespace Api
             var request = new Helper.DataSourceProxyRequest<QuestInfoEntity.UserQuest>(
                 nameof(EnvironmentSetting.SettingDataContainer.API_DATA_REQUEST_URI),
                 _apiProperty.ApiPostSendValue(param, "user_serial_entry"),
-                SerialCodeRequestCallBack);
+                SerialCodeRequestCallBack,
+                OnApiError);
             request.DoRequest();
         }
 
@@ -64,6 +67,15 @@ namespace Api
 
                 // 画面アップデート
                 MainQuestPrefs.MainQuestSave("user_quest", res);
+            }
+        }
+
+        private void OnApiError(ApiErrorEntity.ApiError errorRes)
+        {
+            _success = errorRes != null;
+            if (_success)
+            {
+                _errorData = errorRes;
             }
         }
     }

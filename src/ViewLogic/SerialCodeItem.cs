@@ -108,17 +108,34 @@ namespace ViewLogic
 			loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
 
 			var _instance = this.gameObject;
-			// The reward popup is shown without checking the send API for an error.
-			new NguiPopupHelper().CommonPopUpHelper("シリアルコード",
-			                                        "報酬を受取りました\nプレゼントをご確認ください",
-			                                        _instance,
-			                                        _instance,
-			                                        "OkSendButton",
-			                                        String.Empty,
-			                                        "1_PopUp1Choice",
-			                                        "O K",
-			                                        "キャンセル",
-			                                        NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+			// The reward popup is shown only when the send API reports no error.
+			if(Api.SerialCodeSendApplication._errorData == null)
+			{
+				new NguiPopupHelper().CommonPopUpHelper("シリアルコード",
+				                                        "報酬を受取りました\nプレゼントをご確認ください",
+				                                        _instance,
+				                                        _instance,
+				                                        "OkSendButton",
+				                                        String.Empty,
+				                                        "1_PopUp1Choice",
+				                                        "O K",
+				                                        "キャンセル",
+				                                        NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+			}
+			else
+			{
+				MainQuestButtonManager.Instance.SerialCodeHandler(false);
+				new NguiPopupHelper().CommonPopUpHelper("シリアルコード",
+				                                        Api.SerialCodeSendApplication._errorData.errorMsg,
+				                                        _instance,
+				                                        _instance,
+				                                        "OkButton",
+				                                        String.Empty,
+				                                        "1_PopUp1Choice",
+				                                        "O K",
+				                                        "キャンセル",
+				                                        NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+			}
 			// Resets the static success flag so the next send starts from false.
 			Api.SerialCodeSendApplication._success = false;
 		}

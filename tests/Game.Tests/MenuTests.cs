@@ -43,7 +43,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SerialCodeIsSentForTheRewardAndAnEmptyOneIsNot()
+		public void SerialCodeIsSentForTheRewardAndAnEmptyOrUsedOneIsNot()
 		{
 			using (Run run = Run.AtMainQuest())
 			{
@@ -55,10 +55,17 @@ namespace Game.Tests
 				Assert.Empty(run.Sent("user_serial_entry"));
 
 				run.Do("tap OKButton");
+				run.Do("input 1/_serialCode USED0000");
+				run.Do("tap 1/SendButton");
+				run.Frames(10);
+				Assert.Contains("このシリアルコードは使用済みです", run.Screen);
+				Assert.DoesNotContain("報酬を受取りました", run.Screen);
+
+				run.Do("tap OKButton");
 				run.Do("input 1/_serialCode ABCD1234");
 				run.Do("tap 1/SendButton");
 				run.Frames(10);
-				Assert.Contains("\"serial_id\":\"1\",\"serial_code\":\"ABCD1234\"", run.Sent("user_serial_entry")[0]);
+				Assert.Contains("\"serial_id\":\"1\",\"serial_code\":\"ABCD1234\"", run.Sent("user_serial_entry")[1]);
 				Assert.Contains("報酬を受取りました", run.Screen);
 				run.Do("tap OKButton");
 				run.FramesUntilScene("99_Loading");
