@@ -107,6 +107,9 @@ namespace ViewLogic
 							// Hides slots past the deck's member count. With two members, indices
 							// 2 and 3 are hidden. Slot 4 is shown again only when a friend is
 							// found.
+							for (int i = 0; i < deckList.deck_detail.Count && i < 3; i++) {
+								imageObj [i].gameObject.SetActive (true);
+							}
 							for (int i = deckList.deck_detail.Count; i < 4; i++) {
 								imageObj [i].gameObject.SetActive (false);
 							}
@@ -127,6 +130,8 @@ namespace ViewLogic
 									// 1–3, "4" lights 0–3 and "5" lights 0–4. Indices past 4 are
 									// never lit.
 									for (int i = 0; i < _rarityList_1.Count; i++) {
+										_rarityList_1 [i].gameObject.SetActive (false);
+										_rarityList_1 [i].gameObject.GetComponent<UISprite> ().spriteName = "Reality";
 										// At unit level "120" every star in the row gets the
 										// "Reality_r" sprite, whatever the rarity.
 										if (deckDetail.unit_info [0].unit_lv == "120") {
@@ -173,6 +178,8 @@ namespace ViewLogic
 
 									string currentrarity = string.Empty;
 									for (int i = 0; i < _rarityList_2.Count; i++) {
+										_rarityList_2 [i].gameObject.SetActive (false);
+										_rarityList_2 [i].gameObject.GetComponent<UISprite> ().spriteName = "Reality";
 										if (deckDetail.unit_info [0].unit_lv == "120") {
 											_rarityList_2 [i].gameObject.GetComponent<UISprite> ().spriteName = "Reality_r";
 										}
@@ -206,6 +213,8 @@ namespace ViewLogic
 
 									string currentrarity = string.Empty;
 									for (int i = 0; i < _rarityList_3.Count; i++) {
+										_rarityList_3 [i].gameObject.SetActive (false);
+										_rarityList_3 [i].gameObject.GetComponent<UISprite> ().spriteName = "Reality";
 										if (deckDetail.unit_info [0].unit_lv == "120") {
 											_rarityList_3 [i].gameObject.GetComponent<UISprite> ().spriteName = "Reality_r";
 										}
@@ -247,7 +256,7 @@ namespace ViewLogic
 			if (userQuest.friend_list != null) {
 				List<Api.QuestInfoEntity.FriendList> friendLists = new List<Api.QuestInfoEntity.FriendList> ();
 				if (QuestFriendFixView._eventQuestFlag) {
-					if (isCheckNpcFriend (questId , true)) {
+					bool npcFriend = isCheckNpcFriend (questId , true);
 						foreach (Api.QuestInfoEntity.EventInfo eventInfo in MainQuestViewManager.UserQuestLocalData.event_info) {
 							foreach (Api.QuestInfoEntity.EventQuestList eventQuestList in eventInfo.quest_list) {
 								if (questId == eventQuestList.quest_id) {
@@ -283,7 +292,7 @@ namespace ViewLogic
 								}
 							}
 						}
-					} else {
+					if (!npcFriend) {
 						// With no NPC friends set for the quest, the user's own friend list is
 						// used.
 						friendLists = userQuest.friend_list;
