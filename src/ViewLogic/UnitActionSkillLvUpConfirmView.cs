@@ -806,7 +806,10 @@ namespace ViewLogic
 						need_active_skill_gold = int.Parse(unit.need_active_sub_skill_gold);
 						
 						// 次へも同じ変数使用
-						_needActiveSkillMoney = int.Parse(unit.need_active_sub_skill_money);
+						if(unit.need_active_sub_skill_money != null)
+						{
+							_needActiveSkillMoney = int.Parse(unit.need_active_sub_skill_money);
+						}
 		
 						if(_skillId != null)
 						{
