@@ -199,9 +199,8 @@ namespace ViewLogic
 						_arousalMaxLabel.gameObject.SetActive (false);
 					}
 
-					// A non-null but empty wakeup_info still reaches this block, and indexing [0]
-					// throws there.
-					if ( _needsGold != null && _materials != null && _headerLeft != null && unit.wakeup_info != null )
+					// A null or empty wakeup_info skips this block.
+					if ( _needsGold != null && _materials != null && _headerLeft != null && unit.wakeup_info != null && unit.wakeup_info.Count > 0 )
 					{
 						_materials.SetActive ( true );
 						_headerLeft.SetActive ( true );
@@ -210,8 +209,8 @@ namespace ViewLogic
 						// 現在のゴールド数
 						int currentGold = int.Parse ( StrengtheningViewManager._strengtheningLocalUserData.user_info[0].gold ); 
 
-						// Not enough gold forces the disabled button, but the material check
-						// further down sets the button pair again and overrides this.
+						// Not enough gold forces the disabled button, and the material check
+						// further down keeps it disabled in that case.
 						if ( needGold > currentGold )
 						{
 							if (_unitArousalButton != null && _notUnitArousalButton != null)
@@ -260,11 +259,11 @@ namespace ViewLogic
 
 						if (_unitArousalButton != null && _notUnitArousalButton != null)
 						{
-							if ( flag )
+							if ( flag && needGold <= currentGold )
 							{
 								_unitArousalButton.gameObject.SetActive (true);
 								_notUnitArousalButton.gameObject.SetActive (false);
-							} else if ( !flag )
+							} else
 							{
 								_unitArousalButton.gameObject.SetActive (false);
 								_notUnitArousalButton.gameObject.SetActive (true);
