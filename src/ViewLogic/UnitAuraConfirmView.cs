@@ -385,7 +385,7 @@ namespace ViewLogic
 						var lvCnt = 0;
             
 						var lvUp = _nowAuraLv.GetComponent<UILabel>().text.Replace("Lv", string.Empty);
-						var back_nextLv = _nextAuraLv.GetComponent<UILabel>().text.Replace("Lv", string.Empty);
+						var back_nextLv = _auraInfo.aura_lv;
 
 						foreach (var data in StrengtheningViewManager._localAuraLvMasterData)
 						{
@@ -397,9 +397,9 @@ namespace ViewLogic
 								if (data.lv_type_id == _auraInfo.lv_type_id && beExp <= int.Parse(data.exp_sum) && int.Parse(data.exp_sum) <= afExp)
 								{
 										lvUp = data.lv;
-										// Levels gained are counted from the level shown in the
-										// next-level label, not the current one. Example: label
-										// Lv5 and threshold reached at Lv7 gives lvCnt 2.
+										// Levels gained are counted from the aura's current level,
+										// where the bar animation starts. Example: Lv5 and
+										// threshold reached at Lv7 gives lvCnt 2.
 										if (int.Parse(back_nextLv) <= int.Parse(data.lv))
 										{
 												lvCnt = int.Parse(data.lv) - int.Parse(back_nextLv);
@@ -459,6 +459,19 @@ namespace ViewLogic
 												{
 														totalAfterExp = afExp - (int.Parse(data.exp_sum) - int.Parse(data.exp));
 												}
+												needExp = int.Parse(data.exp);
+										}
+								}
+						}
+						else if (needExp == 0)
+						{
+								// Already at max level without reaching its threshold: the bar
+								// measures exp inside the max level against its own requirement.
+								foreach (var data in StrengtheningViewManager._localAuraLvMasterData)
+								{
+										if (data.lv_type_id == _auraInfo.lv_type_id && lvUp == data.lv)
+										{
+												totalAfterExp = afExp - (int.Parse(data.exp_sum) - int.Parse(data.exp));
 												needExp = int.Parse(data.exp);
 										}
 								}
