@@ -228,7 +228,7 @@ namespace ViewLogic
 		/// </summary>
 		public void LvUpButton()
 		{
-			if (_level < int.Parse(_auraInfo.aura_max_lv))
+			if (_auraInfo != null && _level < int.Parse(_auraInfo.aura_max_lv))
 			{
 				CriSoundManager.sePlayCue(9107);
 				// The level goes up before the lookup, because each row holds the gain for
@@ -274,7 +274,7 @@ namespace ViewLogic
 		/// </summary>
 		public void LvDownButton()
 		{
-			if (_level > 1)
+			if (_auraInfo != null && _level > 1)
 			{
 				CriSoundManager.sePlayCue(9107);
 				float effectParam = float.Parse(_effect_param.GetComponent<UILabel>().text.Replace("%", string.Empty));

@@ -234,6 +234,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheAuraDetailOfAUnitWithoutAnAuraIgnoresItsLevelButtons()
+		{
+			using (Run run = AtStrengthening())
+			{
+				// Unit 2's aura is at Lv2 (so the down button has a level to leave); unit 5 has no aura.
+				Select(run, "_unitScrolList/2");
+				run.Do(Manager + "UnitAuraDetailOpen");
+				run.Do(Manager + "UnitAuraDetailClose");
+				Up(run);
+				Select(run, "_unitScrolList/5");
+				run.Do(Manager + "UnitAuraDetailOpen");
+				run.Do("call ViewLogic.UnitAuraDetailView.LvUpButton");
+				run.Do("call ViewLogic.UnitAuraDetailView.LvDownButton");
+				Assert.DoesNotContain(run.Host.Reports, r => r.StartsWith("! "));
+			}
+		}
+
+		[Fact]
 		public void AWeaponIsStrengthenedToAChosenLevelAndAwakened()
 		{
 			using (Run run = AtStrengthening())
