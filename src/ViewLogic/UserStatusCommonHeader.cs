@@ -110,9 +110,9 @@ namespace ViewLogic
                         this._expProgress.value = 0.0f;
                     }
                 }
-                // The banner only appears when the first use_item exists and has an expiry. It is
-                // never hidden here, so it stays visible from an earlier call.
-                if (this._useItem != null && _userStatusLocalData.use_item != null && _userStatusLocalData.use_item[0] != null && _userStatusLocalData.use_item[0].last_date != null)
+                // The banner only appears when the first use_item exists and has an expiry. Otherwise
+                // it is hidden, so it does not stay visible from an earlier call.
+                if (this._useItem != null && _userStatusLocalData.use_item != null && _userStatusLocalData.use_item.Count > 0 && _userStatusLocalData.use_item[0] != null && _userStatusLocalData.use_item[0].last_date != null)
                 {
                     this._useItem.SetActive(true);
 
@@ -141,6 +141,10 @@ namespace ViewLogic
                     }
                     
                     this._lastDate.GetComponent<UILabel>().text = _userStatusLocalData.use_item[0].last_date;
+                }
+                else if (this._useItem != null)
+                {
+                    this._useItem.SetActive(false);
                 }
             }
         }
