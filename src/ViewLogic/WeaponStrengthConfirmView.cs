@@ -300,7 +300,7 @@ namespace ViewLogic
 							materialId = weaponInfo.weapon_style_type_id + "1";
 							var material = new MaterialList();
 							// If no owned entry matches the id, the panel receives an empty
-							// MaterialList and the shortage check is not made for that material.
+							// MaterialList and that material is counted as short.
 							foreach (var mmaterial in materiallist)
 							{
 								if (materialId == mmaterial.material_id)
@@ -319,6 +319,11 @@ namespace ViewLogic
 									
 									break;
 								}
+							}
+							if (material.material_id != materialId)
+							{
+								cancelFlg = true;
+								strengthFlg = false;
 							}
 
 							_materialA.SetActive(true);
@@ -346,6 +351,12 @@ namespace ViewLogic
 									
 									break;
 								}
+							}
+
+							if (material.material_id != materialId)
+							{
+								cancelFlg = true;
+								strengthFlg = false;
 							}
 
 							// Slots are filled from the left, so the second material takes panel A
@@ -383,6 +394,12 @@ namespace ViewLogic
 									
 									break;
 								}
+							}
+
+							if (material.material_id != materialId)
+							{
+								cancelFlg = true;
+								strengthFlg = false;
 							}
 
 							// The third material goes into the first free panel: A when neither
@@ -629,7 +646,7 @@ namespace ViewLogic
 			{
 				cancelFlg = false;
 
-				// With one material only the first list entry is handled before the loop breaks,
+				// With one material only the needed list entry is handled before the loop breaks,
 				// and that entry always goes into panel A.
 				if (materialCount == 1)
 				{
@@ -661,6 +678,7 @@ namespace ViewLogic
 						}
 					}
 
+					if (mmaterial.need_count == "0") continue;
 					_materialA.GetComponent<MaterialPanelView>().Init(mmaterial, contentslist, cancelFlg);
 					_materialA.SetActive(true);
 					break;
