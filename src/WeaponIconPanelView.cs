@@ -56,11 +56,13 @@ public class WeaponIconPanelView : MonoBehaviour {
 		// textures.
 		SingletonMonoBehaviourFast<ContentDownloadEngine>.Instance.TexureLoadSet(weaponInfo.weapon_id, 361, contentList, weaponTex.gameObject, "S");
 
-		// A unit_id of "0" means no equipped unit; the icon is then left as it was.
+		// A unit_id of "0" means no equipped unit; the icon is then hidden.
 		if(weaponInfo.unit_id != "0"){
 			UITexture unitTex = _unitIcon.GetComponent<UITexture>();
 			SingletonMonoBehaviourFast<ContentDownloadEngine>.Instance.TexureLoadSet(weaponInfo.unit_id, 371, contentList, unitTex.gameObject, string.Empty);
 			_unitIcon.SetActive(true);
+		} else {
+			_unitIcon.SetActive(false);
 		}
 		
 		//レアリティ
