@@ -132,9 +132,9 @@ namespace ViewLogic
 					// The fraction is dropped by the cast: 12.9 becomes 12.
 					_heroParameter._statusTurnCount[ nameOfContinuosDamage ]	= (int)damage;
 	            }
-				// This flag is assigned rather than merged, so a change without swoon or paralysis
-				// clears an earlier disable.
-				_heroParameter._actionDisable									= actionDisable;
+				// The disable follows the merged status bits, so it stays while swoon or paralysis
+				// is still set.
+				_heroParameter._actionDisable									= actionDisable || ( _heroParameter._statusBit & 48u ) != 0;
 			}
 			else
 			{
@@ -151,7 +151,7 @@ namespace ViewLogic
 	            {
 					_battleParameter._statusTurnCount[ nameOfContinuosDamage ]	= (int)damage;
 	            }
-				_battleParameter._actionDisable									= actionDisable;
+				_battleParameter._actionDisable									= actionDisable || ( _battleParameter._statusBit & 48u ) != 0;
 			}
 			
 			CreateStatusIcon( changeValue );

@@ -448,7 +448,7 @@ namespace Game.Tests
 				monster.StatusChange(32u, 1);
 				Assert.True(monster._battleParameter._actionDisable);
 				monster.StatusChange(64u, 1, 20);
-				Assert.False(monster._battleParameter._actionDisable);
+				Assert.True(monster._battleParameter._actionDisable);
 				Assert.Equal(96u, monster._battleParameter._statusBit & 96u);
 				// A poison of 0% still takes 1.
 				monster.StatusChange(1u, 1, 0);
