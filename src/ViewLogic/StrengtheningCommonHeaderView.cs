@@ -71,7 +71,7 @@ namespace ViewLogic {
                         }
                     }
                     // Only the first use_item entry is read; an empty list throws here.
-                    if (_useItem != null && strengtheningLocalData.use_item != null && strengtheningLocalData.use_item[0].last_date != null) {
+                    if (_useItem != null && strengtheningLocalData.use_item != null && strengtheningLocalData.use_item.Count > 0 && strengtheningLocalData.use_item[0].last_date != null) {
                         _useItem.SetActive(true);
                         // Type ids 1001 to 1003 come first, so the multiplier param is checked
                         // only for other types; with no match the previous sprite stays.
