@@ -54,7 +54,7 @@ public class DomesticAffairsCommonHeader : SingletonMonoBehaviourFast<DomesticAf
 
       // The boost banner shows only with an end date; it is never hidden here, so an earlier
       // banner stays.
-      if (_useItem != null && domesticAffairsData.use_item != null && domesticAffairsData.use_item[0] != null && domesticAffairsData.use_item[0].last_date != null) {
+      if (_useItem != null && domesticAffairsData.use_item != null && domesticAffairsData.use_item.Count > 0 && domesticAffairsData.use_item[0] != null && domesticAffairsData.use_item[0].last_date != null) {
         _useItem.SetActive(true);
         if(domesticAffairsData.use_item[0].item_type_id == "1001") {
           _itemSprite.GetComponent<UISprite>().spriteName = "headerbanner_exp";
