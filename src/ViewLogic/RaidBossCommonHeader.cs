@@ -95,7 +95,7 @@ namespace ViewLogic
 				
 				#region 使用アイテムを読み込む
 				// Only the first use_item entry is shown; an empty list would throw on index 0.
-				if(_useItem != null && RaidBossData.use_item != null && RaidBossData.use_item[0] != null && RaidBossData.use_item[0].last_date != null)
+				if(_useItem != null && RaidBossData.use_item != null && RaidBossData.use_item.Count > 0 && RaidBossData.use_item[0] != null && RaidBossData.use_item[0].last_date != null)
 				{
 					//親指の表示
 	  				_useItem.SetActive(true);
