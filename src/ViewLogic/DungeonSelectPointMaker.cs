@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Api;
 using Helper;
@@ -61,15 +62,15 @@ namespace ViewLogic
 							_pointObj.name = _quest.story_id;
 							var _pointTransform = _pointObj.transform;
 							_pointTransform.parent = _parentObj.transform;
-							_pointTransform.localPosition = new Vector3(float.Parse(_quest.x_position), float.Parse(_quest.y_position), 0f);
+							_pointTransform.localPosition = new Vector3(float.Parse(_quest.x_position, CultureInfo.InvariantCulture), float.Parse(_quest.y_position, CultureInfo.InvariantCulture), 0f);
 							_pointTransform.localScale = new Vector3(_scale, _scale, 1f);
 							
 							//調整
 							storyId = _quest.story_id;
 							// The character pointer ends up offset from the last quest with a
 							// story id, 0.6 right and 1.0 up; e.g. x "2" gives 2.6.
-							characterPointerX = float.Parse(_quest.x_position) + 0.6f;
-							characterPointerY = float.Parse(_quest.y_position) + 1.0f;
+							characterPointerX = float.Parse(_quest.x_position, CultureInfo.InvariantCulture) + 0.6f;
+							characterPointerY = float.Parse(_quest.y_position, CultureInfo.InvariantCulture) + 1.0f;
 
 							ActiveStatus(_pointObj, _quest.status);
 						}
