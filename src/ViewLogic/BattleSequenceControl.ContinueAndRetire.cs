@@ -154,23 +154,23 @@ namespace ViewLogic
 					popupType = "2_PopUp2Choice";
 					//メッセージタイトル
 					massageTitle = "エラーが発生しました";
-					NguiPopupHelper phiopupHelper1= new NguiPopupHelper();
+					NguiPopupHelper popupHelper= new NguiPopupHelper();
 					//ボタンを押させて通信発生させる
-					phiopupHelper1.CommonPopUpHelper(massageTitle, Api.BattleContinueApplication._errorData.errorMsg, ob, ob,
-					                                "HttpErrorOkButton", "HttpErrorCancelButton", popupType, "O K", "キャンセル",
-					                                NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+					popupHelper.CommonPopUpHelper(massageTitle, Api.BattleContinueApplication._errorData.errorMsg, ob, ob,
+					                              "HttpErrorOkButton", "HttpErrorCancelButton", popupType, "O K", "キャンセル",
+					                              NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
 					
 				} else{
 					//popuTypeは1つの選択肢
 					popupType = "1_PopUp1Choice";
 					//メッセージタイトル
 					massageTitle = "確認";
-					NguiPopupHelper nophiopupHelper2= new NguiPopupHelper();
+					NguiPopupHelper popupHelper= new NguiPopupHelper();
 					
 					//ボタンを押させて通信発生させる
-					nophiopupHelper2.CommonPopUpHelper(massageTitle, Api.BattleContinueApplication._errorData.errorMsg, ob, null,
-					                                   "MessageOkButton", string.Empty, popupType, "O K", "キャンセル",
-					                                   NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+					popupHelper.CommonPopUpHelper(massageTitle, Api.BattleContinueApplication._errorData.errorMsg, ob, null,
+					                              "MessageOkButton", string.Empty, popupType, "O K", "キャンセル",
+					                              NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
 				}
 			}
 		}
@@ -223,10 +223,10 @@ namespace ViewLogic
 				string massageTitle = "確認";
 				// The popup is delayed by 0.3 seconds before it is shown.
 				StartCoroutine(Helper.WaitActionTimeHelper.deferredInvoke(0.3f,() =>{
-					NguiPopupHelper phiopupHelper1= new NguiPopupHelper();
-					phiopupHelper1.CommonPopUpHelper(massageTitle, Api.BattleArenaEndApplication._errorData.errorMsg, ob, ob,
-					                                 "HttpErrorArenaRetryButton", "HttpErrorArenaCancelButton", popupType, "O K", "キャンセル",
-					                                 NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+					NguiPopupHelper popupHelper= new NguiPopupHelper();
+					popupHelper.CommonPopUpHelper(massageTitle, Api.BattleArenaEndApplication._errorData.errorMsg, ob, ob,
+					                              "HttpErrorArenaRetryButton", "HttpErrorArenaCancelButton", popupType, "O K", "キャンセル",
+					                              NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
 				}));
 			}
 		}
@@ -290,10 +290,10 @@ namespace ViewLogic
 				string popupType = "2_PopUp2Choice";
 				//メッセージタイトル
 				string massageTitle = "確認";
-				NguiPopupHelper phiopupHelper1= new NguiPopupHelper();
-				phiopupHelper1.CommonPopUpHelper(massageTitle, Api.BattleContinueApplication._errorData.errorMsg, ob, ob,
-				                                 "MessageOkButton", "HttpErrorCancelButton", popupType, "O K", "キャンセル",
-				                                 NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+				NguiPopupHelper popupHelper= new NguiPopupHelper();
+				popupHelper.CommonPopUpHelper(massageTitle, Api.BattleContinueApplication._errorData.errorMsg, ob, ob,
+				                              "MessageOkButton", "HttpErrorCancelButton", popupType, "O K", "キャンセル",
+				                              NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
 			}
 		}
 		/**
