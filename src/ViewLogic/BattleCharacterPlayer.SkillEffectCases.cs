@@ -38,23 +38,23 @@ namespace ViewLogic
 			// These four values are read as raw integers from the unit data, so int.Parse throws
 			// if any field is not numeric. They stay 0 when the command is neither SKILL nor
 			// SUB_SKILL, and then the switch below takes the default branch and does nothing.
-			int skillEffectCode6Vanish = 0;
-			int skillEffectCode7 = 0;
-			int skillEffectCode8Remain = 0;
-			int skillEffectCode9Reserve = 0;
+			int effectType = 0;
+			int stateTurn = 0;
+			int effectParam = 0;
+			int stateParam = 0;
 			if (_settedCommand == BATTLE_SET_COMMAND.SKILL)
 			{
-				skillEffectCode6Vanish = int.Parse(_unitInfo.active_skill_effect_type_id);
-				skillEffectCode7 = int.Parse(_unitInfo.active_skill_state_turn);
-				skillEffectCode8Remain = int.Parse(_unitInfo.active_skill_effect_param);
-				skillEffectCode9Reserve = int.Parse(_unitInfo.active_skill_state_param);
+				effectType = int.Parse(_unitInfo.active_skill_effect_type_id);
+				stateTurn = int.Parse(_unitInfo.active_skill_state_turn);
+				effectParam = int.Parse(_unitInfo.active_skill_effect_param);
+				stateParam = int.Parse(_unitInfo.active_skill_state_param);
 			}
 			else if (_settedCommand == BATTLE_SET_COMMAND.SUB_SKILL)
 			{
-				skillEffectCode6Vanish = int.Parse(_unitInfo.active_sub_skill_effect_type_id);
-				skillEffectCode7 = int.Parse(_unitInfo.active_sub_skill_state_turn);
-				skillEffectCode8Remain = int.Parse(_unitInfo.active_sub_skill_effect_param);
-				skillEffectCode9Reserve = int.Parse(_unitInfo.active_sub_skill_state_param);
+				effectType = int.Parse(_unitInfo.active_sub_skill_effect_type_id);
+				stateTurn = int.Parse(_unitInfo.active_sub_skill_state_turn);
+				effectParam = int.Parse(_unitInfo.active_sub_skill_effect_param);
+				stateParam = int.Parse(_unitInfo.active_sub_skill_state_param);
 			}
 			// serverData is true only for the listed ally target types. It is passed to ChangeHp
 			// in the revive and heal cases. Its negation is passed to StatusChangeNotAnd when
@@ -101,7 +101,7 @@ namespace ViewLogic
 			float _absorbdamage = 0f;
 			bool isHeroRevive = false;
 			bool isHeroKilled = false;
-			switch (skillEffectCode6Vanish)
+			switch (effectType)
 			{
 			// Effect 1005 revives. A target that still has HP gets only a "MISS" popup, and
 			// nothing else changes.
@@ -229,7 +229,7 @@ namespace ViewLogic
 				skillhealtext.AddComponent<BattleDamageTextAnimation>();
 				skillhealtext.GetComponent<BattleDamageTextAnimation>().Init(((int)_absorbdamage).ToString(), 12, false, this, null, true, -1);
 				break;
-			// Effect 4001 damages the target, then heals this character by skillEffectCode9Reserve
+			// Effect 4001 damages the target, then heals this character by stateParam
 			// percent of the damage. Example: 400 damage with a value of 25 heals 400 × 0.25 =
 			// 100. The result is truncated toward zero.
 			case 4001:
@@ -243,7 +243,7 @@ namespace ViewLogic
 				target.GetComponent<BattleCharacterBase>().ChangeState(2);
 				target.GetComponent<BattleCharacterBase>().ChangeHp(-(int)_damage, false, _battleParameter._ID, true, true, true, false);
 				_absorbdamage = _skillTotalDamageList[index];
-				ChangeHp((int)((float)_damage * ((float)skillEffectCode9Reserve * 0.01f)), false, _battleParameter._ID, false, true, true, false);
+				ChangeHp((int)((float)_damage * ((float)stateParam * 0.01f)), false, _battleParameter._ID, false, true, true, false);
 				// This popup is anchored on the attacker, not the target. It is jittered by up to
 				// 25 units on each axis so that repeated hits do not stack exactly.
 				Vector3 absorbtargetPosition = SingletonMonoBehaviourFast<BattleCharacterManager>.Instance.GetCamera().WorldToViewportPoint(base.gameObject.transform.localPosition);
@@ -258,7 +258,7 @@ namespace ViewLogic
 				absorb.transform.localScale = new Vector3(1f, 1f, 1f);
 				absorb.transform.localPosition = absorbtargetPosition;
 				absorb.AddComponent<BattleDamageTextAnimation>();
-				absorb.GetComponent<BattleDamageTextAnimation>().Init(((int)((float)_damage * ((float)skillEffectCode9Reserve * 0.01f))).ToString(), 12, false, this, null, true, -1);
+				absorb.GetComponent<BattleDamageTextAnimation>().Init(((int)((float)_damage * ((float)stateParam * 0.01f))).ToString(), 12, false, this, null, true, -1);
 				break;
 			}
 			case 1001:
@@ -308,7 +308,7 @@ namespace ViewLogic
 					target.StatusChangeNotAnd(4u, !serverData);
 					target.StatusChangeNotAnd(2u, !serverData);
 					target.StatusChangeNotAnd(8u, !serverData);
-					target.StatusChange(1u, skillEffectCode7, skillEffectCode9Reserve, 0f);
+					target.StatusChange(1u, stateTurn, stateParam, 0f);
 					target.GetComponent<BattleCharacterBase>()._isActionNow = true;
 					target.GetComponent<BattleCharacterBase>().ChangeState(2);
 				}
@@ -345,7 +345,7 @@ namespace ViewLogic
 					target.StatusChangeNotAnd(8u, !serverData);
 					target.StatusChangeNotAnd(1u, !serverData);
 					// Unlike 2001, this passes the hit's damage to StatusChange.
-					target.StatusChange(2u, skillEffectCode7, skillEffectCode9Reserve, _damage);
+					target.StatusChange(2u, stateTurn, stateParam, _damage);
 					target.GetComponent<BattleCharacterBase>()._isActionNow = true;
 					target.GetComponent<BattleCharacterBase>().ChangeState(2);
 				}
@@ -381,7 +381,7 @@ namespace ViewLogic
 					target.StatusChangeNotAnd(2u, !serverData);
 					target.StatusChangeNotAnd(8u, !serverData);
 					target.StatusChangeNotAnd(1u, !serverData);
-					target.StatusChange(4u, skillEffectCode7, skillEffectCode9Reserve, _damage);
+					target.StatusChange(4u, stateTurn, stateParam, _damage);
 					target.GetComponent<BattleCharacterBase>()._isActionNow = true;
 					target.GetComponent<BattleCharacterBase>().ChangeState(2);
 				}
@@ -417,7 +417,7 @@ namespace ViewLogic
 					target.StatusChangeNotAnd(4u, !serverData);
 					target.StatusChangeNotAnd(2u, !serverData);
 					target.StatusChangeNotAnd(1u, !serverData);
-					target.StatusChange(8u, skillEffectCode7, skillEffectCode9Reserve, _damage);
+					target.StatusChange(8u, stateTurn, stateParam, _damage);
 					target.GetComponent<BattleCharacterBase>()._isActionNow = true;
 					target.GetComponent<BattleCharacterBase>().ChangeState(2);
 				}
@@ -444,12 +444,12 @@ namespace ViewLogic
 					// clears 16, so the two exclude each other.
 					if (0 < target._heroParameter._hp && rand <= probability && (target.GetComponent<BattleCharacterBase>()._heroParameter._statusBit & 0x20) == 0)
 					{
-						target.StatusChange(16u, skillEffectCode7, 0, 0f);
+						target.StatusChange(16u, stateTurn, 0, 0f);
 					}
 				}
 				else if (0 < target._battleParameter._hp && rand <= probability && (target.GetComponent<BattleCharacterBase>()._heroParameter._statusBit & 0x20) == 0)
 				{
-					target.StatusChange(16u, skillEffectCode7, 0, 0f);
+					target.StatusChange(16u, stateTurn, 0, 0f);
 				}
 				break;
 			}
@@ -482,7 +482,7 @@ namespace ViewLogic
 				{
 					// Status 32 replaces status 16.
 					target.StatusChangeNotAnd(16u, !serverData);
-					target.StatusChange(32u, skillEffectCode7, 0, 0f);
+					target.StatusChange(32u, stateTurn, 0, 0f);
 				}
 				break;
 			}
@@ -491,7 +491,7 @@ namespace ViewLogic
 			// the target instead.
 			case 3001:
 				playvoice = false;
-				StatusChange(64u, skillEffectCode7, skillEffectCode9Reserve, 0f);
+				StatusChange(64u, stateTurn, stateParam, 0f);
 				_absorbdamage = _skillTotalDamageList[index];
 				target.GetComponent<BattleCharacterBase>().ChangeHp((int)_absorbdamage, false, _battleParameter._ID, true, true, true, false);
 				if (target != this)
@@ -520,7 +520,7 @@ namespace ViewLogic
 				break;
 			case 3003:
 				playvoice = false;
-				target.StatusChange(128u, skillEffectCode7, skillEffectCode9Reserve, 0f);
+				target.StatusChange(128u, stateTurn, stateParam, 0f);
 				_absorbdamage = _skillTotalDamageList[index];
 				target.GetComponent<BattleCharacterBase>().ChangeHp((int)_absorbdamage, false, _battleParameter._ID, true, true, true, false);
 				if (target != this)
@@ -549,7 +549,7 @@ namespace ViewLogic
 				break;
 			case 3005:
 				playvoice = false;
-				target.StatusChange(256u, skillEffectCode7, skillEffectCode9Reserve, 0f);
+				target.StatusChange(256u, stateTurn, stateParam, 0f);
 				_absorbdamage = _skillTotalDamageList[index];
 				target.GetComponent<BattleCharacterBase>().ChangeHp((int)_absorbdamage, false, _battleParameter._ID, true, true, true, false);
 				if (target != this)
@@ -578,7 +578,7 @@ namespace ViewLogic
 				break;
 			case 3007:
 				playvoice = false;
-				target.StatusChange(512u, skillEffectCode7, skillEffectCode9Reserve, 0f);
+				target.StatusChange(512u, stateTurn, stateParam, 0f);
 				_absorbdamage = _skillTotalDamageList[index];
 				target.GetComponent<BattleCharacterBase>().ChangeHp((int)_absorbdamage, false, _battleParameter._ID, true, true, true, false);
 				if (target != this)
@@ -611,7 +611,7 @@ namespace ViewLogic
 			{
 				if (rand <= probability)
 				{
-					target.StatusChange(1024u, skillEffectCode7, skillEffectCode9Reserve, 0f);
+					target.StatusChange(1024u, stateTurn, stateParam, 0f);
 				}
 				if (attackvoiceplay)
 				{
@@ -627,7 +627,7 @@ namespace ViewLogic
 			{
 				if (rand <= probability)
 				{
-					target.StatusChange(2048u, skillEffectCode7, skillEffectCode9Reserve, 0f);
+					target.StatusChange(2048u, stateTurn, stateParam, 0f);
 				}
 				if (attackvoiceplay)
 				{
@@ -643,7 +643,7 @@ namespace ViewLogic
 			{
 				if (rand <= probability)
 				{
-					target.StatusChange(4096u, skillEffectCode7, skillEffectCode9Reserve, 0f);
+					target.StatusChange(4096u, stateTurn, stateParam, 0f);
 				}
 				if (attackvoiceplay)
 				{
@@ -659,7 +659,7 @@ namespace ViewLogic
 			{
 				if (rand <= probability)
 				{
-					target.StatusChange(8192u, skillEffectCode7, skillEffectCode9Reserve, 0f);
+					target.StatusChange(8192u, stateTurn, stateParam, 0f);
 				}
 				if (attackvoiceplay)
 				{
