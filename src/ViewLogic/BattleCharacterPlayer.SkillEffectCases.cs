@@ -56,20 +56,20 @@ namespace ViewLogic
 				effectParam = int.Parse(_unitInfo.active_sub_skill_effect_param);
 				stateParam = int.Parse(_unitInfo.active_sub_skill_state_param);
 			}
-			// serverData is true only for the listed ally target types. It is passed to ChangeHp
+			// targetsAlly is true only for the listed ally target types. It is passed to ChangeHp
 			// in the revive and heal cases. Its negation is passed to StatusChangeNotAnd when
 			// clearing ailments.
-			bool serverData = false;
+			bool targetsAlly = false;
 			if (_settedCommand == BATTLE_SET_COMMAND.SKILL)
 			{
 				if (_unitInfo.active_skill_target_type_id == BATTLE_TARGET_TYPE.POSSESSION_UNIT || _unitInfo.active_skill_target_type_id == BATTLE_TARGET_TYPE.UNIT || _unitInfo.active_skill_target_type_id == BATTLE_TARGET_TYPE.UNIT_LEADER || _unitInfo.active_skill_target_type_id == BATTLE_TARGET_TYPE.FRIEND || _unitInfo.active_skill_target_type_id == BATTLE_TARGET_TYPE.DECK_UNIT)
 				{
-					serverData = true;
+					targetsAlly = true;
 				}
 			}
 			if (_settedCommand == BATTLE_SET_COMMAND.SUB_SKILL && (_unitInfo.active_sub_skill_target_type_id == BATTLE_TARGET_TYPE.POSSESSION_UNIT || _unitInfo.active_sub_skill_target_type_id == BATTLE_TARGET_TYPE.UNIT || _unitInfo.active_sub_skill_target_type_id == BATTLE_TARGET_TYPE.UNIT_LEADER || _unitInfo.active_sub_skill_target_type_id == BATTLE_TARGET_TYPE.FRIEND || _unitInfo.active_sub_skill_target_type_id == BATTLE_TARGET_TYPE.DECK_UNIT))
 			{
-				serverData = true;
+				targetsAlly = true;
 			}
 			int probability = 0;
 			if (_settedCommand == BATTLE_SET_COMMAND.SKILL)
@@ -140,7 +140,7 @@ namespace ViewLogic
 					// The precomputed amount for this hit index is applied as positive HP. index
 					// must be within _skillTotalDamageList.
 					_absorbdamage = _skillTotalDamageList[index];
-					target.GetComponent<BattleCharacterBase>().ChangeHp((int)_absorbdamage, serverData, _battleParameter._ID, false, true, true, true);
+					target.GetComponent<BattleCharacterBase>().ChangeHp((int)_absorbdamage, targetsAlly, _battleParameter._ID, false, true, true, true);
 					if (target != this)
 					{
 						target.GetComponent<BattleCharacterBase>()._isActionNow = true;
@@ -204,7 +204,7 @@ namespace ViewLogic
 			case 1003:
 				playvoice = false;
 				_absorbdamage = _skillTotalDamageList[index];
-				target.GetComponent<BattleCharacterBase>().ChangeHp((int)_absorbdamage, serverData, _battleParameter._ID, false, true, true, false);
+				target.GetComponent<BattleCharacterBase>().ChangeHp((int)_absorbdamage, targetsAlly, _battleParameter._ID, false, true, true, false);
 				if (target != this)
 				{
 					target.GetComponent<BattleCharacterBase>()._isActionNow = true;
@@ -305,9 +305,9 @@ namespace ViewLogic
 					// Clears the other ailment bits before setting this one, so only one of the
 					// ailments 1, 2, 4 and 8 stays on the target. Cases 2002 to 2004 follow the
 					// same pattern, each with its own bit.
-					target.StatusChangeNotAnd(4u, !serverData);
-					target.StatusChangeNotAnd(2u, !serverData);
-					target.StatusChangeNotAnd(8u, !serverData);
+					target.StatusChangeNotAnd(4u, !targetsAlly);
+					target.StatusChangeNotAnd(2u, !targetsAlly);
+					target.StatusChangeNotAnd(8u, !targetsAlly);
 					target.StatusChange(1u, stateTurn, stateParam, 0f);
 					target.GetComponent<BattleCharacterBase>()._isActionNow = true;
 					target.GetComponent<BattleCharacterBase>().ChangeState(2);
@@ -341,9 +341,9 @@ namespace ViewLogic
 				}
 				if (!isHeroKilled && rand <= probability)
 				{
-					target.StatusChangeNotAnd(4u, !serverData);
-					target.StatusChangeNotAnd(8u, !serverData);
-					target.StatusChangeNotAnd(1u, !serverData);
+					target.StatusChangeNotAnd(4u, !targetsAlly);
+					target.StatusChangeNotAnd(8u, !targetsAlly);
+					target.StatusChangeNotAnd(1u, !targetsAlly);
 					// Unlike 2001, this passes the hit's damage to StatusChange.
 					target.StatusChange(2u, stateTurn, stateParam, _damage);
 					target.GetComponent<BattleCharacterBase>()._isActionNow = true;
@@ -378,9 +378,9 @@ namespace ViewLogic
 				}
 				if (!isHeroKilled && rand <= probability)
 				{
-					target.StatusChangeNotAnd(2u, !serverData);
-					target.StatusChangeNotAnd(8u, !serverData);
-					target.StatusChangeNotAnd(1u, !serverData);
+					target.StatusChangeNotAnd(2u, !targetsAlly);
+					target.StatusChangeNotAnd(8u, !targetsAlly);
+					target.StatusChangeNotAnd(1u, !targetsAlly);
 					target.StatusChange(4u, stateTurn, stateParam, _damage);
 					target.GetComponent<BattleCharacterBase>()._isActionNow = true;
 					target.GetComponent<BattleCharacterBase>().ChangeState(2);
@@ -414,9 +414,9 @@ namespace ViewLogic
 				}
 				if (!isHeroKilled && rand <= probability)
 				{
-					target.StatusChangeNotAnd(4u, !serverData);
-					target.StatusChangeNotAnd(2u, !serverData);
-					target.StatusChangeNotAnd(1u, !serverData);
+					target.StatusChangeNotAnd(4u, !targetsAlly);
+					target.StatusChangeNotAnd(2u, !targetsAlly);
+					target.StatusChangeNotAnd(1u, !targetsAlly);
 					target.StatusChange(8u, stateTurn, stateParam, _damage);
 					target.GetComponent<BattleCharacterBase>()._isActionNow = true;
 					target.GetComponent<BattleCharacterBase>().ChangeState(2);
@@ -481,7 +481,7 @@ namespace ViewLogic
 				if (!isHeroKilled && rand <= probability)
 				{
 					// Status 32 replaces status 16.
-					target.StatusChangeNotAnd(16u, !serverData);
+					target.StatusChangeNotAnd(16u, !targetsAlly);
 					target.StatusChange(32u, stateTurn, 0, 0f);
 				}
 				break;
@@ -688,7 +688,7 @@ namespace ViewLogic
 					{
 						if (Api.QuestDungeonApplication._localData.chara_info != null)
 						{
-							if (target._heroParameter._hp > 0 && !serverData)
+							if (target._heroParameter._hp > 0 && !targetsAlly)
 							{
 								if (QuestDungeonViewManager.QuestDungeonLocalData.chara_info[0].chara_id == 1.ToString())
 								{
