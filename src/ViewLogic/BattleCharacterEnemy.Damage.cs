@@ -655,7 +655,7 @@ namespace ViewLogic
 							// Random.Range with int arguments excludes the upper bound, so each
 							// early hit takes 1/8 to 1/14 of the full damage. For example, 140
 							// total gives early hits of 10 to 17 each.
-							float attack = (float)(remainDamage / Random.Range(8,15));
+							float attack = remainDamage / Random.Range(8,15);
 							
 							//小数点以下切り捨てなので
 							if(attack < 1)
@@ -688,13 +688,13 @@ namespace ViewLogic
 			if(_playManaPlayerList.Count > 0)
 			{
 				//一コマの時間
-				float framePeriod =  (float)_playManaPlayerList[0].GetTotalFrames()/((float)_playManaPlayerList[0].GetFrameRate()/1000.0f);;
+				float framePeriod =  (float)_playManaPlayerList[0].GetTotalFrames()/(_playManaPlayerList[0].GetFrameRate()/1000.0f);;
 				
 				// One movie's length is divided evenly among the combo hits.
 				framePeriod = framePeriod / (float)_comboAttack;
 				
 				// GetTime is scaled by 1e-6 to match the unit of framePeriod.
-				float currentTime = (float)_playManaPlayerList[0].GetTime() * 0.000001f;
+				float currentTime = _playManaPlayerList[0].GetTime() * 0.000001f;
 				
 				int currentCombo = 0;
 				// This is how many combo slots the movie has passed. skiperror is how many were
@@ -724,11 +724,11 @@ namespace ViewLogic
 						// Viewport x from 0 to 1 is centred on 0 and spread to ±140; y is
 						// stretched to 0..500.
 						tempVec3.x -= 0.5f;
-						tempVec3.x = (float)(280.0f) * tempVec3.x;
-						tempVec3.y = tempVec3.y * (float)(500.0f);
+						tempVec3.x = 280.0f * tempVec3.x;
+						tempVec3.y = tempVec3.y * 500.0f;
 						
 						//最後のコンボの場合は通常ダメージ
-						if(skiperror+j != (int)_comboAttack-1)
+						if(skiperror+j != _comboAttack-1)
 						{
 							//プレイヤー側はテキストを右上に逃がす。
 							if(_skillDamageCharaList[i].GetComponent<BattleCharacterBase>()._unitInfo != null)

@@ -223,7 +223,7 @@ namespace ViewLogic
 			//（0.4は数値が感覚で決められてて変えるとダメージ数の表示が変になる）
 			/////////////////////////////////////////////////////////////////////////	
 			if ((_criManaMovieMaterialCharaStateList[(int)ENUM_COMMAND_STATE.Action] != null) &&
-				((float)(_criManaMovieMaterialCharaStateList[(int)ENUM_COMMAND_STATE.Action].GetTime() * 0.000001f) > 0.4f)) 
+				(_criManaMovieMaterialCharaStateList[(int)ENUM_COMMAND_STATE.Action].GetTime() * 0.000001f > 0.4f)) 
 			{
 				//攻撃中
 				if( _state == (int)BattleCharacterBase.ENUM_COMMAND_STATE.Action) 

@@ -406,7 +406,7 @@ namespace ViewLogic
 				}
 				//ダメージ計算アニメーションスクリプトを割り当てる
 				for (int i = 0; i < _playerObjectList.Count; i++) {
-					GameObject attackCharaObject = UnityEngine.Object.Instantiate ((GameObject)_attackCharaAnimationObjectBase);
+					GameObject attackCharaObject = UnityEngine.Object.Instantiate (_attackCharaAnimationObjectBase);
 					_playerObjectList [i]._animationForRaidFighter = attackCharaObject;
 					attackCharaObject.transform.parent = base.gameObject.transform;
 					attackCharaObject.transform.localScale = new Vector3 (1, 1, 1);

@@ -14,11 +14,11 @@ namespace ViewLogic
 			if (this._playManaPlayerList.Count > 0){
 				// Length of the video in milliseconds, taking the frame rate as reported in
 				// thousandths of a frame per second, then split into one equal slot per combo hit.
-				float cutFrame = (float)this._playManaPlayerList[0].GetTotalFrames() / ((float)this._playManaPlayerList[0].GetFrameRate()/1000.0f);
+				float cutFrame = (float)this._playManaPlayerList[0].GetTotalFrames() / (this._playManaPlayerList[0].GetFrameRate()/1000.0f);
 				cutFrame = cutFrame / (float)this._comboAttack;
 				// Scales the playback time by 0.000001 to compare it against the slot length;
 				// nowCombo counts the finished slots.
-				float nowTime = (float)this._playManaPlayerList[0].GetTime() * 0.000001f;
+				float nowTime = this._playManaPlayerList[0].GetTime() * 0.000001f;
 				int nowCombo = 0;
 				nowCombo = (int)(nowTime / cutFrame);
 

@@ -238,8 +238,8 @@ namespace ViewLogic
                           {
                               // For an ADD aura, only the first bonus value is applied, and it is
                               // also added to the reported counter damage.
-                              _CounterAttackChara.GetComponent<BattleCharacterBase>().ChangeHp(-auravaluelist[(int)0],false,_battleParameter._ID,false,true,true,false);
-                              _CounterAttackDamage += auravaluelist[(int)0];
+                              _CounterAttackChara.GetComponent<BattleCharacterBase>().ChangeHp(-auravaluelist[0],false,_battleParameter._ID,false,true,true,false);
+                              _CounterAttackDamage += auravaluelist[0];
                               auravaluelist.Clear();
                           }
                           //全体オーラの場合は各敵に反映
@@ -662,7 +662,7 @@ namespace ViewLogic
 
               if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_POISON) == 0)
               {
-                  if(_heroParameter._StatusShowDamageIconList[(int)0] != null)
+                  if(_heroParameter._StatusShowDamageIconList[0] != null)
                 {
                       _heroParameter._statusTurnCount["POISON"] = 0;
                         _heroParameter._StatusShowDamageIconList[0].SetActive(false);
@@ -671,7 +671,7 @@ namespace ViewLogic
 
               if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_BURN) == 0)
               {
-                if(_heroParameter._StatusShowDamageIconList[(int)1] != null)
+                if(_heroParameter._StatusShowDamageIconList[1] != null)
                 {
                       _heroParameter._statusTurnCount["BURN"] = 0;
                         _heroParameter._StatusShowDamageIconList[1].SetActive(false);
@@ -680,7 +680,7 @@ namespace ViewLogic
 
                 if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_FREEZE) == 0)
                 {
-                  if(_heroParameter._StatusShowDamageIconList[(int)2] != null)
+                  if(_heroParameter._StatusShowDamageIconList[2] != null)
                   {
                        _heroParameter._statusTurnCount["FREEZE"] = 0;
                         _heroParameter._StatusShowDamageIconList[2].SetActive(false);
@@ -689,7 +689,7 @@ namespace ViewLogic
 
                 if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ELECTRIC_SHOCK) == 0)
                 {
-                  if(_heroParameter._StatusShowDamageIconList[(int)3] != null)
+                  if(_heroParameter._StatusShowDamageIconList[3] != null)
                   {
                        _heroParameter._statusTurnCount["ELECTRIC_SHOCK"] = 0;
                         _heroParameter._StatusShowDamageIconList[3].SetActive(false);
@@ -703,7 +703,7 @@ namespace ViewLogic
 
                 if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_SWOON) == 0)
                 {    
-                    if(_heroParameter._StatusShowActionDisableIconList[(int)0] != null)
+                    if(_heroParameter._StatusShowActionDisableIconList[0] != null)
                     {
                         _heroParameter._statusTurnCount["SWOON"] = 0;
                         _heroParameter._StatusShowActionDisableIconList[0].SetActive(false);
@@ -714,7 +714,7 @@ namespace ViewLogic
                 {    
                     // The paralyze icon is hidden here whenever slot 1 of the action-disable
                     // list exists.
-                    if(_heroParameter._StatusShowActionDisableIconList[(int)1] != null)
+                    if(_heroParameter._StatusShowActionDisableIconList[1] != null)
                     {
                         _heroParameter._statusTurnCount["PARALYZE"] = 0;
                         _heroParameter._StatusShowActionDisableIconList[1].SetActive(false);
@@ -735,7 +735,7 @@ namespace ViewLogic
 
                 if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ATTACK_UP) == 0)
                 {    
-                    if(_heroParameter._StatusShowUpIconList[(int)0] != null)
+                    if(_heroParameter._StatusShowUpIconList[0] != null)
                     {
                         _heroParameter._statusTurnCount["ATTACK_UP"] = 0;
                         _heroParameter._StatusShowUpIconList[0].SetActive(false);
@@ -744,7 +744,7 @@ namespace ViewLogic
 
                 if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_UP) == 0)
                 {    
-                    if(_heroParameter._StatusShowUpIconList[(int)1] != null)
+                    if(_heroParameter._StatusShowUpIconList[1] != null)
                     {
                         _heroParameter._statusTurnCount["DEFENCE_UP"] = 0;
                         _heroParameter._StatusShowUpIconList[1].SetActive(false);
@@ -753,7 +753,7 @@ namespace ViewLogic
 
                 if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_AGILITY_UP) == 0)
                 {    
-                    if(_heroParameter._StatusShowUpIconList[(int)2] != null)
+                    if(_heroParameter._StatusShowUpIconList[2] != null)
                     {
                         _heroParameter._statusTurnCount["AGILITY_UP"] = 0;
                         _heroParameter._StatusShowUpIconList[2].SetActive(false);
@@ -762,7 +762,7 @@ namespace ViewLogic
 
                 if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_MAGIC_UP) == 0)
                 {    
-                    if(_heroParameter._StatusShowUpIconList[(int)3] != null)
+                    if(_heroParameter._StatusShowUpIconList[3] != null)
                     {
                         _heroParameter._statusTurnCount["MAGIC_UP"] = 0;
                         _heroParameter._StatusShowUpIconList[3].SetActive(false);
@@ -775,7 +775,7 @@ namespace ViewLogic
 
                 if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ATTACK_DOWN) == 0)
                 {    
-                    if(_heroParameter._StatusShowDownIconList[(int)0] != null)
+                    if(_heroParameter._StatusShowDownIconList[0] != null)
                     {
                         _heroParameter._statusTurnCount["ATTACK_DOWN"] = 0;
                         _heroParameter._StatusShowDownIconList[0].SetActive(false);
@@ -784,7 +784,7 @@ namespace ViewLogic
 
                 if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_DOWN) == 0)
                 {    
-                    if(_heroParameter._StatusShowDownIconList[(int)1] != null)
+                    if(_heroParameter._StatusShowDownIconList[1] != null)
                     {
                         _heroParameter._statusTurnCount["DEFENCE_DOWN"] = 0;
                         _heroParameter._StatusShowDownIconList[1].SetActive(false);
@@ -793,7 +793,7 @@ namespace ViewLogic
 
                 if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_AGILITY_DOWN) == 0)
                 {    
-                    if(_heroParameter._StatusShowDownIconList[(int)2] != null)
+                    if(_heroParameter._StatusShowDownIconList[2] != null)
                     {
                         _heroParameter._statusTurnCount["AGILITY_DOWN"] = 0;
                         _heroParameter._StatusShowDownIconList[2].SetActive(false);
@@ -802,7 +802,7 @@ namespace ViewLogic
 
                 if((_heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_MAGIC_DOWN) == 0)
                 {    
-                    if(_heroParameter._StatusShowDownIconList[(int)3] != null)
+                    if(_heroParameter._StatusShowDownIconList[3] != null)
                     {
                         _heroParameter._statusTurnCount["MAGIC_DOWN"] = 0;
                         _heroParameter._StatusShowDownIconList[3].SetActive(false);
@@ -820,7 +820,7 @@ namespace ViewLogic
             {
             if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_POISON) == 0)
             {
-                if(_battleParameter._StatusShowDamageIconList[(int)0] != null)
+                if(_battleParameter._StatusShowDamageIconList[0] != null)
                 {
                     _battleParameter._statusTurnCount["POISON"] = 0;
                     _battleParameter._StatusShowDamageIconList[0].SetActive(false);
@@ -829,7 +829,7 @@ namespace ViewLogic
 
             if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_BURN) == 0)
             {
-                if(_battleParameter._StatusShowDamageIconList[(int)1] != null)
+                if(_battleParameter._StatusShowDamageIconList[1] != null)
                 {
                     _battleParameter._statusTurnCount["BURN"] = 0;
                     _battleParameter._StatusShowDamageIconList[1].SetActive(false);
@@ -838,7 +838,7 @@ namespace ViewLogic
 
                 if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_FREEZE) == 0)
                 {
-                  if(_battleParameter._StatusShowDamageIconList[(int)2] != null)
+                  if(_battleParameter._StatusShowDamageIconList[2] != null)
                   {
                        _battleParameter._statusTurnCount["FREEZE"] = 0;
                         _battleParameter._StatusShowDamageIconList[2].SetActive(false);
@@ -847,7 +847,7 @@ namespace ViewLogic
 
                 if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ELECTRIC_SHOCK) == 0)
                 {
-                  if(_battleParameter._StatusShowDamageIconList[(int)3] != null)
+                  if(_battleParameter._StatusShowDamageIconList[3] != null)
                   {
                        _battleParameter._statusTurnCount["ELECTRIC_SHOCK"] = 0;
                         _battleParameter._StatusShowDamageIconList[3].SetActive(false);
@@ -861,7 +861,7 @@ namespace ViewLogic
 
                 if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_SWOON) == 0)
                 {    
-                    if(_battleParameter._StatusShowActionDisableIconList[(int)0] != null)
+                    if(_battleParameter._StatusShowActionDisableIconList[0] != null)
                     {
                         _battleParameter._statusTurnCount["SWOON"] = 0;
                         _battleParameter._StatusShowActionDisableIconList[0].SetActive(false);
@@ -871,7 +871,7 @@ namespace ViewLogic
 
                 if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_PARALYZE) == 0)
                 {    
-                    if(_battleParameter._StatusShowActionDisableIconList[(int)1] != null)
+                    if(_battleParameter._StatusShowActionDisableIconList[1] != null)
                     {
                         _battleParameter._statusTurnCount["PARALYZE"] = 0;
                         _battleParameter._StatusShowActionDisableIconList[1].SetActive(false);
@@ -891,7 +891,7 @@ namespace ViewLogic
 
                 if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ATTACK_UP) == 0)
                 {    
-                    if(_battleParameter._StatusShowUpIconList[(int)0] != null)
+                    if(_battleParameter._StatusShowUpIconList[0] != null)
                     {
                         _battleParameter._statusTurnCount["ATTACK_UP"] = 0;
                         _battleParameter._StatusShowUpIconList[0].SetActive(false);
@@ -900,7 +900,7 @@ namespace ViewLogic
 
                 if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_UP) == 0)
                 {    
-                    if(_battleParameter._StatusShowUpIconList[(int)1] != null)
+                    if(_battleParameter._StatusShowUpIconList[1] != null)
                     {
                         _battleParameter._statusTurnCount["DEFENCE_UP"] = 0;
                         _battleParameter._StatusShowUpIconList[1].SetActive(false);
@@ -909,7 +909,7 @@ namespace ViewLogic
 
                 if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_AGILITY_UP) == 0)
                 {    
-                    if(_battleParameter._StatusShowUpIconList[(int)2] != null)
+                    if(_battleParameter._StatusShowUpIconList[2] != null)
                     {
                         _battleParameter._statusTurnCount["AGILITY_UP"] = 0;
                         _battleParameter._StatusShowUpIconList[2].SetActive(false);
@@ -918,7 +918,7 @@ namespace ViewLogic
 
                 if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_MAGIC_UP) == 0)
                 {    
-                    if(_battleParameter._StatusShowUpIconList[(int)3] != null)
+                    if(_battleParameter._StatusShowUpIconList[3] != null)
                     {
                         _battleParameter._statusTurnCount["MAGIC_UP"] = 0;
                         _battleParameter._StatusShowUpIconList[3].SetActive(false);
@@ -931,7 +931,7 @@ namespace ViewLogic
 
                 if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_ATTACK_DOWN) == 0)
                 {    
-                    if(_battleParameter._StatusShowDownIconList[(int)0] != null)
+                    if(_battleParameter._StatusShowDownIconList[0] != null)
                     {
                         _battleParameter._statusTurnCount["ATTACK_DOWN"] = 0;
                         _battleParameter._StatusShowDownIconList[0].SetActive(false);
@@ -940,7 +940,7 @@ namespace ViewLogic
 
                 if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_DOWN) == 0)
                 {    
-                    if(_battleParameter._StatusShowDownIconList[(int)1] != null)
+                    if(_battleParameter._StatusShowDownIconList[1] != null)
                     {
                         _battleParameter._statusTurnCount["DEFENCE_DOWN"] = 0;
                         _battleParameter._StatusShowDownIconList[1].SetActive(false);
@@ -949,7 +949,7 @@ namespace ViewLogic
 
                 if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_AGILITY_DOWN) == 0)
                 {    
-                    if(_battleParameter._StatusShowDownIconList[(int)2] != null)
+                    if(_battleParameter._StatusShowDownIconList[2] != null)
                     {
                         _battleParameter._statusTurnCount["AGILITY_DOWN"] = 0;
                         _battleParameter._StatusShowDownIconList[2].SetActive(false);
@@ -958,7 +958,7 @@ namespace ViewLogic
 
                 if((_battleParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_MAGIC_DOWN) == 0)
                 {    
-                    if(_battleParameter._StatusShowDownIconList[(int)3] != null)
+                    if(_battleParameter._StatusShowDownIconList[3] != null)
                     {
                         _battleParameter._statusTurnCount["MAGIC_DOWN"] = 0;
                         _battleParameter._StatusShowDownIconList[3].SetActive(false);

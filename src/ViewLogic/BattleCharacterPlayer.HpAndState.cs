@@ -613,10 +613,10 @@ namespace ViewLogic{
 					if(this._isHero && _heroParameter._hp > 0){
 						if (QuestDungeonViewManager.QuestDungeonLocalData.chara_info [0].chara_id == (1).ToString()){
 							unchecked{
-							heroID = ((int)(1100020)).ToString ();
+							heroID = (1100020).ToString ();
 							}
 						 }else if (QuestDungeonViewManager.QuestDungeonLocalData.chara_info [0].chara_id == (2).ToString()){
-							heroID = ((int)(1100030)).ToString ();
+							heroID = (1100030).ToString ();
 						}else{
 							Debug.LogWarning("えっ・・・主人公オカマだったの？？？");
 						}

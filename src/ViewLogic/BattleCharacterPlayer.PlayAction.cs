@@ -401,7 +401,7 @@ namespace ViewLogic {
 							// Each non-final combo hit deals the total split by the combo count,
 							// e.g. 100 over 3 hits gives 33, 33, then the final hit deals the 34
 							// left over.
-							raidPower = (float)((float)_raidAttackAnimationDamage / (float)_raidAttackAnimationCombo);
+							raidPower = (float)_raidAttackAnimationDamage / (float)_raidAttackAnimationCombo;
 						}
 						
 						// コンボの回数を足す

@@ -243,7 +243,7 @@ namespace ViewLogic
 				target.GetComponent<BattleCharacterBase>().ChangeState(2);
 				target.GetComponent<BattleCharacterBase>().ChangeHp(-(int)_damage, false, _battleParameter._ID, true, true, true, false);
 				_absorbdamage = _skillTotalDamageList[index];
-				ChangeHp((int)((float)_damage * ((float)stateParam * 0.01f)), false, _battleParameter._ID, false, true, true, false);
+				ChangeHp((int)(_damage * ((float)stateParam * 0.01f)), false, _battleParameter._ID, false, true, true, false);
 				// This popup is anchored on the attacker, not the target. It is jittered by up to
 				// 25 units on each axis so that repeated hits do not stack exactly.
 				Vector3 absorbtargetPosition = SingletonMonoBehaviourFast<BattleCharacterManager>.Instance.GetCamera().WorldToViewportPoint(base.gameObject.transform.localPosition);
@@ -258,7 +258,7 @@ namespace ViewLogic
 				absorb.transform.localScale = new Vector3(1f, 1f, 1f);
 				absorb.transform.localPosition = absorbtargetPosition;
 				absorb.AddComponent<BattleDamageTextAnimation>();
-				absorb.GetComponent<BattleDamageTextAnimation>().Init(((int)((float)_damage * ((float)stateParam * 0.01f))).ToString(), 12, false, this, null, true, -1);
+				absorb.GetComponent<BattleDamageTextAnimation>().Init(((int)(_damage * ((float)stateParam * 0.01f))).ToString(), 12, false, this, null, true, -1);
 				break;
 			}
 			case 1001:

@@ -144,7 +144,7 @@ public class BattlePossesionStateIconsManager : SingletonMonoBehaviourFast<Battl
 			}
 			object_FriendCharaIconBG.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 			object_FriendCharaIconBG.transform.localPosition = IconPosition;
-			((UISprite)object_FriendCharaIconBG.transform.GetChild(0).GetComponent<UISprite>()).spriteName = "dissim_friend_bg";
+			object_FriendCharaIconBG.transform.GetChild(0).GetComponent<UISprite>().spriteName = "dissim_friend_bg";
 			
 			Vector3 IconInsidePosition = IconPosition;
 			IconInsidePosition.y += 3.0f;
@@ -353,8 +353,8 @@ public class BattlePossesionStateIconsManager : SingletonMonoBehaviourFast<Battl
 				{
 					if(unit._battleParameter._hp <= 0)
 					{
-						((UISprite)(unitIconBG.transform.GetChild(0).GetComponent<UISprite>())).alpha = 0.5f;
-						((UISprite)(unitIconBG.transform.GetChild(1).GetComponent<UISprite>())).alpha = 0.5f;
+						unitIconBG.transform.GetChild(0).GetComponent<UISprite>().alpha = 0.5f;
+						unitIconBG.transform.GetChild(1).GetComponent<UISprite>().alpha = 0.5f;
 					}
 				}
 			}
@@ -395,13 +395,13 @@ public class BattlePossesionStateIconsManager : SingletonMonoBehaviourFast<Battl
 					{
 						if(unit._battleParameter._hp <= 0)
 						{
-							((UISprite)(unitIconBG.transform.GetChild(0).GetComponent<UISprite>())).alpha = 0.5f;
-							((UISprite)(unitIconBG.transform.GetChild(1).GetComponent<UISprite>())).alpha = 0.5f;
+							unitIconBG.transform.GetChild(0).GetComponent<UISprite>().alpha = 0.5f;
+							unitIconBG.transform.GetChild(1).GetComponent<UISprite>().alpha = 0.5f;
 						}
 						else
 						{
-							((UISprite)(unitIconBG.transform.GetChild(0).GetComponent<UISprite>())).alpha = 1f;
-							((UISprite)(unitIconBG.transform.GetChild(1).GetComponent<UISprite>())).alpha = 1f;
+							unitIconBG.transform.GetChild(0).GetComponent<UISprite>().alpha = 1f;
+							unitIconBG.transform.GetChild(1).GetComponent<UISprite>().alpha = 1f;
 						}
 					}
 				}

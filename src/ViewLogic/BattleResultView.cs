@@ -333,7 +333,7 @@ namespace ViewLogic
 			this._charaDetailSprite.GetComponent<BattleUnitDetailTexture>().Init(BattleCharacterManager.Instance._FinishCharaInfo, QuestDungeonApplication._localData.contents_list, param3);
 			// A copy of the portrait is parented under the original, dimmed to 25% and drawn 2
 			// depth levels behind it, so it acts as a backdrop.
-			this._bgCharaSprite = (UnityEngine.Object.Instantiate<GameObject>(this._charaDetailSprite) as GameObject);
+			this._bgCharaSprite = UnityEngine.Object.Instantiate<GameObject>(this._charaDetailSprite);
 			this._bgCharaSprite.transform.parent = this._charaDetailSprite.transform;
 			this._bgCharaSprite.transform.localScale = new Vector3(1f, 1f, 1f);
 			this._bgCharaSprite.transform.localPosition = new Vector3(-45f, -100f, 0f);
