@@ -440,14 +440,14 @@ namespace ViewLogic
 				if (isHeroRevive)
 				{
 					// Effect 2005 applies status 16 only while the target lives, the roll passes,
-					// and bit 0x20 is not set. Bit 0x20 is the status that 2006 sets while it
-					// clears 16, so the two exclude each other.
-					if (0 < target._heroParameter._hp && rand <= probability && (target.GetComponent<BattleCharacterBase>()._heroParameter._statusBit & 0x20) == 0)
+					// and STATUS_PARALYZE is not set. STATUS_PARALYZE is the status that 2006 sets
+					// while it clears 16, so the two exclude each other.
+					if (0 < target._heroParameter._hp && rand <= probability && (target.GetComponent<BattleCharacterBase>()._heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_PARALYZE) == 0)
 					{
 						target.StatusChange(16u, stateTurn, 0, 0f);
 					}
 				}
-				else if (0 < target._battleParameter._hp && rand <= probability && (target.GetComponent<BattleCharacterBase>()._heroParameter._statusBit & 0x20) == 0)
+				else if (0 < target._battleParameter._hp && rand <= probability && (target.GetComponent<BattleCharacterBase>()._heroParameter._statusBit & (uint)BATTLE_STATUS_BIT.STATUS_PARALYZE) == 0)
 				{
 					target.StatusChange(16u, stateTurn, 0, 0f);
 				}

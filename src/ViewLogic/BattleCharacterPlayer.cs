@@ -18,8 +18,8 @@ namespace ViewLogic
 			if(_isHero && _heroParameter._hp > 0)
 			{
 				// The null check on the slot keeps a repeated bit from stacking a second icon; the
-				// slot index must stay matched to the bit, e.g. 0x04 always fills damage slot 2.
-				if((changestate & 0x01) != 0 && _heroParameter._StatusShowDamageIconList[0] == null)
+				// slot index must stay matched to the bit, e.g. STATUS_FREEZE always fills damage slot 2.
+				if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_POISON) != 0 && _heroParameter._StatusShowDamageIconList[0] == null)
 				{
 					//ダメージステータス
 					var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
@@ -33,7 +33,7 @@ namespace ViewLogic
 					Tmp.transform.localPosition = new Vector3(-27,-45,0) ;
 					_heroParameter._StatusShowDamageIconList[0] = Tmp;
 				}
-				if((changestate & 0x02) != 0 && _heroParameter._StatusShowDamageIconList[1] == null)
+				if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_BURN) != 0 && _heroParameter._StatusShowDamageIconList[1] == null)
 				{
 					var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 					Tmp.transform.parent = SingletonMonoBehaviourFast<BattleHeaderManager>.Instance.GetComponent<BattleHeaderManager>()._HeroUnitIcon.transform;
@@ -42,7 +42,7 @@ namespace ViewLogic
 					Tmp.transform.localPosition = new Vector3(-27,-45,0) ;
 					_heroParameter._StatusShowDamageIconList[1] = Tmp;
 				}
-				if((changestate & 0x04) != 0 && _heroParameter._StatusShowDamageIconList[2] == null)
+				if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_FREEZE) != 0 && _heroParameter._StatusShowDamageIconList[2] == null)
 				{
 					var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 					Tmp.transform.parent = SingletonMonoBehaviourFast<BattleHeaderManager>.Instance.GetComponent<BattleHeaderManager>()._HeroUnitIcon.transform;
@@ -51,7 +51,7 @@ namespace ViewLogic
 					Tmp.transform.localPosition = new Vector3(-27,-45,0) ;
 					_heroParameter._StatusShowDamageIconList[2] = Tmp;
 				}
-				if((changestate & 0x08) != 0 && _heroParameter._StatusShowDamageIconList[3] == null)
+				if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_ELECTRIC_SHOCK) != 0 && _heroParameter._StatusShowDamageIconList[3] == null)
 				{
 					var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 					Tmp.transform.parent = SingletonMonoBehaviourFast<BattleHeaderManager>.Instance.GetComponent<BattleHeaderManager>()._HeroUnitIcon.transform;
@@ -61,7 +61,7 @@ namespace ViewLogic
 					_heroParameter._StatusShowDamageIconList[3] = Tmp;
 				}
 				//行動不能ステータス
-				if((changestate & 0x10) != 0 && _heroParameter._StatusShowActionDisableIconList[0] == null)
+				if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_SWOON) != 0 && _heroParameter._StatusShowActionDisableIconList[0] == null)
 				{
 					var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 					Tmp.transform.parent = SingletonMonoBehaviourFast<BattleHeaderManager>.Instance.GetComponent<BattleHeaderManager>()._HeroUnitIcon.transform;
@@ -72,7 +72,7 @@ namespace ViewLogic
 					Tmp.transform.localPosition = new Vector3(-10,-45,0) ;
 					_heroParameter._StatusShowActionDisableIconList[0] = Tmp;
 				}
-				if((changestate & 0x20) != 0 && _heroParameter._StatusShowActionDisableIconList[1] == null)
+				if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_PARALYZE) != 0 && _heroParameter._StatusShowActionDisableIconList[1] == null)
 				{
 					var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 					Tmp.transform.parent = SingletonMonoBehaviourFast<BattleHeaderManager>.Instance.GetComponent<BattleHeaderManager>()._HeroUnitIcon.transform;
@@ -82,7 +82,7 @@ namespace ViewLogic
 					_heroParameter._StatusShowActionDisableIconList[1] = Tmp;
 				}
 				//強化ステータス
-				if((changestate & 0x40) != 0 && _heroParameter._StatusShowUpIconList[0] == null)
+				if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_ATTACK_UP) != 0 && _heroParameter._StatusShowUpIconList[0] == null)
 				{
 					var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 					Tmp.transform.parent = SingletonMonoBehaviourFast<BattleHeaderManager>.Instance.GetComponent<BattleHeaderManager>()._HeroUnitIcon.transform;
@@ -93,7 +93,7 @@ namespace ViewLogic
 					Tmp.transform.localPosition = new Vector3(7,-45,0) ;
 					_heroParameter._StatusShowUpIconList[0] = Tmp;
 				}
-				if((changestate & 0x80) != 0 && _heroParameter._StatusShowUpIconList[1] == null)
+				if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_UP) != 0 && _heroParameter._StatusShowUpIconList[1] == null)
 				{
 					var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 					Tmp.transform.parent = SingletonMonoBehaviourFast<BattleHeaderManager>.Instance.GetComponent<BattleHeaderManager>()._HeroUnitIcon.transform;
@@ -102,7 +102,7 @@ namespace ViewLogic
 					Tmp.transform.localPosition = new Vector3(7,-45,0) ;
 					_heroParameter._StatusShowUpIconList[1] = Tmp;
 				}
-				if((changestate & 0x100) != 0 && _heroParameter._StatusShowUpIconList[2] == null)
+				if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_AGILITY_UP) != 0 && _heroParameter._StatusShowUpIconList[2] == null)
 				{
 					var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 					Tmp.transform.parent = SingletonMonoBehaviourFast<BattleHeaderManager>.Instance.GetComponent<BattleHeaderManager>()._HeroUnitIcon.transform;
@@ -111,7 +111,7 @@ namespace ViewLogic
 					Tmp.transform.localPosition = new Vector3(7,-45,0) ;
 					_heroParameter._StatusShowUpIconList[2] = Tmp;
 				}
-				if((changestate & 0x200) != 0 && _heroParameter._StatusShowUpIconList[3] == null)
+				if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_MAGIC_UP) != 0 && _heroParameter._StatusShowUpIconList[3] == null)
 				{
 					var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 					Tmp.transform.parent = SingletonMonoBehaviourFast<BattleHeaderManager>.Instance.GetComponent<BattleHeaderManager>()._HeroUnitIcon.transform;
@@ -121,7 +121,7 @@ namespace ViewLogic
 					_heroParameter._StatusShowUpIconList[3] = Tmp;
 				}
 				//弱体ステータス
-				if((changestate & 0x400) != 0 && _heroParameter._StatusShowDownIconList[0] == null)
+				if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_ATTACK_DOWN) != 0 && _heroParameter._StatusShowDownIconList[0] == null)
 				{
 					var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 					Tmp.transform.parent = SingletonMonoBehaviourFast<BattleHeaderManager>.Instance.GetComponent<BattleHeaderManager>()._HeroUnitIcon.transform;
@@ -131,7 +131,7 @@ namespace ViewLogic
 					Tmp.transform.localPosition = new Vector3(24,-45,0) ;
 					_heroParameter._StatusShowDownIconList[0] = Tmp;
 				}
-				if((changestate & 0x800) != 0 && _heroParameter._StatusShowDownIconList[1] == null)
+				if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_DOWN) != 0 && _heroParameter._StatusShowDownIconList[1] == null)
 				{
 					var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 					Tmp.transform.parent = SingletonMonoBehaviourFast<BattleHeaderManager>.Instance.GetComponent<BattleHeaderManager>()._HeroUnitIcon.transform;
@@ -140,7 +140,7 @@ namespace ViewLogic
 					Tmp.transform.localPosition = new Vector3(24,-45,0) ;
 					_heroParameter._StatusShowDownIconList[1] = Tmp;
 				}
-				if((changestate & 0x1000) != 0 && _heroParameter._StatusShowDownIconList[2] == null)
+				if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_AGILITY_DOWN) != 0 && _heroParameter._StatusShowDownIconList[2] == null)
 				{
 					var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 					Tmp.transform.parent = SingletonMonoBehaviourFast<BattleHeaderManager>.Instance.GetComponent<BattleHeaderManager>()._HeroUnitIcon.transform;
@@ -149,7 +149,7 @@ namespace ViewLogic
 					Tmp.transform.localPosition = new Vector3(24,-45,0) ;
 					_heroParameter._StatusShowDownIconList[2] = Tmp;
 				}
-				if((changestate & 0x2000) != 0 && _heroParameter._StatusShowDownIconList[3] == null)
+				if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_MAGIC_DOWN) != 0 && _heroParameter._StatusShowDownIconList[3] == null)
 				{
 					var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 					Tmp.transform.parent = SingletonMonoBehaviourFast<BattleHeaderManager>.Instance.GetComponent<BattleHeaderManager>()._HeroUnitIcon.transform;
@@ -164,7 +164,7 @@ namespace ViewLogic
 
 			// Same bit-to-slot layout as the hero branch, but parented to this character's own
 			// header icon.
-			if((changestate & 0x01) != 0 && _battleParameter._StatusShowDamageIconList[0] == null)
+			if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_POISON) != 0 && _battleParameter._StatusShowDamageIconList[0] == null)
 			{
 				//ダメージステータス
 				var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
@@ -174,7 +174,7 @@ namespace ViewLogic
 				Tmp.transform.localPosition = new Vector3(-27,-45,0) ;
 				_battleParameter._StatusShowDamageIconList[0] = Tmp;
 			}
-			if((changestate & 0x02) != 0 && _battleParameter._StatusShowDamageIconList[1] == null)
+			if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_BURN) != 0 && _battleParameter._StatusShowDamageIconList[1] == null)
 			{
 				var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 				Tmp.transform.parent = _battleHeaderIcon.transform;
@@ -183,7 +183,7 @@ namespace ViewLogic
 				Tmp.transform.localPosition = new Vector3(-27,-45,0) ;
 				_battleParameter._StatusShowDamageIconList[1] = Tmp;
 			}
-			if((changestate & 0x04) != 0 && _battleParameter._StatusShowDamageIconList[2] == null)
+			if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_FREEZE) != 0 && _battleParameter._StatusShowDamageIconList[2] == null)
 			{
 				var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 				Tmp.transform.parent = _battleHeaderIcon.transform;
@@ -192,7 +192,7 @@ namespace ViewLogic
 				Tmp.transform.localPosition = new Vector3(-27,-45,0) ;
 				_battleParameter._StatusShowDamageIconList[2] = Tmp;
 			}
-			if((changestate & 0x08) != 0 && _battleParameter._StatusShowDamageIconList[3] == null)
+			if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_ELECTRIC_SHOCK) != 0 && _battleParameter._StatusShowDamageIconList[3] == null)
 			{
 				var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 				Tmp.transform.parent = _battleHeaderIcon.transform;
@@ -202,7 +202,7 @@ namespace ViewLogic
 				_battleParameter._StatusShowDamageIconList[3] = Tmp;
 			}
 			//行動不能ステータス
-			if((changestate & 0x10) != 0 && _battleParameter._StatusShowActionDisableIconList[0] == null)
+			if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_SWOON) != 0 && _battleParameter._StatusShowActionDisableIconList[0] == null)
 			{
 				var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 				Tmp.transform.parent = _battleHeaderIcon.transform;
@@ -211,7 +211,7 @@ namespace ViewLogic
 				Tmp.transform.localPosition = new Vector3(-10,-45,0) ;
 				_battleParameter._StatusShowActionDisableIconList[0] = Tmp;
 			}
-			if((changestate & 0x20) != 0 && _battleParameter._StatusShowActionDisableIconList[1] == null)
+			if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_PARALYZE) != 0 && _battleParameter._StatusShowActionDisableIconList[1] == null)
 			{
 				var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 				Tmp.transform.parent = _battleHeaderIcon.transform;
@@ -221,7 +221,7 @@ namespace ViewLogic
 				_battleParameter._StatusShowActionDisableIconList[1] = Tmp;
 			}
 			//強化ステータス
-			if((changestate & 0x40) != 0 && _battleParameter._StatusShowUpIconList[0] == null)
+			if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_ATTACK_UP) != 0 && _battleParameter._StatusShowUpIconList[0] == null)
 			{
 				var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 				Tmp.transform.parent = _battleHeaderIcon.transform;
@@ -230,7 +230,7 @@ namespace ViewLogic
 				Tmp.transform.localPosition = new Vector3(7,-45,0) ;
 				_battleParameter._StatusShowUpIconList[0] = Tmp;
 			}
-			if((changestate & 0x80) != 0 && _battleParameter._StatusShowUpIconList[1] == null)
+			if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_UP) != 0 && _battleParameter._StatusShowUpIconList[1] == null)
 			{
 				var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 				Tmp.transform.parent = _battleHeaderIcon.transform;
@@ -239,7 +239,7 @@ namespace ViewLogic
 				Tmp.transform.localPosition = new Vector3(7,-45,0) ;
 				_battleParameter._StatusShowUpIconList[1] = Tmp;
 			}
-			if((changestate & 0x100) != 0 && _battleParameter._StatusShowUpIconList[2] == null)
+			if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_AGILITY_UP) != 0 && _battleParameter._StatusShowUpIconList[2] == null)
 			{
 				var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 				Tmp.transform.parent = _battleHeaderIcon.transform;
@@ -248,7 +248,7 @@ namespace ViewLogic
 				Tmp.transform.localPosition = new Vector3(7,-45,0) ;
 				_battleParameter._StatusShowUpIconList[2] = Tmp;
 			}
-			if((changestate & 0x200) != 0 && _battleParameter._StatusShowUpIconList[3] == null)
+			if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_MAGIC_UP) != 0 && _battleParameter._StatusShowUpIconList[3] == null)
 			{
 				var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 				Tmp.transform.parent = _battleHeaderIcon.transform;
@@ -258,7 +258,7 @@ namespace ViewLogic
 				_battleParameter._StatusShowUpIconList[3] = Tmp;
 			}
 			//弱体ステータス
-			if((changestate & 0x400) != 0 && _battleParameter._StatusShowDownIconList[0] == null)
+			if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_ATTACK_DOWN) != 0 && _battleParameter._StatusShowDownIconList[0] == null)
 			{
 				var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 				Tmp.transform.parent = _battleHeaderIcon.transform;
@@ -267,7 +267,7 @@ namespace ViewLogic
 				Tmp.transform.localPosition = new Vector3(24,-45,0) ;
 				_battleParameter._StatusShowDownIconList[0] = Tmp;
 			}
-			if((changestate & 0x800) != 0 && _battleParameter._StatusShowDownIconList[1] == null)
+			if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_DEFENCE_DOWN) != 0 && _battleParameter._StatusShowDownIconList[1] == null)
 			{
 				var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 				Tmp.transform.parent = _battleHeaderIcon.transform;
@@ -276,7 +276,7 @@ namespace ViewLogic
 				Tmp.transform.localPosition = new Vector3(24,-45,0) ;
 				_battleParameter._StatusShowDownIconList[1] = Tmp;
 			}
-			if((changestate & 0x1000) != 0 && _battleParameter._StatusShowDownIconList[2] == null)
+			if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_AGILITY_DOWN) != 0 && _battleParameter._StatusShowDownIconList[2] == null)
 			{
 				var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 				Tmp.transform.parent = _battleHeaderIcon.transform;
@@ -285,7 +285,7 @@ namespace ViewLogic
 				Tmp.transform.localPosition = new Vector3(24,-45,0) ;
 				_battleParameter._StatusShowDownIconList[2] = Tmp;
 			}
-			if((changestate & 0x2000) != 0 && _battleParameter._StatusShowDownIconList[3] == null)
+			if((changestate & (uint)BATTLE_STATUS_BIT.STATUS_MAGIC_DOWN) != 0 && _battleParameter._StatusShowDownIconList[3] == null)
 			{
 				var Tmp = Instantiate(Resources.Load("Prefab/UseBasePrefab/BattleStatusUpDownIcon")) as GameObject;
 				Tmp.transform.parent = _battleHeaderIcon.transform;
