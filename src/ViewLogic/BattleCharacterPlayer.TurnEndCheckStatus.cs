@@ -95,11 +95,7 @@ namespace ViewLogic
 					// every turn while the key remains.
 					if (this._heroParameter._statusTurnCount.ContainsKey("POISON"))
 					{
-						Dictionary<string, int> statusTurnCount = this._heroParameter._statusTurnCount;
-						string key;
-						string key2 = key = "POISON";
-						int num = statusTurnCount[key];
-						statusTurnCount[key2] = num - 1;
+						this._heroParameter._statusTurnCount["POISON"] -= 1;
 						if (this._heroParameter._statusTurnCount["POISON"] <= 0)
 						{
 							// The first argument is a single-bit status flag: 1 for poison, 2 for
@@ -163,11 +159,7 @@ namespace ViewLogic
 					}
 					if (this._heroParameter._statusTurnCount.ContainsKey("BURN"))
 					{
-						Dictionary<string, int> statusTurnCount2 = this._heroParameter._statusTurnCount;
-						string key;
-						string key3 = key = "BURN";
-						int num = statusTurnCount2[key];
-						statusTurnCount2[key3] = num - 1;
+						this._heroParameter._statusTurnCount["BURN"] -= 1;
 						if (this._heroParameter._statusTurnCount["BURN"] <= 0)
 						{
 							this.StatusChangeNotAnd(2U, true);
@@ -225,11 +217,7 @@ namespace ViewLogic
 					}
 					if (this._heroParameter._statusTurnCount.ContainsKey("FREEZE"))
 					{
-						Dictionary<string, int> statusTurnCount3 = this._heroParameter._statusTurnCount;
-						string key;
-						string key4 = key = "FREEZE";
-						int num = statusTurnCount3[key];
-						statusTurnCount3[key4] = num - 1;
+						this._heroParameter._statusTurnCount["FREEZE"] -= 1;
 						if (this._heroParameter._statusTurnCount["FREEZE"] <= 0)
 						{
 							this.StatusChangeNotAnd(4U, true);
@@ -288,11 +276,7 @@ namespace ViewLogic
 					}
 					if (this._heroParameter._statusTurnCount.ContainsKey("ELECTRIC_SHOCK"))
 					{
-						Dictionary<string, int> statusTurnCount4 = this._heroParameter._statusTurnCount;
-						string key;
-						string key5 = key = "ELECTRIC_SHOCK";
-						int num = statusTurnCount4[key];
-						statusTurnCount4[key5] = num - 1;
+						this._heroParameter._statusTurnCount["ELECTRIC_SHOCK"] -= 1;
 						if (this._heroParameter._statusTurnCount["ELECTRIC_SHOCK"] <= 0)
 						{
 							this.StatusChangeNotAnd(8U, true);
@@ -303,11 +287,7 @@ namespace ViewLogic
 				// down and clear their flag at zero.
 				if (this._heroParameter._statusTurnCount.ContainsKey("SWOON"))
 				{
-					Dictionary<string, int> statusTurnCount5 = this._heroParameter._statusTurnCount;
-					string key;
-					string key6 = key = "SWOON";
-					int num = statusTurnCount5[key];
-					statusTurnCount5[key6] = num - 1;
+					this._heroParameter._statusTurnCount["SWOON"] -= 1;
 					if (this._heroParameter._statusTurnCount["SWOON"] <= 0)
 					{
 						this.StatusChangeNotAnd(16U, true);
@@ -315,11 +295,7 @@ namespace ViewLogic
 				}
 				if (this._heroParameter._statusTurnCount.ContainsKey("PARALYZE"))
 				{
-					Dictionary<string, int> statusTurnCount6 = this._heroParameter._statusTurnCount;
-					string key;
-					string key7 = key = "PARALYZE";
-					int num = statusTurnCount6[key];
-					statusTurnCount6[key7] = num - 1;
+					this._heroParameter._statusTurnCount["PARALYZE"] -= 1;
 					if (this._heroParameter._statusTurnCount["PARALYZE"] <= 0)
 					{
 						this.StatusChangeNotAnd(32U, true);
@@ -327,11 +303,7 @@ namespace ViewLogic
 				}
 				if (this._heroParameter._statusTurnCount.ContainsKey("ATTACK_UP"))
 				{
-					Dictionary<string, int> statusTurnCount7 = this._heroParameter._statusTurnCount;
-					string key;
-					string key8 = key = "ATTACK_UP";
-					int num = statusTurnCount7[key];
-					statusTurnCount7[key8] = num - 1;
+					this._heroParameter._statusTurnCount["ATTACK_UP"] -= 1;
 					if (this._heroParameter._statusTurnCount["ATTACK_UP"] <= 0)
 					{
 						// Only the hero's ATTACK_UP count is clamped back to zero on expiry. The
@@ -343,11 +315,7 @@ namespace ViewLogic
 				}
 				if (this._heroParameter._statusTurnCount.ContainsKey("DEFENCE_UP"))
 				{
-					Dictionary<string, int> statusTurnCount8 = this._heroParameter._statusTurnCount;
-					string key;
-					string key9 = key = "DEFENCE_UP";
-					int num = statusTurnCount8[key];
-					statusTurnCount8[key9] = num - 1;
+					this._heroParameter._statusTurnCount["DEFENCE_UP"] -= 1;
 					if (this._heroParameter._statusTurnCount["DEFENCE_UP"] <= 0)
 					{
 						this.StatusChangeNotAnd(128U, true);
@@ -355,11 +323,7 @@ namespace ViewLogic
 				}
 				if (this._heroParameter._statusTurnCount.ContainsKey("AGILITY_UP"))
 				{
-					Dictionary<string, int> statusTurnCount9 = this._heroParameter._statusTurnCount;
-					string key;
-					string key10 = key = "AGILITY_UP";
-					int num = statusTurnCount9[key];
-					statusTurnCount9[key10] = num - 1;
+					this._heroParameter._statusTurnCount["AGILITY_UP"] -= 1;
 					if (this._heroParameter._statusTurnCount["AGILITY_UP"] <= 0)
 					{
 						this.StatusChangeNotAnd(256U, true);
@@ -367,11 +331,7 @@ namespace ViewLogic
 				}
 				if (this._heroParameter._statusTurnCount.ContainsKey("MAGIC_UP"))
 				{
-					Dictionary<string, int> statusTurnCount10 = this._heroParameter._statusTurnCount;
-					string key;
-					string key11 = key = "MAGIC_UP";
-					int num = statusTurnCount10[key];
-					statusTurnCount10[key11] = num - 1;
+					this._heroParameter._statusTurnCount["MAGIC_UP"] -= 1;
 					if (this._heroParameter._statusTurnCount["MAGIC_UP"] <= 0)
 					{
 						this.StatusChangeNotAnd(512U, true);
@@ -379,11 +339,7 @@ namespace ViewLogic
 				}
 				if (this._heroParameter._statusTurnCount.ContainsKey("ATTACK_DOWN"))
 				{
-					Dictionary<string, int> statusTurnCount11 = this._heroParameter._statusTurnCount;
-					string key;
-					string key12 = key = "ATTACK_DOWN";
-					int num = statusTurnCount11[key];
-					statusTurnCount11[key12] = num - 1;
+					this._heroParameter._statusTurnCount["ATTACK_DOWN"] -= 1;
 					if (this._heroParameter._statusTurnCount["ATTACK_DOWN"] <= 0)
 					{
 						this.StatusChangeNotAnd(1024U, true);
@@ -391,11 +347,7 @@ namespace ViewLogic
 				}
 				if (this._heroParameter._statusTurnCount.ContainsKey("DEFENCE_DOWN"))
 				{
-					Dictionary<string, int> statusTurnCount12 = this._heroParameter._statusTurnCount;
-					string key;
-					string key13 = key = "DEFENCE_DOWN";
-					int num = statusTurnCount12[key];
-					statusTurnCount12[key13] = num - 1;
+					this._heroParameter._statusTurnCount["DEFENCE_DOWN"] -= 1;
 					if (this._heroParameter._statusTurnCount["DEFENCE_DOWN"] <= 0)
 					{
 						this.StatusChangeNotAnd(2048U, true);
@@ -403,11 +355,7 @@ namespace ViewLogic
 				}
 				if (this._heroParameter._statusTurnCount.ContainsKey("AGILITY_DOWN"))
 				{
-					Dictionary<string, int> statusTurnCount13 = this._heroParameter._statusTurnCount;
-					string key;
-					string key14 = key = "AGILITY_DOWN";
-					int num = statusTurnCount13[key];
-					statusTurnCount13[key14] = num - 1;
+					this._heroParameter._statusTurnCount["AGILITY_DOWN"] -= 1;
 					if (this._heroParameter._statusTurnCount["AGILITY_DOWN"] <= 0)
 					{
 						this.StatusChangeNotAnd(4096U, true);
@@ -415,11 +363,7 @@ namespace ViewLogic
 				}
 				if (this._heroParameter._statusTurnCount.ContainsKey("MAGIC_DOWN"))
 				{
-					Dictionary<string, int> statusTurnCount14 = this._heroParameter._statusTurnCount;
-					string key;
-					string key15 = key = "MAGIC_DOWN";
-					int num = statusTurnCount14[key];
-					statusTurnCount14[key15] = num - 1;
+					this._heroParameter._statusTurnCount["MAGIC_DOWN"] -= 1;
 					if (this._heroParameter._statusTurnCount["MAGIC_DOWN"] <= 0)
 					{
 						this.StatusChangeNotAnd(8192U, true);
@@ -474,11 +418,7 @@ namespace ViewLogic
 					}
 					if (this._battleParameter._statusTurnCount.ContainsKey("POISON"))
 					{
-						Dictionary<string, int> statusTurnCount15 = this._battleParameter._statusTurnCount;
-						string key;
-						string key16 = key = "POISON";
-						int num = statusTurnCount15[key];
-						statusTurnCount15[key16] = num - 1;
+						this._battleParameter._statusTurnCount["POISON"] -= 1;
 						if (this._battleParameter._statusTurnCount["POISON"] <= 0)
 						{
 							// The companion clears with false. The bit values match the hero
@@ -527,11 +467,7 @@ namespace ViewLogic
 					}
 					if (this._battleParameter._statusTurnCount.ContainsKey("BURN"))
 					{
-						Dictionary<string, int> statusTurnCount16 = this._battleParameter._statusTurnCount;
-						string key;
-						string key17 = key = "BURN";
-						int num = statusTurnCount16[key];
-						statusTurnCount16[key17] = num - 1;
+						this._battleParameter._statusTurnCount["BURN"] -= 1;
 						if (this._battleParameter._statusTurnCount["BURN"] <= 0)
 						{
 							this.StatusChangeNotAnd(2U, false);
@@ -578,11 +514,7 @@ namespace ViewLogic
 					}
 					if (this._battleParameter._statusTurnCount.ContainsKey("FREEZE"))
 					{
-						Dictionary<string, int> statusTurnCount17 = this._battleParameter._statusTurnCount;
-						string key;
-						string key18 = key = "FREEZE";
-						int num = statusTurnCount17[key];
-						statusTurnCount17[key18] = num - 1;
+						this._battleParameter._statusTurnCount["FREEZE"] -= 1;
 						if (this._battleParameter._statusTurnCount["FREEZE"] <= 0)
 						{
 							this.StatusChangeNotAnd(4U, false);
@@ -629,11 +561,7 @@ namespace ViewLogic
 					}
 					if (this._battleParameter._statusTurnCount.ContainsKey("ELECTRIC_SHOCK"))
 					{
-						Dictionary<string, int> statusTurnCount18 = this._battleParameter._statusTurnCount;
-						string key;
-						string key19 = key = "ELECTRIC_SHOCK";
-						int num = statusTurnCount18[key];
-						statusTurnCount18[key19] = num - 1;
+						this._battleParameter._statusTurnCount["ELECTRIC_SHOCK"] -= 1;
 						if (this._battleParameter._statusTurnCount["ELECTRIC_SHOCK"] <= 0)
 						{
 							this.StatusChangeNotAnd(8U, false);
@@ -642,11 +570,7 @@ namespace ViewLogic
 				}
 				if (this._battleParameter._statusTurnCount.ContainsKey("SWOON"))
 				{
-					Dictionary<string, int> statusTurnCount19 = this._battleParameter._statusTurnCount;
-					string key;
-					string key20 = key = "SWOON";
-					int num = statusTurnCount19[key];
-					statusTurnCount19[key20] = num - 1;
+					this._battleParameter._statusTurnCount["SWOON"] -= 1;
 					if (this._battleParameter._statusTurnCount["SWOON"] <= 0)
 					{
 						this.StatusChangeNotAnd(16U, false);
@@ -654,11 +578,7 @@ namespace ViewLogic
 				}
 				if (this._battleParameter._statusTurnCount.ContainsKey("PARALYZE"))
 				{
-					Dictionary<string, int> statusTurnCount20 = this._battleParameter._statusTurnCount;
-					string key;
-					string key21 = key = "PARALYZE";
-					int num = statusTurnCount20[key];
-					statusTurnCount20[key21] = num - 1;
+					this._battleParameter._statusTurnCount["PARALYZE"] -= 1;
 					if (this._battleParameter._statusTurnCount["PARALYZE"] <= 0)
 					{
 						this.StatusChangeNotAnd(32U, false);
@@ -666,11 +586,7 @@ namespace ViewLogic
 				}
 				if (this._battleParameter._statusTurnCount.ContainsKey("ATTACK_UP"))
 				{
-					Dictionary<string, int> statusTurnCount21 = this._battleParameter._statusTurnCount;
-					string key;
-					string key22 = key = "ATTACK_UP";
-					int num = statusTurnCount21[key];
-					statusTurnCount21[key22] = num - 1;
+					this._battleParameter._statusTurnCount["ATTACK_UP"] -= 1;
 					if (this._battleParameter._statusTurnCount["ATTACK_UP"] <= 0)
 					{
 						this.StatusChangeNotAnd(64U, false);
@@ -678,11 +594,7 @@ namespace ViewLogic
 				}
 				if (this._battleParameter._statusTurnCount.ContainsKey("DEFENCE_UP"))
 				{
-					Dictionary<string, int> statusTurnCount22 = this._battleParameter._statusTurnCount;
-					string key;
-					string key23 = key = "DEFENCE_UP";
-					int num = statusTurnCount22[key];
-					statusTurnCount22[key23] = num - 1;
+					this._battleParameter._statusTurnCount["DEFENCE_UP"] -= 1;
 					if (this._battleParameter._statusTurnCount["DEFENCE_UP"] <= 0)
 					{
 						this.StatusChangeNotAnd(128U, false);
@@ -690,11 +602,7 @@ namespace ViewLogic
 				}
 				if (this._battleParameter._statusTurnCount.ContainsKey("AGILITY_UP"))
 				{
-					Dictionary<string, int> statusTurnCount23 = this._battleParameter._statusTurnCount;
-					string key;
-					string key24 = key = "AGILITY_UP";
-					int num = statusTurnCount23[key];
-					statusTurnCount23[key24] = num - 1;
+					this._battleParameter._statusTurnCount["AGILITY_UP"] -= 1;
 					if (this._battleParameter._statusTurnCount["AGILITY_UP"] <= 0)
 					{
 						this.StatusChangeNotAnd(256U, false);
@@ -702,11 +610,7 @@ namespace ViewLogic
 				}
 				if (this._battleParameter._statusTurnCount.ContainsKey("MAGIC_UP"))
 				{
-					Dictionary<string, int> statusTurnCount24 = this._battleParameter._statusTurnCount;
-					string key;
-					string key25 = key = "MAGIC_UP";
-					int num = statusTurnCount24[key];
-					statusTurnCount24[key25] = num - 1;
+					this._battleParameter._statusTurnCount["MAGIC_UP"] -= 1;
 					if (this._battleParameter._statusTurnCount["MAGIC_UP"] <= 0)
 					{
 						this.StatusChangeNotAnd(512U, false);
@@ -714,11 +618,7 @@ namespace ViewLogic
 				}
 				if (this._battleParameter._statusTurnCount.ContainsKey("ATTACK_DOWN"))
 				{
-					Dictionary<string, int> statusTurnCount25 = this._battleParameter._statusTurnCount;
-					string key;
-					string key26 = key = "ATTACK_DOWN";
-					int num = statusTurnCount25[key];
-					statusTurnCount25[key26] = num - 1;
+					this._battleParameter._statusTurnCount["ATTACK_DOWN"] -= 1;
 					if (this._battleParameter._statusTurnCount["ATTACK_DOWN"] <= 0)
 					{
 						this.StatusChangeNotAnd(1024U, false);
@@ -726,11 +626,7 @@ namespace ViewLogic
 				}
 				if (this._battleParameter._statusTurnCount.ContainsKey("DEFENCE_DOWN"))
 				{
-					Dictionary<string, int> statusTurnCount26 = this._battleParameter._statusTurnCount;
-					string key;
-					string key27 = key = "DEFENCE_DOWN";
-					int num = statusTurnCount26[key];
-					statusTurnCount26[key27] = num - 1;
+					this._battleParameter._statusTurnCount["DEFENCE_DOWN"] -= 1;
 					if (this._battleParameter._statusTurnCount["DEFENCE_DOWN"] <= 0)
 					{
 						this.StatusChangeNotAnd(2048U, false);
@@ -738,11 +634,7 @@ namespace ViewLogic
 				}
 				if (this._battleParameter._statusTurnCount.ContainsKey("AGILITY_DOWN"))
 				{
-					Dictionary<string, int> statusTurnCount27 = this._battleParameter._statusTurnCount;
-					string key;
-					string key28 = key = "AGILITY_DOWN";
-					int num = statusTurnCount27[key];
-					statusTurnCount27[key28] = num - 1;
+					this._battleParameter._statusTurnCount["AGILITY_DOWN"] -= 1;
 					if (this._battleParameter._statusTurnCount["AGILITY_DOWN"] <= 0)
 					{
 						this.StatusChangeNotAnd(4096U, false);
@@ -750,11 +642,7 @@ namespace ViewLogic
 				}
 				if (this._battleParameter._statusTurnCount.ContainsKey("MAGIC_DOWN"))
 				{
-					Dictionary<string, int> statusTurnCount28 = this._battleParameter._statusTurnCount;
-					string key;
-					string key29 = key = "MAGIC_DOWN";
-					int num = statusTurnCount28[key];
-					statusTurnCount28[key29] = num - 1;
+					this._battleParameter._statusTurnCount["MAGIC_DOWN"] -= 1;
 					if (this._battleParameter._statusTurnCount["MAGIC_DOWN"] <= 0)
 					{
 						this.StatusChangeNotAnd(8192U, false);
