@@ -247,7 +247,7 @@ namespace ViewLogic
 
 							//支給品かどうかも併せて判定させる。 2014/08/13
 							Texture2D accessaryTexture2D = Helper.ContentsHandler.UnitTextueMaterial(UserStatusViewManager.UserStatusLocalData.accessory_info[dataNo - 1].accessory_id, imageSize.ToString(), UserStatusViewManager.UserStatusLocalData.contents_list, 55, 55, 0, UserStatusViewManager.UserStatusLocalData.accessory_info[dataNo - 1].image_id);
-							accessaryTexture.mainTexture = (Texture)accessaryTexture2D;
+							accessaryTexture.mainTexture = accessaryTexture2D;
 							// Child order on each tile: 1 is the equipped mark, 2 the favourite
 							// mark, 3/0 the value label and 4 the new mark.
 							accessaryTexture.transform.GetChild(3).GetChild(0).GetComponent<UILabel>().text = UserStatusViewManager.UserStatusLocalData.accessory_info[dataNo - 1].gold;
@@ -334,7 +334,7 @@ namespace ViewLogic
 
 								//支給品かどうかも併せて判定させる。 2014/08/13
 								Texture2D accessaryTexture2D = Helper.ContentsHandler.UnitTextueMaterial(UserStatusViewManager.UserStatusLocalData.accessory_info[slide1DataNo - 1].accessory_id, imageSize.ToString(), UserStatusViewManager.UserStatusLocalData.contents_list, 55, 55, 0, UserStatusViewManager.UserStatusLocalData.accessory_info[slide1DataNo - 1].image_id);
-								accessaryTexture.mainTexture = (Texture)accessaryTexture2D;
+								accessaryTexture.mainTexture = accessaryTexture2D;
 								accessaryTexture.transform.GetChild(3).GetChild(0).GetComponent<UILabel>().text = UserStatusViewManager.UserStatusLocalData.accessory_info[slide1DataNo - 1].gold;
 								if(UserStatusViewManager.UserStatusLocalData.accessory_info[slide1DataNo - 1].set_accessory_id ==
 								   UserStatusViewManager.UserStatusLocalData.accessory_info[slide1DataNo - 1].user_accessory_id)
@@ -415,7 +415,7 @@ namespace ViewLogic
 
 								//支給品かどうかも併せて判定させる。 2014/08/13
 								Texture2D accessaryTexture2D = Helper.ContentsHandler.UnitTextueMaterial(UserStatusViewManager.UserStatusLocalData.accessory_info[slide2DataNo - 1].accessory_id, imageSize.ToString(), UserStatusViewManager.UserStatusLocalData.contents_list, 55, 55, 0, UserStatusViewManager.UserStatusLocalData.accessory_info[slide2DataNo - 1].image_id);
-								accessaryTexture.mainTexture = (Texture)accessaryTexture2D;
+								accessaryTexture.mainTexture = accessaryTexture2D;
 								accessaryTexture.transform.GetChild(3).GetChild(0).GetComponent<UILabel>().text = UserStatusViewManager.UserStatusLocalData.accessory_info[slide2DataNo - 1].gold;
 								if(UserStatusViewManager.UserStatusLocalData.accessory_info[slide2DataNo - 1].set_accessory_id ==
 								   UserStatusViewManager.UserStatusLocalData.accessory_info[slide2DataNo - 1].user_accessory_id)
@@ -786,7 +786,7 @@ namespace ViewLogic
 							int imageSize = 362;
 							//支給品かどうかも併せて判定させる。 2014/08/13
 							Texture2D characterTexture2D = Helper.ContentsHandler.UnitTextueMaterial(tmp_accesaryclass.accessory_id, imageSize.ToString(), UserStatusViewManager.UserStatusLocalData.contents_list, 55, 55, 0, tmp_accesaryclass.image_id);
-							_accesaryTexture.mainTexture = (Texture)characterTexture2D;
+							_accesaryTexture.mainTexture = characterTexture2D;
 						}
 						//装備アクセサリ
 						if(tmp_accesaryclass.set_accessory_id == tmp_accesaryclass.user_accessory_id)

@@ -110,7 +110,7 @@ namespace ViewLogic
 					GameObject tempMaterialPanel = Instantiate (Resources.Load ("Prefab/ScrollView/35_MaterialPanel")) as GameObject;
 					tempMaterialPanel.transform.parent = _FooterBackground.transform;
 					tempMaterialPanel.transform.position = _FooterBackground.transform.position;
-					tempMaterialPanel.transform.localPosition = new Vector3 ((float)(-plus + 45 * count), 10, 0);                                                                         
+					tempMaterialPanel.transform.localPosition = new Vector3 (-plus + 45 * count, 10, 0);                                                                         
 					tempMaterialPanel.transform.localScale = new Vector3 (1, 1, 1);
 					tempMaterialPanel.GetComponent<DomesticAffairsMaterialPanel> ().Init (materialList);
 					_materialPanelList.Add (tempMaterialPanel);

@@ -166,12 +166,12 @@ namespace ViewLogic
 			_BuildTime.text = growList.build_time_name;
 				
 			// All slots are deactivated first so a reused panel starts empty.
-			((Component)_paramTitleLeft).gameObject.SetActive(false);
-			((Component)_paramAddLeft).gameObject.SetActive(false);
-			((Component)_paramTitleCenter).gameObject.SetActive(false);
-			((Component)_paramAddCenter).gameObject.SetActive(false);
-			((Component)_paramTitleRight).gameObject.SetActive(false);
-			((Component)_paramAddRight).gameObject.SetActive(false);
+			_paramTitleLeft.gameObject.SetActive(false);
+			_paramAddLeft.gameObject.SetActive(false);
+			_paramTitleCenter.gameObject.SetActive(false);
+			_paramAddCenter.gameObject.SetActive(false);
+			_paramTitleRight.gameObject.SetActive(false);
+			_paramAddRight.gameObject.SetActive(false);
 			// 3つまでステータスパラメータを表示する
 			if (growList.next_lv != "0"){
 				// Slots fill left, centre, right by checking which title is still inactive, so the
@@ -180,48 +180,48 @@ namespace ViewLogic
 				{
 					if(growList.param_list.Count == 1)
 					{
-						((Component)_paramTitleLeft).gameObject.SetActive(true);
-						((Component)_paramAddLeft).gameObject.SetActive(true);
+						_paramTitleLeft.gameObject.SetActive(true);
+						_paramAddLeft.gameObject.SetActive(true);
 						_paramTitleLeft.text = param.param_type_name;
 						_paramAddLeft.text = param.max_param + "%";
 					}
 					else if(growList.param_list.Count == 2)
 					{
-						if(!((Component)_paramTitleLeft).gameObject.activeSelf)
+						if(!_paramTitleLeft.gameObject.activeSelf)
 						{
-							((Component)_paramTitleLeft).gameObject.SetActive(true);
-							((Component)_paramAddLeft).gameObject.SetActive(true);
+							_paramTitleLeft.gameObject.SetActive(true);
+							_paramAddLeft.gameObject.SetActive(true);
 							_paramTitleLeft.text = param.param_type_name;
 							_paramAddLeft.text = param.max_param + "%";
 						}
 						else
 						{
-							((Component)_paramTitleCenter).gameObject.SetActive(true);
-							((Component)_paramAddCenter).gameObject.SetActive(true);
+							_paramTitleCenter.gameObject.SetActive(true);
+							_paramAddCenter.gameObject.SetActive(true);
 							_paramTitleCenter.text = param.param_type_name;
 							_paramAddCenter.text = param.max_param + "%";							
 						}
 					}
 					else if(growList.param_list.Count == 3)
 					{
-						if(!((Component)_paramTitleLeft).gameObject.activeSelf)
+						if(!_paramTitleLeft.gameObject.activeSelf)
 						{
-							((Component)_paramTitleLeft).gameObject.SetActive(true);
-							((Component)_paramAddLeft).gameObject.SetActive(true);
+							_paramTitleLeft.gameObject.SetActive(true);
+							_paramAddLeft.gameObject.SetActive(true);
 							_paramTitleLeft.text = param.param_type_name;
 							_paramAddLeft.text = param.max_param + "%";		
 						}
-						else if(!((Component)_paramTitleCenter).gameObject.activeSelf)
+						else if(!_paramTitleCenter.gameObject.activeSelf)
 						{
-							((Component)_paramTitleCenter).gameObject.SetActive(true);
-							((Component)_paramAddCenter).gameObject.SetActive(true);
+							_paramTitleCenter.gameObject.SetActive(true);
+							_paramAddCenter.gameObject.SetActive(true);
 							_paramTitleCenter.text = param.param_type_name;
 							_paramAddCenter.text = param.max_param + "%";							
 						}
 						else
 						{
-							((Component)_paramTitleRight).gameObject.SetActive(true);
-							((Component)_paramAddRight).gameObject.SetActive(true);
+							_paramTitleRight.gameObject.SetActive(true);
+							_paramAddRight.gameObject.SetActive(true);
 							_paramTitleRight.text = param.param_type_name;
 							_paramAddRight.text = param.max_param + "%";							
 						}

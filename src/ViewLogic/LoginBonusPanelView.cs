@@ -162,21 +162,21 @@ namespace ViewLogic
 						//流星石
 						sizeX = 363;
 						_MapIconTextue = ContentsHandler.UnitTextueMaterial(rewardType.ToString(),sizeX.ToString(), localDataContents, 40, 40, 5, string.Empty);
-						_ItemTexture.mainTexture = (Texture)_MapIconTextue;
+						_ItemTexture.mainTexture = _MapIconTextue;
 
 						break;
 					case 2:
 						//種石
 						sizeX = 363;
 						_MapIconTextue = ContentsHandler.UnitTextueMaterial(rewardType.ToString(),sizeX.ToString(), localDataContents, 40, 40, 5, string.Empty);
-						_ItemTexture.mainTexture = (Texture)_MapIconTextue;
+						_ItemTexture.mainTexture = _MapIconTextue;
 
 						break;
 					case 3:
 						//聖晶片
 						sizeX = 363;
 						_MapIconTextue = ContentsHandler.UnitTextueMaterial(rewardValue,sizeX.ToString(), localDataContents, 40, 40, 5, string.Empty);
-						_ItemTexture.mainTexture = (Texture)_MapIconTextue;
+						_ItemTexture.mainTexture = _MapIconTextue;
 
 						break;
 					// Types 4 and 5 load asynchronously through the download engine with sizeX
@@ -196,21 +196,21 @@ namespace ViewLogic
 						//カード
 						sizeX = 362;
 						_MapIconTextue = ContentsHandler.UnitTextueMaterial(rewardValue,sizeX.ToString(), localDataContents, 40, 40, 5, rewardValue);
-						_ItemTexture.mainTexture = (Texture)_MapIconTextue;
+						_ItemTexture.mainTexture = _MapIconTextue;
 						break;
 
 					case 7:
 						//アイコン L
 						sizeX = 363;
 						_MapIconTextue = ContentsHandler.UnitTextueMaterial(rewardValue,sizeX.ToString(), localDataContents, 40, 40, 5, rewardValue);
-						_ItemTexture.mainTexture = (Texture)_MapIconTextue;
+						_ItemTexture.mainTexture = _MapIconTextue;
 
 						break;
 					case 8:
 						//アイコン S
 						sizeX = 363;
 						_MapIconTextue = ContentsHandler.UnitTextueMaterial(rewardValue,sizeX.ToString(), localDataContents, 40, 40, 5, rewardValue);
-						_ItemTexture.mainTexture = (Texture)_MapIconTextue;
+						_ItemTexture.mainTexture = _MapIconTextue;
 
 						break;
 				}
