@@ -47,8 +47,8 @@ namespace ViewLogic
 		public void Init(Api.DomesticAffairsEntity.GrowList growList,bool lvUpButtonFlag){
 			this.gameObject.name = growList.grow_id;
 			if (_rank != null) {
-				string wordimportant = string.Empty;
-				_rank.GetComponent<UILabel>().text = growList.grow_name.Replace("スタイル",wordimportant);
+				string replacement = string.Empty;
+				_rank.GetComponent<UILabel>().text = growList.grow_name.Replace("スタイル",replacement);
 			}
 			if(_charaLV != null)
 			{
