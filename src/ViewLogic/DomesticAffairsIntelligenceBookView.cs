@@ -73,16 +73,16 @@ namespace ViewLogic
 					_intelligenceBookPanel.transform.localScale = new Vector3(1,1,1);
 					// With nothing under construction every panel gets true. Otherwise only the
 					// panel at the building index does.
-					bool issueCanBool = false;
+					bool lvUpButtonFlag = false;
 					if(count == -1)
 					{
-						issueCanBool = true;
+						lvUpButtonFlag = true;
 					}
 					else if(loadIndex == count)
 					{
-						issueCanBool = true;
+						lvUpButtonFlag = true;
 					}
-					_intelligenceBookPanel.GetComponent<DomesticAffairsIntelligenceBookPanel>().Init(growList,issueCanBool);
+					_intelligenceBookPanel.GetComponent<DomesticAffairsIntelligenceBookPanel>().Init(growList,lvUpButtonFlag);
 					if(_panelObjectList.Count <= loadIndex)
 					{
 						_panelObjectList.Add(_intelligenceBookPanel);
