@@ -94,10 +94,10 @@ namespace ViewLogic
 					// matches, the background is left as it was.
 					if (DomesticAffairsViewManager.DomesticAffairsLocalData.contents_list [i].org_name.Contains ("bg_")) {
 						string imageId = DomesticAffairsViewManager.DomesticAffairsLocalData.contents_list[i].org_name;
-						SpriteRenderer i_springRenderTexture = _bg.GetComponent<SpriteRenderer>();
+						SpriteRenderer spriteRenderer = _bg.GetComponent<SpriteRenderer>();
 						Texture2D t2d = Helper.ContentsHandler.UnitTextueMaterial(imageId, 332.ToString(), DomesticAffairsViewManager.DomesticAffairsLocalData.contents_list, 282, 501, 0, string.Empty);
-						i_springRenderTexture.sprite = Sprite.Create(t2d, new Rect(0, 0, t2d.width, t2d.height), Vector2.zero);
-						i_springRenderTexture.sprite.name = imageId;
+						spriteRenderer.sprite = Sprite.Create(t2d, new Rect(0, 0, t2d.width, t2d.height), Vector2.zero);
+						spriteRenderer.sprite.name = imageId;
 						_bg.transform.localPosition = new Vector3(-1.13f,-2.02f,1.5f);
 						// Scales the sprite so any source size fills the same 720x1280 area. For
 						// example, a 360x640 texture gives a factor of 2 on each axis, so the
@@ -114,13 +114,13 @@ namespace ViewLogic
 					// fixed, so the title's on-screen size follows the texture size.
 					if (DomesticAffairsViewManager.DomesticAffairsLocalData.contents_list [i].org_name.Contains ("title_")) {
 						string imageId = DomesticAffairsViewManager.DomesticAffairsLocalData.contents_list[i].org_name;
-						SpriteRenderer i_springRenderTexture = _bgTitle.GetComponent<SpriteRenderer>();
+						SpriteRenderer spriteRenderer = _bgTitle.GetComponent<SpriteRenderer>();
 						Texture2D t2d = Helper.ContentsHandler.UnitTextueMaterial(imageId, 332.ToString(), DomesticAffairsViewManager.DomesticAffairsLocalData.contents_list, 282, 501, 0, string.Empty);
 						// Point filtering leaves the title pixels unsmoothed when the sprite is
 						// scaled.
 						t2d.filterMode = FilterMode.Point;
-						i_springRenderTexture.sprite = Sprite.Create(t2d, new Rect(0, 0, t2d.width, t2d.height), Vector2.zero);
-						i_springRenderTexture.sprite.name = imageId;
+						spriteRenderer.sprite = Sprite.Create(t2d, new Rect(0, 0, t2d.width, t2d.height), Vector2.zero);
+						spriteRenderer.sprite.name = imageId;
 						_bgTitle.transform.localPosition = new Vector3(-1.13f, 1.19f, 1f);
 						_bgTitle.transform.localScale = new Vector3(0.3525f, 0.3525f, 0f);
 						break;
