@@ -33,7 +33,7 @@ namespace ViewLogic
 			_eventStroryId = eventStroryId;
 			_itemId = itemId;
 			
-			string waitBackChickCount = "0";
+			string itemCount = "0";
 			string useHour = "1";
 			
 			int contentsId = 363;
@@ -46,7 +46,7 @@ namespace ViewLogic
 				{
 					if(roop.item_id == _itemId)
 					{
-						waitBackChickCount = roop.item_count;
+						itemCount = roop.item_count;
 						useHour = roop.hour;		
 					}
 				}
@@ -73,19 +73,19 @@ namespace ViewLogic
 			
 			// Assumes item_count is an integer string; anything else makes int.Parse throw before
 			// any label is set.
-			int afterItemCount = int.Parse(waitBackChickCount) - 1;
+			int afterItemCount = int.Parse(itemCount) - 1;
 				
-			_beforeCount.GetComponent<UILabel>().text = waitBackChickCount;
+			_beforeCount.GetComponent<UILabel>().text = itemCount;
 			
 			// With zero tickets the after-count label keeps whatever text it already had. For
 			// example, a count of "3" shows 3 before and 2 after.
 			if(0 <= afterItemCount)
 			{
-				_afterCount.GetComponent<UILabel>().text = (int.Parse(waitBackChickCount) - 1).ToString();
+				_afterCount.GetComponent<UILabel>().text = (int.Parse(itemCount) - 1).ToString();
 			}
 						
 			// 個数がないとき
-			if(waitBackChickCount == "0")
+			if(itemCount == "0")
 			{
 				// メッセージの差し込み
 				_description.GetComponent<UILabel>().text = "必要なチケットが不足しています\n※チケットはショップで購入可能です";
