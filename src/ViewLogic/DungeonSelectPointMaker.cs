@@ -125,9 +125,9 @@ namespace ViewLogic
 
 						// Scale is built against a 1080 by 1920 layout; a 540 wide, 960 high
 						// texture gives 2 on both axes, so 0.418.
-						float _scaleY = ( 1080f / _MapIconTextue.width );
-						float _scaleX = ( 1920f / _MapIconTextue.height );
-						_mapBase.transform.localScale = new Vector3( 0.209f *  _scaleY,  0.209f * _scaleX, 0);
+						float _scaleX = ( 1080f / _MapIconTextue.width );
+						float _scaleY = ( 1920f / _MapIconTextue.height );
+						_mapBase.transform.localScale = new Vector3( 0.209f *  _scaleX,  0.209f * _scaleY, 0);
 					}
 
 				}
