@@ -116,11 +116,11 @@ namespace ViewLogic
         /// <param name="paramTypeId">Param type identifier.</param>
         public int GetMstMaxByParamTypeId(string paramTypeId)
         {
-            int minPoint = 0;
+            int maxPoint = 0;
 
             if (paramTypeId == null)
             {
-                return minPoint;
+                return maxPoint;
             }
 
             List<MstEffectParam> effectParams = new List<MstEffectParam>();
@@ -140,11 +140,11 @@ namespace ViewLogic
                     // The last matching row in master order is taken as the maximum. This mirrors
                     // how GetMstMinByParamTypeId uses the first row. The result stays 0 when
                     // nothing matches.
-                    minPoint = int.Parse(effectParams[effectParams.Count - 1].total_add_effect);
+                    maxPoint = int.Parse(effectParams[effectParams.Count - 1].total_add_effect);
                 }
             }
 
-            return minPoint;
+            return maxPoint;
         }
 
         /// <summary>
