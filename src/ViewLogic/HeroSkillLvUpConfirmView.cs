@@ -139,11 +139,11 @@ namespace ViewLogic
 						_useGold.text = "所持:" + string.Format("{0:#,0}",newStrGold);
 						
 						// ここから始まる強化で何回でも更新可能か止める場合は-1
-						int needGold = int.Parse(roop.max_lv);
+						int maxLv = int.Parse(roop.max_lv);
 						int nowLv    = int.Parse(roop.lv);
 						
 						// 最終的に最大数値でのステータス数値を出して表示 
-						if(needGold <= nowLv)
+						if(maxLv <= nowLv)
 						{
 							// Level
 							if(_fixButton != null)
