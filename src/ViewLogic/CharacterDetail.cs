@@ -125,11 +125,11 @@ namespace ViewLogic
                                      as GameObject;
                     _criBackUsmObj.name = "Prefab/Movie/CharacterDetailBgCriMovieToShader";
                     _criBackUsmObj.SetActive(true);
-                    var parent                                 = _criBackUsmObj.transform;
+                    var movieTransform                         = _criBackUsmObj.transform;
                     _criBackUsmObj.name = "Prefab/Movie/CharacterDetailBgCriMovieToShader";
                     // The movie is parented under _shaderParent so it draws inside this screen's
                     // hierarchy. _shaderParent must be assigned or this line throws.
-                    parent.parent                              = _shaderParent.transform;
+                    movieTransform.parent                      = _shaderParent.transform;
                     Debug.Log("1 onlye process caractor detail");
                 }
             }
