@@ -79,8 +79,8 @@ namespace ViewLogic{
 
 			// With an empty name, GetGameObjectFast returns the ancestor four levels up, which is
 			// expected to carry the UICamera.
-			var deliDrumph = GetGameObjectFast(string.Empty).GetComponent<UICamera>();
-			deliDrumph.enabled = false;
+			var uiCamera = GetGameObjectFast(string.Empty).GetComponent<UICamera>();
+			uiCamera.enabled = false;
 			var loadObj = Instantiate(Resources.Load("Prefab/Loading/ApiLoading"), Vector3.zero, Quaternion.identity) as GameObject;
 			loadObj.transform.localPosition = new Vector3(0f, -20f, 0f);
 			
@@ -92,7 +92,7 @@ namespace ViewLogic{
 
 			// The camera stays disabled while the result popup is up; its OK handler
 			// (PresentListView.OkConfirm, or PresentReciveHttpPopupOk here) turns it back on.
-			deliDrumph.enabled = false;
+			uiCamera.enabled = false;
 			
 			if (PresentReciveApplication._errorData != null)
 			{
