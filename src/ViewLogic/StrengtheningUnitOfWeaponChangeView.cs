@@ -190,7 +190,7 @@ namespace ViewLogic
             //リストを元に現在表示すべきものを表示を行う。
             if (isListMove)
             {
-                List<ContentsEntity.Contents> contentsBunnyLists = StrengtheningViewManager._strengtheningLocalUserData.contents_list;
+                List<ContentsEntity.Contents> contentsList = StrengtheningViewManager._strengtheningLocalUserData.contents_list;
                 // The grid is rebuilt only when both rows have slot children; otherwise no slots,
                 // arrows or page count are updated.
                 if (_weaponList_1.transform.childCount > 0 && _weaponList_2.transform.childCount > 0)
@@ -288,7 +288,7 @@ namespace ViewLogic
                             // (gesture.Selection.name), FocusIcon and the equipped check all find
                             // weapons through this name.
                             _weaponList_1.transform.GetChild(i).name = _reBuildWList[idCnt - 1].weapon_id;
-                            this._contentDownloadEngine.TexureLoadSet(_reBuildWList[idCnt - 1].weapon_id, contentsCategoryKeys, contentsBunnyLists, weaponImage.gameObject, "S");
+                            this._contentDownloadEngine.TexureLoadSet(_reBuildWList[idCnt - 1].weapon_id, contentsCategoryKeys, contentsList, weaponImage.gameObject, "S");
                             // The rarity string gives the number of stars to turn on, so it must
                             // not exceed the star children under child 0.
                             var r = int.Parse(_reBuildWList[idCnt - 1].weapon_rarity);
@@ -326,7 +326,7 @@ namespace ViewLogic
                             {
                                 _weaponList_2.transform.GetChild(i).name = _reBuildWList[nullCheck - 1].weapon_id;
                                 var contentsCategoryKeys = 361;
-                                this._contentDownloadEngine.TexureLoadSet(_reBuildWList[nullCheck - 1].weapon_id, contentsCategoryKeys, contentsBunnyLists, weaponImage.gameObject, "S");
+                                this._contentDownloadEngine.TexureLoadSet(_reBuildWList[nullCheck - 1].weapon_id, contentsCategoryKeys, contentsList, weaponImage.gameObject, "S");
                                 var r = int.Parse(_reBuildWList[nullCheck - 1].weapon_rarity);
                                 for (int j = 0; j < r; j++)
                                 {
@@ -645,8 +645,8 @@ namespace ViewLogic
         {
             if (_weaponList_1 != null && _weaponList_2 != null)
             {
-                List<string> script = new List<string>();
-                List<ContentsEntity.Contents> contentsBunnyLists = StrengtheningViewManager._strengtheningLocalUserData.contents_list;
+                List<string> weaponIdList = new List<string>();
+                List<ContentsEntity.Contents> contentsList = StrengtheningViewManager._strengtheningLocalUserData.contents_list;
 
                 foreach (UnitInfoEntity.UnitInfo unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
                 {
@@ -654,15 +654,15 @@ namespace ViewLogic
                     // equipped.
                     if (unit.weapon_id != "0")
                     {
-                        script.Add(unit.weapon_id);
+                        weaponIdList.Add(unit.weapon_id);
                     }
                 }
                 //	表示対象が0件の場合、何も処理を行わず抜けて問題ない。
-                if (script.Count < 0) { return; }
+                if (weaponIdList.Count < 0) { return; }
 
                 for (int i = 0; i < _weaponList_1.transform.childCount; i++)
                 {
-                    if (script.Contains(_weaponList_1.transform.GetChild(i).name))
+                    if (weaponIdList.Contains(_weaponList_1.transform.GetChild(i).name))
                     {
                         GameObject CurrentlyEquippedCharactersView = _weaponList_1.transform.GetChild(i).GetChild(2).gameObject;
                         CurrentlyEquippedCharactersView.SetActive(true);
@@ -671,18 +671,18 @@ namespace ViewLogic
 
                         // The holder's image is looked up by weapon id, so when several units
                         // share a weapon, the first unit found supplies the image.
-                        this._contentDownloadEngine.TexureLoadSet(this.GetImageIdByWeaponId(_weaponList_1.transform.GetChild(i).name),  contentsCategoryKeys, contentsBunnyLists, CurrentlyEquippedCharactersTexture.gameObject, string.Empty);
+                        this._contentDownloadEngine.TexureLoadSet(this.GetImageIdByWeaponId(_weaponList_1.transform.GetChild(i).name),  contentsCategoryKeys, contentsList, CurrentlyEquippedCharactersTexture.gameObject, string.Empty);
                     }
                 }
                 for (int i = 0; i < _weaponList_2.transform.childCount; i++)
                 {
-                    if (script.Contains(_weaponList_2.transform.GetChild(i).name))
+                    if (weaponIdList.Contains(_weaponList_2.transform.GetChild(i).name))
                     {
                         GameObject CurrentlyEquippedCharactersView = _weaponList_2.transform.GetChild(i).GetChild(2).gameObject;
                         CurrentlyEquippedCharactersView.SetActive(true);
                         UITexture CurrentlyEquippedCharactersTexture = CurrentlyEquippedCharactersView.GetComponent<UITexture>();
                         var contentsCategoryKeys = 371;
-                        this._contentDownloadEngine.TexureLoadSet(this.GetImageIdByWeaponId(_weaponList_2.transform.GetChild(i).name), contentsCategoryKeys, contentsBunnyLists, CurrentlyEquippedCharactersTexture.gameObject, string.Empty);
+                        this._contentDownloadEngine.TexureLoadSet(this.GetImageIdByWeaponId(_weaponList_2.transform.GetChild(i).name), contentsCategoryKeys, contentsList, CurrentlyEquippedCharactersTexture.gameObject, string.Empty);
                     }
                 }
             }
