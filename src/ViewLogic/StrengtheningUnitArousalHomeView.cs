@@ -366,8 +366,8 @@ namespace ViewLogic
 
                         // Child 2 shows the element sprite, named from the style type and
                         // attribute.
-                        var azSprite = "Elements_" + strengtheningLocalData.unit_list[number - 1].unit_style_type_id + "_" + strengtheningLocalData.unit_list[number - 1].attribute_id;
-                        Unit_Texture.transform.GetChild(2).GetComponent<UISprite>().spriteName = azSprite;
+                        var spriteName = "Elements_" + strengtheningLocalData.unit_list[number - 1].unit_style_type_id + "_" + strengtheningLocalData.unit_list[number - 1].attribute_id;
+                        Unit_Texture.transform.GetChild(2).GetComponent<UISprite>().spriteName = spriteName;
                         // Remembers the last filled unit number, so the second row continues right
                         // after the first.
                         index = number;
@@ -405,8 +405,8 @@ namespace ViewLogic
                                 Unit_Texture.transform.GetChild(0).GetChild(j).gameObject.SetActive(true);
                             }
 
-                            var azSprite = "Elements_" + strengtheningLocalData.unit_list[index - 1].unit_style_type_id + "_" + strengtheningLocalData.unit_list[index - 1].attribute_id;
-                            Unit_Texture.transform.GetChild(2).GetComponent<UISprite>().spriteName = azSprite;
+                            var spriteName = "Elements_" + strengtheningLocalData.unit_list[index - 1].unit_style_type_id + "_" + strengtheningLocalData.unit_list[index - 1].attribute_id;
+                            Unit_Texture.transform.GetChild(2).GetComponent<UISprite>().spriteName = spriteName;
                         }
                     }
                 }
@@ -538,9 +538,9 @@ namespace ViewLogic
         /// </summary>
         private int CompareByRarity(Api.UnitInfoEntity.UnitInfo a, Api.UnitInfoEntity.UnitInfo b)
         {
-            var azNumberB = int.Parse(b.unit_id) * int.Parse(b.unit_rarity);
-            var azNumberA = int.Parse(a.unit_id) * int.Parse(a.unit_rarity);
-            return azNumberB - azNumberA;
+            var rankB = int.Parse(b.unit_id) * int.Parse(b.unit_rarity);
+            var rankA = int.Parse(a.unit_id) * int.Parse(a.unit_rarity);
+            return rankB - rankA;
         }
 
     }
