@@ -1357,7 +1357,7 @@ namespace ViewLogic
         private void CostRecalculation(string deckId)
         {
             List<DeckList> d_List = UserStatusViewManager.UserStatusLocalData.deck_list;
-            int thCost = 0;
+            int sumCost = 0;
             for (int i = 0; i < d_List.Count; i++)
             {
                 if (d_List[i].deck_id == deckId)
@@ -1369,7 +1369,7 @@ namespace ViewLogic
                             // The cost is rebuilt from scratch as the sum of each member's first
                             // unit_info cost. For example, costs "8" and "12" give sum_cost "20".
                             // An empty party gives "0".
-                            thCost = thCost + int.Parse(d_List[i].deck_detail[j].unit_info[0].cost);
+                            sumCost = sumCost + int.Parse(d_List[i].deck_detail[j].unit_info[0].cost);
                         }
                         else
                         {
@@ -1377,7 +1377,7 @@ namespace ViewLogic
                         }
                     }
 
-                    d_List[i].sum_cost = thCost.ToString();
+                    d_List[i].sum_cost = sumCost.ToString();
                 }
             }
 
