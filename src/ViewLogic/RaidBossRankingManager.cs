@@ -204,13 +204,13 @@ namespace ViewLogic
 				return null;
 			}
 			// 4x4 is a placeholder size; LoadImage resizes the texture to the image.
-			Texture2D archImage = new Texture2D(4, 4, TextureFormatHelper.TextureFormat(), false, false);
+			Texture2D texture = new Texture2D(4, 4, TextureFormatHelper.TextureFormat(), false, false);
 			byte[] binaryLoad = ContentsHandler.GetBinaryLocalLoad(bossSpritePath);
-			archImage.LoadImage(binaryLoad);
+			texture.LoadImage(binaryLoad);
 			// Apply with makeNoLongerReadable frees the CPU copy, so the pixels cannot be read
 			// back afterwards.
-			archImage.Apply(true, true);
-			return archImage;
+			texture.Apply(true, true);
+			return texture;
 		}
 
 		/// <summary>
