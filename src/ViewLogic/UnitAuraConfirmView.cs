@@ -182,10 +182,10 @@ namespace ViewLogic
 						// 素材一覧表示
 						int cnt = 0;
 						var xW = 60.0f;
-						var Xp = -87.0f; 
-						var yH = -90.0f;
+						var yH = -87.0f; 
+						var xP = -90.0f;
 						var yP = 35.0f;	
-						var windowPosX = yH;
+						var windowPosX = xP;
 						var windowPosY = yP;
 						
 						if (setMaterialList != null)
@@ -214,8 +214,8 @@ namespace ViewLogic
 														if (cnt == 4)
 														{
 																cnt = 0;
-																windowPosX = yH;
-																windowPosY = windowPosY + Xp;
+																windowPosX = xP;
+																windowPosY = windowPosY + yH;
 														}
 														else
 														{
