@@ -62,8 +62,8 @@ namespace ViewLogic {
                         var currentExp = float.Parse(user.exp);
                         if (user.exp_sum != null) {
                             var expSum = float.Parse(user.exp_sum);
-                            var height = currentExp / expSum;
-                            _expProgress.value = height;
+                            var progress = currentExp / expSum;
+                            _expProgress.value = progress;
                         }
 
                         else {
