@@ -409,8 +409,8 @@ namespace ViewLogic
 			//スライドバー位置設定
 			float origineX = -25;
 			float spanX = 47;
-			float inNormalX = 155;
-			float inActiveX = 160;
+			float inNormalY = 155;
+			float inActiveY = 160;
 
 			for (int i = 0; i < _categoryList.transform.childCount; i++) {
 				GameObject sortObj = _categoryList.transform.GetChild (i).gameObject;
@@ -418,13 +418,13 @@ namespace ViewLogic
 					sortObj.transform.GetChild(0).gameObject.SetActive (true);
 					// The active tab is raised from y 155 to 160 and shows its first child, and
 					// its collider is turned off.
-					sortObj.transform.localPosition = new Vector3 (origineX + i * spanX, inActiveX, 0);
+					sortObj.transform.localPosition = new Vector3 (origineX + i * spanX, inActiveY, 0);
 					sortObj.GetComponent<BoxCollider2D> ().enabled = false;
 					//ボタンの切り替え
 					SetCategoryButton (shopSortType, sortObj);
 					sortObj.SetActive (true);
 				} else {
-					sortObj.transform.localPosition = new Vector3 (origineX + i * spanX, inNormalX, 0);
+					sortObj.transform.localPosition = new Vector3 (origineX + i * spanX, inNormalY, 0);
 					sortObj.transform.GetChild(0).gameObject.SetActive (false);
 					sortObj.GetComponent<BoxCollider2D> ().enabled = true;
 					// The payment shop shows only the selected tab; the other tabs are hidden.
