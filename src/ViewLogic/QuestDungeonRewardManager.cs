@@ -73,50 +73,50 @@ namespace ViewLogic
             {
                 this._goldNum = this._goldTotal;
             }
-            string str2 = string.Empty;
-            str2 += this._goldNum.ToString();
-            this._goldLabel.text = str2;
+            string str = string.Empty;
+            str += this._goldNum.ToString();
+            this._goldLabel.text = str;
             this._silverItemAdd += Time.deltaTime * 4f;
             this._silverItemNum += (int)this._silverItemAdd;
             if (this._silverItemNum > this._silverItemTotal)
             {
                 this._silverItemNum = this._silverItemTotal;
             }
-            str2 = string.Empty;
+            str = string.Empty;
             // Pads the count with leading zeros to three digits: 7 shows as "x007" and 42 as
             // "x042". From 1000 up no padding is added, so 1234 shows as "x1234".
             for (int i = 1; i <= (3 - this._silverItemNum.ToString().Length); i++)
             {
-                str2 = str2 + "0";
+                str = str + "0";
             }
-            str2 = str2 + this._silverItemNum.ToString();
-            this._silverItemLabel.text = "x" + str2;
+            str = str + this._silverItemNum.ToString();
+            this._silverItemLabel.text = "x" + str;
             this._goldItemAdd += Time.deltaTime * 4f;
             this._goldItemNum += (int)this._goldItemAdd;
             if (this._goldItemNum > this._goldItemTotal)
             {
                 this._goldItemNum = this._goldItemTotal;
             }
-            str2 = string.Empty;
+            str = string.Empty;
             for (int j = 1; j <= (3 - this._goldItemNum.ToString().Length); j++)
             {
-                str2 = str2 + "0";
+                str = str + "0";
             }
-            str2 = str2 + this._goldItemNum.ToString();
-            this._goldItemLabel.text = "x" + str2;
+            str = str + this._goldItemNum.ToString();
+            this._goldItemLabel.text = "x" + str;
             this._platinumItemAdd += Time.deltaTime * 4f;
             this._platinumItemNum += (int)this._platinumItemAdd;
             if (this._platinumItemNum > this._platinumItemTotal)
             {
                 this._platinumItemNum = this._platinumItemTotal;
             }
-            str2 = string.Empty;
+            str = string.Empty;
             for (int k = 1; k <= (3 - this._platinumItemNum.ToString().Length); k++)
             {
-                str2 = str2 + "0";
+                str = str + "0";
             }
-            str2 = str2 + this._platinumItemNum.ToString();
-            this._platinumLabel.text = "x" + str2;
+            str = str + this._platinumItemNum.ToString();
+            this._platinumLabel.text = "x" + str;
 
             this._materialListPosition = new Vector3(0f, 0f, 0f);
             if (QuestDungeonView._GetMaterialListBackup != null)
@@ -125,15 +125,15 @@ namespace ViewLogic
                 // the dictionary's enumeration order, not the order in which materials were picked
                 // up.
                 Dictionary<string, int> dictionary = new Dictionary<string, int>();
-                foreach (string str3 in QuestDungeonView._GetMaterialListBackup)
+                foreach (string materialId in QuestDungeonView._GetMaterialListBackup)
                 {
-                    if (dictionary.ContainsKey(str3))
+                    if (dictionary.ContainsKey(materialId))
                     {
-                        dictionary[str3]++;
+                        dictionary[materialId]++;
                     }
                     else
                     {
-                        dictionary[str3] = 1;
+                        dictionary[materialId] = 1;
                     }
                 }
                 // Each material's count is split into icons. The tens become one icon labelled
@@ -141,102 +141,102 @@ namespace ViewLogic
                 // icons when it is 5 or more, or only single icons when it is less. For example,
                 // 23 gives "x20" plus three singles, 17 gives "x10", "x5" and two singles, and 4
                 // gives four singles.
-                foreach (KeyValuePair<string, int> pair3 in dictionary)
+                foreach (KeyValuePair<string, int> pair in dictionary)
                 {
-                    int num3 = 0;
-                    int num4 = 0;
-                    int num5 = pair3.Value;
-                    num3 = num5 / 10;
-                    num4 = num5 % 10;
-                    if (num5 >= 10)
+                    int tens = 0;
+                    int remainder = 0;
+                    int count = pair.Value;
+                    tens = count / 10;
+                    remainder = count % 10;
+                    if (count >= 10)
                     {
-                        GameObject obj2 = Object.Instantiate<GameObject>(this._materialBase);
-                        obj2.transform.parent = this._materialPanelList.transform;
-                        obj2.transform.localScale = new Vector3(1f, 1f, 1f);
-                        obj2.GetComponent<SlideObject>()._basePositionX = 400;
-                        obj2.GetComponent<SlideObject>()._basePositionY = 0;
+                        GameObject panel = Object.Instantiate<GameObject>(this._materialBase);
+                        panel.transform.parent = this._materialPanelList.transform;
+                        panel.transform.localScale = new Vector3(1f, 1f, 1f);
+                        panel.GetComponent<SlideObject>()._basePositionX = 400;
+                        panel.GetComponent<SlideObject>()._basePositionY = 0;
                         // Icons sit 30 units apart starting at x = -70, with each new icon placed
                         // after the ones already in the list. For example, the fourth icon (index
                         // 3) lands at x = 20. The list count must be read before the new icon is
                         // added.
-                        obj2.GetComponent<SlideObject>()._movedPositionX = -70 + (this._materialList.Count * 30);
-                        obj2.GetComponent<SlideObject>()._movedPositionY = 0;
-                        obj2.GetComponent<SlideObject>()._startTime = 0f;
-                        obj2.GetComponent<SlideObject>().Init();
-                        obj2.GetComponent<SlideObject>()._StartAnimation = true;
-                        GameObject obj3 = Object.Instantiate(Resources.Load("Prefab/UseBasePrefab/MaterialIcon")) as GameObject;
-                        obj3.transform.parent = obj2.transform;
-                        obj3.transform.localScale = new Vector3(1f, 1f, 1f);
-                        obj3.transform.localPosition = new Vector3(0f, 0f, 0f);
-                        obj3.GetComponent<MaterialIcon>().Init(pair3.Key, "x" + (10 * num3).ToString(), QuestDungeonViewManager.QuestDungeonLocalData.contents_list);
-                        this._materialList.Add(obj2);
+                        panel.GetComponent<SlideObject>()._movedPositionX = -70 + (this._materialList.Count * 30);
+                        panel.GetComponent<SlideObject>()._movedPositionY = 0;
+                        panel.GetComponent<SlideObject>()._startTime = 0f;
+                        panel.GetComponent<SlideObject>().Init();
+                        panel.GetComponent<SlideObject>()._StartAnimation = true;
+                        GameObject icon = Object.Instantiate(Resources.Load("Prefab/UseBasePrefab/MaterialIcon")) as GameObject;
+                        icon.transform.parent = panel.transform;
+                        icon.transform.localScale = new Vector3(1f, 1f, 1f);
+                        icon.transform.localPosition = new Vector3(0f, 0f, 0f);
+                        icon.GetComponent<MaterialIcon>().Init(pair.Key, "x" + (10 * tens).ToString(), QuestDungeonViewManager.QuestDungeonLocalData.contents_list);
+                        this._materialList.Add(panel);
                     }
-                    if (num4 >= 5)
+                    if (remainder >= 5)
                     {
-                        GameObject obj4 = Object.Instantiate<GameObject>(this._materialBase);
-                        obj4.transform.parent = this._materialPanelList.transform;
-                        obj4.transform.localScale = new Vector3(1f, 1f, 1f);
-                        obj4.GetComponent<SlideObject>()._basePositionX = 400;
-                        obj4.GetComponent<SlideObject>()._basePositionY = 0;
-                        obj4.GetComponent<SlideObject>()._movedPositionX = -70 + (this._materialList.Count * 30);
-                        obj4.GetComponent<SlideObject>()._movedPositionY = 0;
-                        obj4.GetComponent<SlideObject>()._startTime = 0f;
-                        obj4.GetComponent<SlideObject>().Init();
-                        obj4.GetComponent<SlideObject>()._StartAnimation = true;
-                        GameObject obj5 = Object.Instantiate(Resources.Load("Prefab/UseBasePrefab/MaterialIcon")) as GameObject;
-                        obj5.transform.parent = obj4.transform;
-                        obj5.transform.localScale = new Vector3(1f, 1f, 1f);
-                        obj5.transform.localPosition = new Vector3(0f, 0f, 0f);
-                        obj5.GetComponent<MaterialIcon>().Init(pair3.Key, "x" + 5.ToString(), QuestDungeonViewManager.QuestDungeonLocalData.contents_list);
-                        this._materialList.Add(obj4);
-                        for (int m = 0; m < (num4 - 5); m++)
+                        GameObject panel = Object.Instantiate<GameObject>(this._materialBase);
+                        panel.transform.parent = this._materialPanelList.transform;
+                        panel.transform.localScale = new Vector3(1f, 1f, 1f);
+                        panel.GetComponent<SlideObject>()._basePositionX = 400;
+                        panel.GetComponent<SlideObject>()._basePositionY = 0;
+                        panel.GetComponent<SlideObject>()._movedPositionX = -70 + (this._materialList.Count * 30);
+                        panel.GetComponent<SlideObject>()._movedPositionY = 0;
+                        panel.GetComponent<SlideObject>()._startTime = 0f;
+                        panel.GetComponent<SlideObject>().Init();
+                        panel.GetComponent<SlideObject>()._StartAnimation = true;
+                        GameObject icon = Object.Instantiate(Resources.Load("Prefab/UseBasePrefab/MaterialIcon")) as GameObject;
+                        icon.transform.parent = panel.transform;
+                        icon.transform.localScale = new Vector3(1f, 1f, 1f);
+                        icon.transform.localPosition = new Vector3(0f, 0f, 0f);
+                        icon.GetComponent<MaterialIcon>().Init(pair.Key, "x" + 5.ToString(), QuestDungeonViewManager.QuestDungeonLocalData.contents_list);
+                        this._materialList.Add(panel);
+                        for (int m = 0; m < (remainder - 5); m++)
                         {
-                            obj4 = Object.Instantiate<GameObject>(this._materialBase);
-                            obj4.transform.parent = this._materialPanelList.transform;
-                            obj4.transform.localScale = new Vector3(1f, 1f, 1f);
-                            obj4.GetComponent<SlideObject>()._basePositionX = 400;
-                            obj4.GetComponent<SlideObject>()._basePositionY = 0;
-                            obj4.GetComponent<SlideObject>()._movedPositionX = -70 + (this._materialList.Count * 30);
-                            obj4.GetComponent<SlideObject>()._movedPositionY = 0;
-                            obj4.GetComponent<SlideObject>()._startTime = 0f;
-                            obj4.GetComponent<SlideObject>().Init();
-                            obj4.GetComponent<SlideObject>()._StartAnimation = true;
-                            obj5 = Object.Instantiate(Resources.Load("Prefab/UseBasePrefab/MaterialIcon")) as GameObject;
-                            obj5.transform.parent = obj4.transform;
-                            obj5.transform.localScale = new Vector3(1f, 1f, 1f);
-                            obj5.transform.localPosition = new Vector3(0f, 0f, 0f);
-                            obj5.GetComponent<MaterialIcon>().Init(pair3.Key, string.Empty, QuestDungeonViewManager.QuestDungeonLocalData.contents_list);
-                            this._materialList.Add(obj4);
+                            panel = Object.Instantiate<GameObject>(this._materialBase);
+                            panel.transform.parent = this._materialPanelList.transform;
+                            panel.transform.localScale = new Vector3(1f, 1f, 1f);
+                            panel.GetComponent<SlideObject>()._basePositionX = 400;
+                            panel.GetComponent<SlideObject>()._basePositionY = 0;
+                            panel.GetComponent<SlideObject>()._movedPositionX = -70 + (this._materialList.Count * 30);
+                            panel.GetComponent<SlideObject>()._movedPositionY = 0;
+                            panel.GetComponent<SlideObject>()._startTime = 0f;
+                            panel.GetComponent<SlideObject>().Init();
+                            panel.GetComponent<SlideObject>()._StartAnimation = true;
+                            icon = Object.Instantiate(Resources.Load("Prefab/UseBasePrefab/MaterialIcon")) as GameObject;
+                            icon.transform.parent = panel.transform;
+                            icon.transform.localScale = new Vector3(1f, 1f, 1f);
+                            icon.transform.localPosition = new Vector3(0f, 0f, 0f);
+                            icon.GetComponent<MaterialIcon>().Init(pair.Key, string.Empty, QuestDungeonViewManager.QuestDungeonLocalData.contents_list);
+                            this._materialList.Add(panel);
                         }
                     }
                     else
                     {
-                        for (int n = 0; n < num4; n++)
+                        for (int n = 0; n < remainder; n++)
                         {
-                            GameObject obj6 = Object.Instantiate<GameObject>(this._materialBase);
-                            obj6.transform.parent = this._materialPanelList.transform;
-                            obj6.transform.localScale = new Vector3(1f, 1f, 1f);
-                            obj6.GetComponent<SlideObject>()._basePositionX = 400;
-                            obj6.GetComponent<SlideObject>()._basePositionY = 0;
-                            obj6.GetComponent<SlideObject>()._movedPositionX = -70 + (this._materialList.Count * 30);
-                            obj6.GetComponent<SlideObject>()._movedPositionY = 0;
-                            obj6.GetComponent<SlideObject>()._startTime = 0f;
-                            obj6.GetComponent<SlideObject>().Init();
-                            obj6.GetComponent<SlideObject>()._StartAnimation = true;
-                            GameObject obj7 = Object.Instantiate(Resources.Load("Prefab/UseBasePrefab/MaterialIcon")) as GameObject;
-                            obj7.transform.parent = obj6.transform;
-                            obj7.transform.localScale = new Vector3(1f, 1f, 1f);
-                            obj7.transform.localPosition = new Vector3(0f, 0f, 0f);
-                            obj7.GetComponent<MaterialIcon>().Init(pair3.Key, string.Empty, QuestDungeonViewManager.QuestDungeonLocalData.contents_list);
-                            this._materialList.Add(obj6);
+                            GameObject panel = Object.Instantiate<GameObject>(this._materialBase);
+                            panel.transform.parent = this._materialPanelList.transform;
+                            panel.transform.localScale = new Vector3(1f, 1f, 1f);
+                            panel.GetComponent<SlideObject>()._basePositionX = 400;
+                            panel.GetComponent<SlideObject>()._basePositionY = 0;
+                            panel.GetComponent<SlideObject>()._movedPositionX = -70 + (this._materialList.Count * 30);
+                            panel.GetComponent<SlideObject>()._movedPositionY = 0;
+                            panel.GetComponent<SlideObject>()._startTime = 0f;
+                            panel.GetComponent<SlideObject>().Init();
+                            panel.GetComponent<SlideObject>()._StartAnimation = true;
+                            GameObject icon = Object.Instantiate(Resources.Load("Prefab/UseBasePrefab/MaterialIcon")) as GameObject;
+                            icon.transform.parent = panel.transform;
+                            icon.transform.localScale = new Vector3(1f, 1f, 1f);
+                            icon.transform.localPosition = new Vector3(0f, 0f, 0f);
+                            icon.GetComponent<MaterialIcon>().Init(pair.Key, string.Empty, QuestDungeonViewManager.QuestDungeonLocalData.contents_list);
+                            this._materialList.Add(panel);
                         }
                     }
                 }
                 // The ID list keeps one entry per collected unit, ungrouped, even though the icons
                 // above are grouped.
-                foreach (string str4 in QuestDungeonView._GetMaterialListBackup)
+                foreach (string materialId in QuestDungeonView._GetMaterialListBackup)
                 {
-                    this._getMaterialIDList.Add(str4);
+                    this._getMaterialIDList.Add(materialId);
                 }
             }
         }
@@ -298,11 +298,11 @@ namespace ViewLogic
                 target.GetComponent<SlideObject>()._startTime = 0.1f * i;
                 target.GetComponent<SlideObject>().Init();
                 target.GetComponent<SlideObject>()._StartAnimation = true;
-                GameObject obj3 = Object.Instantiate(Resources.Load("Prefab/UseBasePrefab/MaterialIcon")) as GameObject;
-                obj3.transform.parent = target.transform;
-                obj3.transform.localScale = new Vector3(1f, 1f, 1f);
-                obj3.transform.localPosition = new Vector3(0f, 0f, 0f);
-                obj3.GetComponent<MaterialIcon>().Init(QuestDungeonViewManager.QuestDungeonLocalData.quest_data[QuestDungeonStepControl.Instance._nowStep].action_type_list[index].material_data.material_id, string.Empty, QuestDungeonViewManager.QuestDungeonLocalData.contents_list);
+                GameObject icon = Object.Instantiate(Resources.Load("Prefab/UseBasePrefab/MaterialIcon")) as GameObject;
+                icon.transform.parent = target.transform;
+                icon.transform.localScale = new Vector3(1f, 1f, 1f);
+                icon.transform.localPosition = new Vector3(0f, 0f, 0f);
+                icon.GetComponent<MaterialIcon>().Init(QuestDungeonViewManager.QuestDungeonLocalData.quest_data[QuestDungeonStepControl.Instance._nowStep].action_type_list[index].material_data.material_id, string.Empty, QuestDungeonViewManager.QuestDungeonLocalData.contents_list);
                 this._getMaterialIDList.Add(QuestDungeonViewManager.QuestDungeonLocalData.quest_data[QuestDungeonStepControl.Instance._nowStep].action_type_list[index].material_data.material_id);
                 this._materialList.Add(target);
             }
