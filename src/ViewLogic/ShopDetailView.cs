@@ -128,7 +128,7 @@ namespace ViewLogic
 					// place.
 					if (texture != null)
 					{
-						_itemImage.GetComponent<UITexture>().mainTexture = (Texture)texture;
+						_itemImage.GetComponent<UITexture>().mainTexture = texture;
 					}
 
 					// 説明文言
@@ -450,7 +450,7 @@ namespace ViewLogic
 			);
 			if (texture != null)
 			{
-				_payItemImage.GetComponent<UITexture>().mainTexture = (Texture)texture;
+				_payItemImage.GetComponent<UITexture>().mainTexture = texture;
 			}
 
 			// Cached for UpdateCount's totals. The value must parse as an int.

@@ -33,11 +33,11 @@ namespace ViewLogic
 
 			// The dungeon list and map character are moved to the Ignore Raycast layer so taps
 			// reach only the tutorial panels; nothing here puts them back.
-			if(_dungeonSelect != (GameObject)null)
+			if(_dungeonSelect != null)
 			{
 				Helper.LayerManager.SetAllLayerChange(_dungeonSelect.transform, LayerMask.NameToLayer("Ignore Raycast"));
 			}
-			if(_mapCharactor != (GameObject)null)
+			if(_mapCharactor != null)
 			{
 				Helper.LayerManager.SetAllLayerChange(_mapCharactor.transform, LayerMask.NameToLayer("Ignore Raycast"));
 			}
@@ -46,11 +46,11 @@ namespace ViewLogic
 			{
 				_itemDescriptionPanel.SetActive(true);
 			}
-			if(_presentDescriptionPanel != (GameObject)null)
+			if(_presentDescriptionPanel != null)
 			{
 				_presentDescriptionPanel.SetActive(false);
 			}
-			if(_questDescriptionPanel != (GameObject)null)
+			if(_questDescriptionPanel != null)
 			{
 				_questDescriptionPanel.SetActive(false);
 			}
@@ -72,11 +72,11 @@ namespace ViewLogic
 			{
 				_itemDescriptionPanel.SetActive(false);
 			}
-			if(_presentDescriptionPanel != (GameObject)null)
+			if(_presentDescriptionPanel != null)
 			{
 				_presentDescriptionPanel.SetActive(true);
 			}
-			if(_questDescriptionPanel != (GameObject)null)
+			if(_questDescriptionPanel != null)
 			{
 				_questDescriptionPanel.SetActive(false);
 			}
@@ -90,11 +90,11 @@ namespace ViewLogic
 			{
 				_itemDescriptionPanel.SetActive(false);
 			}
-			if(_presentDescriptionPanel != (GameObject)null)
+			if(_presentDescriptionPanel != null)
 			{
 				_presentDescriptionPanel.SetActive(false);
 			}
-			if(_questDescriptionPanel != (GameObject)null)
+			if(_questDescriptionPanel != null)
 			{
 				_questDescriptionPanel.SetActive(true);
 			}
@@ -108,11 +108,11 @@ namespace ViewLogic
 			{
 				_itemDescriptionPanel.SetActive(false);
 			}
-			if(_presentDescriptionPanel != (GameObject)null)
+			if(_presentDescriptionPanel != null)
 			{
 				_presentDescriptionPanel.SetActive(false);
 			}
-			if(_questDescriptionPanel != (GameObject)null)
+			if(_questDescriptionPanel != null)
 			{
 				_questDescriptionPanel.SetActive(false);
 			}

@@ -37,12 +37,12 @@ namespace ViewLogic
 
 			// Long-tap raycasts and gestures are switched off so they cannot act behind the intro
 			// page; TutorialEnd switches them back on.
-			if(_longTapSetting != (Transform)null)
+			if(_longTapSetting != null)
 			{
 				_longTapSetting.GetComponent<ScreenRaycaster>().enabled = false;
 			}
 
-			if(_fingerGestures != (GameObject)null)
+			if(_fingerGestures != null)
 			{
 				_fingerGestures.SetActive(false);
 			}
@@ -124,12 +124,12 @@ namespace ViewLogic
 			// フッター再表示
 			SingletonMonoBehaviourFast<Helper.FooterLightRender>.Instance.Show();
 			
-			if(_longTapSetting != (Transform)null)
+			if(_longTapSetting != null)
 			{
 				_longTapSetting.GetComponent<ScreenRaycaster>().enabled = true;
 			}
 
-			if(_fingerGestures != (GameObject)null)
+			if(_fingerGestures != null)
 			{
 				_fingerGestures.SetActive(true);
 			}

@@ -226,9 +226,9 @@ namespace ViewLogic
 								}
 						}	
 						
-						_materialScrollPanel.GetComponent<UIScrollView>().SetDragAmount(0, (float)-30, false);
-						_materialScrollPanel.transform.localPosition = new Vector3(0, (float)-30, 0);
-						_materialScrollPanel.GetComponent<SpringPanel>().target = new Vector3(0, (float)-30, 0);
+						_materialScrollPanel.GetComponent<UIScrollView>().SetDragAmount(0, -30, false);
+						_materialScrollPanel.transform.localPosition = new Vector3(0, -30, 0);
+						_materialScrollPanel.GetComponent<SpringPanel>().target = new Vector3(0, -30, 0);
 						_materialScrollPanel.GetComponent<SpringPanel>().enabled = true;
 						_materialScrollPanel.GetComponent<UIPanel>().clipOffset = new Vector2(0.0f, 0.0f);
 				}
