@@ -192,7 +192,7 @@ namespace ViewLogic
             }
             if (nowPos != tarPos)
             {
-                // 指定された距離まで移動する間だけ #1-2006-148 
+                // 指定された距離まで移動する間だけ
                 if (!_weaponScrollPanel.GetComponent<SpringPanel>().enabled)
                 {
                     CriSoundManager.sePlayCue(9107);
@@ -238,7 +238,7 @@ namespace ViewLogic
 
             if (nowPos != tarPos)
             {
-                // 指定された距離まで移動する間だけ #1-2006-148 
+                // 指定された距離まで移動する間だけ
                 if (!_weaponScrollPanel.GetComponent<SpringPanel>().enabled)
                 {
                     CriSoundManager.sePlayCue(9107);
