@@ -155,7 +155,7 @@ namespace ButtonManager
             }
             ApiLoadingView overLoadingTime = loadObj.GetComponent<ApiLoadingView>();
             overLoadingTime.SetSelfDestroyObject();
-            CriSoundManager.sePlayCue(0x2527);
+            CriSoundManager.sePlayCue(9511);
             GameObject _instance = base.gameObject;
             NguiPopupHelper helper = new NguiPopupHelper();
             // The popup text is follower_text from the shared local quest data. The header is then
@@ -169,7 +169,7 @@ namespace ButtonManager
 
         public void IsUseFollowerBonusOk()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             if (this._uiCamera != null)
             {
                 this._uiCamera.enabled = true;
@@ -256,7 +256,7 @@ namespace ButtonManager
 
         public void AnnounceFirstViewHide()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this.QuestLayerHanler(false);
             SingletonMonoBehaviourFast<FooterLightRender>.Instance.Show();
             // The MainQuestViewManager instance can be null here, so the map character is only
@@ -271,7 +271,7 @@ namespace ButtonManager
 
         public void EventQuestDetailButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this.QuestLayerHanler(true);
             SingletonMonoBehaviourFast<FooterLightRender>.Instance.Hide();
             this._questWebview.SetActive(true);
@@ -280,7 +280,7 @@ namespace ButtonManager
 
         public void EventQuestDetailCloseButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this.QuestLayerHanler(false);
             SingletonMonoBehaviourFast<FooterLightRender>.Instance.Show();
             // The event detail close hides the map character and leaves the map nodes on Ignore
@@ -300,7 +300,7 @@ namespace ButtonManager
 
         public void IconShopButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             // The shop scene reads these static fields, so they must be copied in before the
             // redirect. The sort type picks the opening tab, and _sceneBackName tells the shop
             // which scene to return to.
@@ -317,7 +317,7 @@ namespace ButtonManager
 
         public void EventShopButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             ShopViewManager.userInfo = MainQuestViewManager.UserQuestLocalData.user_info;
             ShopViewManager.useItem = MainQuestViewManager.UserQuestLocalData.use_item;
             ShopViewManager.itemInfo = MainQuestViewManager.UserQuestLocalData.item_info;
@@ -333,7 +333,7 @@ namespace ButtonManager
 
         public void IconMenuButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             SingletonMonoBehaviourFast<FooterLightRender>.Instance.Hide();
             this._mapCharactor.GetComponent<MeshRenderer>().enabled = false;
             this.QuestLayerHanler(true);
@@ -392,7 +392,7 @@ namespace ButtonManager
 
         public void CloseMenuButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this.QuestLayerHanler(false);
             if ((this._menuList != null) && this._menuList.activeSelf)
             {
@@ -404,7 +404,7 @@ namespace ButtonManager
 
         public void TopButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             // Scene changes go through a before/after key pair in CommonPlayerPrefs. Other routes
             // send them to 99_Loading, which then uses the after key. This one goes straight to
             // 01_Start.
@@ -415,7 +415,7 @@ namespace ButtonManager
 
         public void IconRaidBossButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             // _questStart is cleared before leaving so that other scenes do not treat this as a
             // quest launch. The quest launch itself only happens in ConfirmQuestFixPopUp.
             QuestFriendFixView._questStart = false;
@@ -447,7 +447,7 @@ namespace ButtonManager
 
         public void IconBattleArenaButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             QuestFriendFixView._questStart = false;
             CommonPlayerPrefs.CommonSetString("SCENE_BEFORE_QUEUE_SAVE_KEY", Application.loadedLevelName);
             CommonPlayerPrefs.CommonSetString("SCENE_AFTER_QUEUE_SAVE_KEY", "12_BattleArena");
@@ -456,7 +456,7 @@ namespace ButtonManager
 
         public void AccessoryOrverExtension()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             CommonPlayerPrefs.CommonSetString("SCENE_BEFORE_QUEUE_SAVE_KEY", Application.loadedLevelName);
             CommonPlayerPrefs.CommonSetString("SCENE_AFTER_QUEUE_SAVE_KEY", "07_DomesticAffairs");
             SceneManager.NextSceneRedirect("99_Loading");
@@ -464,7 +464,7 @@ namespace ButtonManager
 
         public void AccessoryOrverSell()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             CommonPlayerPrefs.CommonSetString("SCENE_BEFORE_QUEUE_SAVE_KEY", Application.loadedLevelName);
             CommonPlayerPrefs.CommonSetString("SCENE_AFTER_QUEUE_SAVE_KEY", "05_UserStatus");
             SceneManager.NextSceneRedirect("99_Loading");
@@ -472,7 +472,7 @@ namespace ButtonManager
 
         public void FollowerGoldButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             // A follower_flag of "1" means the bonus can be claimed now, so the request is sent.
             // Any other value opens an info panel instead, with the map, icons, footer and banners
             // all set to Ignore Raycast.
@@ -496,7 +496,7 @@ namespace ButtonManager
 
         public void FollowerGoldCloseButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this._followBonusInfo.SetActive(false);
             this.QuestLayerHanler(false);
             this._mapCharactor.GetComponent<MeshRenderer>().enabled = true;
@@ -504,7 +504,7 @@ namespace ButtonManager
 
         public void EventPageButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             SingletonMonoBehaviourFast<FooterLightRender>.Instance.Hide();
             this.QuestLayerHanler(true);
             this._questWebview.SetActive(true);
@@ -513,7 +513,7 @@ namespace ButtonManager
 
         public void EventPageCloseButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this.QuestLayerHanler(false);
             SingletonMonoBehaviourFast<FooterLightRender>.Instance.Show();
             this._questWebview.SetActive(false);
@@ -522,7 +522,7 @@ namespace ButtonManager
 
         public void ScratchBoardButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             QuestFriendFixView._questStart = false;
             ScratchBoardApplication.board_id = MainQuestViewManager.UserQuestLocalData.board_id;
             CommonPlayerPrefs.CommonSetString("SCENE_BEFORE_QUEUE_SAVE_KEY", Application.loadedLevelName);
@@ -532,7 +532,7 @@ namespace ButtonManager
 
         public void MenuPresentDirectButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this._mapCharactor.GetComponent<MeshRenderer>().enabled = false;
             // The static flag records that the present box was opened straight from the map and
             // not from the menu. Close uses it to decide whether to restore the map character and
@@ -549,7 +549,7 @@ namespace ButtonManager
 
         public void MenuPresentButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             // If a direct open left the flag set, opening from the menu clears it here. That way,
             // a later close only restores the menu layer.
             if (_isDirectPresentBox)
@@ -567,7 +567,7 @@ namespace ButtonManager
 
         public void MenuPresentCloseButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             // Map state is restored only for a direct open; a close from the menu goes back to the
             // menu list. CloseModal runs before the object is deactivated.
             if (_isDirectPresentBox)
@@ -586,7 +586,7 @@ namespace ButtonManager
 
         public void MenuFriendButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             QuestFriendFixView._questStart = false;
             CommonPlayerPrefs.CommonSetString("SCENE_BEFORE_QUEUE_SAVE_KEY", Application.loadedLevelName);
             CommonPlayerPrefs.CommonSetString("SCENE_AFTER_QUEUE_SAVE_KEY", "10_Friend");
@@ -595,7 +595,7 @@ namespace ButtonManager
 
         public void MenuOptionButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this.MenuLayerHandler(true);
             if ((this._option != null) && !this._option.activeSelf)
             {
@@ -606,7 +606,7 @@ namespace ButtonManager
 
         public void MenuOptionCloseButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this.MenuLayerHandler(false);
             // When the option panel was reached from the data-transfer warning, closing it must
             // also restore the map input that the warning path turned off, and then clear the
@@ -626,7 +626,7 @@ namespace ButtonManager
 
         public void MenuGameSettingButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this.MenuLayerHandler(true);
             if ((this._gameSetting != null) && !this._gameSetting.activeSelf)
             {
@@ -637,7 +637,7 @@ namespace ButtonManager
 
         public void MenuGameSettingCloseButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this.MenuLayerHandler(false);
             if ((this._gameSetting != null) && this._gameSetting.activeSelf)
             {
@@ -647,7 +647,7 @@ namespace ButtonManager
 
         public void IconAnnounceButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this._menuList.SetActive(false);
             this._questWebview.SetActive(true);
             this._questWebview.GetComponent<QuestWebview>().OpenNewsWebview(false);
@@ -655,14 +655,14 @@ namespace ButtonManager
 
         public void AnnounceCloseButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this._menuList.SetActive(true);
             this._questWebview.SetActive(false);
         }
 
         public void MenuHelpButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this._menuList.SetActive(false);
             this._questWebview.SetActive(true);
             this._questWebview.GetComponent<QuestWebview>().OpenHelpWebview();
@@ -670,14 +670,14 @@ namespace ButtonManager
 
         public void HelpCloseButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this._menuList.SetActive(true);
             this._questWebview.SetActive(false);
         }
 
         public void MenuInviteInputButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this._menuList.SetActive(false);
             this._questWebview.SetActive(true);
             this._questWebview.GetComponent<QuestWebview>().OpenInviteWebview();
@@ -685,14 +685,14 @@ namespace ButtonManager
 
         public void MenuInviteInputCloseButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this._menuList.SetActive(true);
             this._questWebview.SetActive(false);
         }
 
         public void MenuSerialCodeButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this.MenuLayerHandler(true);
             if ((this._serialCode != null) && !this._serialCode.activeSelf)
             {
@@ -705,7 +705,7 @@ namespace ButtonManager
 
         public void MenuSerialCodeCloseButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this.MenuLayerHandler(false);
             if ((this._serialCode != null) && this._serialCode.activeSelf)
             {
@@ -725,7 +725,7 @@ namespace ButtonManager
 
         public void MenuFriendInviteButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this.MenuLayerHandler(true);
             if ((this._friendInvite != null) && !this._friendInvite.activeSelf)
             {
@@ -736,7 +736,7 @@ namespace ButtonManager
 
         public void MenuFriendInviteCloseButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this.MenuLayerHandler(false);
             if ((this._friendInvite != null) && this._friendInvite)
             {
@@ -746,13 +746,13 @@ namespace ButtonManager
 
         public void MenuOpeningButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             SceneManager.NextSceneRedirect("00_Opening");
         }
 
         public void ItemListViewOpen()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             // Records whether the map character was on the Map layer before the item list opened.
             // ItemListViewClose restores the Map layers only when this was true.
             this._isMap = this._mapCharactor.layer == LayerMask.NameToLayer("Map");
@@ -795,7 +795,7 @@ namespace ButtonManager
 
         public void ItemListViewClose()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             if (this._isMap)
             {
                 if (this._mapCharactor != null)
@@ -855,7 +855,7 @@ namespace ButtonManager
 
         public void UserNameChangeButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this._uiCamera.enabled = false;
             if (this._userName != null)
             {
@@ -896,7 +896,7 @@ namespace ButtonManager
 
         public void DataTakeOverButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this._uiCamera.enabled = false;
             if ((this._mailAddress != null) && (this._mailAddress.text != string.Empty))
             {
@@ -924,7 +924,7 @@ namespace ButtonManager
 
         public void ModeChangeButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             // Toggles mode_id between "1" and "2"; any other value stays as it is. MainQuest is
             // then reloaded through 99_Loading with the pointer reset, so the map is rebuilt in
             // the new mode.
@@ -955,7 +955,7 @@ namespace ButtonManager
             this._eventQuestFlag = true;
             if (!isBack)
             {
-                CriSoundManager.sePlayCue(0x2391);
+                CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             }
             this._questPanel.SetActive(true);
             EventQuestCategoryView._selectEventType = (int)EventQuestCategoryView.EventType.EVENT_ALL;
@@ -964,7 +964,7 @@ namespace ButtonManager
 
         public void EventSelectBackButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this.QuestLayerHanler(false);
             this._questPanel.SetActive(false);
             if (this._myItemList != null)
@@ -981,7 +981,7 @@ namespace ButtonManager
 
         public void MapSelectButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             if (this._dungeonSelect != null)
             {
                 LayerManager.SetAllLayerChange(this._dungeonSelect.transform, LayerMask.NameToLayer("Ignore Raycast"));
@@ -996,7 +996,7 @@ namespace ButtonManager
 
         public void MapSelectBackButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this.QuestLayerHanler(false);
             this._questPanel.SetActive(false);
             if (this._myItemList != null)
@@ -1119,12 +1119,12 @@ namespace ButtonManager
         {
             if (this._eventQuestFlag)
             {
-                CriSoundManager.sePlayCue(0x2390);
+                CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
                 this._questPanel.GetComponent<QuestPanelView>().EventQuestSelectInit();
             }
             else
             {
-                CriSoundManager.sePlayCue(0x2390);
+                CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
                 this.QuestLayerHanler(false);
                 this._questPanel.SetActive(false);
                 this._questCommonIcon.SetActive(true);
@@ -1135,7 +1135,7 @@ namespace ButtonManager
 
         public void QuestFriendSelectReturnButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             if (this._eventQuestFlag)
             {
                 this._questPanel.GetComponent<QuestPanelView>().QuestSelectInit(SingletonMonoBehaviourFast<QuestSelectView>.Instance.GetStoryID(), this._eventQuestFlag);
@@ -1148,7 +1148,7 @@ namespace ButtonManager
 
         public void QuestConfirmReturnButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             if (this._eventQuestFlag)
             {
                 this._questPanel.GetComponent<QuestPanelView>().FriendSelectInit(QuestFriendFixView._quest_id, this._eventQuestFlag);
@@ -1161,7 +1161,7 @@ namespace ButtonManager
 
         public void StoryButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             CommonPlayerPrefs.CommonSetString("SCENE_BEFORE_QUEUE_SAVE_KEY", "03_MainQuest");
             CommonPlayerPrefs.CommonSetString("SCENE_AFTER_QUEUE_SAVE_KEY", "02_StoryBoard");
             SceneManager.NextSceneRedirect("99_Loading");
@@ -1169,7 +1169,7 @@ namespace ButtonManager
 
         public void ConfirmQuestFixPopUp()
         {
-            CriSoundManager.sePlayCue(0x238d);
+            CriSoundManager.sePlayCue(9101);
             if (this._eventQuestFlag)
             {
                 // For event quests, a no-continue rule or a comment from the server is shown
@@ -1253,7 +1253,7 @@ namespace ButtonManager
 
         public void NoContinueQuestCancel()
         {
-            CriSoundManager.sePlayCue(0x2392);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9106);
             this._nguiBaseUICamera.enabled = true;
             this._friendPanelRayCaster.enabled = true;
         }
