@@ -103,7 +103,7 @@ namespace ButtonManager
             {
                 if (this._userStatusView.activeSelf == false)
                 {
-                    CriSoundManager.sePlayCue(0x2391);
+                    CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
                     // int.Parse throws if the saved style is missing or not a number, so a style
                     // must have been stored before this screen opens.
                     int style = int.Parse(CommonPlayerPrefs.CommonGetString("mainCharacterStyle"));
@@ -135,7 +135,7 @@ namespace ButtonManager
                     return;
                 }
             }
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             CommonPlayerPrefs.CommonSetString("mainCharacterStyle", 1.ToString());
             CommonPlayerPrefs.CommonFlush();
             this._userStatusView.GetComponent<UserStatusView>().Init(UserStatusViewManager.UserStatusLocalData, 1, true, true);
@@ -153,7 +153,7 @@ namespace ButtonManager
                 }
             }
 
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             CommonPlayerPrefs.CommonSetString("mainCharacterStyle", 2.ToString());
             CommonPlayerPrefs.CommonFlush();
             this._userStatusView.GetComponent<UserStatusView>().Init(UserStatusViewManager.UserStatusLocalData, 2, true, true);
@@ -172,7 +172,7 @@ namespace ButtonManager
                 return;
             }
 
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             CommonPlayerPrefs.CommonSetString("mainCharacterStyle", 3.ToString());
             CommonPlayerPrefs.CommonFlush();
             this._userStatusView.GetComponent<UserStatusView>().Init(UserStatusViewManager.UserStatusLocalData, 3, true, true);
@@ -180,7 +180,7 @@ namespace ButtonManager
 
         public void UnitDetailButton(string unitId)
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this._userStatusView.SetActive(false);
             this._userStatusWeaponChange.SetActive(true);
             this._userStatusWeaponChange.GetComponent<UnitDetailView>().Init(unitId);
@@ -188,7 +188,7 @@ namespace ButtonManager
 
         public void UnitDetailBackButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this._userStatusWeaponChange.SetActive(false);
             this._userStatusView.SetActive(true);
             int style = int.Parse(CommonPlayerPrefs.CommonGetString("mainCharacterStyle"));
@@ -197,7 +197,7 @@ namespace ButtonManager
 
         public void CharacterDetailButton(string unitId)
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             // The wait movie is hidden while another full-screen view covers it;
             // CharacterDetailBackButton shows it again.
             this._characterWaitUsm.GetComponent<MeshRenderer>().enabled = false;
@@ -213,7 +213,7 @@ namespace ButtonManager
 
         public void CharacterDetailBackButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this._characterWaitUsm.GetComponent<MeshRenderer>().enabled = true;
             this._commonHeaderView.gameObject.SetActive(true);
             this._userStatusView.SetActive(true);
@@ -222,7 +222,7 @@ namespace ButtonManager
 
         public void DeckEditOpenButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this._characterWaitUsm.GetComponent<MeshRenderer>().enabled = false;
             string deckNumber = SingletonMonoBehaviourFast<DissDeckListView>.Instance.selectObjNo.ToString();
             if (deckNumber != string.Empty)
@@ -235,7 +235,7 @@ namespace ButtonManager
 
         public void DeckEditBackButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this._characterWaitUsm.GetComponent<MeshRenderer>().enabled = true;
             this._partyChangeView.gameObject.SetActive(false);
             this._userStatusView.gameObject.SetActive(true);
@@ -243,7 +243,7 @@ namespace ButtonManager
 
         public void DeckToCharacterDetailButton(string unitId)
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             UserStatusViewManager._showRegistGameObject = this._partyChangeView.name;
             this._commonHeaderView.gameObject.SetActive(false);
             this._partyChangeView.SetActive(false);
@@ -254,7 +254,7 @@ namespace ButtonManager
 
         public void DeckToCharacterDetailBackButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this._commonHeaderView.gameObject.SetActive(true);
             this._partyChangeView.SetActive(true);
             this._footerCommonMenu.SetActive(true);
@@ -265,7 +265,7 @@ namespace ButtonManager
             this.LayerHandler(true);
             if (this._sortOrderParty != null)
             {
-                CriSoundManager.sePlayCue(0x2391);
+                CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
                 UserStatusSortManager._sortWindowID = UserStatusSortManager.SORT_WINDOW_ID.Unit;
                 this._sortOrderParty.SetActive(true);
                 // The window starts from the last stored choices; save copies them again together
@@ -281,7 +281,7 @@ namespace ButtonManager
             this.LayerHandler(false);
             if (this._sortOrderParty != null)
             {
-                CriSoundManager.sePlayCue(0x2391);
+                CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
                 SingletonMonoBehaviourFast<UserStatusSortManager>.Instance._unitSortState = (ParameterUnitSortType) UserStatusSortManager._unitSortSelected;
                 SingletonMonoBehaviourFast<UserStatusSortManager>.Instance._unitSortOrder = (ParameterSortOrder) UserStatusSortManager._unitAscDescSelected;
                 // The pending filter is committed only on save, so closing the window discards
@@ -297,14 +297,14 @@ namespace ButtonManager
             this.LayerHandler(false);
             if (this._sortOrderParty != null)
             {
-                CriSoundManager.sePlayCue(0x2390);
+                CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
                 this._sortOrderParty.SetActive(false);
             }
         }
 
         public void WeaponSortOrderOpenButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             // The wait movie's collider is turned off while the sort window is open, and both the
             // save and close buttons turn it back on.
             this._characterWaitUsm.GetComponent<BoxCollider2D>().enabled = false;
@@ -317,7 +317,7 @@ namespace ButtonManager
 
         public void WeaponSortOrderSaveButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             SingletonMonoBehaviourFast<UserStatusSortManager>.Instance._weaponState = (ParameterWeaponSortType) UserStatusSortManager._weaponSortSelected;
             SingletonMonoBehaviourFast<UserStatusSortManager>.Instance._weaponSortOrder = (ParameterSortOrder) UserStatusSortManager._weaponAscDescSelected;
             this._userStatusWeaponChange.GetComponent<UnitDetailView>().SortOrder();
@@ -327,7 +327,7 @@ namespace ButtonManager
 
         public void WeaponSortOrderCloseButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this._sortOrderWeapon.SetActive(false);
             this._characterWaitUsm.GetComponent<BoxCollider2D>().enabled = true;
         }
@@ -339,7 +339,7 @@ namespace ButtonManager
 
         public void WeaponDetailOpenButton(string weaponId)
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this.LayerHandler(true);
             this._weaponDescription.SetActive(true);
             this._weaponDescription.GetComponent<UserStatusWeaponDetailView>().Init(weaponId);
@@ -347,14 +347,14 @@ namespace ButtonManager
 
         public void WeaponDetailCloseButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this.LayerHandler(false);
             this._weaponDescription.SetActive(false);
         }
 
         public void PartyDeckConfirmButton()
         {
-            CriSoundManager.sePlayCue(0x238D);
+            CriSoundManager.sePlayCue(9101);
             if (!this.ErrorDeckSetCheck())
             {
                 new UserPartyChangeApplication(SingletonMonoBehaviourFast<PartySettingView>.Instance._deckId, SingletonMonoBehaviourFast<PartySettingView>.Instance._unitIdList);
@@ -393,7 +393,7 @@ namespace ButtonManager
 
         public void OkPartyChange()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             NguiPopupHelper helper = new NguiPopupHelper();
             helper.CommonPopUpDestroy();
             this.LayerHandler(false);
@@ -410,7 +410,7 @@ namespace ButtonManager
         {
             bool existEquippedUnit = false;
             string unitName = string.Empty;
-            CriSoundManager.sePlayCue(0x238D);
+            CriSoundManager.sePlayCue(9101);
             this.LayerHandler(true);
             this._characterWaitUsm.GetComponent<BoxCollider2D>().enabled = false;
             // Taps are blocked from here on; every branch ends in a callback that unblocks them.
@@ -450,7 +450,7 @@ namespace ButtonManager
 
         public void SameEquippedOk()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this.LayerHandler(false);
             this._characterWaitUsm.GetComponent<BoxCollider2D>().enabled = true;
             NguiPopupHelper helper = new NguiPopupHelper();
@@ -459,14 +459,14 @@ namespace ButtonManager
 
         public void ExistEquippedUnitOK()
         {
-            CriSoundManager.sePlayCue(0x238D);
+            CriSoundManager.sePlayCue(9101);
             new UserStatusSetWeaponApplication(SingletonMonoBehaviourFast<UnitDetailView>.Instance._unitId, SingletonMonoBehaviourFast<UnitDetailPanelView>.Instance._weaponId, "05_UserStatus");
             base.StartCoroutine(this.IsUnitToWeaponChangeHttp());
         }
 
         public void ExistEquippedUnitCancel()
         {
-            CriSoundManager.sePlayCue(0x2392);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9106);
             this.LayerHandler(false);
             this._characterWaitUsm.GetComponent<BoxCollider2D>().enabled = true;
             NguiPopupHelper helper = new NguiPopupHelper();
@@ -492,7 +492,7 @@ namespace ButtonManager
 
         public void IsUnitToWeaponChangeHttpOkButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this._userStatusWeaponChange.GetComponent<UnitDetailView>().Init(SingletonMonoBehaviourFast<UnitDetailView>.Instance._unitId);
             NguiPopupHelper helper = new NguiPopupHelper();
             helper.CommonPopUpDestroy();
@@ -506,7 +506,7 @@ namespace ButtonManager
         /// </summary>
         public void UnitImageTypeSettingButton()
         {
-            CriSoundManager.sePlayCue(0x238D);
+            CriSoundManager.sePlayCue(9101);
             if (SingletonMonoBehaviourFast<UnitDetailView>.Instance._unitId != null)
             {
                 if (_imageTypeId == 0.ToString())
@@ -549,7 +549,7 @@ namespace ButtonManager
 
         public void AuraDetailOpenView()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this.LayerHandler(true);
             this._auraDetail.SetActive(true);
             // Falls back to an empty UnitInfo when the selected unit is not in unit_list, so the
@@ -568,7 +568,7 @@ namespace ButtonManager
 
         public void AuraDetailCloseButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             this._uiCamera.enabled = true;
             this.LayerHandler(false);
             this._auraDetail.SetActive(false);
@@ -576,7 +576,7 @@ namespace ButtonManager
 
         public void ActiveSkillOpenView()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this._characterWaitUsm.GetComponent<BoxCollider2D>().enabled = false;
             this._unitActiveSkillLvConfirmView.SetActive(true);
             this._unitActiveSkillLvConfirmView.GetComponent<UserStatusActiveSkillConfirmView>().Init(SingletonMonoBehaviourFast<UnitDetailView>.Instance._unitId, 0);
@@ -584,7 +584,7 @@ namespace ButtonManager
 
         public void ActiveSubSkillOpenView()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this._characterWaitUsm.GetComponent<BoxCollider2D>().enabled = false;
             this._unitActiveSkillLvConfirmView.SetActive(true);
             this._unitActiveSkillLvConfirmView.GetComponent<UserStatusActiveSkillConfirmView>().Init(SingletonMonoBehaviourFast<UnitDetailView>.Instance._unitId, 1);
@@ -595,7 +595,7 @@ namespace ButtonManager
         /// </summary>
         public void ActiveSlkillLvUpNoOrbFixButton()
         {
-            CriSoundManager.sePlayCue(0x238D);
+            CriSoundManager.sePlayCue(9101);
             string useItemID = "1";
             new UserStatusUnitSkillLvUpApplication(SingletonMonoBehaviourFast<UnitDetailView>.Instance._unitId, UserStatusActiveSkillConfirmView._skillId, useItemID, "05_UserStatus");
             base.StartCoroutine(this.IsUnitToActiveSkillLvUpHttp(SingletonMonoBehaviourFast<UnitDetailView>.Instance._unitId, useItemID));
@@ -603,7 +603,7 @@ namespace ButtonManager
 
         public void ActiveSkillLvUpByOrbCancelButton()
         {
-            CriSoundManager.sePlayCue(0x2392);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9106);
             this._uiCamera.enabled = true;
             this.LayerHandler(false);
             NguiPopupHelper helper = new NguiPopupHelper();
@@ -612,7 +612,7 @@ namespace ButtonManager
 
         public void ActiveSkillLvUpCancelButton()
         {
-            CriSoundManager.sePlayCue(0x2392);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9106);
             this._uiCamera.enabled = true;
             this.LayerHandler(false);
             this._characterWaitUsm.GetComponent<BoxCollider2D>().enabled = true;
@@ -629,7 +629,7 @@ namespace ButtonManager
             {
                 this._unitActiveSkillLvConfirmView.layer = LayerMask.NameToLayer("Ignore Raycast");
             }
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             // Takes the orb count from the first user_info entry; an empty list throws here.
             string possessionOrbCountString = UserStatusViewManager.UserStatusLocalData.user_info[0].orb;
             string neededOrb = UserStatusActiveSkillConfirmView._useOrb;
@@ -639,7 +639,7 @@ namespace ButtonManager
 
         private void ItemByOrbFixButton()
         {
-            CriSoundManager.sePlayCue(0x238D);
+            CriSoundManager.sePlayCue(9101);
             string useItemID = "2";
             new UserStatusUnitSkillLvUpApplication(SingletonMonoBehaviourFast<UnitDetailView>.Instance._unitId, UserStatusActiveSkillConfirmView._skillId, useItemID, "05_UserStatus");
             base.StartCoroutine(this.IsUnitToActiveSkillLvUpHttp(SingletonMonoBehaviourFast<UnitDetailView>.Instance._unitId, useItemID));
@@ -647,7 +647,7 @@ namespace ButtonManager
 
         private void ItemByOrbCancelButton()
         {
-            CriSoundManager.sePlayCue(0x2392);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9106);
             if (this._unitActiveSkillLvConfirmView.layer == LayerMask.NameToLayer("Ignore Raycast"))
             {
                 this._unitActiveSkillLvConfirmView.layer = LayerMask.NameToLayer("UI");
@@ -745,7 +745,7 @@ namespace ButtonManager
                 // new movie.
                 this._strengtheinigUsm.GetComponent<MeshRenderer>().enabled = true;
                 CriSoundManager.sePlayCue("cv_av_1100010_808");
-                CriSoundManager.sePlayCue(0x23F3);
+                CriSoundManager.sePlayCue(9203);
             }
             // The header and both detail views are rebuilt while the movie plays, so the new level
             // is in place when it ends.
@@ -788,7 +788,7 @@ namespace ButtonManager
         /// </summary>
         public void IsUnitSkillLvUpHttpPopupOk()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this._uiCamera.enabled = true;
             LayerManager.SetAllLayerChange(this._unitActiveSkillLvConfirmView.transform, LayerMask.NameToLayer("UI"));
             this.LayerHandler(true);
@@ -799,7 +799,7 @@ namespace ButtonManager
 
         public void IsUnitSkillLvUpHttpPopupCancel()
         {
-            CriSoundManager.sePlayCue(0x2392);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9106);
             this._uiCamera.enabled = true;
             LayerManager.SetAllLayerChange(this._unitActiveSkillLvConfirmView.transform, LayerMask.NameToLayer("UI"));
             this.LayerHandler(true);
@@ -814,7 +814,7 @@ namespace ButtonManager
         /// </summary>
         public void HeroStyleLvUpButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this.LayerHandler(true);
             if (this._userStatusView != null)
             {
@@ -843,7 +843,7 @@ namespace ButtonManager
         /// </summary>
         public void HeroStyleLvUpFixButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this.LayerHandler(true);
             new UserStatusStyleLvUpApplication();
             base.StartCoroutine(this.IsStyleLvUpHttp());
@@ -851,7 +851,7 @@ namespace ButtonManager
 
         public void HeroStyleLvUpCancelButton()
         {
-            CriSoundManager.sePlayCue(0x2392);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9106);
             this.LayerHandler(false);
             if (this._heroSkillLvUpConfirm != null)
             {
@@ -909,7 +909,7 @@ namespace ButtonManager
                 {
                     this._strengtheinigUsm.GetComponent<MeshRenderer>().enabled = true;
                     CriSoundManager.sePlayCue("cv_av_1100010_808");
-                    CriSoundManager.sePlayCue(0x23F3);
+                    CriSoundManager.sePlayCue(9203);
                 }
             }
             // Read back from prefs so the rebuilt view shows the style currently selected;
@@ -935,7 +935,7 @@ namespace ButtonManager
 
         public void AccessaryButton()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this._userStatusView.SetActive(false);
             this._accsessaryView.SetActive(true);
             this._accsessaryView.GetComponent<AccessaryView>()._pagerNum = 0;
@@ -951,7 +951,7 @@ namespace ButtonManager
         /// </summary>
         public void AccesaryTopBackButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             if (AccessaryModel._chengeFavorite)
             {
                 base.StartCoroutine(this.AccessoryFavoriteApi());
@@ -977,7 +977,7 @@ namespace ButtonManager
 
         public void AccesaryEuipmentViewOpen()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             if ((this._accsessaryView != null) && ((this._accesaryEquipmentView != null) && (this._accesaryReleaseView != null)))
             {
                 this._accsessaryView.SetActive(false);
@@ -990,7 +990,7 @@ namespace ButtonManager
 
         public void AccesaryEquipmentViewBackButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             if ((this._accsessaryView != null) && ((this._accesaryReleaseView != null) && (this._accesaryEquipmentView != null)))
             {
                 // Clears pending slot changes before the view hides, so reopening starts from the
@@ -1006,7 +1006,7 @@ namespace ButtonManager
 
         public void AccesarySellingViewOpen()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             if ((this._accsessaryView != null) && ((this._accesaryReleaseView != null) && (this._accesaryEquipmentView != null)))
             {
                 this._accsessaryView.SetActive(false);
@@ -1019,7 +1019,7 @@ namespace ButtonManager
 
         public void AccesarySellingViewBackButton()
         {
-            CriSoundManager.sePlayCue(0x2390);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9104);
             if ((this._accsessaryView != null) && ((this._accesaryReleaseView != null) && (this._accesaryEquipmentView != null)))
             {
                 this._accsessaryView.SetActive(true);
@@ -1037,7 +1037,7 @@ namespace ButtonManager
         /// </summary>
         public void AccessorySetConfirm()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             SingletonMonoBehaviourFast<AccessaryEquipment>.Instance.SetLayer(false);
             if (this._uiCamera != null)
             {
@@ -1055,7 +1055,7 @@ namespace ButtonManager
 
         private void AccessorySetApi()
         {
-            CriSoundManager.sePlayCue(0x238D);
+            CriSoundManager.sePlayCue(9101);
             string apiParam = SingletonMonoBehaviourFast<AccessaryModel>.Instance.MakeEquipmentApiParam(SingletonMonoBehaviourFast<AccessaryEquipment>.Instance._fluctuationAccessoryInfo);
             Debug.Log(" 送 っ て い る A P I デ ー タ " + apiParam);
             new AccessoryChangeApplication(apiParam);
@@ -1064,7 +1064,7 @@ namespace ButtonManager
 
         private void AccessorySetApiCancel()
         {
-            CriSoundManager.sePlayCue(0x2392);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9106);
             if (this._uiCamera != null)
             {
                 this._uiCamera.enabled = true;
@@ -1102,7 +1102,7 @@ namespace ButtonManager
 
         private void OkAccessoryChange()
         {
-            CriSoundManager.sePlayCue(0x2391);
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
             this._uiCamera.enabled = true;
             SingletonMonoBehaviourFast<AccessaryEquipment>.Instance.SetLayer(true);
             NguiPopupHelper helper = new NguiPopupHelper();
