@@ -7,7 +7,7 @@ namespace ButtonManager {
 	{
 		void OnClick ()
 		{
-			CriSoundManager.sePlayCue (0x2391);
+			CriSoundManager.sePlayCue ((int)CriSoundManager.SE.SE9105);
 			//購入結果をガチャのデータにも反映させる
 			ShopViewManager._sceneBackName = "06_Gacha";
 			
@@ -107,7 +107,7 @@ namespace ButtonManager {
 		/// </summary>
 		public void ItemByOrbFixButton ()
 		{
-			CriSoundManager.sePlayCue (0x2391);
+			CriSoundManager.sePlayCue ((int)CriSoundManager.SE.SE9105);
 
 			ViewLogic.GachaShopItemView parent = GetComponentInParent<ViewLogic.GachaShopItemView> ();
 			//アイテム交換通信
@@ -119,14 +119,14 @@ namespace ButtonManager {
 		
 		public void ItemByOrbCancelButton ()
 		{
-			CriSoundManager.sePlayCue (0x2392);
+			CriSoundManager.sePlayCue ((int)CriSoundManager.SE.SE9106);
 			
 			GameObject.FindGameObjectWithTag ("NguiCamera").GetComponent<UICamera> ().enabled = true;
 		}
 
 		public void SoulChangeOk ()
 		{
-			CriSoundManager.sePlayCue (0x2391);
+			CriSoundManager.sePlayCue ((int)CriSoundManager.SE.SE9105);
 
 			ViewLogic.GachaShopItemView parent = GetComponentInParent<ViewLogic.GachaShopItemView> ();
 			//アイテム交換通信
@@ -138,7 +138,7 @@ namespace ButtonManager {
 
 		public void SoulChangeCancel ()
 		{
-			CriSoundManager.sePlayCue (0x2392);
+			CriSoundManager.sePlayCue ((int)CriSoundManager.SE.SE9106);
 			
 			GameObject.FindGameObjectWithTag ("NguiCamera").GetComponent<UICamera> ().enabled = true;
 
@@ -199,7 +199,7 @@ namespace ButtonManager {
 		
 		void HttpRequestNgButton ()
 		{
-			CriSoundManager.sePlayCue (0x2391);
+			CriSoundManager.sePlayCue ((int)CriSoundManager.SE.SE9105);
 			GameObject.FindGameObjectWithTag ("NguiCamera").GetComponent<UICamera> ().enabled = true;
 			Helper.NguiPopupHelper popupHelper = new Helper.NguiPopupHelper ();
 			popupHelper.CommonPopUpDestroy ();
@@ -210,7 +210,7 @@ namespace ButtonManager {
 		/// </summary>
 		void HttpRequestBuyItem ()
 		{
-			CriSoundManager.sePlayCue (0x2391);
+			CriSoundManager.sePlayCue ((int)CriSoundManager.SE.SE9105);
 			ViewLogic.GachaShopView.Instance.Init ();
 			GameObject.FindGameObjectWithTag ("NguiCamera").GetComponent<UICamera> ().enabled = true;
 			Helper.NguiPopupHelper popupHelper = new Helper.NguiPopupHelper ();

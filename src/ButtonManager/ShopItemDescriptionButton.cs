@@ -11,7 +11,7 @@ namespace ButtonManager
 		{
 			//インスタンス取得
 			if (ViewLogic.GachaShopView.Instance._itemDescriptopn != null) {
-				CriSoundManager.sePlayCue (0x2391);
+				CriSoundManager.sePlayCue ((int)CriSoundManager.SE.SE9105);
 				
 				//購入ボタンが押せないように
 				GachaButtonManager.Instance.GachaLayerHandler (true);
