@@ -42,7 +42,7 @@ namespace ButtonManager
                     );
                     if(banner_texture != null )
                     {
-                        ((Component)_bannerTexture).GetComponent<UITexture>().mainTexture = banner_texture;
+                        _bannerTexture.GetComponent<UITexture>().mainTexture = banner_texture;
                     }
                     else
                     {
@@ -52,7 +52,7 @@ namespace ButtonManager
                             eInfo.banner_id,
                             321,
                             MainQuestViewManager.UserQuestLocalData.contents_list,
-                            ((Component)_bannerTexture).gameObject,
+                            _bannerTexture.gameObject,
                             string.Empty
                             );
                     }
@@ -61,7 +61,7 @@ namespace ButtonManager
                     {
                         _newStatusSprite.SetActive(false);
                         _labelBg.SetActive(true);
-                        ((Component)_bannerTexture).GetComponent<UITexture>().color = Color.gray;
+                        _bannerTexture.GetComponent<UITexture>().color = Color.gray;
                         // Grayed events move the remaining-time label to a fixed position.
                         _remainingTime.transform.localPosition = new Vector3(-120, -20, 0);
                         displayFlag = eInfo.display_flag;

@@ -45,7 +45,7 @@ namespace ButtonManager
 			_follwArrow.SetActive(follow);
 			_follwerArrow.SetActive(follwer);
 
-			if(_attributeStyle != (UISprite)null)
+			if(_attributeStyle != null)
 			{
 				string attributeStyle = "Elements_"+item.unit_info[0].style_type_id + "_" + item.unit_info[0].attribute_id;
 				_attributeStyle.spriteName = attributeStyle;
@@ -59,7 +59,7 @@ namespace ButtonManager
 			// value that is not a number throws.
 			if(int.Parse(item.friend_status) == 3)
 			{
-				if(_follwArrow != (GameObject)null && _follwerArrow != (GameObject)null)
+				if(_follwArrow != null && _follwerArrow != null)
 				{
 					_follwArrow.SetActive(true);
 					_follwerArrow.SetActive(true);
@@ -71,7 +71,7 @@ namespace ButtonManager
 				}
 			}else if(int.Parse(item.friend_status) == 1)
 			{	
-				if(_follwArrow != (GameObject)null)
+				if(_follwArrow != null)
 				{
 					_follwArrow.SetActive(true);
 				}
@@ -79,7 +79,7 @@ namespace ButtonManager
 				_followButton.GetComponent<UISprite>().spriteName = "OkButton_r";
 			}else if(int.Parse(item.friend_status) == 2)
 			{
-				if(_follwerArrow != (GameObject)null)
+				if(_follwerArrow != null)
 				{
 					_follwerArrow.SetActive(true);
 				}
@@ -123,7 +123,7 @@ namespace ButtonManager
 
 			if(int.Parse(item.friend_status) == 3)
 			{
-				if(_follwArrow != (GameObject)null && _follwerArrow != (GameObject)null)
+				if(_follwArrow != null && _follwerArrow != null)
 				{
 					_follwArrow.SetActive(true);
 					_follwerArrow.SetActive(true);
@@ -133,7 +133,7 @@ namespace ButtonManager
 				}
 			}else if(int.Parse(item.friend_status) == 1)
 			{	
-				if(_follwArrow != (GameObject)null)
+				if(_follwArrow != null)
 				{
 					_follwArrow.SetActive(true);
 				}
@@ -141,14 +141,14 @@ namespace ButtonManager
 				_followButton.GetComponent<UISprite>().spriteName = "OkButton_r";
 			}else if(int.Parse(item.friend_status) == 2)
 			{
-				if(_follwerArrow != (GameObject)null)
+				if(_follwerArrow != null)
 				{
 					_follwerArrow.SetActive(true);
 				}
 				_follwerArrow.GetComponent<UISprite>().flip = UIBasicSprite.Flip.Both;
 			}
 
-			if(_attributeStyle != (UISprite)null)
+			if(_attributeStyle != null)
 			{
 				string attributeStyle = "Elements_"+item.unit_info[0].style_type_id + "_" + item.unit_info[0].attribute_id;
 				_attributeStyle.spriteName = attributeStyle;
@@ -161,7 +161,7 @@ namespace ButtonManager
 			// Uses the singleton engine here, where InitFriend looks the engine up by tag.
 			SingletonMonoBehaviourFast<Helper.ContentDownloadEngine>.Instance.GetComponent<Helper.ContentDownloadEngine>().TexureLoadSet(item.unit_info[0].image_id, url_id, contentData, _leaderCaracter.gameObject);
 
-			if(_followerOutButtonLabel != (GameObject)null)
+			if(_followerOutButtonLabel != null)
 			{
 				_followerOutButtonLabel.SetActive(false);
 			}
