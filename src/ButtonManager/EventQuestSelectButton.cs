@@ -68,20 +68,20 @@ namespace ButtonManager
                     }
                     else
                     {
-                        bool boob = false;
+                        bool hasNewQuest = false;
                         // The NEW mark shows if any quest has status "1"; a null quest_list throws
                         // here.
                         foreach( Api.QuestInfoEntity.EventQuestList data in eInfo.quest_list)
                         {
                             if(data.status == "1")
                             {
-                                boob = true;
+                                hasNewQuest = true;
                                 _newStatusSprite.SetActive(true);
                                 break;
                             }
                         }
 
-                        if(boob == false)
+                        if(hasNewQuest == false)
                         {
                             _newStatusSprite.SetActive(false);
                         }
