@@ -209,14 +209,14 @@ namespace ButtonManager
             {
                 // Unlike weapons, unit rank lives inside wakeup_info[0], so a null or empty
                 // wakeup_info throws here instead of refusing.
-                foreach (var weapon in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
+                foreach (var unit in StrengtheningViewManager._strengtheningLocalUserData.unit_list)
                 {
-                    if (weapon.unit_id == weaponOrUnitId)
+                    if (unit.unit_id == weaponOrUnitId)
                     {
                         //兵士の現在のランク
-                        int arousalRank = int.Parse(weapon.wakeup_info[0].awake_rank);
+                        int arousalRank = int.Parse(unit.wakeup_info[0].awake_rank);
                         //兵士の限界ランク
-                        int limitRank = int.Parse(weapon.wakeup_info[0].max_awake_rank);
+                        int limitRank = int.Parse(unit.wakeup_info[0].max_awake_rank);
 
                         //限界に達していないかチェック
                         if (limitRank <= arousalRank)
@@ -227,20 +227,20 @@ namespace ButtonManager
                         }
 
                         //値式
-                        int needGoldValue = int.Parse(weapon.wakeup_info[0].gold);
+                        int needGoldValue = int.Parse(unit.wakeup_info[0].gold);
                         int userGoldValue = int.Parse(StrengtheningViewManager._strengtheningLocalUserData.user_info[0].gold);
                         //素材の有りようをチェック
                         if (needGoldValue <= userGoldValue)
                         {
-                            for (int i = 0; i < weapon.wakeup_info[0].material_list.Count; i++)
+                            for (int i = 0; i < unit.wakeup_info[0].material_list.Count; i++)
                             {
                                 //素材のリストと原石のIDが一致した場合
-                                if (weapon.wakeup_info[0].material_list[i].material_id == materialId)
+                                if (unit.wakeup_info[0].material_list[i].material_id == materialId)
                                 {
                                     //1回の覚醒にかかってくる素材
-                                    int needItemNum = int.Parse(weapon.wakeup_info[0].material_list[i].need_count);
+                                    int needItemNum = int.Parse(unit.wakeup_info[0].material_list[i].need_count);
                                     //ユーザーが持ってる素材個数
-                                    int userItemNum = int.Parse(weapon.wakeup_info[0].material_list[i].material_count);
+                                    int userItemNum = int.Parse(unit.wakeup_info[0].material_list[i].material_count);
                                     
                                     //確認
                                     if (needItemNum <= userItemNum)
