@@ -35,12 +35,12 @@ namespace ButtonManager
 
 			// Turned off here so only the popup takes input; ExpeditionCancel turns it back on.
 			GameObject.FindGameObjectWithTag("NguiCamera").GetComponent<UICamera>().enabled = false;
-			GameObject LoadObj = this.gameObject;
+			GameObject thisObject = this.gameObject;
 
 			NguiPopupHelper popUp = new NguiPopupHelper();
 			// ExpeditionOk and ExpeditionCancel are called by name on this object, so renaming
 			// them breaks the popup.
-			popUp.CommonPopUpHelper("ディズ遠征", "デッキに入れることが出来なくなりますがよろしいですか？", LoadObj, LoadObj, "ExpeditionOk","ExpeditionCancel", "2_PopUp2ChoiceLili", "O K", "キャンセル",NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+			popUp.CommonPopUpHelper("ディズ遠征", "デッキに入れることが出来なくなりますがよろしいですか？", thisObject, thisObject, "ExpeditionOk","ExpeditionCancel", "2_PopUp2ChoiceLili", "O K", "キャンセル",NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
 
 
 		}
