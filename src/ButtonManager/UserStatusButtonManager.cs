@@ -431,15 +431,15 @@ namespace ButtonManager
             }
             if (existEquippedUnit)
             {
-                GameObject gameObject = base.gameObject;
-                new NguiPopupHelper().CommonPopUpHelper("ディズ装備変更", "装備中の武器です", gameObject, gameObject, "SameEquippedOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+                GameObject popupTarget = base.gameObject;
+                new NguiPopupHelper().CommonPopUpHelper("ディズ装備変更", "装備中の武器です", popupTarget, popupTarget, "SameEquippedOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
             }
             else if ((unitName != string.Empty) && !existEquippedUnit)
             {
-                GameObject gameObject2 = base.gameObject;
+                GameObject popupTarget = base.gameObject;
                 // Example: with unitName "A" the text reads "Aが\n装備しています\n装備を変更してよろしいですか? ".
                 string okButtonExplanation = string.Format("{0}が\n装備しています\n装備を変更してよろしいですか? ", unitName);
-                new NguiPopupHelper().CommonPopUpHelper("ディズ装備変更", okButtonExplanation, gameObject2, gameObject2, "ExistEquippedUnitOK", "ExistEquippedUnitCancel", "2_PopUp2Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+                new NguiPopupHelper().CommonPopUpHelper("ディズ装備変更", okButtonExplanation, popupTarget, popupTarget, "ExistEquippedUnitOK", "ExistEquippedUnitCancel", "2_PopUp2Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
             }
             else
             {
@@ -633,8 +633,8 @@ namespace ButtonManager
             // Takes the orb count from the first user_info entry; an empty list throws here.
             string possessionOrbCountString = UserStatusViewManager.UserStatusLocalData.user_info[0].orb;
             string neededOrb = UserStatusActiveSkillConfirmView._useOrb;
-            GameObject gameObject = base.gameObject;
-            new NguiPopupHelper().UseOrbPopupGeneralPurpose("ItemByOrbFixButton", "ItemByOrbCancelButton", UseOrbType.SkillLvUp, possessionOrbCountString, neededOrb, gameObject, gameObject, "O K", "キャンセル");
+            GameObject popupTarget = base.gameObject;
+            new NguiPopupHelper().UseOrbPopupGeneralPurpose("ItemByOrbFixButton", "ItemByOrbCancelButton", UseOrbType.SkillLvUp, possessionOrbCountString, neededOrb, popupTarget, popupTarget, "O K", "キャンセル");
         }
 
         private void ItemByOrbFixButton()
@@ -1127,14 +1127,14 @@ namespace ButtonManager
             }
             if (addCount == 0)
             {
-                GameObject gameObject = base.gameObject;
-                new NguiPopupHelper().CommonPopUpHelper("デッキ", "デッキにディズがセットされていません", gameObject, gameObject, "HttpRequestNgButton", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+                GameObject popupTarget = base.gameObject;
+                new NguiPopupHelper().CommonPopUpHelper("デッキ", "デッキにディズがセットされていません", popupTarget, popupTarget, "HttpRequestNgButton", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
                 noSet = true;
             }
             else if (SingletonMonoBehaviourFast<PartySettingView>.Instance._maxCost < SingletonMonoBehaviourFast<PartySettingView>.Instance._sumCost)
             {
-                GameObject gameObject2 = base.gameObject;
-                new NguiPopupHelper().CommonPopUpHelper("デッキ", "デッキコストが不足しています", gameObject2, gameObject2, "HttpRequestNgButton", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+                GameObject popupTarget = base.gameObject;
+                new NguiPopupHelper().CommonPopUpHelper("デッキ", "デッキコストが不足しています", popupTarget, popupTarget, "HttpRequestNgButton", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
                 noSet = true;
             }
             return noSet;
