@@ -113,8 +113,7 @@ namespace ButtonManager
             {
                 yield return DataTranferEntryApplication._success;
             }
-            ApiLoadingView overLoadingTime = loadObj.GetComponent<ApiLoadingView>();
-            overLoadingTime.SetSelfDestroyObject();
+            loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
             GameObject _instance = base.gameObject;
             NguiPopupHelper helper = new NguiPopupHelper();
             helper.CommonPopUpHelper("データ引き継ぎ", "メールアドレスの登録が完了しました", _instance, _instance, "IsQuestTakeOverOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
@@ -153,8 +152,7 @@ namespace ButtonManager
             {
                 yield return UserFollowerBonusApplication._success;
             }
-            ApiLoadingView overLoadingTime = loadObj.GetComponent<ApiLoadingView>();
-            overLoadingTime.SetSelfDestroyObject();
+            loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
             CriSoundManager.sePlayCue(9511);
             GameObject _instance = base.gameObject;
             NguiPopupHelper helper = new NguiPopupHelper();
@@ -191,8 +189,7 @@ namespace ButtonManager
             {
                 yield return UserNameUpdateApplication._success;
             }
-            ApiLoadingView overLoadingTime = loadObj.GetComponent<ApiLoadingView>();
-            overLoadingTime.SetSelfDestroyObject();
+            loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
             GameObject _instance = base.gameObject;
             NguiPopupHelper helper = new NguiPopupHelper();
             helper.CommonPopUpHelper("名前変更", "名前の登録が完了しました", _instance, _instance, "UserNameUpdateOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
@@ -236,8 +233,7 @@ namespace ButtonManager
                     // OK is wired to UserNameUpdateOk, which turns the UI camera back on.
                     this._torvatraUserNameApi = false;
                     GameObject _instance = base.gameObject;
-                    NguiPopupHelper.COMMON_POPUP_ANIMATION_ID scaling = NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING;
-                    new NguiPopupHelper().CommonPopUpHelper("入力確認", "使用できない文字が含まれています", _instance, _instance, "UserNameUpdateOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", scaling);
+                    new NguiPopupHelper().CommonPopUpHelper("入力確認", "使用できない文字が含まれています", _instance, _instance, "UserNameUpdateOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
                 }
             }
         }
@@ -883,9 +879,8 @@ namespace ButtonManager
                 {
                     this._uiCamera.enabled = false;
                     GameObject _instance = base.gameObject;
-                    NguiPopupHelper.COMMON_POPUP_ANIMATION_ID scaling = NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING;
                     // The popup's OK is wired to UserNameUpdateOk, which turns the UI camera back on.
-                    new NguiPopupHelper().CommonPopUpHelper("入力確認", "文字数を正しく入力してください", _instance, _instance, "UserNameUpdateOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", scaling);
+                    new NguiPopupHelper().CommonPopUpHelper("入力確認", "文字数を正しく入力してください", _instance, _instance, "UserNameUpdateOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
                 }
             }
             else
@@ -910,15 +905,13 @@ namespace ButtonManager
                 else
                 {
                     GameObject _instance = base.gameObject;
-                    NguiPopupHelper.COMMON_POPUP_ANIMATION_ID scaling = NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING;
-                    new NguiPopupHelper().CommonPopUpHelper("データ引き継ぎ", "メールアドレスが不正です", _instance, _instance, "IsQuestTakeOverOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", scaling);
+                    new NguiPopupHelper().CommonPopUpHelper("データ引き継ぎ", "メールアドレスが不正です", _instance, _instance, "IsQuestTakeOverOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
                 }
             }
             else
             {
                 GameObject _instance = base.gameObject;
-                NguiPopupHelper.COMMON_POPUP_ANIMATION_ID scaling = NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING;
-                new NguiPopupHelper().CommonPopUpHelper("データ引き継ぎ", "入力項目が不足しています", _instance, _instance, "IsQuestTakeOverOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", scaling);
+                new NguiPopupHelper().CommonPopUpHelper("データ引き継ぎ", "入力項目が不足しています", _instance, _instance, "IsQuestTakeOverOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
             }
         }
 
@@ -930,8 +923,7 @@ namespace ButtonManager
             // the new mode.
             if (QuestsApplication.mode_id == 1.ToString())
             {
-                int num = 2;
-                QuestsApplication.mode_id = num.ToString();
+                QuestsApplication.mode_id = 2.ToString();
             }
             else if (QuestsApplication.mode_id == 2.ToString())
             {
