@@ -724,9 +724,7 @@ public class DomesticAffairsCharacterDetail : MonoBehaviour
         if (enabled)
         {
             CriSoundManager.sePlayCue(SeCueId.UI_DECIDE);
-            GameObject effectData;
-            effectData = ButtonManager.DomesticAffairsButtonManager.Instance.GetDissExpeditionPopUp();
-            effectData.GetComponent<ViewLogic.DomesticAffairsDissExpeditionView>().SelectAllClear();
+            ButtonManager.DomesticAffairsButtonManager.Instance.GetDissExpeditionPopUp().GetComponent<ViewLogic.DomesticAffairsDissExpeditionView>().SelectAllClear();
             // All icons are cleared first so that at most one stays selected.
             gameObject.GetComponent<DomesticAffairsIcon>().SetSelect(true);
         }
