@@ -278,7 +278,7 @@ namespace ButtonManager
 				SingletonMonoBehaviourFast<FollowerView>.Instance._currentPage = 0;
 				FollowerInit();
 			}	//ユーザー検索をとったとき
-			else if(FriendFollowControlButton.WindowState == 6)
+			else if(FriendFollowControlButton.WindowState == (int)WindowState.UserSearch)
 			{
 				FriendSortAlgorithm _sortAlgorithm = new FriendSortAlgorithm();
 				if(SortFriendListChangesButton._ascOrDesc == "Asc")
