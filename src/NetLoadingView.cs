@@ -30,10 +30,10 @@ public class NetLoadingView : SingletonMonoBehaviourFast<NetLoadingView> {
 			Debug.Log( "初期化" );
 			
 			//ループさせる
-			( ( CriManaMovieMaterial )_loadingObj.GetComponent<CriManaMovieController>() ).player.Loop( true );
-			( ( CriManaMovieMaterial )_loadingObj.GetComponent<CriManaMovieController>() ).player.SetFile( null , "loading_icon.usm" , CriMana.Player.SetMode.New );
-			( ( CriManaMovieMaterial )_loadingObj.GetComponent<CriManaMovieController>() ).Stop();
-			( ( MeshRenderer )_loadingObj.GetComponent<MeshRenderer>() ).enabled = false;
+			_loadingObj.GetComponent<CriManaMovieController>().player.Loop( true );
+			_loadingObj.GetComponent<CriManaMovieController>().player.SetFile( null , "loading_icon.usm" , CriMana.Player.SetMode.New );
+			_loadingObj.GetComponent<CriManaMovieController>().Stop();
+			_loadingObj.GetComponent<MeshRenderer>().enabled = false;
 			
 			Debug.Log( "初期化終了" );
 		}
@@ -47,21 +47,21 @@ public class NetLoadingView : SingletonMonoBehaviourFast<NetLoadingView> {
 		if( _loadingObj != null )
 		{
 			//初期
-			if( ( ( CriManaMovieMaterial )_loadingObj.GetComponent<CriManaMovieController>() ).player.status == CriMana.Player.Status.Stop )
+			if( _loadingObj.GetComponent<CriManaMovieController>().player.status == CriMana.Player.Status.Stop )
 			{
-				( ( CriManaMovieMaterial )_loadingObj.GetComponent<CriManaMovieController>() ).player.Prepare();
+				_loadingObj.GetComponent<CriManaMovieController>().player.Prepare();
 			}
 			
 			//再生開始前
-			if( ( ( CriManaMovieMaterial )_loadingObj.GetComponent<CriManaMovieController>() ).player.status == CriMana.Player.Status.Playing )
+			if( _loadingObj.GetComponent<CriManaMovieController>().player.status == CriMana.Player.Status.Playing )
 			{
-				( ( MeshRenderer )_loadingObj.GetComponent<MeshRenderer>() ).enabled = true;
+				_loadingObj.GetComponent<MeshRenderer>().enabled = true;
 			}
 			
-			if( ( ( CriManaMovieMaterial )_loadingObj.GetComponent<CriManaMovieController>() ).player.status == CriMana.Player.Status.Ready )
+			if( _loadingObj.GetComponent<CriManaMovieController>().player.status == CriMana.Player.Status.Ready )
 			{
 				_loadingCamera.SetActive( true );
-				( ( CriManaMovieMaterial )_loadingObj.GetComponent<CriManaMovieController>() ).Play();
+				_loadingObj.GetComponent<CriManaMovieController>().Play();
 			}
 		}
 	}
@@ -77,8 +77,8 @@ public class NetLoadingView : SingletonMonoBehaviourFast<NetLoadingView> {
 		{
 			//非アクティブ化
 			_loadingCamera.SetActive( false );
-			( ( CriManaMovieMaterial )_loadingObj.GetComponent<CriManaMovieController>() ).Stop();
-			( ( MeshRenderer )_loadingObj.GetComponent<MeshRenderer>() ).enabled = false;
+			_loadingObj.GetComponent<CriManaMovieController>().Stop();
+			_loadingObj.GetComponent<MeshRenderer>().enabled = false;
 		}
 	}
 }
