@@ -40,16 +40,16 @@ public class CriSoundEffectManager : MonoBehaviour
 
     void Start()
     {
-        atomSourceForStatusControl = gameObject.AddComponent<CriAtomSource>() as CriAtomSource;
-        atomSourceActiveSkill = gameObject.AddComponent<CriAtomSource>() as CriAtomSource;
-        atomSourceUnitVoice = gameObject.AddComponent<CriAtomSource>() as CriAtomSource;
-        atomSourceSoundEffect = gameObject.AddComponent<CriAtomSource>() as CriAtomSource;
-        atomSourceGacha = gameObject.AddComponent<CriAtomSource>() as CriAtomSource;
+        atomSourceForStatusControl = gameObject.AddComponent<CriAtomSource>();
+        atomSourceActiveSkill = gameObject.AddComponent<CriAtomSource>();
+        atomSourceUnitVoice = gameObject.AddComponent<CriAtomSource>();
+        atomSourceSoundEffect = gameObject.AddComponent<CriAtomSource>();
+        atomSourceGacha = gameObject.AddComponent<CriAtomSource>();
 
         for (int i = 0; i < 11; i++)
         {
             // 最大11枠
-            atomSourceUnitVoiceList.Add(gameObject.AddComponent<CriAtomSource>() as CriAtomSource);
+            atomSourceUnitVoiceList.Add(gameObject.AddComponent<CriAtomSource>());
         }
 
         SoundEffectManager = this;
