@@ -325,7 +325,7 @@ public class StrengtheningLastArousalAnimationManager : SingletonMonoBehaviourFa
             _arousalCircle3.GetComponent<MeshRenderer>().enabled = true;
 
             //何秒経った―
-            var time = (float)_arousalCircle3.GetComponent<CriManaPlayManager>().GetTime() * 0.000001f;
+            var time = _arousalCircle3.GetComponent<CriManaPlayManager>().GetTime() * 0.000001f;
             if (0f < time)
             {
                 if (_arousalLight.GetComponent<CriManaPlayManager>().StatusEqual(CriManaPlayManager.Status.Ready))
@@ -369,7 +369,7 @@ public class StrengtheningLastArousalAnimationManager : SingletonMonoBehaviourFa
         {
             _arousalLight.GetComponent<MeshRenderer>().enabled = false;
 
-            var time = (float)_arousalClashRender.GetComponent<CriManaPlayManager>().GetTime() * 0.000001f;
+            var time = _arousalClashRender.GetComponent<CriManaPlayManager>().GetTime() * 0.000001f;
             // The rarity video waits until the clash has run 3.5 seconds.
             if (3.5f < time)
             {
