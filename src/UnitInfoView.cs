@@ -182,8 +182,7 @@ public class UnitInfoView : SingletonMonoBehaviourFast<UnitInfoView>
 			_focus = focus;
 			// The number is passed as a string to the content lookup together with the unit id and
 			// the Wait motion, to resolve the idle movie file.
-			int num = 373;
-			string fileName = Helper.ContentsHandler.CriLocalFilePath(_unitId, num.ToString(), contents_list, UnitMotionType.Wait.ToString());
+			string fileName = Helper.ContentsHandler.CriLocalFilePath(_unitId, 373.ToString(), contents_list, UnitMotionType.Wait.ToString());
 			// The movie is only configured and stopped here. Update drives it through Prepare,
 			// Ready and Play, and the renderer stays off until playback starts so no stale frame
 			// shows.
