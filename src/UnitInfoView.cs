@@ -196,14 +196,14 @@ public class UnitInfoView : SingletonMonoBehaviourFast<UnitInfoView>
 			// From here on Update polls the player every frame; before the first selection it does
 			// nothing.
 			_characterUsmLoadComplete = true;
-			float num2 = -16f;
+			float startX = -16f;
 			// Reset all five rarity marks to hidden, starting 8 units apart from x = -16 (-16, -8,
 			// 0, 8, 16), so shifts applied for an earlier unit do not pile up.
 			for (int i = 0; i < 5; i++)
 			{
 				_weaponRarity[i].gameObject.SetActive(value: false);
 				Vector3 localPosition = _weaponRarity[i].gameObject.transform.localPosition;
-				_weaponRarity[i].gameObject.transform.localPosition = new Vector3(num2 + (float)(i * 8), localPosition.y, localPosition.z);
+				_weaponRarity[i].gameObject.transform.localPosition = new Vector3(startX + (float)(i * 8), localPosition.y, localPosition.z);
 			}
 			_unitName.GetComponent<UILabel>().text = unitInfo.unit_name;
 			_unitLv.GetComponent<UILabel>().text = unitInfo.unit_lv;
@@ -247,45 +247,45 @@ public class UnitInfoView : SingletonMonoBehaviourFast<UnitInfoView>
 				_weaponLv.GetComponent<UILabel>().text = unitInfo.weapon_lv;
 				// int.Parse throws on a null or non-numeric rarity. A value outside 1..5 leaves
 				// every mark hidden.
-				int num3 = int.Parse(unitInfo.weapon_rarity);
+				int rarityNum = int.Parse(unitInfo.weapon_rarity);
 				// Centres the lit marks. Odd counts use the marks already centred on x = 0 (1 →
 				// index 2; 3 → 1..3). Even counts shift their marks right by 4 so the group stays
 				// centred: 2 lights 1 and 2 at -4 and 4, and 4 lights 0..3 at -12..12.
 				for (int j = 0; j < 5; j++)
 				{
-					if (num3 == 1)
+					if (rarityNum == 1)
 					{
 						if (j == 2)
 						{
 							_weaponRarity[j].gameObject.SetActive(value: true);
 						}
 					}
-					else if (num3 == 2)
+					else if (rarityNum == 2)
 					{
 						if (j == 1 || j == 2)
 						{
-							Vector3 localPosition2 = _weaponRarity[j].gameObject.transform.localPosition;
-							_weaponRarity[j].gameObject.transform.localPosition = new Vector3(localPosition2.x + 4f, localPosition2.y, localPosition2.z);
+							Vector3 localPosition = _weaponRarity[j].gameObject.transform.localPosition;
+							_weaponRarity[j].gameObject.transform.localPosition = new Vector3(localPosition.x + 4f, localPosition.y, localPosition.z);
 							_weaponRarity[j].gameObject.SetActive(value: true);
 						}
 					}
-					else if (num3 == 3)
+					else if (rarityNum == 3)
 					{
 						if (j == 1 || j == 2 || j == 3)
 						{
 							_weaponRarity[j].gameObject.SetActive(value: true);
 						}
 					}
-					else if (num3 == 4)
+					else if (rarityNum == 4)
 					{
 						if (j == 0 || j == 1 || j == 2 || j == 3)
 						{
-							Vector3 localPosition3 = _weaponRarity[j].gameObject.transform.localPosition;
-							_weaponRarity[j].gameObject.transform.localPosition = new Vector3(localPosition3.x + 4f, localPosition3.y, localPosition3.z);
+							Vector3 localPosition = _weaponRarity[j].gameObject.transform.localPosition;
+							_weaponRarity[j].gameObject.transform.localPosition = new Vector3(localPosition.x + 4f, localPosition.y, localPosition.z);
 							_weaponRarity[j].gameObject.SetActive(value: true);
 						}
 					}
-					else if (num3 == 5)
+					else if (rarityNum == 5)
 					{
 						_weaponRarity[j].gameObject.SetActive(value: true);
 					}
@@ -322,45 +322,45 @@ public class UnitInfoView : SingletonMonoBehaviourFast<UnitInfoView>
 			{
 				// Every entry overwrites the same widgets, so the last aura in the list is the one
 				// displayed.
-				using (List<AuraInfo>.Enumerator enumerator = unitInfo.aura_info.GetEnumerator())
+				using (List<AuraInfo>.Enumerator auraEnumerator = unitInfo.aura_info.GetEnumerator())
 				{
-					while (enumerator.MoveNext())
+					while (auraEnumerator.MoveNext())
 					{
-						AuraInfo current2 = enumerator.Current;
-						_auraLv.GetComponent<UILabel>().text = current2.aura_lv;
+						AuraInfo auraInfo = auraEnumerator.Current;
+						_auraLv.GetComponent<UILabel>().text = auraInfo.aura_lv;
 						// int.Parse throws on a bad rank. Ranks outside 1..4 keep the previous
 						// rank sprite and size.
-						int num4 = int.Parse(current2.rank);
-						if (num4 == 1)
+						int rank = int.Parse(auraInfo.rank);
+						if (rank == 1)
 						{
 							_auraRank.GetComponent<UISprite>().width = 20;
 							_auraRank.GetComponent<UISprite>().height = 14;
 							_auraRank.GetComponent<UISprite>().spriteName = "rank1";
 						}
-						else if (num4 == 2)
+						else if (rank == 2)
 						{
 							_auraRank.GetComponent<UISprite>().width = 20;
 							_auraRank.GetComponent<UISprite>().height = 14;
 							_auraRank.GetComponent<UISprite>().spriteName = "rank2";
 						}
-						else if (num4 == 3)
+						else if (rank == 3)
 						{
 							_auraRank.GetComponent<UISprite>().width = 22;
 							_auraRank.GetComponent<UISprite>().height = 14;
 							_auraRank.GetComponent<UISprite>().spriteName = "rank3";
 						}
-						else if (num4 == 4)
+						else if (rank == 4)
 						{
 							_auraRank.GetComponent<UISprite>().width = 29;
 							_auraRank.GetComponent<UISprite>().height = 14;
 							_auraRank.GetComponent<UISprite>().spriteName = "rank4";
 						}
-						Texture2D texture2D2 = Helper.ContentsHandler.UnitTextueMaterial(current2.image_id, 364.ToString(), contents_list, 0, 0, 0, string.Empty);
+						Texture2D auraTexture = Helper.ContentsHandler.UnitTextueMaterial(auraInfo.image_id, 364.ToString(), contents_list, 0, 0, 0, string.Empty);
 						// When no texture is found, the aura is still shown, with an empty
 						// texture.
-						if (texture2D2 != null)
+						if (auraTexture != null)
 						{
-							_aura.GetComponent<UITexture>().mainTexture = texture2D2;
+							_aura.GetComponent<UITexture>().mainTexture = auraTexture;
 						}
 						_aura.SetActive(value: true);
 					}
@@ -393,22 +393,22 @@ public class UnitInfoView : SingletonMonoBehaviourFast<UnitInfoView>
 	public void UpdateInfo(string unitId)
 	{
 		List<Contents> contents_list = ViewLogic.StrengtheningViewManager._strengtheningLocalUserData.contents_list;
-		using (List<UnitInfo>.Enumerator enumerator = ViewLogic.StrengtheningViewManager._strengtheningLocalUserData.unit_list.GetEnumerator())
+		using (List<UnitInfo>.Enumerator unitEnumerator = ViewLogic.StrengtheningViewManager._strengtheningLocalUserData.unit_list.GetEnumerator())
 		{
-			while (enumerator.MoveNext())
+			while (unitEnumerator.MoveNext())
 			{
-				UnitInfo current2 = enumerator.Current;
-				if (!(unitId == current2.unit_id))
+				UnitInfo unitInfo = unitEnumerator.Current;
+				if (!(unitId == unitInfo.unit_id))
 				{
 					continue;
 				}
-				_unitInfo = current2;
+				_unitInfo = unitInfo;
 				// Keep the list icon's data in step so later selections use the upgraded values.
-				_selectObject.GetComponent<UnitIconPanelView>().UnitInfo = current2;
-				_unitLv.GetComponent<UILabel>().text = current2.unit_lv;
-				_unitMaxLv.GetComponent<UILabel>().text = current2.unit_max_lv;
-				_unitAwake.GetComponent<UILabel>().text = current2.unit_awake_rank;
-				_unitMaxAwake.GetComponent<UILabel>().text = current2.unit_max_awake_rank;
+				_selectObject.GetComponent<UnitIconPanelView>().UnitInfo = unitInfo;
+				_unitLv.GetComponent<UILabel>().text = unitInfo.unit_lv;
+				_unitMaxLv.GetComponent<UILabel>().text = unitInfo.unit_max_lv;
+				_unitAwake.GetComponent<UILabel>().text = unitInfo.unit_awake_rank;
+				_unitMaxAwake.GetComponent<UILabel>().text = unitInfo.unit_max_awake_rank;
 				// Reset the awakening cost area to hidden and disabled. It is filled in and
 				// enabled only below, when the unit can still awaken.
 				_soulUnitMaterialA.SetActive(value: false);
@@ -417,44 +417,44 @@ public class UnitInfoView : SingletonMonoBehaviourFast<UnitInfoView>
 				_soulUnitAwakeGold.GetComponent<UILabel>().text = string.Empty;
 				_soulUnitAwakeButton.GetComponent<BoxCollider2D>().enabled = false;
 				_soulUnitAwakeButton.GetComponent<UISprite>().color = Color.gray;
-				_soulUnitAwake.GetComponent<UILabel>().text = current2.unit_awake_rank;
-				_soulUnitMaxAwake.GetComponent<UILabel>().text = current2.unit_max_awake_rank;
+				_soulUnitAwake.GetComponent<UILabel>().text = unitInfo.unit_awake_rank;
+				_soulUnitMaxAwake.GetComponent<UILabel>().text = unitInfo.unit_max_awake_rank;
 				// Ranks are compared as strings. Equal text means the unit is at max awakening and
 				// the button stays grey.
-				if (current2.unit_awake_rank != current2.unit_max_awake_rank)
+				if (unitInfo.unit_awake_rank != unitInfo.unit_max_awake_rank)
 				{
-					using (List<WakeupInfo>.Enumerator enumerator2 = current2.wakeup_info.GetEnumerator())
+					using (List<WakeupInfo>.Enumerator wakeupEnumerator = unitInfo.wakeup_info.GetEnumerator())
 					{
-						while (enumerator2.MoveNext())
+						while (wakeupEnumerator.MoveNext())
 						{
-							WakeupInfo current3 = enumerator2.Current;
+							WakeupInfo wakeupInfo = wakeupEnumerator.Current;
 							// With several wakeup entries, the later ones overwrite the gold and
 							// the material slots of earlier ones.
-							_soulUnitAwakeGold.GetComponent<UILabel>().text = current3.gold;
-							int num = 1;
-							using (List<MaterialListEntity.MaterialList>.Enumerator enumerator3 = current3.material_list.GetEnumerator())
+							_soulUnitAwakeGold.GetComponent<UILabel>().text = wakeupInfo.gold;
+							int slot = 1;
+							using (List<MaterialListEntity.MaterialList>.Enumerator materialEnumerator = wakeupInfo.material_list.GetEnumerator())
 							{
-								while (enumerator3.MoveNext())
+								while (materialEnumerator.MoveNext())
 								{
-									MaterialListEntity.MaterialList current4 = enumerator3.Current;
+									MaterialListEntity.MaterialList material = materialEnumerator.Current;
 									// Only three material slots exist. A fourth or later material
 									// is counted but not shown.
-									if (num == 1)
+									if (slot == 1)
 									{
 										_soulUnitMaterialA.SetActive(value: true);
-										_soulUnitMaterialA.GetComponent<ViewLogic.MaterialPanelView>().Init(current4, contents_list, false);
+										_soulUnitMaterialA.GetComponent<ViewLogic.MaterialPanelView>().Init(material, contents_list, false);
 									}
-									else if (num == 2)
+									else if (slot == 2)
 									{
 										_soulUnitMaterialB.SetActive(value: true);
-										_soulUnitMaterialB.GetComponent<ViewLogic.MaterialPanelView>().Init(current4, contents_list, false);
+										_soulUnitMaterialB.GetComponent<ViewLogic.MaterialPanelView>().Init(material, contents_list, false);
 									}
-									else if (num == 3)
+									else if (slot == 3)
 									{
 										_soulUnitMaterialC.SetActive(value: true);
-										_soulUnitMaterialC.GetComponent<ViewLogic.MaterialPanelView>().Init(current4, contents_list, false);
+										_soulUnitMaterialC.GetComponent<ViewLogic.MaterialPanelView>().Init(material, contents_list, false);
 									}
-									num++;
+									slot++;
 								}
 							}
 						}
@@ -462,15 +462,15 @@ public class UnitInfoView : SingletonMonoBehaviourFast<UnitInfoView>
 					_soulUnitAwakeButton.GetComponent<BoxCollider2D>().enabled = true;
 					_soulUnitAwakeButton.GetComponent<UISprite>().color = Color.white;
 				}
-				_activeSkillLv.GetComponent<UILabel>().text = current2.active_skill_lv;
-				_activeSkillName.GetComponent<UILabel>().text = current2.active_skill_name;
+				_activeSkillLv.GetComponent<UILabel>().text = unitInfo.active_skill_lv;
+				_activeSkillName.GetComponent<UILabel>().text = unitInfo.active_skill_name;
 				_activeSkillUp.GetComponent<UISprite>().color = Color.white;
 				_activeSkillUp.GetComponent<BoxCollider2D>().enabled = true;
-				if (current2.active_sub_skill_open_flag == "1")
+				if (unitInfo.active_sub_skill_open_flag == "1")
 				{
 					_activeSubSkillDisable.SetActive(value: false);
-					_activeSubSkillLv.GetComponent<UILabel>().text = current2.active_sub_skill_lv;
-					_activeSubSkillName.GetComponent<UILabel>().text = current2.active_sub_skill_name;
+					_activeSubSkillLv.GetComponent<UILabel>().text = unitInfo.active_sub_skill_lv;
+					_activeSubSkillName.GetComponent<UILabel>().text = unitInfo.active_sub_skill_name;
 					_activeSubSkillEnable.SetActive(value: true);
 					_activeSubSkillUp.GetComponent<UISprite>().color = Color.white;
 					_activeSubSkillUp.GetComponent<BoxCollider2D>().enabled = true;
@@ -484,20 +484,20 @@ public class UnitInfoView : SingletonMonoBehaviourFast<UnitInfoView>
 					_activeSubSkillUp.GetComponent<UISprite>().color = Color.grey;
 					_activeSubSkillUp.GetComponent<BoxCollider2D>().enabled = false;
 				}
-				if (current2.aura_info != null)
+				if (unitInfo.aura_info != null)
 				{
-					using (List<AuraInfo>.Enumerator enumerator4 = current2.aura_info.GetEnumerator())
+					using (List<AuraInfo>.Enumerator auraEnumerator = unitInfo.aura_info.GetEnumerator())
 					{
 						// Unlike Init, only the first aura entry is read here and in
 						// CreateSoulPanel.
-						if (enumerator4.MoveNext())
+						if (auraEnumerator.MoveNext())
 						{
-							AuraInfo current5 = enumerator4.Current;
-							_auraLv.GetComponent<UILabel>().text = current5.aura_lv;
-							_soulAuraLv.GetComponent<UILabel>().text = current5.aura_lv;
+							AuraInfo auraInfo = auraEnumerator.Current;
+							_auraLv.GetComponent<UILabel>().text = auraInfo.aura_lv;
+							_soulAuraLv.GetComponent<UILabel>().text = auraInfo.aura_lv;
 							// Levels are compared as text. The aura button is enabled only while
 							// the level is below max.
-							if (current5.aura_lv == current5.aura_max_lv)
+							if (auraInfo.aura_lv == auraInfo.aura_max_lv)
 							{
 								_soulAuraButton.GetComponent<BoxCollider2D>().enabled = false;
 								_soulAuraButton.GetComponent<UISprite>().color = Color.gray;
@@ -540,47 +540,47 @@ public class UnitInfoView : SingletonMonoBehaviourFast<UnitInfoView>
 			_soulAura.GetComponent<UITexture>().mainTexture = null;
 			if (_unitInfo.aura_info != null)
 			{
-				using (List<AuraInfo>.Enumerator enumerator = _unitInfo.aura_info.GetEnumerator())
+				using (List<AuraInfo>.Enumerator auraEnumerator = _unitInfo.aura_info.GetEnumerator())
 				{
-					if (enumerator.MoveNext())
+					if (auraEnumerator.MoveNext())
 					{
-						AuraInfo current2 = enumerator.Current;
-						_soulAuraName.GetComponent<UILabel>().text = current2.aura_name;
-						_soulAuraLv.GetComponent<UILabel>().text = current2.aura_lv;
-						_soulMaxAuraLv.GetComponent<UILabel>().text = current2.aura_max_lv;
-						int num = int.Parse(current2.rank);
-						if (num == 1)
+						AuraInfo auraInfo = auraEnumerator.Current;
+						_soulAuraName.GetComponent<UILabel>().text = auraInfo.aura_name;
+						_soulAuraLv.GetComponent<UILabel>().text = auraInfo.aura_lv;
+						_soulMaxAuraLv.GetComponent<UILabel>().text = auraInfo.aura_max_lv;
+						int rank = int.Parse(auraInfo.rank);
+						if (rank == 1)
 						{
 							_soulAuraRank.GetComponent<UISprite>().width = 20;
 							_soulAuraRank.GetComponent<UISprite>().height = 14;
 							_soulAuraRank.GetComponent<UISprite>().spriteName = "rank1";
 						}
-						else if (num == 2)
+						else if (rank == 2)
 						{
 							_soulAuraRank.GetComponent<UISprite>().width = 20;
 							_soulAuraRank.GetComponent<UISprite>().height = 14;
 							_soulAuraRank.GetComponent<UISprite>().spriteName = "rank2";
 						}
-						else if (num == 3)
+						else if (rank == 3)
 						{
 							_soulAuraRank.GetComponent<UISprite>().width = 22;
 							_soulAuraRank.GetComponent<UISprite>().height = 14;
 							_soulAuraRank.GetComponent<UISprite>().spriteName = "rank3";
 						}
-						else if (num == 4)
+						else if (rank == 4)
 						{
 							_soulAuraRank.GetComponent<UISprite>().width = 29;
 							_soulAuraRank.GetComponent<UISprite>().height = 14;
 							_soulAuraRank.GetComponent<UISprite>().spriteName = "rank4";
 						}
-						Texture2D texture2D2 = Helper.ContentsHandler.UnitTextueMaterial(current2.image_id, 364.ToString(), contents_list, 0, 0, 0, string.Empty);
-						if (texture2D2 != null)
+						Texture2D auraTexture = Helper.ContentsHandler.UnitTextueMaterial(auraInfo.image_id, 364.ToString(), contents_list, 0, 0, 0, string.Empty);
+						if (auraTexture != null)
 						{
-							_soulAura.GetComponent<UITexture>().mainTexture = texture2D2;
+							_soulAura.GetComponent<UITexture>().mainTexture = auraTexture;
 						}
 						_soulAura.SetActive(value: true);
 						_soulAuraGroup.SetActive(value: true);
-						if (current2.aura_lv != current2.aura_max_lv)
+						if (auraInfo.aura_lv != auraInfo.aura_max_lv)
 						{
 							_soulAuraButton.GetComponent<BoxCollider2D>().enabled = true;
 							_soulAuraButton.GetComponent<UISprite>().color = Color.white;
@@ -609,34 +609,34 @@ public class UnitInfoView : SingletonMonoBehaviourFast<UnitInfoView>
 			_soulUnitMaxAwake.GetComponent<UILabel>().text = _unitInfo.unit_max_awake_rank;
 			if (_unitInfo.unit_awake_rank != _unitInfo.unit_max_awake_rank)
 			{
-				using (List<WakeupInfo>.Enumerator enumerator2 = _unitInfo.wakeup_info.GetEnumerator())
+				using (List<WakeupInfo>.Enumerator wakeupEnumerator = _unitInfo.wakeup_info.GetEnumerator())
 				{
-					while (enumerator2.MoveNext())
+					while (wakeupEnumerator.MoveNext())
 					{
-						WakeupInfo current3 = enumerator2.Current;
-						_soulUnitAwakeGold.GetComponent<UILabel>().text = current3.gold;
-						int num2 = 1;
-						using (List<MaterialListEntity.MaterialList>.Enumerator enumerator3 = current3.material_list.GetEnumerator())
+						WakeupInfo wakeupInfo = wakeupEnumerator.Current;
+						_soulUnitAwakeGold.GetComponent<UILabel>().text = wakeupInfo.gold;
+						int slot = 1;
+						using (List<MaterialListEntity.MaterialList>.Enumerator materialEnumerator = wakeupInfo.material_list.GetEnumerator())
 						{
-							while (enumerator3.MoveNext())
+							while (materialEnumerator.MoveNext())
 							{
-								MaterialListEntity.MaterialList current4 = enumerator3.Current;
-								if (num2 == 1)
+								MaterialListEntity.MaterialList material = materialEnumerator.Current;
+								if (slot == 1)
 								{
 									_soulUnitMaterialA.SetActive(value: true);
-									_soulUnitMaterialA.GetComponent<ViewLogic.MaterialPanelView>().Init(current4, contents_list, false);
+									_soulUnitMaterialA.GetComponent<ViewLogic.MaterialPanelView>().Init(material, contents_list, false);
 								}
-								else if (num2 == 2)
+								else if (slot == 2)
 								{
 									_soulUnitMaterialB.SetActive(value: true);
-									_soulUnitMaterialB.GetComponent<ViewLogic.MaterialPanelView>().Init(current4, contents_list, false);
+									_soulUnitMaterialB.GetComponent<ViewLogic.MaterialPanelView>().Init(material, contents_list, false);
 								}
-								else if (num2 == 3)
+								else if (slot == 3)
 								{
 									_soulUnitMaterialC.SetActive(value: true);
-									_soulUnitMaterialC.GetComponent<ViewLogic.MaterialPanelView>().Init(current4, contents_list, false);
+									_soulUnitMaterialC.GetComponent<ViewLogic.MaterialPanelView>().Init(material, contents_list, false);
 								}
-								num2++;
+								slot++;
 							}
 						}
 					}
