@@ -43,8 +43,8 @@ public class DomesticAffairsIcon : MonoBehaviour
 	public void Init(UnitInfoEntity.UnitInfo unitList,bool GlayOutFlag)
 	{
 		List<ContentsEntity.Contents> lcontentsEntitys = DomesticAffairsViewManager.DomesticAffairsLocalData.contents_list;
-		int widthSize = 371;
-		GameObject.FindGameObjectWithTag("ContentDownloadEngine").GetComponent<Helper.ContentDownloadEngine>().TexureLoadSet(unitList.image_id,widthSize,  lcontentsEntitys, this._iconTexture.gameObject, string.Empty);
+		int fileTypeId = 371;
+		GameObject.FindGameObjectWithTag("ContentDownloadEngine").GetComponent<Helper.ContentDownloadEngine>().TexureLoadSet(unitList.image_id,fileTypeId,  lcontentsEntitys, this._iconTexture.gameObject, string.Empty);
 		if (this._attributeStyle != null) {
 			// The sprite name is built from style and attribute. For example, style 2 with
 			// attribute 3 gives "Elements_2_3".
