@@ -135,13 +135,13 @@ namespace ButtonManager
 					popupHelper.CommonPopUpHelper(
                         messageTitle:massageTitle , 
                         message:Api.UserFriendUpdateApplication._errorData.errorMsg , 
-                        relatedGameObject:instance , 
-                        closeActionTargetObj:instance,
-						closeActionMethodName:"HttpErrorOkButton",
-						cancelActionMethodName:"HttpErrorCancelButton",
-						commonPopUpPrefabName:popupType,
-						popupButtonLabel:"O K",
-						popUpType:"キャンセル",
+                        okObj:instance , 
+                        ngObj:instance,
+						okObjMethodName:"HttpErrorOkButton",
+						ngObjMethodName:"HttpErrorCancelButton",
+						targetObjName:popupType,
+						okLabel:"O K",
+						ngLabel:"キャンセル",
 						popupAnimationID:NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
 				}
 				else
@@ -152,13 +152,13 @@ namespace ButtonManager
 					popupHelper.CommonPopUpHelper(
 						messageTitle:massageTitle ,
 						message:Api.UserFriendUpdateApplication._errorData.errorMsg,
-						relatedGameObject:instance,
-						closeActionTargetObj: null,
-						closeActionMethodName:"MessageOkButton",
-						cancelActionMethodName:string.Empty,
-						commonPopUpPrefabName:popupType,
-						popupButtonLabel:"O K",
-						popUpType:"キャンセル",
+						okObj:instance,
+						ngObj: null,
+						okObjMethodName:"MessageOkButton",
+						ngObjMethodName:string.Empty,
+						targetObjName:popupType,
+						okLabel:"O K",
+						ngLabel:"キャンセル",
 						popupAnimationID:NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
 				}
 				

@@ -87,13 +87,13 @@ namespace ButtonManager
                         popupHelper.CommonPopUpHelper(
                             messageTitle: "入力確認",
                             message: "使用できない文字が含まれています",
-                            relatedGameObject: instance,
-                            closeActionTargetObj: instance,
-                            closeActionMethodName: "MessageOkButton",
-                            cancelActionMethodName: string.Empty,
-                            commonPopUpPrefabName: "1_PopUp1Choice",
-                            popupButtonLabel: "O K",
-                            popUpType: "キャンセル",
+                            okObj: instance,
+                            ngObj: instance,
+                            okObjMethodName: "MessageOkButton",
+                            ngObjMethodName: string.Empty,
+                            targetObjName: "1_PopUp1Choice",
+                            okLabel: "O K",
+                            ngLabel: "キャンセル",
                             popupAnimationID: NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
                     }
         }
@@ -196,13 +196,13 @@ namespace ButtonManager
 					popupHelper.CommonPopUpHelper(
 						messageTitle: "入力確認",
 						message: "文字数を正しく入力してください",
-						relatedGameObject: this.gameObject,
-						closeActionTargetObj: this.gameObject,
-						closeActionMethodName: "MessageOkButton",
-						cancelActionMethodName: string.Empty,
-						commonPopUpPrefabName: "1_PopUp1Choice",
-						popupButtonLabel: "O K",
-						popUpType: "キャンセル",
+						okObj: this.gameObject,
+						ngObj: this.gameObject,
+						okObjMethodName: "MessageOkButton",
+						ngObjMethodName: string.Empty,
+						targetObjName: "1_PopUp1Choice",
+						okLabel: "O K",
+						ngLabel: "キャンセル",
 						popupAnimationID: NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
 				}
 			}
@@ -256,18 +256,18 @@ namespace ButtonManager
                     popupHelper.CommonPopUpHelper(
                         messageTitle: massageTitle,
                         message: errorMsg,
-                        relatedGameObject: null,
-                        closeActionTargetObj: null,
-                        closeActionMethodName: "HttpErrorOkButton",
-                        cancelActionMethodName: "HttpErrorCancelButton",
-                        commonPopUpPrefabName: popupType,
-                        popupButtonLabel: "O K",
-                        popUpType: "キャンセル",
+                        okObj: null,
+                        ngObj: null,
+                        okObjMethodName: "HttpErrorOkButton",
+                        ngObjMethodName: "HttpErrorCancelButton",
+                        targetObjName: popupType,
+                        okLabel: "O K",
+                        ngLabel: "キャンセル",
                         popupAnimationID: NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
                 }
                 else
                 {
-                    // Any other error shows a one-choice popup. closeActionTargetObj is null here,
+                    // Any other error shows a one-choice popup. ngObj is null here,
                     // unlike the other popups.
                     popupType = "1_PopUp1Choice";
                     massageTitle = "確認";
@@ -275,13 +275,13 @@ namespace ButtonManager
                     popupHelper.CommonPopUpHelper(
                     messageTitle: massageTitle,
                     message: errorMsg,
-                    relatedGameObject: instance,
-                    closeActionTargetObj: null,
-                    closeActionMethodName: "MessageOkButton",
-                    cancelActionMethodName: string.Empty,
-                    commonPopUpPrefabName: popupType,
-                    popupButtonLabel: "O K",
-                    popUpType: "キャンセル",
+                    okObj: instance,
+                    ngObj: null,
+                    okObjMethodName: "MessageOkButton",
+                    ngObjMethodName: string.Empty,
+                    targetObjName: popupType,
+                    okLabel: "O K",
+                    ngLabel: "キャンセル",
                     popupAnimationID: NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
                 }
 

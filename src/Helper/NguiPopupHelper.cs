@@ -31,15 +31,15 @@ namespace Helper
         /// </summary>
         /// <param name="messageTitle">Title.</param>
         /// <param name="message">Message.</param>
-        /// <param name="relatedGameObject">OkObj.</param>
-        /// <param name="closeActionTargetObj">NgObj.</param>
-        /// <param name="closeActionMethodName">Ok obj method name.</param>
-        /// <param name="cancelActionMethodName">Ng obj method name.</param>
-        /// <param name="commonPopUpPrefabName">Target obj name.</param>
-        /// <param name="popupButtonLabel">テキストを変更させたいとき</param>
-        /// <param name="popUpType">テキストを変更させたいとき</param>
+        /// <param name="okObj">OkObj.</param>
+        /// <param name="ngObj">NgObj.</param>
+        /// <param name="okObjMethodName">Ok obj method name.</param>
+        /// <param name="ngObjMethodName">Ng obj method name.</param>
+        /// <param name="targetObjName">Target obj name.</param>
+        /// <param name="okLabel">テキストを変更させたいとき</param>
+        /// <param name="ngLabel">テキストを変更させたいとき</param>
         /// <param name="popupAnimationID">Pop animation.</param>
-        public void CommonPopUpHelper(string messageTitle, string message, GameObject relatedGameObject, GameObject closeActionTargetObj, string closeActionMethodName = "", string cancelActionMethodName = "", string commonPopUpPrefabName = "1_PopUp1Choice", string popupButtonLabel = "O K", string popUpType = "キャンセル", COMMON_POPUP_ANIMATION_ID popupAnimationID = COMMON_POPUP_ANIMATION_ID.SCALING)
+        public void CommonPopUpHelper(string messageTitle, string message, GameObject okObj, GameObject ngObj, string okObjMethodName = "", string ngObjMethodName = "", string targetObjName = "1_PopUp1Choice", string okLabel = "O K", string ngLabel = "キャンセル", COMMON_POPUP_ANIMATION_ID popupAnimationID = COMMON_POPUP_ANIMATION_ID.SCALING)
         {
             // An existing popup in the scene is reused. The prefab is loaded from Resources only
             // when nothing carries the tag.
@@ -67,16 +67,16 @@ namespace Helper
             {
                 if (n.gameObject.name == "PopUpButtonManager")
                 {
-                    // A null relatedGameObject or closeActionTargetObj falls back to PopUpButtonManager. The buttons are
+                    // A null okObj or ngObj falls back to PopUpButtonManager. The buttons are
                     // wired inside the Camera branch, so the fallback reaches them only if
                     // PopUpButtonManager comes before Camera among the children.
-                    if (relatedGameObject == null)
+                    if (okObj == null)
                     {
-                        relatedGameObject = n.gameObject;
+                        okObj = n.gameObject;
                     }
-                    if (closeActionTargetObj == null)
+                    if (ngObj == null)
                     {
-                        closeActionTargetObj = n.gameObject;
+                        ngObj = n.gameObject;
                     }
                 }
 
@@ -84,7 +84,7 @@ namespace Helper
                 {
                     foreach (Transform a in n)
                     {
-                        if (a.gameObject.name == commonPopUpPrefabName)
+                        if (a.gameObject.name == targetObjName)
                         {
                             a.gameObject.SetActive(true);
                             int resultPopAnimation = (int)popupAnimationID;
@@ -127,29 +127,29 @@ namespace Helper
 
                                 if (b.gameObject.name == "OKButton")
                                 {
-                                    b.gameObject.GetComponent<UIButtonMessage>().target = relatedGameObject;
-                                    b.gameObject.GetComponent<UIButtonMessage>().functionName = closeActionMethodName;
+                                    b.gameObject.GetComponent<UIButtonMessage>().target = okObj;
+                                    b.gameObject.GetComponent<UIButtonMessage>().functionName = okObjMethodName;
 
                                     foreach (Transform okButtonChild in b)
                                     {
                                         if (okButtonChild.gameObject.name == "Label")
                                         {
-                                            okButtonChild.gameObject.GetComponent<UILabel>().text = popupButtonLabel;
+                                            okButtonChild.gameObject.GetComponent<UILabel>().text = okLabel;
                                         }
                                     }
                                 }
                                 if (b.gameObject.name == "NGButton")
                                 {
-                                    b.gameObject.GetComponent<UIButtonMessage>().target = closeActionTargetObj;
-                                    b.gameObject.GetComponent<UIButtonMessage>().functionName = cancelActionMethodName;
+                                    b.gameObject.GetComponent<UIButtonMessage>().target = ngObj;
+                                    b.gameObject.GetComponent<UIButtonMessage>().functionName = ngObjMethodName;
 
                                     // Sets the caption of the NG button's own Label child to
-                                    // popUpType.
+                                    // ngLabel.
                                     foreach (Transform okButtonChild in b)
                                     {
                                         if (okButtonChild.gameObject.name == "Label")
                                         {
-                                            okButtonChild.gameObject.GetComponent<UILabel>().text = popUpType;
+                                            okButtonChild.gameObject.GetComponent<UILabel>().text = ngLabel;
                                         }
                                     }
                                 }
