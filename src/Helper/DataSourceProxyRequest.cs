@@ -38,8 +38,8 @@ namespace Helper
             var j = MiniJSON.Json.Deserialize(s) as Dictionary<string, object>;
             if (j.ContainsKey("errorMsg") && errorHandler != null)
             {
-                ApiError errorhandler = DataSourceProxy.Instance.TextToObject<ApiError>(s);
-                errorHandler(errorhandler);
+                ApiError apiError = DataSourceProxy.Instance.TextToObject<ApiError>(s);
+                errorHandler(apiError);
             }
             else
             {
