@@ -45,11 +45,11 @@ namespace StandIn
 		/// <summary>Every API request body received, in order.</summary>
 		public readonly List<string> Requests = new List<string>();
 
-		/// <param name="port">0 takes a free port; Port tells which once started.</param>
-		/// <param name="folder">Holds data/ and contents/; by default the copy beside this assembly.</param>
 		readonly string stateFile;
 		readonly JsonData remembered;
 
+		/// <param name="port">0 takes a free port; Port tells which once started.</param>
+		/// <param name="folder">Holds data/ and contents/; by default the copy beside this assembly.</param>
 		/// <param name="stateFile">Where what cases remember is kept; none: kept in memory.</param>
 		public GameServer(int port = 0, string folder = null, string stateFile = null)
 		{

@@ -46,7 +46,7 @@ namespace StandIn
 		public static readonly List<string> Errors = new List<string>();
 		/// <summary>The device's data folder: Documents (persistentDataPath) and Library lie in it.</summary>
 		public static string DataFolder = Path.GetFullPath(Environment.GetEnvironmentVariable("PLAYER_DATA") ?? ".player-data");
-		/// <summary>This install's device id.</summary>
+		/// <summary>Set by Application.Quit or the player's quit command: the run ends.</summary>
 		public static bool QuitRequested;
 		/// <summary>Folders searched by Resources.Load for real files.</summary>
 		public static readonly List<string> ResourceFolders = new List<string>();
