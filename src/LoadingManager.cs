@@ -618,6 +618,11 @@ public class LoadingManager : SingletonMonoBehaviourFast<LoadingManager>
 		new BattleArenaApplication();
 		
 		while(BattleArenaApplication._success == false){yield return BattleArenaApplication._success;}
+		if(BattleArenaApplication._errorData != null){
+			NguiPopupHelper	helper	= new NguiPopupHelper();
+			helper.CommonPopUpHelper("確認", BattleArenaApplication._errorData.errorMsg, base.gameObject, base.gameObject, "QuestDungeonHttpErrorOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+			yield break;
+		}
 
 		StartCoroutine(ContentsDownloadFinishToRedirect(BattleArenaViewManager._userArenaLocalData.contents_list , true, "12_BattleArena"));
 	}

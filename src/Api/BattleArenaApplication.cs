@@ -34,7 +34,7 @@ namespace Api
                     "API_DATA_REQUEST_URI", 
                     _apiProperty.ApiPostSendValue(parameter,"user_battle_arena"),
                     RequestCallBack,
-                    null);
+                    OnApiError);
             req.DoRequest();
         }
 

@@ -39,5 +39,19 @@ namespace Game.Tests
 				Assert.Contains("\"event_story_id\":\"1\",\"quest_id\":\"1\",\"deck_id\":\"1\"", run.Sent("user_event_quest_start").Single());
 			}
 		}
+
+		[Fact]
+		public void AnArenaVisitTheServerRefusesShowsItsMessageAndOkGoesBackToTheMainQuest()
+		{
+			using (Run run = Run.AtMainQuest("\"arena\":\"closed\""))
+			{
+				run.Do("call ButtonManager.MainQuestButtonManager.IconBattleArenaButton");
+				run.Frames(60);
+				Assert.Equal("99_Loading", run.Scene);
+				Assert.Contains("label   \"アリーナは開催期間外です\"", run.Screen);
+				run.Do("tap OKButton");
+				run.FramesUntilScene("03_MainQuest");
+			}
+		}
 	}
 }
