@@ -691,6 +691,11 @@ public class LoadingManager : SingletonMonoBehaviourFast<LoadingManager>
 		new ScratchBoardApplication();
 		
 		while(ScratchBoardApplication._success == false){yield return ScratchBoardApplication._success;}
+		if(ScratchBoardApplication._errorData != null){
+			NguiPopupHelper	helper	= new NguiPopupHelper();
+			helper.CommonPopUpHelper("確認", ScratchBoardApplication._errorData.errorMsg, base.gameObject, base.gameObject, "QuestDungeonHttpErrorOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+			yield break;
+		}
 		
 		StartCoroutine(ContentsDownloadFinishToRedirect(ScratchBoardViewManager.UserBoardLocalData.contents_list , true, "13_ScratchBoard"));
 	}

@@ -37,7 +37,8 @@ namespace Api
 				onResponseRequest: (res) =>
 				{
 					this.RequestCallBack(res);
-				});
+				},
+				onErrorResponseRequest: this.OnApiError);
 				
 			request.DoRequest();
 		}
