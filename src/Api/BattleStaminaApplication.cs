@@ -33,7 +33,7 @@ namespace Api
                     "API_DATA_REQUEST_URI",
                    _apiProperty.ApiPostSendValue(parameter, "user_battle_arena_stamina"),
                     RequestCallBack,
-                    null);
+                    OnApiError);
             req.DoRequest();
         }
 
