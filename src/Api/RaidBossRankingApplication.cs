@@ -14,6 +14,7 @@ namespace Api
 		public static RaidBossRankingEntity.RaidBossRanking _localData;
 		public static bool _success;
 		private string _userId;
+		public static ApiErrorEntity.ApiError _errorData;
 
 		public RaidBossRankingApplication(string raid_id)
 		{
@@ -35,6 +36,7 @@ namespace Api
 				}
 			}
 			_success = false;
+			_errorData = null;
 			RaidBossRankingRequest(raid_id);
 		}
 
@@ -55,7 +57,8 @@ namespace Api
 					onResponseRequest: (res) =>
 					{
 						this.RaidBossRankingRequestCallBack(res);
-					});
+					},
+					onErrorResponseRequest: this.OnApiError);
 			request.DoRequest();
 		}
 		
@@ -74,6 +77,13 @@ namespace Api
 		public static bool isHttpFin()
 		{
 			return RaidBossRankingApplication._success;
+		}
+		private void OnApiError(ApiErrorEntity.ApiError errorRes)
+		{
+			RaidBossRankingApplication._success = (errorRes != null);
+			if(RaidBossRankingApplication._success){
+				_errorData = errorRes;
+			}
 		}
 	}
 }
