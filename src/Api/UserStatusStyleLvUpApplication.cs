@@ -13,12 +13,16 @@ public class UserStatusStyleLvUpApplication  {
 
     public static bool _success = false; //この変数バグ回避用、関数の実装がいまいち		
 
+    //APIのエラーを受け取るPublic変数
+    public static ApiErrorEntity.ApiError _errorData = null;
+
     // Constructor.
     public UserStatusStyleLvUpApplication()
     {
         _success = false; //この変数バグ回避用、関数の実装がいまいち
 
         _userId = LoadingManager._userId;
+        _errorData = null;
         if (LoadingManager._userId == string.Empty)
         {
             string encryptString = Extention.CommonPlayerPrefs.CommonGetString("531vvvf8z2d1dfd67d4ddg92470eg27d");
@@ -49,7 +53,7 @@ public class UserStatusStyleLvUpApplication  {
             "API_DATA_REQUEST_URI",
             _apiProperty.ApiPostSendValue(_postParam, "user_style_lv"),
             onResponseRequest: StyleLvUpCallBack,
-            onErrorResponseRequest: null
+            onErrorResponseRequest: OnApiError
             );
         dataSourceProxyRequest.DoRequest();
     }
@@ -60,6 +64,15 @@ public class UserStatusStyleLvUpApplication  {
         if (_success == true)
         {
             ViewLogic.UserStatusViewManager.UserStatusLocalData = res;
+        }
+    }
+
+    void OnApiError(ApiErrorEntity.ApiError errorRes)
+    {
+        _success = (errorRes != null) ? true : false;
+        if (_success)
+        {
+            _errorData = errorRes;
         }
     }
 }

@@ -474,7 +474,8 @@ namespace ButtonManager
         }
 
         /// <summary>
-        /// Waits only on _success, then resets it so the next equip request waits again.
+        /// Waits only on _success, then resets it so the next equip request waits again. An error
+        /// reply's message is shown instead of the change, and its OK gives the screen back.
         /// </summary>
         private IEnumerator IsUnitToWeaponChangeHttp()
         {
@@ -487,6 +488,11 @@ namespace ButtonManager
             UserStatusSetWeaponApplication._success = false;
             loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
             GameObject popupTarget = this.gameObject;
+            if (UserStatusSetWeaponApplication._errorData != null)
+            {
+                new NguiPopupHelper().CommonPopUpHelper("武器装備", UserStatusSetWeaponApplication._errorData.errorMsg, popupTarget, popupTarget, "SameEquippedOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+                yield break;
+            }
             new NguiPopupHelper().CommonPopUpHelper("武器装備", "装備を変更しました", popupTarget, popupTarget, "IsUnitToWeaponChangeHttpOkButton", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
         }
 
@@ -861,7 +867,8 @@ namespace ButtonManager
 
         /// <summary>
         /// Same flow as the skill level-up: the movie is prepared during the request, shown once
-        /// Playing, the views are rebuilt from local data, and input returns at PlayEnd.
+        /// Playing, the views are rebuilt from local data, and input returns at PlayEnd. An error
+        /// reply shows its message instead, and input returns at its OK.
         /// </summary>
         private IEnumerator IsStyleLvUpHttp()
         {
@@ -894,6 +901,11 @@ namespace ButtonManager
             }
             loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
             UserStatusStyleLvUpApplication._success = false;
+            if (UserStatusStyleLvUpApplication._errorData != null)
+            {
+                new NguiPopupHelper().CommonPopUpHelper("確認", UserStatusStyleLvUpApplication._errorData.errorMsg, this.gameObject, this.gameObject, "IsStyleLvUpHttpPopupOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+                yield break;
+            }
             if (this._strengtheinigUsm != null)
             {
                 while (levelUpMovie.player.status != CriMana.Player.Status.Ready)
@@ -931,6 +943,19 @@ namespace ButtonManager
                 LayerManager.SetAllLayerChange(this._heroSkillLvUpConfirm.transform, LayerMask.NameToLayer("UI"));
             }
             SingletonMonoBehaviourFast<FooterLightRender>.Instance.Show();
+        }
+
+        /// <summary>
+        /// After a refused style level-up: gives back the camera, the confirm view and the footer
+        /// that the request turned off.
+        /// </summary>
+        public void IsStyleLvUpHttpPopupOk()
+        {
+            CriSoundManager.sePlayCue((int)CriSoundManager.SE.SE9105);
+            this._uiCamera.enabled = true;
+            LayerManager.SetAllLayerChange(this._heroSkillLvUpConfirm.transform, LayerMask.NameToLayer("UI"));
+            SingletonMonoBehaviourFast<FooterLightRender>.Instance.Show();
+            new NguiPopupHelper().CommonPopUpDestroy();
         }
 
         public void AccessaryButton()

@@ -180,6 +180,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AWeaponChangeOrStyleLevelUpTheServerRefusesShowsItsMessageAndGivesTheScreenBack()
+		{
+			using (Run run = AtUserStatus())
+			{
+				run.Do("tap _parentObj/1/1");
+				TapIcon(run, "_weaponScrolList/5");
+				run.Do(Manager + "UnitToWeaponSetButton");
+				run.Do("tap 2_PopUp2Choice/OKButton");
+				run.Frames(30);
+				Assert.Equal("この武器は装備できません", Popup(run, "1_PopUp1Choice"));
+				run.Do("tap 1_PopUp1Choice/OKButton");
+				run.Do(Manager + "UnitDetailBackButton");
+
+				run.Do(Manager + "MagichianIconButton");
+				run.Do(Manager + "HeroStyleLvUpButton");
+				run.Do(Manager + "HeroStyleLvUpFixButton");
+				run.Frames(30);
+				Assert.Equal("スタイルレベルが最大です", Popup(run, "1_PopUp1Choice"));
+				Assert.DoesNotContain(run.Host.Reports, r => r.EndsWith("movie/CommonLevelUp.usm"));
+				run.Do("tap 1_PopUp1Choice/OKButton");
+				Assert.True(run.Host.Find("UI Root/Camera").GetComponent<UICamera>().enabled);
+				Assert.Equal("12", Text(run, "_userStatusView/_styleLv"));
+			}
+		}
+
+		[Fact]
 		public void UnitsAndWeaponsAreSortedAndFilteredAsChosen()
 		{
 			using (Run run = AtUserStatus())
