@@ -397,9 +397,7 @@ namespace ViewLogic
 					}
 				}
 				
-				// This branch reads _monsterInfo.def although the target was chosen because it has
-				// no monster info; it relies on that field as it stands.
-				float DefenceUpParam = float.Parse(targetChara.GetComponent<BattleCharacterBase>()._monsterInfo.def) + float.Parse(targetChara.GetComponent<BattleCharacterBase>()._monsterInfo.def) * DefenceUp;
+				float DefenceUpParam = float.Parse(targetChara.GetComponent<BattleCharacterBase>()._unitInfo.unit_def) + float.Parse(targetChara.GetComponent<BattleCharacterBase>()._unitInfo.unit_def) * DefenceUp;
 				
 				float DefenceDown = 0;
 				if(targetChara.GetComponent<BattleCharacterBase>()._isHero == true && targetChara.GetComponent<BattleCharacterBase>()._heroParameter._hp > 0)
@@ -423,7 +421,7 @@ namespace ViewLogic
 					}
 				}
 				
-				float DefenceDownParam = float.Parse(targetChara.GetComponent<BattleCharacterBase>()._monsterInfo.def) * DefenceDown;
+				float DefenceDownParam = float.Parse(targetChara.GetComponent<BattleCharacterBase>()._unitInfo.unit_def) * DefenceDown;
 				
 				
 				//属性の計算

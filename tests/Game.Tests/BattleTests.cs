@@ -556,5 +556,19 @@ namespace Game.Tests
 				Assert.DoesNotContain(run.Host.Reports, r => r.StartsWith("! BattleView"));
 			}
 		}
-	}
+
+		/// <summary>A member's damage to an ally (a target without monster info) is figured against the ally's unit
+		/// defence.</summary>
+		[Fact]
+		public void DamageToAnAllyIsAttackLessTheAllysDefence()
+		{
+			using (Run run = AtBattle("5"))
+			{
+				BattleCharacterBase archer = Characters._playerObjectList[1];
+				GameObject mage = Characters._playerObjectList[2].gameObject;
+				// atk 300, unit_def 200: (300 - 200) x 0.95..1.05, above the floor at min_damage_rate 0.1.
+				BattleView.Instance._minDamageRate = 0.1f;
+				Assert.InRange(archer.CalculateDamage(0, mage), 95f, 105f);
+			}
+		}	}
 }
