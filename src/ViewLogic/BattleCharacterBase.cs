@@ -746,7 +746,7 @@ namespace ViewLogic
 			}
 			if (int.Parse(target_range_type_id) == 2)
 			{
-				// orgId is read only by the UNIT branch under ONE.
+				// orgId is read only by the ALLIANCE and UNIT branches under ONE.
 				string orgId = target_org_id;
 				if (target_range_id == BATTLE_ATTACK_TARGET_RANGE.SELF.ToString())
 				{
@@ -781,13 +781,16 @@ namespace ViewLogic
 									}
 								}
 							}
-							this._targetIndexesDummy.Clear();
-							for (int i = 0; i < SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList.Count; i++)
+							else if (this._targetIndexesDummy[0].GetComponent<BattleCharacterBase>()._unitInfo.style_type_id != orgId)
 							{
-								if (SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i]._battleParameter._hp > 0 || allowDead)
+								this._targetIndexesDummy.Clear();
+								for (int i = 0; i < SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList.Count; i++)
 								{
-									this._targetIndexesDummy.Add(SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i].gameObject);
-									break;
+									if (SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i]._battleParameter._hp > 0 || allowDead)
+									{
+										this._targetIndexesDummy.Add(SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i].gameObject);
+										break;
+									}
 								}
 							}
 							return;

@@ -570,5 +570,22 @@ namespace Game.Tests
 				BattleView.Instance._minDamageRate = 0.1f;
 				Assert.InRange(archer.CalculateDamage(0, mage), 95f, 105f);
 			}
+		}
+
+		/// <summary>A style-limited single-target skill for allies keeps the ally chosen when its style fits, and
+		/// replaces it when it does not.</summary>
+		[Fact]
+		public void AStyleLimitedAllySkillKeepsTheChosenAllyOfThatStyle()
+		{
+			using (Run run = AtBattle("6"))
+			{
+				BattleCharacterBase hero = Characters._playerObjectList[0], archer = Characters._playerObjectList[1], mage = Characters._playerObjectList[2];
+				hero._targetIndexesDummy = new List<GameObject> { archer.gameObject };
+				hero.ThinkSkillTargetCasesForCommandDummy("2", "2", BATTLE_TARGET_TYPE.ALLIANCE, "2", "3001");
+				Assert.Equal(new[] { archer.gameObject }, hero._targetIndexesDummy);
+				hero._targetIndexesDummy = new List<GameObject> { mage.gameObject };
+				hero.ThinkSkillTargetCasesForCommandDummy("2", "2", BATTLE_TARGET_TYPE.ALLIANCE, "2", "3001");
+				Assert.Equal(new[] { hero.gameObject }, hero._targetIndexesDummy);
+			}
 		}	}
 }
