@@ -1176,6 +1176,11 @@ namespace ViewLogic
 							}
 							return;
 						}
+						// A single unit pick is kept as it is.
+						if (this._targetIndexesDummy.Count == 1)
+						{
+							return;
+						}
 						for (int i = 0; i < SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList.Count; i++)
 						{
 							if (SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._playerObjectList[i]._battleParameter._hp > 0 || allowDead)
@@ -1198,6 +1203,11 @@ namespace ViewLogic
 									break;
 								}
 							}
+							return;
+						}
+						// A single monster pick is kept as it is.
+						if (this._targetIndexesDummy.Count == 1)
+						{
 							return;
 						}
 						for (int i = 0; i < SingletonMonoBehaviourFast<BattleCharacterManager>.Instance._enemyObjectList.Count; i++)

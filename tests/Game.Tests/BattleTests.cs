@@ -587,5 +587,22 @@ namespace Game.Tests
 				hero.ThinkSkillTargetCasesForCommandDummy("2", "2", BATTLE_TARGET_TYPE.ALLIANCE, "2", "3001");
 				Assert.Equal(new[] { hero.gameObject }, hero._targetIndexesDummy);
 			}
+		}
+
+		/// <summary>A single-target skill limited by attribute and style keeps the one target chosen, ally or foe, as
+		/// the only target.</summary>
+		[Fact]
+		public void AnAttributeAndStyleLimitedSkillKeepsTheOneTargetChosen()
+		{
+			using (Run run = AtBattle("6"))
+			{
+				BattleCharacterBase hero = Characters._playerObjectList[0], mage = Characters._playerObjectList[2], monster = Characters._enemyObjectList[2];
+				hero._targetIndexesDummy = new List<GameObject> { mage.gameObject };
+				hero.ThinkSkillTargetCasesForCommandDummy("4", "2", BATTLE_TARGET_TYPE.ALLIANCE, "33", "3001");
+				Assert.Equal(new[] { mage.gameObject }, hero._targetIndexesDummy);
+				hero._targetIndexesDummy = new List<GameObject> { monster.gameObject };
+				hero.ThinkSkillTargetCasesForCommandDummy("4", "2", BATTLE_TARGET_TYPE.AGAINST, "11", "1001");
+				Assert.Equal(new[] { monster.gameObject }, hero._targetIndexesDummy);
+			}
 		}	}
 }
