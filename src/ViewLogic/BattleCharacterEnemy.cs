@@ -25,7 +25,7 @@ namespace ViewLogic
 			//パラメータ作成
 			_battleParameter._hp = int.Parse(_monsterInfo.hp);
 			// sp may be missing from the monster data, and the unit then starts with 0 SP.
-			// ChangeSp still parses _monsterInfo.sp for its cap, so it needs a value there.
+			// ChangeSp then applies no cap.
 			if (_monsterInfo.sp != null)
 			{
 				_battleParameter._sp = int.Parse(_monsterInfo.sp);
@@ -440,12 +440,13 @@ namespace ViewLogic
 			}
 			Debug.Log("敵スキルつかっってｓｐ減らすよ");
 			_battleParameter._sp += spValue;
-			// SP is clamped to 0..max, with max parsed from _monsterInfo.sp on each call.
+			// SP is clamped to 0..max, with max parsed from _monsterInfo.sp on each call; without
+			// an sp value only the floor of 0 applies.
 			if (_battleParameter._sp < 0)
 			{
 				_battleParameter._sp = 0;
 			}
-			if (_battleParameter._sp > int.Parse(_monsterInfo.sp))
+			if (_monsterInfo.sp != null && _battleParameter._sp > int.Parse(_monsterInfo.sp))
 			{
 				_battleParameter._sp = int.Parse(_monsterInfo.sp);
 			}

@@ -604,5 +604,19 @@ namespace Game.Tests
 				hero.ThinkSkillTargetCasesForCommandDummy("4", "2", BATTLE_TARGET_TYPE.AGAINST, "11", "1001");
 				Assert.Equal(new[] { monster.gameObject }, hero._targetIndexesDummy);
 			}
+		}
+
+		/// <summary>A monster whose data has no sp spends sp (a skill of cost 0) without a throw and stays at 0.</summary>
+		[Fact]
+		public void AMonsterWithoutSpInItsDataCanSpendSp()
+		{
+			using (Run run = AtBattle("5"))
+			{
+				BattleCharacterBase monster = Characters._enemyObjectList[0];
+				monster._monsterInfo.sp = null;
+				monster.ParameterInit();
+				monster.ChangeSp(0, false);
+				Assert.Equal(0, monster._battleParameter._sp);
+			}
 		}	}
 }
