@@ -115,10 +115,9 @@ namespace ViewLogic
                 // 属性ID有れば
                 if (null != target._unitInfo.attribute_id)
                 {
-                    // SetAttribute may hide the icon for an unmapped ID, but the next line shows
-                    // it again with whatever sprite it held before.
-                    SingletonMonoBehaviourFast<BattleSequenceDescriptionManager>.Instance.SetAttribute( target._unitInfo.attribute_id );
+                    // SetAttribute then hides the icon again for an ID without one.
                     SetAttributeObjectActive( true );
+                    SingletonMonoBehaviourFast<BattleSequenceDescriptionManager>.Instance.SetAttribute( target._unitInfo.attribute_id );
                 }
 
             }
@@ -132,8 +131,8 @@ namespace ViewLogic
             {
                 // Raid bosses take their name and element from monster info.
                 SingletonMonoBehaviourFast<BattleSequenceDescriptionManager>.Instance.SetText( target._monsterInfo.name );
-                SingletonMonoBehaviourFast<BattleSequenceDescriptionManager>.Instance.SetAttribute( target._monsterInfo.attribute_id );
                 SetAttributeObjectActive( true );
+                SingletonMonoBehaviourFast<BattleSequenceDescriptionManager>.Instance.SetAttribute( target._monsterInfo.attribute_id );
             }
 
         }

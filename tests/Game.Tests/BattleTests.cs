@@ -618,5 +618,49 @@ namespace Game.Tests
 				monster.ChangeSp(0, false);
 				Assert.Equal(0, monster._battleParameter._sp);
 			}
-		}	}
+		}
+
+		/// <summary>The description bar's element icon is active and shows that sprite.</summary>
+		static bool AttributeIconShown(Run run, string sprite) { return run.Screen.Split('\n').Any(l => l.StartsWith("sprite  " + sprite + "  ") && l.EndsWith("/_attributeObject")); }
+
+		/// <summary>The description bar's element icon: a unit whose element has no icon (the hero, element 1), named
+		/// after one that has, shows none.</summary>
+		[Fact]
+		public void AUnitWithoutAnElementIconShowsNoneAfterOneWithAnIcon()
+		{
+			using (Run run = AtBattle("5"))
+			{
+				BattleSequenceDescriptionManager.Instance.ShowTargetCharaName(Characters._playerObjectList[1]);
+				Assert.True(AttributeIconShown(run, "fire"));
+				BattleSequenceDescriptionManager.Instance.ShowTargetCharaName(Characters._playerObjectList[0]);
+				Assert.Equal(new[] { "ユウキ" }, Labels(run, "Description/_description"));
+				Assert.False(AttributeIconShown(run, "fire"));
+			}
+		}
+
+		/// <summary>The raid boss (element 1, no icon) named after a fire unit shows no element icon.</summary>
+		[Fact]
+		public void ARaidBossWithoutAnElementIconShowsNoneAfterAUnitWithAnIcon()
+		{
+			using (Run run = Run.AtMainQuest())
+			{
+				TutorialSetBattleSeen();
+				run.GoTo("09_RaidBoss");
+				foreach (string step in new[] { "call RaidBossPanelAnimationManager.MoveOutNowComplete", "call RaidBossPanelAnimationManager.MoveInNowComplete", "tap raidbossgroup0",
+					"call RaidBossPanelAnimationManager.MoveOutNowComplete", "call RaidBossPanelAnimationManager.MoveInNowComplete", "tap raidboss0", "call RaidBossButtonManager.DeckRightButton",
+					"call RaidBossButtonManager.OpenGateReleasePopup", "call RaidBossButtonManager.GateReleaseByMaterial", "call RaidBossButtonManager.GateReleasePopupOKButton" })
+				{
+					run.Do(step);
+					run.Frames(30);
+				}
+				run.FramesUntilScene("04_Battle", 2000);
+				Until(run, State.PLAYER_COMMAND_SELECT);
+				BattleSequenceDescriptionManager.Instance.ShowTargetCharaName(Characters._playerObjectList[1]);
+				Assert.True(AttributeIconShown(run, "fire"));
+				BattleSequenceDescriptionManager.Instance.ShowTargetCharaName(Characters._enemyObjectList[0]);
+				Assert.Equal(new[] { "スライム" }, Labels(run, "Description/_description"));
+				Assert.False(AttributeIconShown(run, "fire"));
+			}
+		}
+	}
 }
