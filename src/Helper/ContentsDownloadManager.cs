@@ -77,8 +77,7 @@ namespace Helper
                         {
                             downloadMaxCount++;
                         }
-                        
-                        if (IsVersionUp(contents.release_id, contents))
+                        else if (IsVersionUp(contents.release_id, contents))
                         {
                             downloadMaxCount++;
                         }

@@ -112,6 +112,35 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The content download of ContentsDownloadManager: a stored file whose md5 is wrong and whose release is
+		/// older is downloaded once and counted once, so the download finishes.</summary>
+		[Fact]
+		public void TheContentsDownloadManagerFetchesAStaleBrokenFileOnceAndFinishes()
+		{
+			using (Run run = new Run())
+			{
+				run.FramesUntilScene("01_Start");
+				byte[] served = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer", "contents", "Data", "image", "1.png"));
+				string md5 = BitConverter.ToString(MD5.Create().ComputeHash(served)).Replace("-", "");
+				string stored = Path.Combine(run.DataFolder, "Library", "Data", "image", "1.png");
+				Directory.CreateDirectory(Path.GetDirectoryName(stored));
+				File.WriteAllText(stored, "x");
+				Extention.CacheAssetContentsPrefs.CacheAssetContentsSetString("Data/image/1.png", "0");
+				Manager().DownLoadContentLogic(new List<Contents> { Image("1.png", md5) });
+				WaitFor(run, () => ContentsDownloadManager._isLoadFin);
+				Assert.Equal(served, File.ReadAllBytes(stored));
+				Assert.Equal("1", Extention.CacheAssetContentsPrefs.CacheAssetContentsGetString("Data/image/1.png"));
+			}
+		}
+
+		/// <summary>A ContentsDownloadManager as a scene holds it, with its progress bar, labels and UI camera.</summary>
+		static ContentsDownloadManager Manager()
+		{
+			ContentsDownloadManager manager = new GameObject("ContentsDownloadManager").AddComponent<ContentsDownloadManager>();
+			StandIn.Engine.FillFields(manager, 1);
+			return manager;
+		}
+
 		static Contents Image(string name, string md5)
 		{
 			return new Contents { file_type_id = "363", release_id = "1", org_name = name, file_name = name, directory = "Data/image/", file_path = "Data/image/" + name, file_hash = md5 };
