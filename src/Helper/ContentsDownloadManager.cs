@@ -245,6 +245,7 @@ namespace Helper
             }
 			
             WWW www = new WWW (url);
+            yield return www;
 			if (string.IsNullOrEmpty (www.error)) {
                 while (!www.isDone)
                 {
@@ -321,7 +322,7 @@ namespace Helper
 		}
 
 		private void DownloadRetry(string errorMsg){
-
+			HttpErrorPopup();
 		}
 
 		private IEnumerator WaitForTimeout()

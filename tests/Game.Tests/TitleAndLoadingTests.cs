@@ -133,6 +133,23 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A request of ContentsDownloadManager that the server answers with an error saves and records nothing
+		/// and gets the retry popup.</summary>
+		[Fact]
+		public void TheContentsDownloadManagerOffersARetryWhenARequestFails()
+		{
+			using (Run run = new Run())
+			{
+				run.FramesUntilScene("01_Start");
+				Manager().DownLoadContentLogic(new List<Contents> { Image("none.png", "0") });
+				WaitFor(run, () => GameObject.Find("NGUI_COMMON_POPUP") != null);
+				Assert.Contains("label   \"リトライしますか？\"", run.Screen);
+				Assert.False(ContentsDownloadManager._isLoadFin);
+				Assert.False(File.Exists(Path.Combine(run.DataFolder, "Library", "Data", "image", "none.png")));
+				Assert.Null(Extention.CacheAssetContentsPrefs.CacheAssetContentsGetString("Data/image/none.png"));
+			}
+		}
+
 		/// <summary>A ContentsDownloadManager as a scene holds it, with its progress bar, labels and UI camera.</summary>
 		static ContentsDownloadManager Manager()
 		{
