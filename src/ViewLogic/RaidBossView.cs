@@ -192,12 +192,12 @@ namespace ViewLogic
 					string loadCancel = string.Empty;
 					loadCancel = ContentsHandler.CriLocalFilePath("bg_normal", 373.ToString(), RaidBossViewManager._raidBossLocalData.contents_list, UnitMotionType.RaidTargetPanel.ToString());
 					
-					// With no local background file, the method returns right away. The rotation
-					// values and the MoveOutComplete flag below are then not set.
+					// With no local background file, only the background is left as it is; the
+					// rotation values and the MoveOutComplete flag below are still set.
 					if(loadCancel == string.Empty)
 					{
 						Debug.Log("targetpanel loadCancel = bg_event");
-						return;
+						break;
 					}
 					
 					var BackGroundTexture = new Texture2D(4, 4, TextureFormatHelper.TextureFormat(), false, false);
@@ -233,7 +233,7 @@ namespace ViewLogic
 					if(loadCancelBattleNow == string.Empty)
 					{
 						Debug.Log("targetpanel loadCancel = bg_event");
-						return;
+						break;
 					}
 					
 					var BackGroundTextureBatteleNow = new Texture2D(4, 4, TextureFormatHelper.TextureFormat(), false, false);
@@ -267,7 +267,7 @@ namespace ViewLogic
 					if(loadCancelBattleFinish == string.Empty)
 					{
 						Debug.Log("targetpanel loadCancel = bg_event");
-						return;
+						break;
 					}
 					
 					var BackGroundTextureBatteleFinish = new Texture2D(4, 4, TextureFormatHelper.TextureFormat(), false, false);
@@ -311,7 +311,7 @@ namespace ViewLogic
 					if(loadCancel1 == string.Empty)
 					{
 						Debug.Log("targetpanel loadCancel = bg_event");
-						return;
+						break;
 					}
 					
 					var BackGroundTexture1 = new Texture2D(4, 4, TextureFormatHelper.TextureFormat(), false, false);
@@ -345,7 +345,7 @@ namespace ViewLogic
 					if(loadCancel2 == string.Empty)
 					{
 						Debug.Log("targetpanel loadCancel = bg_event");
-						return;
+						break;
 					}
 					
 					var BackGroundTexture2 = new Texture2D(4, 4, TextureFormatHelper.TextureFormat(), false, false);

@@ -83,6 +83,21 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The all-user event list, whose background bg_event the raid's contents do not list, is laid out
+		/// like the other lists (here after the battle-now wheel).</summary>
+		[Fact]
+		public void TheAllUserEventListWithoutItsBackgroundFileIsLaidOut()
+		{
+			using (Run run = AtRaid())
+			{
+				Button(run, "RaidHomeBattleNowButton");
+				Wheel(run);
+				Button(run, "AllUserEventOn");
+				Wheel(run);
+				Assert.Equal(new Vector3(200, 70, 0), GameObject.Find("all_userpanel0").transform.localPosition);
+			}
+		}
+
 		[Fact]
 		public void SummonChoosesAGroupABossAndADeckAndStartsTheBattle()
 		{
