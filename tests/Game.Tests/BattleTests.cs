@@ -242,6 +242,39 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The server fails the aura request (the equip, then turning auras into soul): the error popup's OK
+		/// removes it and sends the request again.</summary>
+		[Fact]
+		public void AFailedAuraRequestIsSentAgainFromTheErrorPopupsOk()
+		{
+			Action<Run> retried = run =>
+			{
+				run.Frames(10);
+				Assert.Equal("通信に失敗しました", Labels(run, "1_PopUp1Choice/Background/Label").Single());
+				GameObject popup = GameObject.Find("NGUI_COMMON_POPUP");
+				run.Do("tap 1_PopUp1Choice/OKButton");
+				run.Frames(10);
+				Assert.True(popup == null);
+				Assert.Equal(2, run.Sent("user_aura_equipment").Count);
+				Assert.Equal("通信に失敗しました", Labels(run, "1_PopUp1Choice/Background/Label").Single());
+			};
+			using (Run run = AtBattle("7", remembered: "\"aura_equipment\":\"9999\""))
+			{
+				AurasShown(run);
+				run.Do("tap OneAuraGetedInformationPanel(Clone)");
+				run.Do("tap Confirm/_MainObject/OKButton");
+				run.Do("tap _popUp/OKButton");
+				retried(run);
+			}
+			using (Run run = AtBattle("7", remembered: "\"aura_equipment\":\"9999\""))
+			{
+				AurasShown(run);
+				run.Do("tap ChangeSoulButton");
+				run.Do("call BattleResultConfirmAuraToSoulListManager.OnConfirmOk");
+				retried(run);
+			}
+		}
+
 		/// <summary>Auras kept as they are turn into soul; then the rewards, the helper followed and the map.</summary>
 		[Fact]
 		public void AurasKeptTurnIntoSoulAndTheHelperIsFollowedAfterTheRewardsAndTheQuestEndsOnTheMap()
