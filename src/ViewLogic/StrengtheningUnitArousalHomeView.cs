@@ -532,15 +532,14 @@ namespace ViewLogic
         }
 
         /// <summary>
-        /// Sorts in descending order by unit_id times unit_rarity, not by rarity alone. For
-        /// example, id 12 with rarity 3 gives 36, id 5 with rarity 5 gives 25, so the first of the
-        /// two comes first. Both fields must parse as integers.
+        /// Sorts by unit_rarity, highest first, and units of the same rarity by unit_id, lowest
+        /// first. Both fields must parse as integers.
         /// </summary>
         private int CompareByRarity(Api.UnitInfoEntity.UnitInfo a, Api.UnitInfoEntity.UnitInfo b)
         {
-            var rankB = int.Parse(b.unit_id) * int.Parse(b.unit_rarity);
-            var rankA = int.Parse(a.unit_id) * int.Parse(a.unit_rarity);
-            return rankB - rankA;
+            var rankB = int.Parse(b.unit_rarity);
+            var rankA = int.Parse(a.unit_rarity);
+            return rankB != rankA ? rankB - rankA : int.Parse(a.unit_id) - int.Parse(b.unit_id);
         }
 
     }

@@ -277,6 +277,22 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The awakening home view, with the icon slots its prefab holds, pages the units by rarity, highest
+		/// first, and units of one rarity by id.</summary>
+		[Fact]
+		public void TheAwakeningHomeListsUnitsByRarityThenId()
+		{
+			using (Run run = AtStrengthening())
+			{
+				var home = new GameObject("home").AddComponent<ViewLogic.StrengtheningUnitArousalHomeView>();
+				StandIn.Engine.FillFields(home, 0);
+				Transform row = home.transform.Find("_unitList_1");
+				for (int i = 0; i < 5; i++) row.GetChild(i);
+				home.Init(ViewLogic.StrengtheningViewManager._strengtheningLocalUserData);
+				Assert.Equal(new[] { "4", "2", "1", "3", "5" }, row.Cast<Transform>().Select(t => t.name).ToArray());
+			}
+		}
+
 		[Fact]
 		public void EachAwakenedUnitsCutScenePlaysThenTheBattleGoesOn()
 		{
