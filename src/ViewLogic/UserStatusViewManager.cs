@@ -52,7 +52,7 @@ namespace ViewLogic
 
             if (this._userStatusView != null)
             {
-                int styleTypeId = 1;
+                int styleTypeId = int.Parse(UserStatusLocalData.unit_list[0].unit_style_type_id);
                 CommonPlayerPrefs.CommonSetString("mainCharacterStyle", styleTypeId.ToString());
                 this._userStatusView.Init(UserStatusLocalData, styleTypeId);
 

@@ -52,6 +52,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheHeroOpensInTheStyleOfTheFirstUnit()
+		{
+			using (Run run = AtUserStatus())
+			{
+				ViewLogic.UserStatusViewManager.UserStatusLocalData.unit_list[0].unit_style_type_id = "2";
+				SceneManager.NextSceneRedirect("05_UserStatus");
+				run.Frames(5);
+				Assert.Equal("アーチャー", Text(run, "_userStatusView/_styleSkillTitle"));
+				Assert.Equal("2", Extention.CommonPlayerPrefs.CommonGetString("mainCharacterStyle"));
+			}
+		}
+
+		[Fact]
 		public void DecksPageRecommendAndEditAParty()
 		{
 			using (Run run = AtUserStatus())
