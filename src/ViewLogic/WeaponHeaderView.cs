@@ -225,18 +225,15 @@ namespace ViewLogic
 											}   
 										}
 
-										// Icon is only set for owned materials; unowned ones still
-										// get their count labels but their slot isn't activated
-										// here.
-										if (GetUserUseMaterialByKey(necessaryMaterial.Key).material_count != null) {
-											_materials.transform.GetChild(index).gameObject.SetActive(true);
+										// Every needed material's slot is shown with its icon, owned
+										// or not, as in the awakening headers.
+										_materials.transform.GetChild(index).gameObject.SetActive(true);
 
-											var icon = _materials.transform.GetChild(index).GetChild(0).GetComponent<UITexture>();
+										var icon = _materials.transform.GetChild(index).GetChild(0).GetComponent<UITexture>();
 
-											var materialId = 363.ToString();
-											var texture = Helper.ContentsHandler.UnitTextueMaterial(necessaryMaterial.Key, materialId, contentsList, 40, 40, 0, "");
-											icon.mainTexture = texture;
-										}
+										var materialId = 363.ToString();
+										var texture = Helper.ContentsHandler.UnitTextueMaterial(necessaryMaterial.Key, materialId, contentsList, 40, 40, 0, "");
+										icon.mainTexture = texture;
 
 										var necessaryAmount = _materials.transform.GetChild(index).GetChild(1).GetComponent<UILabel>();
 										necessaryAmount.text = needCount.ToString();

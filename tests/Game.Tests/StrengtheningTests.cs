@@ -293,6 +293,26 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The weapon level header, with the material slots its prefab holds, shows a material the next level
+		/// needs although the player has none of it, and greys the button.</summary>
+		[Fact]
+		public void TheWeaponHeaderShowsANeededMaterialThePlayerHasNoneOf()
+		{
+			using (Run run = AtStrengthening())
+			{
+				var header = new GameObject("header").AddComponent<ViewLogic.WeaponHeaderView>();
+				StandIn.Engine.FillFields(header, 0);
+				Transform slot = header.transform.Find("_materials").GetChild(0);
+				// Weapon 1's next level needs one of material 11.
+				ViewLogic.StrengtheningViewManager._strengtheningLocalUserData.material_list.RemoveAll(m => m.material_id == "11");
+				header.Init("1");
+				Assert.True(slot.gameObject.activeSelf);
+				Assert.Equal("1", slot.GetChild(1).GetComponent<UILabel>().text);
+				Assert.Equal("0", slot.GetChild(2).GetComponent<UILabel>().text);
+				Assert.True(header.transform.Find("_notWeaponStrengtheningButton").gameObject.activeSelf);
+			}
+		}
+
 		[Fact]
 		public void EachAwakenedUnitsCutScenePlaysThenTheBattleGoesOn()
 		{
