@@ -34,6 +34,8 @@ public class FriendInviteWebView : SingletonMonoBehaviourFast<FriendInviteWebVie
 
     void OnDisable()
     {
+        _webView.OnReceivedMessage -= OnReceivedMessage;
+        _webView.OnLoadComplete -= OnLoadComplete;
         _webView.Hide(false, UniWebViewTransitionEdge.None, 0.4f);
     }
 

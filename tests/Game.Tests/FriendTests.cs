@@ -209,6 +209,26 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>An invite page closed and opened again handles a link once, as it did the first time (the link's sound
+		/// plays once).</summary>
+		[Fact]
+		public void AnInvitePageOpenedAgainHandlesALinkOnce()
+		{
+			using (Run run = Run.AtMainQuest())
+			{
+				run.Do("call ButtonManager.MainQuestButtonManager.IconMenuButton");
+				for (int i = 0; i < 3; i++)
+				{
+					if (i > 0) run.Do("call ViewLogic.QuestWebview.CloseWebview");
+					run.Do("call ButtonManager.MainQuestButtonManager.MenuInviteInputButton");
+					run.Frames(10);
+				}
+				int before = run.Host.Reports.Count;
+				run.Do("call UniWebView.ReceiveMessage uniwebview://quest?event_story_id=1");
+				Assert.Single(run.Host.Reports.Skip(before), r => r.EndsWith("CueSheetSoundEffect/9105"));
+			}
+		}
+
 		[Fact]
 		public void AScratchOpensItsPanelWithItsUnitAndCountsIt()
 		{
