@@ -125,6 +125,26 @@ public class ManaPlayerPool : SingletonMonoBehaviourFast<ManaPlayerPool>
         player.manaPlayer.moviePath = moviePath;
         player.manaPlayer.Prepare();
         stopHandler.player = player.manaPlayer;
+        StartCoroutine(PrepareSequence(player, stopHandler));
+    }
+
+    // The prepared player returns to the stack once its handler has stopped it or been given another player.
+    private IEnumerator PrepareSequence(PlayerWithMaterial player, StopHandler stopHandler)
+    {
+        CriManaPlayer manaPlayer = player.manaPlayer;
+        while (stopHandler && stopHandler.player == manaPlayer)
+        {
+            yield return true;
+        }
+        manaPlayer.Stop();
+        while (manaPlayer.status != CriManaPlayer.Status.Stop)
+        {
+            yield return true;
+        }
+        manaPlayer.DestroyTexture();
+        manaPlayer.enabled = false;
+        manaPlayer.moviePath = string.Empty;
+        unusedPlayers.Push(player); // pop-push
     }
 
     // ハンドラを返す

@@ -84,5 +84,28 @@ namespace Game.Tests
 				Assert.Contains("label   \"スタミナ回復薬\"", run.Screen);
 			}
 		}
+
+		/// <summary>An effect's movie prepared again and again, more times than the movie pool holds players, leaves the
+		/// pool a player other than the prepared one for the next movie.</summary>
+		[Fact]
+		public void MoviesPreparedOverAndOverLeaveThePoolAPlayerForTheNextMovie()
+		{
+			using (Run run = Run.AtMainQuest())
+			{
+				GameObject effect = new GameObject("effect");
+				effect.AddComponent<ManaPlayerPool.StopHandler>();
+				for (int i = 0; i <= ManaPlayerPool.instance.numPlayers; i++)
+				{
+					ManaPlayerPool.instance.PlayPrepare(effect, "video/cri_username_Result_usm.usm");
+					run.Frames(1);
+				}
+				GameObject screen = new GameObject("screen");
+				screen.AddComponent<MeshRenderer>();
+				ManaPlayerPool.StopHandler movie = ManaPlayerPool.instance.PlayMovie(screen, "video/cri_username_TUTO_usm.usm", false, true, true, false);
+				Assert.NotNull(movie);
+				Assert.NotSame(effect.GetComponent<ManaPlayerPool.StopHandler>().player, movie.player);
+				run.FramesUntilReport("cri movie video/cri_username_TUTO_usm.usm", 30);
+			}
+		}
 	}
 }
