@@ -555,14 +555,14 @@ namespace ViewLogic
         }
 
         /// <summary>
-        /// Descending by weapon id times rarity; both must parse as ints, and very large products
-        /// can overflow the int subtraction.
+        /// Sorts by weapon_rarity, highest first, and weapons of the same rarity by weapon_id, lowest
+        /// first. Both fields must parse as integers.
         /// </summary>
         private int CompareByRarity(Api.WeaponInfoEntity.WepontList a, Api.WeaponInfoEntity.WepontList b)
         {
-            var rankB = (int.Parse(b.weapon_id)) * int.Parse(b.weapon_rarity);
-            var rankA = (int.Parse(a.weapon_id)) * int.Parse(a.weapon_rarity);
-            return rankB - rankA;
+            var rankB = int.Parse(b.weapon_rarity);
+            var rankA = int.Parse(a.weapon_rarity);
+            return rankB != rankA ? rankB - rankA : int.Parse(a.weapon_id) - int.Parse(b.weapon_id);
         }
     }
 }

@@ -293,6 +293,22 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The weapon home view pages the weapons by rarity, highest first, and weapons of one rarity by id.</summary>
+		[Fact]
+		public void TheWeaponHomeListsWeaponsByRarityThenId()
+		{
+			using (Run run = AtStrengthening())
+			{
+				var home = new GameObject("home").AddComponent<ViewLogic.StrengtheningWeaponHomeView>();
+				StandIn.Engine.FillFields(home, 0);
+				Transform row = home.transform.Find("_weaponList_1");
+				for (int i = 0; i < 5; i++) row.GetChild(i);
+				home.transform.Find("_weaponList_2").GetChild(0);
+				home.Init(ViewLogic.StrengtheningViewManager._strengtheningLocalUserData);
+				Assert.Equal(new[] { "5", "1", "2", "3", "4" }, row.Cast<Transform>().Select(t => t.name).ToArray());
+			}
+		}
+
 		/// <summary>The weapon level header, with the material slots its prefab holds, shows a material the next level
 		/// needs although the player has none of it, and greys the button.</summary>
 		[Fact]
