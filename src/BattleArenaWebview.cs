@@ -48,6 +48,7 @@ public class BattleArenaWebview : SingletonMonoBehaviourFast<BattleArenaWebview>
 
     void OnDisable()
     {
+        _webView.OnLoadComplete -= OnLoadComplete;
         _webView.Hide(false, UniWebViewTransitionEdge.None, 0.4f);
     }
 

@@ -50,6 +50,7 @@ public class EventPageWebview : SingletonMonoBehaviourFast<EventPageWebview> {
 
     void OnDisable()
     {
+        _webView.OnLoadComplete -= OnLoadComplete;
         _webView.Hide(false, UniWebViewTransitionEdge.None, 0.4f);
     }
 

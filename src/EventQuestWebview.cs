@@ -52,6 +52,7 @@ public class EventQuestWebview : SingletonMonoBehaviourFast<EventQuestWebview> {
 
     void OnDisable()
     {
+        _webView.OnLoadComplete -= OnLoadComplete;
         _webView.Hide(false, UniWebViewTransitionEdge.None, 0.4f);
     }
 
