@@ -367,23 +367,29 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A boss summoned from the raid screen with material (as RaidTests does), at its first command.</summary>
+		static Run AtRaidBattle()
+		{
+			Run run = Run.AtMainQuest();
+			TutorialSetBattleSeen();
+			run.GoTo("09_RaidBoss");
+			foreach (string step in new[] { "call RaidBossPanelAnimationManager.MoveOutNowComplete", "call RaidBossPanelAnimationManager.MoveInNowComplete", "tap raidbossgroup0",
+				"call RaidBossPanelAnimationManager.MoveOutNowComplete", "call RaidBossPanelAnimationManager.MoveInNowComplete", "tap raidboss0", "call RaidBossButtonManager.DeckRightButton",
+				"call RaidBossButtonManager.OpenGateReleasePopup", "call RaidBossButtonManager.GateReleaseByMaterial", "call RaidBossButtonManager.GateReleasePopupOKButton" })
+			{
+				run.Do(step);
+				run.Frames(30);
+			}
+			run.FramesUntilScene("04_Battle", 2000);
+			Until(run, State.PLAYER_COMMAND_SELECT);
+			return run;
+		}
+
 		[Fact]
 		public void RaidTurnsSyncWithTheServerAndShowTheBossHp()
 		{
-			using (Run run = Run.AtMainQuest())
+			using (Run run = AtRaidBattle())
 			{
-				TutorialSetBattleSeen();
-				// A boss summoned from the raid screen with material (as RaidTests does).
-				run.GoTo("09_RaidBoss");
-				foreach (string step in new[] { "call RaidBossPanelAnimationManager.MoveOutNowComplete", "call RaidBossPanelAnimationManager.MoveInNowComplete", "tap raidbossgroup0",
-					"call RaidBossPanelAnimationManager.MoveOutNowComplete", "call RaidBossPanelAnimationManager.MoveInNowComplete", "tap raidboss0", "call RaidBossButtonManager.DeckRightButton",
-					"call RaidBossButtonManager.OpenGateReleasePopup", "call RaidBossButtonManager.GateReleaseByMaterial", "call RaidBossButtonManager.GateReleasePopupOKButton" })
-				{
-					run.Do(step);
-					run.Frames(30);
-				}
-				run.FramesUntilScene("04_Battle", 2000);
-				Until(run, State.PLAYER_COMMAND_SELECT);
 				Assert.Equal(new[] { "900 / 900", "0" }, Labels(run, "_RaidBossInfoPanel/_hplabel", "_RaidBossInfoPanel/_pointLabel"));
 				run.Do("tap _ALLAttackButton");
 				// Each fighter's attack clip ends with its animation event.
@@ -605,31 +611,22 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>A style-limited single-target skill for allies keeps the ally chosen when its style fits, and
-		/// replaces it when it does not.</summary>
+		/// <summary>A single-target skill limited by style (range type 2) keeps the ally chosen when its style fits, and
+		/// replaces it when it does not; one limited by attribute and style (range type 4) keeps the one target chosen,
+		/// ally or foe, as the only target.</summary>
 		[Fact]
-		public void AStyleLimitedAllySkillKeepsTheChosenAllyOfThatStyle()
+		public void StyleLimitedSingleTargetSkillsKeepTheTargetChosen()
 		{
 			using (Run run = AtBattle("6"))
 			{
-				BattleCharacterBase hero = Characters._playerObjectList[0], archer = Characters._playerObjectList[1], mage = Characters._playerObjectList[2];
+				BattleCharacterBase hero = Characters._playerObjectList[0], archer = Characters._playerObjectList[1], mage = Characters._playerObjectList[2], monster = Characters._enemyObjectList[2];
 				hero._targetIndexesDummy = new List<GameObject> { archer.gameObject };
 				hero.ThinkSkillTargetCasesForCommandDummy("2", "2", BATTLE_TARGET_TYPE.ALLIANCE, "2", "3001");
 				Assert.Equal(new[] { archer.gameObject }, hero._targetIndexesDummy);
 				hero._targetIndexesDummy = new List<GameObject> { mage.gameObject };
 				hero.ThinkSkillTargetCasesForCommandDummy("2", "2", BATTLE_TARGET_TYPE.ALLIANCE, "2", "3001");
 				Assert.Equal(new[] { hero.gameObject }, hero._targetIndexesDummy);
-			}
-		}
 
-		/// <summary>A single-target skill limited by attribute and style keeps the one target chosen, ally or foe, as
-		/// the only target.</summary>
-		[Fact]
-		public void AnAttributeAndStyleLimitedSkillKeepsTheOneTargetChosen()
-		{
-			using (Run run = AtBattle("6"))
-			{
-				BattleCharacterBase hero = Characters._playerObjectList[0], mage = Characters._playerObjectList[2], monster = Characters._enemyObjectList[2];
 				hero._targetIndexesDummy = new List<GameObject> { mage.gameObject };
 				hero.ThinkSkillTargetCasesForCommandDummy("4", "2", BATTLE_TARGET_TYPE.ALLIANCE, "33", "3001");
 				Assert.Equal(new[] { mage.gameObject }, hero._targetIndexesDummy);
@@ -675,19 +672,8 @@ namespace Game.Tests
 		[Fact]
 		public void ARaidBossWithoutAnElementIconShowsNoneAfterAUnitWithAnIcon()
 		{
-			using (Run run = Run.AtMainQuest())
+			using (Run run = AtRaidBattle())
 			{
-				TutorialSetBattleSeen();
-				run.GoTo("09_RaidBoss");
-				foreach (string step in new[] { "call RaidBossPanelAnimationManager.MoveOutNowComplete", "call RaidBossPanelAnimationManager.MoveInNowComplete", "tap raidbossgroup0",
-					"call RaidBossPanelAnimationManager.MoveOutNowComplete", "call RaidBossPanelAnimationManager.MoveInNowComplete", "tap raidboss0", "call RaidBossButtonManager.DeckRightButton",
-					"call RaidBossButtonManager.OpenGateReleasePopup", "call RaidBossButtonManager.GateReleaseByMaterial", "call RaidBossButtonManager.GateReleasePopupOKButton" })
-				{
-					run.Do(step);
-					run.Frames(30);
-				}
-				run.FramesUntilScene("04_Battle", 2000);
-				Until(run, State.PLAYER_COMMAND_SELECT);
 				BattleSequenceDescriptionManager.Instance.ShowTargetCharaName(Characters._playerObjectList[1]);
 				Assert.True(AttributeIconShown(run, "fire"));
 				BattleSequenceDescriptionManager.Instance.ShowTargetCharaName(Characters._enemyObjectList[0]);

@@ -277,34 +277,26 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>The awakening home view, with the icon slots its prefab holds, pages the units by rarity, highest
-		/// first, and units of one rarity by id.</summary>
+		/// <summary>The awakening and weapon home views, with the icon slots their prefabs hold, page the units and the
+		/// weapons by rarity, highest first, and those of one rarity by id.</summary>
 		[Fact]
-		public void TheAwakeningHomeListsUnitsByRarityThenId()
+		public void TheHomeListsSortByRarityThenId()
 		{
 			using (Run run = AtStrengthening())
 			{
-				var home = new GameObject("home").AddComponent<ViewLogic.StrengtheningUnitArousalHomeView>();
-				StandIn.Engine.FillFields(home, 0);
-				Transform row = home.transform.Find("_unitList_1");
+				var units = new GameObject("units").AddComponent<ViewLogic.StrengtheningUnitArousalHomeView>();
+				StandIn.Engine.FillFields(units, 0);
+				Transform row = units.transform.Find("_unitList_1");
 				for (int i = 0; i < 5; i++) row.GetChild(i);
-				home.Init(ViewLogic.StrengtheningViewManager._strengtheningLocalUserData);
+				units.Init(ViewLogic.StrengtheningViewManager._strengtheningLocalUserData);
 				Assert.Equal(new[] { "4", "2", "1", "3", "5" }, row.Cast<Transform>().Select(t => t.name).ToArray());
-			}
-		}
 
-		/// <summary>The weapon home view pages the weapons by rarity, highest first, and weapons of one rarity by id.</summary>
-		[Fact]
-		public void TheWeaponHomeListsWeaponsByRarityThenId()
-		{
-			using (Run run = AtStrengthening())
-			{
-				var home = new GameObject("home").AddComponent<ViewLogic.StrengtheningWeaponHomeView>();
-				StandIn.Engine.FillFields(home, 0);
-				Transform row = home.transform.Find("_weaponList_1");
+				var weapons = new GameObject("weapons").AddComponent<ViewLogic.StrengtheningWeaponHomeView>();
+				StandIn.Engine.FillFields(weapons, 0);
+				row = weapons.transform.Find("_weaponList_1");
 				for (int i = 0; i < 5; i++) row.GetChild(i);
-				home.transform.Find("_weaponList_2").GetChild(0);
-				home.Init(ViewLogic.StrengtheningViewManager._strengtheningLocalUserData);
+				weapons.transform.Find("_weaponList_2").GetChild(0);
+				weapons.Init(ViewLogic.StrengtheningViewManager._strengtheningLocalUserData);
 				Assert.Equal(new[] { "5", "1", "2", "3", "4" }, row.Cast<Transform>().Select(t => t.name).ToArray());
 			}
 		}
