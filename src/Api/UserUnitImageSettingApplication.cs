@@ -16,12 +16,16 @@ public class UserUnitImageSettingApplication{
 	 ************************************************************/
     public static bool _success = false; //この変数バグ回避用、関数の実装がいまいち		
 
+    //APIのエラーを受け取るPublic変数
+    public static ApiErrorEntity.ApiError _errorData = null;
+
     // Constructor.
     public UserUnitImageSettingApplication(string unitId, string imageTypeId, string sceneName)
     {
         _success = false; //この変数バグ回避用、関数の実装がいまいち
 
         _userId = LoadingManager._userId;
+        _errorData = null;
         if (LoadingManager._userId == string.Empty)
         {
             string encryptString = Extention.CommonPlayerPrefs.CommonGetString("531vvvf8z2d1dfd67d4ddg92470eg27d");
@@ -54,7 +58,7 @@ public class UserUnitImageSettingApplication{
             "API_DATA_REQUEST_URI",
             _apiProperty.ApiPostSendValue(_postParam, "user_unit_image_setting"),
             onResponseRequest: UserStatusUnitArousalCallBack,
-            onErrorResponseRequest: null
+            onErrorResponseRequest: OnApiError
             );
 
         dataSourceProxyRequest.DoRequest();
@@ -67,6 +71,15 @@ public class UserUnitImageSettingApplication{
         if (_success == true)
         {
             ViewLogic.UserStatusViewManager.UserStatusLocalData = res;
+        }
+    }
+
+    void OnApiError(ApiErrorEntity.ApiError errorRes)
+    {
+        _success = (errorRes != null) ? true : false;
+        if (_success)
+        {
+            _errorData = errorRes;
         }
     }
 

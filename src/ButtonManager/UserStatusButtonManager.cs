@@ -548,6 +548,11 @@ namespace ButtonManager
             UserUnitImageSettingApplication._success = false;
             loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
             GameObject popupTarget = this.gameObject;
+            if (UserUnitImageSettingApplication._errorData != null)
+            {
+                new NguiPopupHelper().CommonPopUpHelper("表示設定変更", UserUnitImageSettingApplication._errorData.errorMsg, popupTarget, popupTarget, "SameEquippedOk", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+                yield break;
+            }
             // Reuses the weapon-change OK callback, which rebuilds the unit detail view and
             // unblocks input.
             new NguiPopupHelper().CommonPopUpHelper("表示設定変更", "設定を変更しました", popupTarget, popupTarget, "IsUnitToWeaponChangeHttpOkButton", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
