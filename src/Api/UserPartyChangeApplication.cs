@@ -16,6 +16,9 @@ public class UserPartyChangeApplication{
 	 ************************************************************/
     public static bool _success = false;
 
+    //APIのエラーを受け取るPublic変数
+    public static ApiErrorEntity.ApiError _errorData = null;
+
     // Constructor.
     public UserPartyChangeApplication(string deckId, List<string> unitIds)
     {
@@ -24,6 +27,7 @@ public class UserPartyChangeApplication{
         _success = false;
 
         _userId = LoadingManager._userId;
+        _errorData = null;
         if (LoadingManager._userId == string.Empty)
         {
             string encryptString = Extention.CommonPlayerPrefs.CommonGetString("531vvvf8z2d1dfd67d4ddg92470eg27d");
@@ -70,7 +74,7 @@ public class UserPartyChangeApplication{
             "API_DATA_REQUEST_URI",
             _apiProperty.ApiPostSendValue(_postParam, "user_party_change"),
             onResponseRequest: PatyChangeCallBack,
-            onErrorResponseRequest: null);
+            onErrorResponseRequest: OnApiError);
 
         dataSourceProxyRequest.DoRequest();
     }
@@ -82,6 +86,15 @@ public class UserPartyChangeApplication{
         if (_success == true)
         {
             ViewLogic.UserStatusViewManager.UserStatusLocalData = res;
+        }
+    }
+
+    void OnApiError(ApiErrorEntity.ApiError errorRes)
+    {
+        _success = (errorRes != null) ? true : false;
+        if (_success)
+        {
+            _errorData = errorRes;
         }
     }
 

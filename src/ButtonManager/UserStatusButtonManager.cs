@@ -365,7 +365,8 @@ namespace ButtonManager
         /// <summary>
         /// Waits for the deck-change request with a loading overlay over the screen. Yielding a
         /// bool only waits one frame, so the loop checks isHttpFin once per frame. The UI camera
-        /// stays disabled until OkPartyChange turns it back on.
+        /// stays disabled until OkPartyChange turns it back on. An error reply's message is shown
+        /// instead of the rebuild, and its OK gives the screen back.
         /// </summary>
         private IEnumerator IsPartyChangeHttpFin()
         {
@@ -382,6 +383,12 @@ namespace ButtonManager
             // Cleared here so the next deck change starts from false and does not pass its wait
             // loop at once.
             UserPartyChangeApplication._success = false;
+            if (UserPartyChangeApplication._errorData != null)
+            {
+                loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
+                new NguiPopupHelper().CommonPopUpHelper("デッキ", UserPartyChangeApplication._errorData.errorMsg, this.gameObject, this.gameObject, "OkPartyChange", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+                yield break;
+            }
             // The deck view and the deck list are rebuilt from the local data after the server
             // reply, before the popup shows.
             this._partyChangeView.GetComponent<PartySettingView>().Init(SingletonMonoBehaviourFast<PartySettingView>.Instance._deckId);

@@ -1129,6 +1129,14 @@ namespace ViewLogic
             {
                 yield return UserPartyChangeApplication.isHttpFin();
             }
+            // An error reply shows its message instead of the rebuild; its OK gives the screen back.
+            if (UserPartyChangeApplication._errorData != null)
+            {
+                loadObj.GetComponent<ApiLoadingView>().SetSelfDestroyObject();
+                UserPartyChangeApplication._success = false;
+                new NguiPopupHelper().CommonPopUpHelper("デッキ", UserPartyChangeApplication._errorData.errorMsg, gameObject, gameObject, "RecommendDeckChangeFix", string.Empty, "1_PopUp1Choice", "O K", "キャンセル", NguiPopupHelper.COMMON_POPUP_ANIMATION_ID.SCALING);
+                yield break;
+            }
             //再描写
             var styleTypeId = int.Parse(CommonPlayerPrefs.CommonGetString("mainCharacterStyle"));
             _userStatus.GetComponent<UserStatusView>().Init(UserStatusViewManager.UserStatusLocalData, styleTypeId, false, true);

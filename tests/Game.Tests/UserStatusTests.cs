@@ -219,6 +219,37 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnArtworkOrPartyChangeTheServerRefusesShowsItsMessageAndGivesTheScreenBack()
+		{
+			using (Run run = AtUserStatus())
+			{
+				run.Do("tap _parentObj/1/2");
+				run.Do(Manager + "UnitImageTypeSettingButton");
+				run.Frames(30);
+				Assert.Equal("このディズの表示は変更できません", Popup(run, "1_PopUp1Choice"));
+				run.Do("tap 1_PopUp1Choice/OKButton");
+				run.Do(Manager + "UnitDetailBackButton");
+
+				// Deck 4 the server refuses, from the recommendation and from the party setting.
+				for (int i = 0; i < 3; i++) run.Do(Decks + "RightButton");
+				run.Do(Decks + "RecommendDeckSetConfirm");
+				run.Do(Decks + "RecommendDeckSetDeside");
+				run.Do("tap 2_PopUp2Choice/OKButton");
+				run.Frames(30);
+				Assert.Equal("このデッキは編成できません", Popup(run, "1_PopUp1Choice"));
+				run.Do("tap 1_PopUp1Choice/OKButton");
+				run.Do(Manager + "DeckEditOpenButton");
+				TapIcon(run, "_unitScrolList/1");
+				run.Do(Manager + "PartyDeckConfirmButton");
+				run.Frames(30);
+				Assert.Equal("このデッキは編成できません", Popup(run, "1_PopUp1Choice"));
+				run.Do("tap 1_PopUp1Choice/OKButton");
+				Assert.True(run.Host.Find("UI Root/Camera").GetComponent<UICamera>().enabled);
+				Assert.Equal("Cost 8/40", Text(run, "_partyChangeView/_cost"));
+			}
+		}
+
+		[Fact]
 		public void UnitsAndWeaponsAreSortedAndFilteredAsChosen()
 		{
 			using (Run run = AtUserStatus())
