@@ -271,6 +271,7 @@ namespace Helper
 						_timeoutStartFlag = true;
 						StartCoroutine(this.WaitForTimeout ());
 					}
+					yield break;
 				}
 
 				while (File.Exists (savePath) != true){
@@ -283,6 +284,7 @@ namespace Helper
 					//再度リクエストさせる
 					Debug.Log("broken file :" + fInfo.Length.ToString() + "file name :" + cInfo.org_name);
 					StartCoroutine(this.WwwLoad(url, savePath, maxLoadCount, requestNo, cInfo));
+					yield break;
 				}
 
                 _downloadCount++;

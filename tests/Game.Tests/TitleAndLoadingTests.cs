@@ -150,6 +150,27 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A file of ContentsDownloadManager that the server first sends empty is asked for again and counted
+		/// once: the download finishes only when every page's files are stored.</summary>
+		[Fact]
+		public void TheContentsDownloadManagerCountsAFileSentEmptyOnceAndFinishes()
+		{
+			string late = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer", "contents", "Data", "image", "late.png");
+			using (Run run = new Run())
+				try
+				{
+					run.FramesUntilScene("01_Start");
+					File.WriteAllBytes(late, new byte[0]);
+					List<Contents> list = new List<Contents> { Image("late.png", "0"), Image("1.png", "0"), Image("2.png", "0"), Image("3.png", "0"), Image("bg_home.png", "0") };
+					Manager().DownLoadContentLogic(list);
+					run.Frames(1);
+					File.WriteAllText(late, "late");
+					WaitFor(run, () => ContentsDownloadManager._isLoadFin);
+					Assert.All(list, c => Assert.True(File.Exists(Path.Combine(run.DataFolder, "Library", "Data", "image", c.file_name))));
+				}
+				finally { File.Delete(late); }
+		}
+
 		/// <summary>A ContentsDownloadManager as a scene holds it, with its progress bar, labels and UI camera.</summary>
 		static ContentsDownloadManager Manager()
 		{
