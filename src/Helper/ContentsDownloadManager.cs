@@ -131,7 +131,7 @@ namespace Helper
 
 		private void Update()
 		{
-            if (_downloadStart == true && Application.internetReachability == NetworkReachability.NotReachable)
+            if (_downloadStart == true && _timeoutFlag != true && Application.internetReachability == NetworkReachability.NotReachable)
             {
                 Debug.Log("通信がなくったよー");
                 _timeoutStartFlag = true;

@@ -171,6 +171,39 @@ namespace Game.Tests
 				finally { File.Delete(late); }
 		}
 
+		/// <summary>A ContentsDownloadManager whose page waits while the network is down brings up the retry popup once,
+		/// not at every frame, and downloads nothing; its OK brings it up once more while the network is still down, and
+		/// downloads once the network is back.</summary>
+		[Fact]
+		public void TheContentsDownloadManagerOffersARetryOnceWhileTheNetworkIsDown()
+		{
+			using (Run run = new Run())
+				try
+				{
+					run.FramesUntilScene("01_Start");
+					Application.internetReachability = NetworkReachability.NotReachable;
+					Manager().DownLoadContentLogic(new List<Contents> { Image("1.png", "0") });
+					run.Frames(30);
+					Assert.Equal(1, Logged(run, "通信がなくったよー"));
+					Assert.False(File.Exists(Path.Combine(run.DataFolder, "Library", "Data", "image", "1.png")));
+					run.Do("tap OKButton");
+					run.Frames(30);
+					Assert.Equal(2, Logged(run, "通信がなくったよー"));
+					Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+					run.Do("tap OKButton");
+					WaitFor(run, () => ContentsDownloadManager._isLoadFin);
+					Assert.True(File.Exists(Path.Combine(run.DataFolder, "Library", "Data", "image", "1.png")));
+				}
+				finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+		}
+
+		/// <summary>How many lines of the run's log (Debug.Log) read so.</summary>
+		static int Logged(Run run, string line)
+		{
+			using (StreamReader reader = new StreamReader(new FileStream(Path.Combine(run.DataFolder, "log.txt"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+				return Array.FindAll(reader.ReadToEnd().Split('\n'), l => l.TrimEnd('\r') == line).Length;
+		}
+
 		/// <summary>A ContentsDownloadManager as a scene holds it, with its progress bar, labels and UI camera.</summary>
 		static ContentsDownloadManager Manager()
 		{
