@@ -330,6 +330,10 @@ namespace Helper
 		private IEnumerator WaitForTimeout()
         {
             yield return new WaitForSeconds(_timeoutLimit);
+            if (_isLoadFin)
+            {
+                yield break;
+            }
             _timeoutFlag = true;
             Debug.Log("タイムアウトしたよー");
             HttpErrorPopup();

@@ -151,9 +151,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>A file of ContentsDownloadManager that the server first sends empty is asked for again and counted
-		/// once: the download finishes only when every page's files are stored.</summary>
+		/// once: the download finishes only when every page's files are stored, and the retry's timeout brings up no
+		/// error popup after it.</summary>
 		[Fact]
-		public void TheContentsDownloadManagerCountsAFileSentEmptyOnceAndFinishes()
+		public void TheContentsDownloadManagerCountsAFileSentEmptyOnceAndFinishesWithoutATimeout()
 		{
 			string late = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer", "contents", "Data", "image", "late.png");
 			using (Run run = new Run())
@@ -167,6 +168,8 @@ namespace Game.Tests
 					File.WriteAllText(late, "late");
 					WaitFor(run, () => ContentsDownloadManager._isLoadFin);
 					Assert.All(list, c => Assert.True(File.Exists(Path.Combine(run.DataFolder, "Library", "Data", "image", c.file_name))));
+					run.Frames(16 * 30);
+					Assert.Null(GameObject.Find("NGUI_COMMON_POPUP"));
 				}
 				finally { File.Delete(late); }
 		}
