@@ -1443,7 +1443,7 @@ namespace ViewLogic
 								_nextBgManaPlayer.GetComponent<CriManaPlayManager>().SetAdditiveMode(true);
 								_nextBgManaPlayer.transform.parent = gameObject.transform;
 								_nextBgManaPlayer.transform.localPosition = new Vector3( 0f,0f,0f );
-								_nowBgManaPlayer.gameObject.transform.localScale = new UnityEngine.Vector3(1.17f,1.17f*BattleTypeConstFloats.WINDOW_SIZE_HEIGHT_RATE,1f);
+								_nextBgManaPlayer.gameObject.transform.localScale = new UnityEngine.Vector3(1.17f,1.17f*BattleTypeConstFloats.WINDOW_SIZE_HEIGHT_RATE,1f);
 								_nextBgManaPlayer.gameObject.transform.localPosition = new Vector3( 0f,-2.35f,0f);
 								_nextBgManaPlayer.SetLoop(false);
 								_nextBgManaPlayer.GetComponent<MeshRenderer>().enabled = false;
@@ -1579,7 +1579,7 @@ namespace ViewLogic
 							_nextBgManaPlayer.GetComponent<CriManaPlayManager>().SetAdditiveMode(true);
 							_nextBgManaPlayer.transform.parent = gameObject.transform;
 							_nextBgManaPlayer.transform.localPosition = new Vector3( 0f,0f,0f );
-							_nowBgManaPlayer.gameObject.transform.localScale = new UnityEngine.Vector3(1.17f,1.17f*BattleTypeConstFloats.WINDOW_SIZE_HEIGHT_RATE,1f);
+							_nextBgManaPlayer.gameObject.transform.localScale = new UnityEngine.Vector3(1.17f,1.17f*BattleTypeConstFloats.WINDOW_SIZE_HEIGHT_RATE,1f);
 							_nextBgManaPlayer.gameObject.transform.localPosition = new Vector3( 0f,-2.35f,0f);
 							_nextBgManaPlayer.SetLoop(false);
 							_nextBgManaPlayer.GetComponent<MeshRenderer>().enabled = false;

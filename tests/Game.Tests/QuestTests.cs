@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Api;
 using UnityEngine;
 using ViewLogic;
@@ -303,6 +304,24 @@ namespace Game.Tests
 				for (int i = 0; i < 600 && Label(run, "_questDungeonNowStepLabel") != "3"; i++) run.Frames(1);
 				Assert.Equal("03_QuestDungeon", run.Scene);
 				Assert.Equal("1:31:1:0 2:3:0:0", Results());
+			}
+		}
+
+		[Fact]
+		public void BackgroundsBuiltAtStepChangesHaveTheFirstBackgroundsSize()
+		{
+			using (Run run = AtDungeon("1", "2"))
+			{
+				// Step 1 ends as usual and step 2's rare enemy escapes: each change builds the background after next.
+				Choose(run, 1);
+				Choose(run, 0);
+				for (int i = 0; i < 600 && Label(run, "_questDungeonNowStepLabel") != "3"; i++) run.Frames(1);
+				Vector3 size = new Vector3(1.17f, 1.17f * BattleTypeConstFloats.WINDOW_SIZE_HEIGHT_RATE, 1f);
+				foreach (string background in new[] { "_nowBgManaPlayer", "_nextBgManaPlayer" })
+				{
+					object player = typeof(QuestDungeonStepControl).GetField(background, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(QuestDungeonStepControl.Instance);
+					Assert.Equal(size, ((CriManaPlayManager)player).transform.localScale);
+				}
 			}
 		}
 
