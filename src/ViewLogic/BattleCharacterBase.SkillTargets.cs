@@ -2741,8 +2741,10 @@ namespace ViewLogic
                             //味方のキャラをセットする
                             for (int i = 0; i < BattleCharacterManager.Instance._enemyObjectList.Count; i++)
                             {
-                                if (BattleCharacterManager.Instance._playerObjectList[i]._unitInfo.attribute_id == target_org
-                                            && BattleCharacterManager.Instance._playerObjectList[i]._unitInfo.style_type_id == target_org2)
+                                // For a monster caster, allies are the enemies matching the
+                                // attribute and, as style, the monster type (as in mode 3).
+                                if (BattleCharacterManager.Instance._enemyObjectList[i]._monsterInfo.attribute_id == target_org
+                                            && BattleCharacterManager.Instance._enemyObjectList[i]._monsterInfo.monster_type_id == target_org2)
                                 {
                                     if (BattleCharacterManager.Instance._enemyObjectList[i]._battleParameter._hp <= 0 && !buttle_helper)
                                     {
@@ -2766,8 +2768,10 @@ namespace ViewLogic
                             {
                                 Debug.Log("enemyattribute " + BattleCharacterManager.Instance._enemyObjectList[i]._monsterInfo.attribute_id + " attribute " + target_org);
 
-                                if (BattleCharacterManager.Instance._playerObjectList[i]._unitInfo.attribute_id == target_org
-                                            && BattleCharacterManager.Instance._playerObjectList[i]._unitInfo.style_type_id == target_org2)
+                                // For a unit caster, opponents are the enemies matching the
+                                // attribute and, as style, the monster type.
+                                if (BattleCharacterManager.Instance._enemyObjectList[i]._monsterInfo.attribute_id == target_org
+                                            && BattleCharacterManager.Instance._enemyObjectList[i]._monsterInfo.monster_type_id == target_org2)
                                 {
                                     if (BattleCharacterManager.Instance._enemyObjectList[i]._battleParameter._hp <= 0 && !buttle_helper)
                                     {

@@ -636,6 +636,29 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>An all-targets skill limited by attribute and style (range type 4) that a unit aims at its foes or a
+		/// monster at its allies takes each monster by its own attribute and type (the dragons: attribute 1, type 1), not by the
+		/// party member at the same place.</summary>
+		[Fact]
+		public void AttributeAndStyleSkillsOnAllMonstersTestEachMonster()
+		{
+			using (Run run = AtBattle("6"))
+			{
+				BattleCharacterBase archer = Characters._playerObjectList[1], monster = Characters._enemyObjectList[0];
+				IEnumerable<GameObject> dragons = Characters._enemyObjectList.Select(e => e.gameObject);
+				Func<BattleCharacterBase, string, string, List<GameObject>> targets = (caster, side, org) =>
+				{
+					caster._targetIndexes = new List<GameObject>();
+					caster.ThinkSkillTargetCases("4", "3", side, org, "1");
+					return caster._targetIndexes;
+				};
+				Assert.Equal(dragons, targets(archer, BATTLE_TARGET_TYPE.AGAINST, "11"));
+				Assert.Empty(targets(archer, BATTLE_TARGET_TYPE.AGAINST, "22"));
+				Assert.Equal(dragons, targets(monster, BATTLE_TARGET_TYPE.ALLIANCE, "11"));
+				Assert.Empty(targets(monster, BATTLE_TARGET_TYPE.ALLIANCE, "22"));
+			}
+		}
+
 		/// <summary>A monster whose data has no sp spends sp (a skill of cost 0) without a throw and stays at 0.</summary>
 		[Fact]
 		public void AMonsterWithoutSpInItsDataCanSpendSp()
