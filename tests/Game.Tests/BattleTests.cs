@@ -613,38 +613,26 @@ namespace Game.Tests
 
 		/// <summary>A single-target skill limited by style (range type 2) keeps the ally chosen when its style fits, and
 		/// replaces it when it does not; one limited by attribute and style (range type 4) keeps the one target chosen,
-		/// ally or foe, as the only target.</summary>
+		/// ally or foe, as the only target. An all-targets skill of range type 4 that a unit aims at its foes or a monster
+		/// at its allies takes each monster by its own attribute and type (the dragons: attribute 1, type 1), not by the
+		/// party member at the same place.</summary>
 		[Fact]
-		public void StyleLimitedSingleTargetSkillsKeepTheTargetChosen()
+		public void StyleAndAttributeLimitedSkillsTakeTheTargetsThatFit()
 		{
 			using (Run run = AtBattle("6"))
 			{
 				BattleCharacterBase hero = Characters._playerObjectList[0], archer = Characters._playerObjectList[1], mage = Characters._playerObjectList[2], monster = Characters._enemyObjectList[2];
-				hero._targetIndexesDummy = new List<GameObject> { archer.gameObject };
-				hero.ThinkSkillTargetCasesForCommandDummy("2", "2", BATTLE_TARGET_TYPE.ALLIANCE, "2", "3001");
-				Assert.Equal(new[] { archer.gameObject }, hero._targetIndexesDummy);
-				hero._targetIndexesDummy = new List<GameObject> { mage.gameObject };
-				hero.ThinkSkillTargetCasesForCommandDummy("2", "2", BATTLE_TARGET_TYPE.ALLIANCE, "2", "3001");
-				Assert.Equal(new[] { hero.gameObject }, hero._targetIndexesDummy);
+				Func<BattleCharacterBase, string, string, string, string, List<GameObject>> chosen = (pick, rangeType, side, org, effect) =>
+				{
+					hero._targetIndexesDummy = new List<GameObject> { pick.gameObject };
+					hero.ThinkSkillTargetCasesForCommandDummy(rangeType, "2", side, org, effect);
+					return hero._targetIndexesDummy;
+				};
+				Assert.Equal(new[] { archer.gameObject }, chosen(archer, "2", BATTLE_TARGET_TYPE.ALLIANCE, "2", "3001"));
+				Assert.Equal(new[] { hero.gameObject }, chosen(mage, "2", BATTLE_TARGET_TYPE.ALLIANCE, "2", "3001"));
+				Assert.Equal(new[] { mage.gameObject }, chosen(mage, "4", BATTLE_TARGET_TYPE.ALLIANCE, "33", "3001"));
+				Assert.Equal(new[] { monster.gameObject }, chosen(monster, "4", BATTLE_TARGET_TYPE.AGAINST, "11", "1001"));
 
-				hero._targetIndexesDummy = new List<GameObject> { mage.gameObject };
-				hero.ThinkSkillTargetCasesForCommandDummy("4", "2", BATTLE_TARGET_TYPE.ALLIANCE, "33", "3001");
-				Assert.Equal(new[] { mage.gameObject }, hero._targetIndexesDummy);
-				hero._targetIndexesDummy = new List<GameObject> { monster.gameObject };
-				hero.ThinkSkillTargetCasesForCommandDummy("4", "2", BATTLE_TARGET_TYPE.AGAINST, "11", "1001");
-				Assert.Equal(new[] { monster.gameObject }, hero._targetIndexesDummy);
-			}
-		}
-
-		/// <summary>An all-targets skill limited by attribute and style (range type 4) that a unit aims at its foes or a
-		/// monster at its allies takes each monster by its own attribute and type (the dragons: attribute 1, type 1), not by the
-		/// party member at the same place.</summary>
-		[Fact]
-		public void AttributeAndStyleSkillsOnAllMonstersTestEachMonster()
-		{
-			using (Run run = AtBattle("6"))
-			{
-				BattleCharacterBase archer = Characters._playerObjectList[1], monster = Characters._enemyObjectList[0];
 				IEnumerable<GameObject> dragons = Characters._enemyObjectList.Select(e => e.gameObject);
 				Func<BattleCharacterBase, string, string, List<GameObject>> targets = (caster, side, org) =>
 				{

@@ -76,9 +76,7 @@ namespace Game.Tests
 			using (Run run = new Run())
 			{
 				run.FramesUntilScene("01_Start");
-				byte[] served = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer", "contents", "Data", "image", "1.png"));
-				string md5 = BitConverter.ToString(MD5.Create().ComputeHash(served)).Replace("-", "");
-				ContentDownloadEngine.Instance.MultipleDownload(new List<Contents> { Image("1.png", md5), Image("2.png", "0") });
+				ContentDownloadEngine.Instance.MultipleDownload(new List<Contents> { Image("1.png", ServedMd5("1.png")), Image("2.png", "0") });
 				WaitFor(run, () => GameObject.Find("NGUI_COMMON_POPUP") != null);
 				Assert.Contains("label   \"リトライしますか？\"", run.Screen);
 				Assert.False(ContentDownloadEngine._isLoadFin);
@@ -100,10 +98,8 @@ namespace Game.Tests
 			using (Run run = new Run())
 			{
 				run.FramesUntilScene("01_Start");
-				byte[] served = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer", "contents", "Data", "image", "1.png"));
-				string md5 = BitConverter.ToString(MD5.Create().ComputeHash(served)).Replace("-", "");
 				run.Host.Server.Stop();
-				ContentDownloadEngine.Instance.MultipleDownload(new List<Contents> { Image("1.png", md5) });
+				ContentDownloadEngine.Instance.MultipleDownload(new List<Contents> { Image("1.png", ServedMd5("1.png")) });
 				WaitFor(run, () => GameObject.Find("NGUI_COMMON_POPUP") != null);
 				run.Host.Server.Start();
 				run.Do("tap OKButton");
@@ -121,12 +117,11 @@ namespace Game.Tests
 			{
 				run.FramesUntilScene("01_Start");
 				byte[] served = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer", "contents", "Data", "image", "1.png"));
-				string md5 = BitConverter.ToString(MD5.Create().ComputeHash(served)).Replace("-", "");
 				string stored = Path.Combine(run.DataFolder, "Library", "Data", "image", "1.png");
 				Directory.CreateDirectory(Path.GetDirectoryName(stored));
 				File.WriteAllText(stored, "x");
 				Extention.CacheAssetContentsPrefs.CacheAssetContentsSetString("Data/image/1.png", "0");
-				Manager().DownLoadContentLogic(new List<Contents> { Image("1.png", md5) });
+				Manager().DownLoadContentLogic(new List<Contents> { Image("1.png", ServedMd5("1.png")) });
 				WaitFor(run, () => ContentsDownloadManager._isLoadFin);
 				Assert.Equal(served, File.ReadAllBytes(stored));
 				Assert.Equal("1", Extention.CacheAssetContentsPrefs.CacheAssetContentsGetString("Data/image/1.png"));
@@ -198,6 +193,13 @@ namespace Game.Tests
 					Assert.True(File.Exists(Path.Combine(run.DataFolder, "Library", "Data", "image", "1.png")));
 				}
 				finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+		}
+
+		/// <summary>The md5 of an image as the server stand-in serves it.</summary>
+		static string ServedMd5(string image)
+		{
+			byte[] served = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer", "contents", "Data", "image", image));
+			return BitConverter.ToString(MD5.Create().ComputeHash(served)).Replace("-", "");
 		}
 
 		/// <summary>How many lines of the run's log (Debug.Log) read so.</summary>

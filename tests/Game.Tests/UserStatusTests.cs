@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -192,58 +193,49 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A weapon change, a style level-up, an artwork change and a deck change (recommended or set by hand)
+		/// that the server refuses show its message, and OK gives the screen back.</summary>
 		[Fact]
-		public void AWeaponChangeOrStyleLevelUpTheServerRefusesShowsItsMessageAndGivesTheScreenBack()
+		public void ChangesTheServerRefusesShowItsMessageAndGiveTheScreenBack()
 		{
 			using (Run run = AtUserStatus())
 			{
+				Action<string> refused = message =>
+				{
+					run.Frames(30);
+					Assert.Equal(message, Popup(run, "1_PopUp1Choice"));
+					run.Do("tap 1_PopUp1Choice/OKButton");
+				};
 				run.Do("tap _parentObj/1/1");
 				TapIcon(run, "_weaponScrolList/5");
 				run.Do(Manager + "UnitToWeaponSetButton");
 				run.Do("tap 2_PopUp2Choice/OKButton");
-				run.Frames(30);
-				Assert.Equal("この武器は装備できません", Popup(run, "1_PopUp1Choice"));
-				run.Do("tap 1_PopUp1Choice/OKButton");
+				refused("この武器は装備できません");
+				run.Do(Manager + "UnitDetailBackButton");
+
+				run.Do("tap _parentObj/1/2");
+				run.Do(Manager + "UnitImageTypeSettingButton");
+				refused("このディズの表示は変更できません");
 				run.Do(Manager + "UnitDetailBackButton");
 
 				run.Do(Manager + "MagichianIconButton");
 				run.Do(Manager + "HeroStyleLvUpButton");
 				run.Do(Manager + "HeroStyleLvUpFixButton");
-				run.Frames(30);
-				Assert.Equal("スタイルレベルが最大です", Popup(run, "1_PopUp1Choice"));
+				refused("スタイルレベルが最大です");
 				Assert.DoesNotContain(run.Host.Reports, r => r.EndsWith("movie/CommonLevelUp.usm"));
-				run.Do("tap 1_PopUp1Choice/OKButton");
 				Assert.True(run.Host.Find("UI Root/Camera").GetComponent<UICamera>().enabled);
 				Assert.Equal("12", Text(run, "_userStatusView/_styleLv"));
-			}
-		}
-
-		[Fact]
-		public void AnArtworkOrPartyChangeTheServerRefusesShowsItsMessageAndGivesTheScreenBack()
-		{
-			using (Run run = AtUserStatus())
-			{
-				run.Do("tap _parentObj/1/2");
-				run.Do(Manager + "UnitImageTypeSettingButton");
-				run.Frames(30);
-				Assert.Equal("このディズの表示は変更できません", Popup(run, "1_PopUp1Choice"));
-				run.Do("tap 1_PopUp1Choice/OKButton");
-				run.Do(Manager + "UnitDetailBackButton");
 
 				// Deck 4 the server refuses, from the recommendation and from the party setting.
 				for (int i = 0; i < 3; i++) run.Do(Decks + "RightButton");
 				run.Do(Decks + "RecommendDeckSetConfirm");
 				run.Do(Decks + "RecommendDeckSetDeside");
 				run.Do("tap 2_PopUp2Choice/OKButton");
-				run.Frames(30);
-				Assert.Equal("このデッキは編成できません", Popup(run, "1_PopUp1Choice"));
-				run.Do("tap 1_PopUp1Choice/OKButton");
+				refused("このデッキは編成できません");
 				run.Do(Manager + "DeckEditOpenButton");
 				TapIcon(run, "_unitScrolList/1");
 				run.Do(Manager + "PartyDeckConfirmButton");
-				run.Frames(30);
-				Assert.Equal("このデッキは編成できません", Popup(run, "1_PopUp1Choice"));
-				run.Do("tap 1_PopUp1Choice/OKButton");
+				refused("このデッキは編成できません");
 				Assert.True(run.Host.Find("UI Root/Camera").GetComponent<UICamera>().enabled);
 				Assert.Equal("Cost 8/40", Text(run, "_partyChangeView/_cost"));
 			}
